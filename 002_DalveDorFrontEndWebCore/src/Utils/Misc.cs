@@ -1,0 +1,9 @@
+namespace DalveDor.FrontEnd.WebCore.Utils
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class Misc
+    {
+    }
+}
