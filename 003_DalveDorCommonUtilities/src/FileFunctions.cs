@@ -249,10 +249,7 @@ namespace DalveDor.Common.Utilities
                     {
                         if (conf.PositionTo > 0)
                         {
-                            // This branch passes PositionTo as a Substring length, not an end
-                            // index, while the running position advances by PositionTo minus
-                            // PositionFrom.
-                            value = line.Substring(conf.PositionFrom, conf.PositionTo);
+                            value = line.Substring(conf.PositionFrom, conf.PositionTo - conf.PositionFrom);
                             position += (conf.PositionTo - conf.PositionFrom);
                         }
                         else

@@ -66,7 +66,7 @@ namespace DalveDor.Backend.AgenciasDeCobros
             int parteFraccionaria = int.Parse(imp[1]);
 
             // Six integer digits then two cent digits, so 123.40 becomes "00012340".
-            return Misc.FillString(parteEntera.ToString(), '0', true, 6) + Misc.FillString(parteFraccionaria.ToString(), '0', false, 2);
+            return Misc.FillString(parteEntera.ToString(), '0', true, 6) + Misc.FillString(parteFraccionaria.ToString(), '0', true, 2);
         }
 
         private string ObtenerFecha(DateTime fecha)

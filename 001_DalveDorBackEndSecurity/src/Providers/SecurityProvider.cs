@@ -20,7 +20,7 @@ namespace DalveDor.BackEnd.Security.Providers
             {
                 string tokenValido = string.Empty;
 
-                var usernameParam = new System.Data.Objects.ObjectParameter("tokenValido", typeof(string));
+                var usernameParam = new System.Data.Entity.Core.Objects.ObjectParameter("tokenValido", typeof(string));
                 var ss = context.IniciarSesion(username, password ,usernameParam);
 
                 try

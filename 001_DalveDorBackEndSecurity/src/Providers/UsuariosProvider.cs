@@ -35,7 +35,7 @@ namespace DalveDor.BackEnd.Security.Providers
         {
             var toUpdate = Map<Usuario>(pUsuario);
             _context.Usuarios.Attach(toUpdate);
-            _context.Entry(toUpdate).State = System.Data.EntityState.Modified;
+            _context.Entry(toUpdate).State = System.Data.Entity.EntityState.Modified;
             _context.SaveChanges();
         }
 

@@ -1,5 +1,4 @@
 using System;
-using DalveDor.Common.Entities.UXEntities;
 
 namespace DalveDor.Common.Entities.DTOs
 {

@@ -1,5 +1,4 @@
 using DalveDor.Common.Entities.DTOs;
-using DalveDor.Common.Entities.UXEntities;
 using System.Collections.Generic;
 
 namespace DalveDor.Common.Entities.DTOs

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using DalveDor.Common.Entities.DTOs;
-using DalveDor.Common.Utilities.Excepciones;
 using System.IO;
 
 namespace DalveDor.Backend.MobileDataRepository.Repository

@@ -1,6 +1,6 @@
 using RestSharp;
 using RestSharp.Authenticators;
-using RestSharp.Deserializers;
+using RestSharp.Serialization.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;

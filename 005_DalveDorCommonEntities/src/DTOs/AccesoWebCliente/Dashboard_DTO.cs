@@ -41,6 +41,13 @@ namespace DalveDor.Common.Entities.DTOs.AccesoWebCliente
 
     }
 
+    /// <summary>
+    /// Consumption of the current period, one entry a consumption.
+    /// </summary>
+    public class ConsumoDelPeriodo
+    {
+    }
+
     public class Comodato
     {
         public string cliente { get; set; }

@@ -1,6 +1,5 @@
 namespace DalveDor.Common.Entities.BusinessEntities.AgenciasDeCobro.PagoMisCuentas
 {
-    using DalveDor.Common.LibreriaDeClases;
 
     /// <summary>
     /// Collection file trailer, 100 characters in total.

@@ -1,4 +1,3 @@
-using DalveDor.Common.LibreriaDeClases;
 
 namespace DalveDor.Common.Entities.BusinessEntities.AgenciasDeCobro.PagoMisCuentas
 {

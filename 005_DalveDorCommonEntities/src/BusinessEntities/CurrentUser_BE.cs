@@ -1,0 +1,9 @@
+namespace DalveDor.Common.Entities.BusinessEntities
+{
+    /// <summary>
+    /// The user of a CurrentSession_BE.
+    /// </summary>
+    public class CurrentUser_BE
+    {
+    }
+}
