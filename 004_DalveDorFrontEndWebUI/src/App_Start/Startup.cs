@@ -1,10 +1,9 @@
 using Hangfire;
 using Microsoft.Owin;
-using Microsoft.Practices.Unity;
+using Unity;
 using Owin;
 using System;
 using System.Web.Configuration;
-using DalveDor.BackEnd.Common.Exceptions;
 using DalveDor.BackEnd.Common.Utilities;
 using DalveDor.BackEnd.DataRepository.Email;
 using DalveDor.BackEnd.DataRepository.Implementations;
@@ -14,7 +13,6 @@ using DalveDor.BackEnd.Security;
 using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.Common.Utilities;
-using DalveDor.FrontEnd.WebCore.Excepctions;
 
 [assembly: OwinStartup(typeof(DalveDor.FrontEnd.WebUI.App_Start.Startup))]
 namespace DalveDor.FrontEnd.WebUI.App_Start
@@ -169,16 +167,16 @@ namespace DalveDor.FrontEnd.WebUI.App_Start
             var emailSender = Bootstrapper._UnityConteiner.Resolve<IRepository_EmailSender>();
             try
             {
-                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.PROCESOS_SISTEMA, "JobGenerarHojasDeRutaDelDia INICIO", "El proceso ha iniciado");
+                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.Informacion, "JobGenerarHojasDeRutaDelDia INICIO", "El proceso ha iniciado");
 
                 var repository__ = Bootstrapper._UnityConteiner.Resolve<IRepository_HojasDeRuta>();
                 repository__.GenerarHojasDeRuta(Misc.DateNow().Date);
 
-                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.PROCESOS_SISTEMA, "JobGenerarHojasDeRutaDelDia FINALIZADO", "Ha finalizado exitosamente");
+                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.Informacion, "JobGenerarHojasDeRutaDelDia FINALIZADO", "Ha finalizado exitosamente");
             }
             catch (Exception ex)
             {
-                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.ERRORES_SISTEMA, "JobGenerarHojasDeRutaDelDia ERROR", ex.Message + "." + ex.StackTrace);
+                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.Error, "JobGenerarHojasDeRutaDelDia ERROR", ex.Message + "." + ex.StackTrace);
                 // "throw ex" resets the stack trace, but the trace already sent in the email was
                 // captured before the rethrow. The rethrow makes Hangfire mark the job as failed
                 // and apply its retries.
@@ -194,7 +192,7 @@ namespace DalveDor.FrontEnd.WebUI.App_Start
             var emailSender = Bootstrapper._UnityConteiner.Resolve<IRepository_EmailSender>();
             try
             {
-                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.PROCESOS_SISTEMA, "JobImputacionDeAbonosProcesosDeFacturacion INICIO", "El proceso ha iniciado");
+                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.Informacion, "JobImputacionDeAbonosProcesosDeFacturacion INICIO", "El proceso ha iniciado");
                 
                 // Jobs run with no signed-in user, so a fixed system session with usuario_id 0 is
                 // passed in its place.
@@ -209,11 +207,11 @@ namespace DalveDor.FrontEnd.WebUI.App_Start
                 };
                 imputacionesRepository.EjecutarProcesoDiario(Misc.DateNow().Date, 999, null, null, null, session);
 
-                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.PROCESOS_SISTEMA, "JobImputacionDeAbonosProcesosDeFacturacion FINALIZADO", "Ha finalizado exitosamente");
+                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.Informacion, "JobImputacionDeAbonosProcesosDeFacturacion FINALIZADO", "Ha finalizado exitosamente");
             }
             catch (Exception ex)
             {
-                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.ERRORES_SISTEMA, "JobImputacionDeAbonosProcesosDeFacturacion ERROR", ex.Message + "." + ex.StackTrace);
+                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.Error, "JobImputacionDeAbonosProcesosDeFacturacion ERROR", ex.Message + "." + ex.StackTrace);
                 throw ex;
             }
         }
@@ -226,7 +224,7 @@ namespace DalveDor.FrontEnd.WebUI.App_Start
             var emailSender = Bootstrapper._UnityConteiner.Resolve<IRepository_EmailSender>();
             try
             {
-                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.PROCESOS_SISTEMA, "JobFacturacion INICIO", "El proceso ha iniciado");
+                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.Informacion, "JobFacturacion INICIO", "El proceso ha iniciado");
 
                 var session = new CurrentSession_DTO()
                 {
@@ -240,11 +238,11 @@ namespace DalveDor.FrontEnd.WebUI.App_Start
                 // Today's date is used as both bounds, so each run covers exactly one day.
                 repository.IniciarProcesoDeFacturacion(Misc.DateNow().Date, Misc.DateNow().Date, session);
 
-                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.PROCESOS_SISTEMA, "JobFacturacion FINALIZADO", "Ha finalizado exitosamente");
+                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.Informacion, "JobFacturacion FINALIZADO", "Ha finalizado exitosamente");
             }
             catch (Exception ex)
             {
-                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.ERRORES_SISTEMA, "JobFacturacion ERROR", ex.Message + "." + ex.StackTrace);
+                emailSender.EnviarEmailNotificacionDeSistema(TiposDeLogs.Error, "JobFacturacion ERROR", ex.Message + "." + ex.StackTrace);
                 throw ex;
             }
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Web.Mvc;
+using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 using DalveDor.FrontEnd.WebUI.Models.Pages;
@@ -255,7 +256,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             {
                 // This loads every product and then filters in memory: retornable packaging only,
                 // excluding deleted ones.
-                var Lista = (from l in this._srvArticulo.BuscarArticulos(null, null, null, null, null) where l.tipoEnvase_ids == (int)TiposDeEnvase.RETORNABLE && l.eliminado == false select l).ToList();
+                var Lista = (from l in this._srvArticulo.BuscarArticulos(null, null, null, null, null) where l.tipoEnvase_ids == (int)TiposDeEnvases.Retornable && l.eliminado == false select l).ToList();
                 // The offline endpoints send Resultado as a number, while the page actions send it
                 // as a string. Clients must match the type each endpoint uses.
                 var Resultado = new

@@ -110,6 +110,12 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         public const int ROL_AtencionAlCliente = 140;
         public const int ROL_Telefonistas = 220;
 
+        //Resultados de las respuestas JSON
+        public const bool result_ok = true;
+        public const bool result_error = false;
+        public const int SUCCESS = 0;
+        public const int FAILURE = 1;
+
         public CurrentSession_DTO CurrentSession
         {
             get

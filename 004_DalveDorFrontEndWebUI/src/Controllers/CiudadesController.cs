@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Web.Mvc;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.Generic;
 using System.Web.Configuration;
 using DalveDor.Common.Utilities;

@@ -681,7 +681,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
                 try
                 {
-                    _srvLogs.AddLog("Se ha modifica el cliente", TiposDeLogs.MODIFICACIONES, "Datos de clientes",
+                    _srvLogs.AddLog("Se ha modifica el cliente", TiposDeLogs.Modificacion, "Datos de clientes",
                         "CLIENTES", modelo.ClienteModelo.id, CurrentSession);
                 }
                 catch (Exception)
@@ -785,7 +785,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             {
                 _srvCliente.EliminarCliente(clienteId);
 
-                this._srvLogs.AddLog("El cliente ha sido eliminado (CLI-" + clienteId + ")", TiposDeLogs.ELIMINACION,
+                this._srvLogs.AddLog("El cliente ha sido eliminado (CLI-" + clienteId + ")", TiposDeLogs.Eliminacion,
                     "Clientes", "CLIENTES", clienteId, this.CurrentSession);
 
                 return this.Json(new
@@ -1660,7 +1660,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 this._srvDispensers.AsignarDispenserACliente(cliente_id, dispenser_id, CurrentSession);
 
                 this._srvLogs.AddLog("Dispenser asignado al cliente (DIS-" + dispenser_id + ")",
-                    TiposDeLogs.MODIFICACIONES,
+                    TiposDeLogs.Modificacion,
                     "Dispensers", "CLIENTES", cliente_id, this.CurrentSession);
 
                 return this.Json(new

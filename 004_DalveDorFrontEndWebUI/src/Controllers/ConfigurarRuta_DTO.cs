@@ -1,10 +1,7 @@
 using System.Web.Mvc;
-using DalveDor.BackEnd.DataRepository.Context;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.DTOs;
-using DalveDor.Common.Entities.DTOs.ClusteringDTO;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
-using DalveDor.FrontEnd.WebUI.Helpers.SelectList;
 using Ubicacion_DTO = DalveDor.Common.Entities.DTOs.ClusteringDTO.Ubicacion_DTO;
 
 namespace DalveDor.FrontEnd.WebUI.Controllers

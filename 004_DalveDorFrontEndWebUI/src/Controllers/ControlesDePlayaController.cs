@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.Mvc;
 using DalveDor.Common.Entities.DTOs;
-using DalveDor.Common.Entities.ModelViews;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 using DalveDor.FrontEnd.WebUI.Models;
 using DalveDor.FrontEnd.WebUI.Models.Pages;
-using DalveDor.FrontEnd.WebUI.Models.ViewModels;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 
 namespace DalveDor.FrontEnd.WebUI.Controllers

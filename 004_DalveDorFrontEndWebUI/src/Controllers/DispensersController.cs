@@ -4,6 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using DalveDor.BackEnd.DataRepository.Interfaces;
+using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 using DalveDor.FrontEnd.WebUI.Models.Pages;
@@ -57,18 +58,18 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             var model = new Dispenser_Create();
             var datosSatelites = new List<ValoresTablasSateliteDTO>();
             var datosAgregar = new List<int>();
-            datosAgregar.Add(TABLA_CodigosMarcasCarcazaDispensers);
-            datosAgregar.Add(TABLA_TiposDispensers);
-            datosAgregar.Add(TABLA_TipoContratosDispensers);
-            datosAgregar.Add(TABLA_EstadosDispensers);
+            datosAgregar.Add(TABLA_Codigos_Marcas_Dispensers);
+            datosAgregar.Add(TABLA_Tipos_Dispensers);
+            datosAgregar.Add(TABLA_Tipos_Contratos_Dispensers);
+            datosAgregar.Add(TABLA_Estados_Dispensers);
             datosAgregar.Add(TABLA_Colores);
             datosAgregar.Add(TABLA_CondicionesDispensers);
 
             datosSatelites = _srvGeneral.ObtenerValoresSatelites(datosAgregar, CurrentToken);
-            model.Codigos_Marcas_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_CodigosMarcasCarcazaDispensers).ToList();
-            model.Tipos_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_TiposDispensers).ToList();
-            model.Tipos_Contratos_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_TipoContratosDispensers).ToList();
-            model.Estados_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_EstadosDispensers).ToList();
+            model.Codigos_Marcas_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_Codigos_Marcas_Dispensers).ToList();
+            model.Tipos_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_Tipos_Dispensers).ToList();
+            model.Tipos_Contratos_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_Tipos_Contratos_Dispensers).ToList();
+            model.Estados_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_Estados_Dispensers).ToList();
             model.Colores = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_Colores).ToList();
             model.CondicionesDeDispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_CondicionesDispensers).ToList();
 
@@ -109,15 +110,15 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
             var datosSatelites = new List<ValoresTablasSateliteDTO>();
             var datosAgregar = new List<int>();
-            datosAgregar.Add(TABLA_CodigosMarcasCarcazaDispensers);
-            datosAgregar.Add(TABLA_TiposDispensers);
-            datosAgregar.Add(TABLA_TipoContratosDispensers);
+            datosAgregar.Add(TABLA_Codigos_Marcas_Dispensers);
+            datosAgregar.Add(TABLA_Tipos_Dispensers);
+            datosAgregar.Add(TABLA_Tipos_Contratos_Dispensers);
             datosAgregar.Add(TABLA_Colores);
 
             datosSatelites = _srvGeneral.ObtenerValoresSatelites(datosAgregar, CurrentToken);
-            model.Codigos_Marcas_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_CodigosMarcasCarcazaDispensers).ToList();
-            model.Tipos_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_TiposDispensers).ToList();
-            model.Tipos_Contratos_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_TipoContratosDispensers).ToList();
+            model.Codigos_Marcas_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_Codigos_Marcas_Dispensers).ToList();
+            model.Tipos_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_Tipos_Dispensers).ToList();
+            model.Tipos_Contratos_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_Tipos_Contratos_Dispensers).ToList();
             model.Colores = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_Colores).ToList();
 
             //-- Se obtiene el Dispenser
@@ -159,20 +160,20 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             var model = new Dispenser_Index();
             var datosSatelites = new List<ValoresTablasSateliteDTO>();
             var datosAgregar = new List<int>();
-            datosAgregar.Add(TABLA_TiposDispensers);
-            datosAgregar.Add(TABLA_TipoContratosDispensers);
-            datosAgregar.Add(TABLA_EstadosDispensers);
+            datosAgregar.Add(TABLA_Tipos_Dispensers);
+            datosAgregar.Add(TABLA_Tipos_Contratos_Dispensers);
+            datosAgregar.Add(TABLA_Estados_Dispensers);
             datosAgregar.Add(TABLA_UbicacionesDispensers);
             datosAgregar.Add(TABLA_CondicionesDispensers);
 
             datosSatelites = _srvGeneral.ObtenerValoresSatelites(datosAgregar, CurrentToken);
-            model.Tipos_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_TiposDispensers).ToList();
+            model.Tipos_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_Tipos_Dispensers).ToList();
             model.Tipos_Dispensers.Insert(0, new ValoresTablasSateliteDTO { valor_ids = 0, valorTexto = "--Todos--" });
 
-            model.Tipos_Contratos_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_TipoContratosDispensers).ToList();
+            model.Tipos_Contratos_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_Tipos_Contratos_Dispensers).ToList();
             model.Tipos_Contratos_Dispensers.Insert(0, new ValoresTablasSateliteDTO { valor_ids = 0, valorTexto = "--Todos--" });
 
-            model.Estados_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_EstadosDispensers).ToList();
+            model.Estados_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_Estados_Dispensers).ToList();
             model.Estados_Dispensers.Insert(0, new ValoresTablasSateliteDTO { valor_ids = 0, valorTexto = "--Todos--" });
 
             model.Ubicaciones_Dispensers = datosSatelites.Where(e => e.tablaSatelites_id == TABLA_UbicacionesDispensers).ToList();
@@ -256,10 +257,10 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             {
                 var datosSatelites = new List<ValoresTablasSateliteDTO>();
                 var datosAgregar = new List<int>();
-                datosAgregar.Add(TABLA_CodigosMarcasCarcazaDispensers);
-                datosAgregar.Add(TABLA_TiposDispensers);
-                datosAgregar.Add(TABLA_TipoContratosDispensers);
-                datosAgregar.Add(TABLA_EstadosDispensers);
+                datosAgregar.Add(TABLA_Codigos_Marcas_Dispensers);
+                datosAgregar.Add(TABLA_Tipos_Dispensers);
+                datosAgregar.Add(TABLA_Tipos_Contratos_Dispensers);
+                datosAgregar.Add(TABLA_Estados_Dispensers);
                 datosAgregar.Add(TABLA_Colores);
                 datosAgregar.Add(TABLA_CondicionesDispensers);
                 datosAgregar.Add(TABLA_UbicacionesDispensers);
@@ -269,10 +270,10 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 return Json(new
                 {
                     codigosExito = 0,
-                    Codigos_Marcas_Dispensers = datosSatelites.Where(x => x.tablaSatelites_id == TABLA_CodigosMarcasCarcazaDispensers).ToList(),
-                    Tipos_Dispensers = datosSatelites.Where(x => x.tablaSatelites_id == TABLA_TiposDispensers).ToList(),
-                    Tipos_Contratos_Dispensers = datosSatelites.Where(x => x.tablaSatelites_id == TABLA_TipoContratosDispensers).ToList(),
-                    Estados_Dispensers = datosSatelites.Where(x => x.tablaSatelites_id == TABLA_EstadosDispensers).ToList(),
+                    Codigos_Marcas_Dispensers = datosSatelites.Where(x => x.tablaSatelites_id == TABLA_Codigos_Marcas_Dispensers).ToList(),
+                    Tipos_Dispensers = datosSatelites.Where(x => x.tablaSatelites_id == TABLA_Tipos_Dispensers).ToList(),
+                    Tipos_Contratos_Dispensers = datosSatelites.Where(x => x.tablaSatelites_id == TABLA_Tipos_Contratos_Dispensers).ToList(),
+                    Estados_Dispensers = datosSatelites.Where(x => x.tablaSatelites_id == TABLA_Estados_Dispensers).ToList(),
                     Colores = datosSatelites.Where(x => x.tablaSatelites_id == TABLA_Colores).ToList(),
                     Condiciones_Dispensers = datosSatelites.Where(x => x.tablaSatelites_id == TABLA_CondicionesDispensers).ToList(),
                     Ubicaciones_Dispensers = datosSatelites.Where(x => x.tablaSatelites_id == TABLA_UbicacionesDispensers).ToList()

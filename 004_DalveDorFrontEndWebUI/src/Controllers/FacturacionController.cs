@@ -9,18 +9,11 @@ using System.Web.UI.WebControls;
 using DalveDor.BackEnd.Common.Utilities;
 using DalveDor.BackEnd.DataRepository.Implementations;
 using DalveDor.BackEnd.DataRepository.Interfaces;
-using DalveDor.BackEnd.DataRepository.Resources;
 using DalveDor.Common.Entities.Afip;
 using DalveDor.Common.Entities.BusinessEntities;
-using DalveDor.Common.Entities.BusinessEntities.Afip;
 using DalveDor.Common.Entities.BusinessEntities.AgenciasDeCobro;
 using DalveDor.Common.Entities.DTOs;
-using DalveDor.Common.Entities.Parameters;
-using DalveDor.Common.Entities.Parameters.TityPartner;
 using DalveDor.Common.Utilities;
-using DalveDor.Common.Utilities.Helpers;
-using DalveDor.Common.Utilities.Methods;
-using DalveDor.FrontEnd.WebCore.Resources;
 using DalveDor.FrontEnd.WebCore.Services.Implementations;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 

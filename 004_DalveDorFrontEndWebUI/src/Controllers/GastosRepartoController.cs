@@ -6,7 +6,6 @@ using System.Web.Mvc;
 using DalveDor.BackEnd.DataRepository;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.DTOs;
-using DalveDor.FrontEnd.WebCore.Control;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 
 namespace DalveDor.FrontEnd.WebUI.Controllers

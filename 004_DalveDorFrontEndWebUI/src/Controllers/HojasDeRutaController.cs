@@ -4,16 +4,11 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using DalveDor.BackEnd.Common.ComunicacionWebService.TelemetriaWS;
 using DalveDor.BackEnd.DataRepository.Implementations;
 using DalveDor.BackEnd.DataRepository.Interfaces;
-using DalveDor.BackEnd.Security.Attributes;
-using DalveDor.BackEnd.Common.ComunicacionWebService;
 using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
-using DalveDor.BackEnd.Common.DataBuilders;
-using DalveDor.BackEnd.Common.DriverBD.Enums;
 using DalveDor.BackEnd.Common.Utilities;
 namespace DalveDor.FrontEnd.WebUI.Controllers
 {

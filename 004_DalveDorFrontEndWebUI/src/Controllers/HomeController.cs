@@ -1,7 +1,6 @@
 namespace DalveDor.FrontEnd.WebUI.Controllers
 {
     using DalveDor.BackEnd.DataRepository.Interfaces;
-    using DalveDor.FrontEnd.WebCore.Controllers;
     using DalveDor.FrontEnd.WebCore.Services.Interfaces;
     using DalveDor.FrontEnd.WebUI.Models.Pages;
     using System.Web.Mvc;

@@ -4,10 +4,9 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using DalveDor.BackEnd.Common.Utilities;
-using DalveDor.BackEnd.DataRepository.Repositories;
 using DalveDor.Common.Entities.DTOs;
-using DalveDor.FrontEnd.WebCore.Model;
 using DalveDor.FrontEnd.WebCore.Services;
+using DalveDor.FrontEnd.WebCore.Model;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 

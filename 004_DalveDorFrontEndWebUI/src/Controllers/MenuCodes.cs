@@ -2,11 +2,8 @@ using System.Web;
 using System.Web.Mvc;
 using DalveDor.BackEnd.Security;
 using DalveDor.Common.Entities;
-using DalveDor.Common.Entities.Entities;
 using DalveDor.Common.Utilities;
-using DalveDor.Common.Utilities.Settings;
 using DalveDor.FrontEnd.WebCore;
-using DalveDor.Model.Entities;
 
 namespace DalveDor.FrontEnd.WebUI.Controllers
 {
@@ -253,5 +250,12 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         public const string CLI_ACCESO_WEB = "CLI_ACCESO_WEB";
         public const string CLI_GESTIONES = "CLI_GESTIONES";
         public const string CLI_DESCARGABLES = "CLI_DESCARGABLES";
+    }
+
+    public class OpcionesDeMenu : MenuCodes { }
+
+    public class VistasNavegacion : MenuCodes
+    {
+        public const string REPORTES = REPORTES_INDEX;
     }
 }

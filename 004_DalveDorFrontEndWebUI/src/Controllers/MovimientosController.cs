@@ -4,26 +4,14 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using DalveDor.BackEnd.Common.Utilities;
-using DalveDor.BackEnd.Common.Utilities.Exceptions;
-using DalveDor.BackEnd.Common.Utilities.Security;
-using DalveDor.BackEnd.DataAccess;
-using DalveDor.BackEnd.DataAccess.Interfaces;
-using DalveDor.BackEnd.DataAccess.Repositories;
 using DalveDor.BackEnd.DataRepository;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.BackEnd.Security;
 using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
-using DalveDor.Common.Entities.IntegrationEntities;
-using DalveDor.FrontEnd.WebCore.Security;
-using DalveDor.FrontEnd.WebCore.Security.Entities;
-using DalveDor.FrontEnd.WebCore.Security.Entities.Enums;
-using DalveDor.FrontEnd.WebCore.Security.Providers.Caching;
 using DalveDor.FrontEnd.WebCore.Services.Implementations;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
-using DalveDor.FrontEnd.WebUI.FilterAttributes;
 using DalveDor.FrontEnd.WebUI.Models;
-using DalveDor.FrontEnd.WebUI.Models.Exceptions;
 using DalveDor.FrontEnd.WebUI.Models.Pages;
 
 namespace DalveDor.FrontEnd.WebUI.Controllers

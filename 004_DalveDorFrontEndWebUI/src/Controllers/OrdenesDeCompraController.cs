@@ -6,10 +6,8 @@ using System.Web.Mvc;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 using DalveDor.BackEnd.Common.Utilities;
-using DalveDor.Common.Entities.Constants;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.FrontEnd.WebUI.Models.Pages;
-using DalveDor.Common.Entities.Security;
 
 namespace DalveDor.FrontEnd.WebUI.Controllers
 {

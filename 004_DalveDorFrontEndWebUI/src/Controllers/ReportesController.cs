@@ -9,10 +9,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
     using DalveDor.BackEnd.Common.Utilities;
     using DalveDor.BackEnd.DataRepository.Implementations;
     using DalveDor.BackEnd.DataRepository.Interfaces;
-    using DalveDor.Common.Entities.Constants;
     using DalveDor.Common.Entities.DTOs;
     using DalveDor.Common.Entities.Reportes;
-    using DalveDor.FrontEnd.WebCore.Filters;
     using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 
 

@@ -1,7 +1,7 @@
 using System;
 using System.Transactions;
 using System.Web.Mvc;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.Security;
@@ -9,7 +9,6 @@ using WebMatrix.WebData;
 using DalveDor.FrontEnd.WebUI.Models;
 using DalveDor.Common.Utilities;
 using DalveDor.Common.Entities.DTOs;
-using DalveDor.Common.Entities.Entities;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 

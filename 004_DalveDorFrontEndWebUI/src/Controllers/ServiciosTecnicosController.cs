@@ -8,7 +8,6 @@ using DalveDor.BackEnd.Common.Utilities;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.BackEnd.DataRepository.Implementations;
 using DalveDor.BackEnd.Security.Interfaces;
-using DalveDor.BackEnd.Common.Constants;
 using DalveDor.Common.Entities.BusinessEntities;
 using System.Transactions;
 

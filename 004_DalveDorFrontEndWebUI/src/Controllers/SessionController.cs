@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using DalveDor.BackEnd.DataRepository.Interfaces;
-using DalveDor.BackEnd.Security.Session;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 using DalveDor.FrontEnd.WebUI.Models.Pages;

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.Mvc;
-using DalveDor.Common.Entities.Business.Mobile;
 using DalveDor.Common.Entities.DTOs.Mobile;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
-using DalveDor.BackEnd.Security.Service.Interface;
 using DalveDor.BackEnd.Common.Utilities;
-using DalveDor.Common.Entities.Business;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 
 namespace DalveDor.FrontEnd.WebUI.Controllers

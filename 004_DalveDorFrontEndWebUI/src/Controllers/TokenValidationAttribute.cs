@@ -26,6 +26,17 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         
         private string Option { get; set; }
 
+        /// <summary>
+        /// The menu option of the action, the same value the constructor takes.
+        /// </summary>
+        public string Vista { get { return Option; } set { Option = value; } }
+
+        public string Accion { get; set; }
+
+        public TokenValidationAttribute()
+        {
+        }
+
         public TokenValidationAttribute(string option)
         {
             this.Option = option;

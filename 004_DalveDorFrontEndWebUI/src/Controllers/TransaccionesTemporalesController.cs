@@ -6,9 +6,6 @@ using System.Web.Mvc;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.Common.Utilities;
-using DalveDor.Common.Utilities.CustomClasses;
-using DalveDor.FrontEnd.WebCore.Models.Helpers;
-using DalveDor.FrontEnd.WebCore.Reportes;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 
 namespace DalveDor.FrontEnd.WebUI.Controllers
@@ -230,10 +227,10 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                         var precio = precios.FirstOrDefault(p => p.articulo_id == x.articulo_id.Value);
                         if (precio != null)
                         {
-                            // A price whose origin is Normal leaves the subscription's excess
+                            // A price whose origin is ArticuloLista leaves the subscription's excess
                             // price as loaded; only a customer-specific origin overrides it.
                             // Articles missing from the price result also keep their loaded value.
-                            if (precio.origen != OrigenPrecio.Normal)
+                            if (precio.origen != OrigenPrecio.ArticuloLista)
                             {
                                 x.precioExcendente = precio.precio;
                             }
@@ -246,7 +243,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                     var precio = precios.FirstOrDefault(p => p.articulo_id == x.articulo_id);
                     if (precio != null)
                     {
-                        if (precio.origen != OrigenPrecio.Normal)
+                        if (precio.origen != OrigenPrecio.ArticuloLista)
                         {
                             x.precio = precio.precio;
                         }
@@ -255,13 +252,13 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
                 // A customer-specific price pins both bounds to the same value, so the sale screen
                 // cannot move it. For example, a customer price of 150 sets minimum and maximum to
-                // 150, while a Normal price keeps the catalogue range.
+                // 150, while an ArticuloLista price keeps the catalogue range.
                 todosLosArticulos.ForEach(x =>
                 {
                     var precio = precios.FirstOrDefault(p => p.articulo_id == x.id);
                     if (precio != null)
                     {
-                        if (precio.origen != OrigenPrecio.Normal)
+                        if (precio.origen != OrigenPrecio.ArticuloLista)
                         {
                             x.precioMaximo = precio.precio;
                             x.precioMinimo = precio.precio;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DalveDor.BackEnd.DataRepository.Interfaces;
-using DalveDor.BackEnd.Security.Utilities;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DalveDor.BackEnd.Common.Utilities;
 using DalveDor.BackEnd.DataRepository.Interfaces;
-using DalveDor.BackEnd.Security.Utilities;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 

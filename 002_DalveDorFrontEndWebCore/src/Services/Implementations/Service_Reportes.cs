@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.DTOs;
-using DalveDor.BackEnd.Security.Implementations;
 
 namespace DalveDor.FrontEnd.WebCore.Services.Implementations
 {

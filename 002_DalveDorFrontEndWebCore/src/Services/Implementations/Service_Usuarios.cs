@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
 using DalveDor.BackEnd.Security.Interfaces;
-using DalveDor.BackEnd.Security.Implementations;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 

@@ -63,7 +63,7 @@ namespace DalveDor.FrontEnd.WebCore.Services.Interfaces
         //-------------------------------------------
         List<VIEW_Clientes_DTO> BuscarClientes(int? id, string datosCliente, string domicilio, int? tipo_id, 
                                                int? estado_id, int? promotor_id, int? reparto_id, 
-                                               bool soloIncompletos, string telefono, int[] diasVisitas);
+                                               bool soloIncompletos, string telefono, int[] diasVisitas = null);
         VIEW_Clientes_DTO BuscarCliente(int id);
         /// <summary>
         /// Returns the branch clients that belong to the given client.

@@ -19,7 +19,7 @@ namespace DalveDor.FrontEnd.WebCore.Services.Interfaces
         /// <param name="reparto_id"></param>
         /// <param name="token"></param>
         /// <returns></returns>
-        RepartoDTO ObtenerReparto(int reparto_id, string token);
+        RepartoDTO ObtenerReparto(int reparto_id, string token = null);
 
         /// <summary>
         /// Looks a route up by its code instead of its identifier.

@@ -48,7 +48,7 @@ namespace DalveDor.FrontEnd.WebCore.Services.Interfaces
         /// </summary>
         /// <param name="nombreApellido">Nombre / Apellido a buscar</param>
         /// <returns>Lista de usuarios</returns>
-        List<Usuario_DTO> Get_UsuariosAll(string nombreApellido);
+        List<Usuario_DTO> Get_UsuariosAll(string nombreApellido = null);
 
         /// <summary>
         /// Overload that filters by role id and takes the session, unlike the name-search overload

@@ -4,7 +4,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using DalveDor.FrontEnd.WebCore.Services.Interfaces;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using DalveDor.Common.Entities.DTOs;
 using Microsoft.Reporting.WebForms;
 

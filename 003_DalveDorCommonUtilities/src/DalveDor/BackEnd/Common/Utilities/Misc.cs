@@ -8,7 +8,7 @@ using System.Text;
 
 namespace DalveDor.BackEnd.Common.Utilities
 {
-    public class Misc
+    public static class Misc
     {
 
         /// <summary>
@@ -115,12 +115,12 @@ namespace DalveDor.BackEnd.Common.Utilities
             }
         }
 
-        public static DateTime GetStartDate(DateTime date)
+        public static DateTime GetStartDate(this DateTime date)
         {
             return date.Date;
         }
 
-        public static DateTime GetStartDate(string date)
+        public static DateTime GetStartDate(this string date)
         {
             return ConverToDateTime(date).Date;
         }
@@ -129,7 +129,7 @@ namespace DalveDor.BackEnd.Common.Utilities
         /// Returns the last millisecond of the day, e.g. "05/03/2024" gives 05/03/2024
         /// 23:59:59.999, so an inclusive range bound covers the whole day.
         /// </summary>
-        public static DateTime GetEndtDate(string date)
+        public static DateTime GetEndtDate(this string date)
         {
             DateTime endDate = ConverToDateTime(date);
             endDate = endDate.Date;
@@ -137,7 +137,7 @@ namespace DalveDor.BackEnd.Common.Utilities
             return endDate.AddMilliseconds(-1);
         }
 
-        public static DateTime GetEndtDate(DateTime date)
+        public static DateTime GetEndtDate(this DateTime date)
         {
             DateTime endDate = date.Date;
             endDate = endDate.AddDays(1);
@@ -161,7 +161,7 @@ namespace DalveDor.BackEnd.Common.Utilities
         /// Expects "dd/MM/yyyy" with an optional " HH:mm" after the first space; seconds are always
         /// zero and anything after the minutes is ignored.
         /// </summary>
-        public static DateTime ConverToDateTime(string date)
+        public static DateTime ConverToDateTime(this string date)
         {
             // Only the text after the first space is used as the time, so a second space drops the
             // rest.
@@ -287,7 +287,7 @@ namespace DalveDor.BackEnd.Common.Utilities
         /// Columns are all public instance properties sorted by name; the header joins with ", "
         /// but rows join with "," alone.
         /// </summary>
-        public static byte[] SerializeAsCsv<T>(IEnumerable<T> list) 
+        public static byte[] SerializeAsCsv<T>(this IEnumerable<T> list) 
         {
             var type = typeof(T);
             MemoryStream memoryStream = new MemoryStream();

@@ -1,0 +1,9 @@
+namespace DalveDor.BackEnd.DataRepository
+{
+    public class ArchivoDeComprobante
+    {
+        public byte[] contenido { get; set; }
+
+        public string nombreArchivo { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using DalveDor.BackEnd.DataRepository.Interfaces;
+
+namespace DalveDor.BackEnd.DataRepository.Implementations
+{
+    public class Repository_MensajesEnComprobanteFiscal : IRepository_MensajesEnComprobanteFiscal
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace DalveDor.BackEnd.DataRepository.Interfaces
+{
+    public interface IRepository_MensajesEnComprobanteFiscal
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace DalveDor.BackEnd.DataRepository.MongoDb.Repositories
+{
+    public interface IRepositoryEmails
+    {
+    }
+}
