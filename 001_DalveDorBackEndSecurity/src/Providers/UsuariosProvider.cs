@@ -47,7 +47,8 @@ namespace DalveDor.BackEnd.Security.Providers
                 && (!string.IsNullOrEmpty(x.nombreApellido) && x.nombreApellido.ToUpper().Contains(pNombreApellido.ToUpper()))
                 );
 
-            return Map<VIEW_Usuario_DTO>(usuariosXrol);
+            var usuario = usuariosXrol.FirstOrDefault();
+            return usuario == null ? null : Map<VIEW_Usuario_DTO>(usuario);
 
         }
     }

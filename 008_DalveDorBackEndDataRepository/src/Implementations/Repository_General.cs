@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Dapper;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.DTOs;
 
@@ -14,7 +16,12 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<ValoresTablasSateliteDTO> GetValuesFromTableSatelite(List<int> tablas_ids)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<ValoresTablasSateliteDTO>(
+                    "SELECT * FROM ValoresTablasSatelites WHERE tablaSatelites_id IN @tablas_ids ORDER BY tablaSatelites_id, valorTexto",
+                    new { tablas_ids }).ToList();
+            }
         }
 
         public List<ValoresTablasSateliteDTO> Get_ValoresTablaSatelite(string valorTexto, int? tablas_ids)

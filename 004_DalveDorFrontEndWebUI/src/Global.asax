@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="DalveDor.FrontEnd.WebUI.MvcApplication" Language="C#" %>

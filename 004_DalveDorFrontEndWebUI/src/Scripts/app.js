@@ -1,0 +1,80 @@
+// The site's one shared script: calls to the JSON actions and plain tables of what they return.
+var app = {
+    // Sends data (an object, or a form) as form fields; resolves with the JSON answer.
+    llamar: function (metodo, url, datos) {
+        var campos = datos instanceof HTMLFormElement ? new URLSearchParams(new FormData(datos)) : new URLSearchParams();
+        if (!(datos instanceof HTMLFormElement)) {
+            app.aplanar(datos || {}, '', campos);
+        }
+        var opciones = { method: metodo, credentials: 'same-origin', headers: { 'X-Requested-With': 'XMLHttpRequest' } };
+        if (metodo === 'GET') {
+            url += (url.indexOf('?') < 0 ? '?' : '&') + campos.toString();
+        } else {
+            opciones.body = campos;
+        }
+        return fetch(url, opciones).then(function (r) { return r.json(); });
+    },
+    post: function (url, datos) { return app.llamar('POST', url, datos); },
+    get: function (url, datos) { return app.llamar('GET', url, datos); },
+
+    // {a: 1, b: {c: 2}, d: [{e: 3}]} -> a=1, b.c=2, d[0].e=3, as MVC binds them.
+    aplanar: function (valor, prefijo, campos) {
+        if (valor === null || valor === undefined) {
+            return;
+        }
+        if (Array.isArray(valor)) {
+            valor.forEach(function (v, i) { app.aplanar(v, prefijo + '[' + i + ']', campos); });
+        } else if (typeof valor === 'object') {
+            Object.keys(valor).forEach(function (k) { app.aplanar(valor[k], prefijo ? prefijo + '.' + k : k, campos); });
+        } else {
+            campos.append(prefijo, valor);
+        }
+    },
+
+    // Writes a table of rows (objects) into the element; columnas: [[title, field or function(row)], ...].
+    tabla: function (elemento, filas, columnas) {
+        var tabla = document.createElement('table');
+        var cabecera = tabla.insertRow();
+        columnas.forEach(function (c) {
+            var th = document.createElement('th');
+            th.textContent = c[0];
+            cabecera.appendChild(th);
+        });
+        (filas || []).forEach(function (fila) {
+            var tr = tabla.insertRow();
+            columnas.forEach(function (c) {
+                var valor = typeof c[1] === 'function' ? c[1](fila) : fila[c[1]];
+                var td = tr.insertCell();
+                if (valor instanceof Node) {
+                    td.appendChild(valor);
+                } else {
+                    td.textContent = app.texto(valor);
+                }
+            });
+        });
+        elemento.innerHTML = '';
+        elemento.appendChild(tabla);
+    },
+
+    // Shows dates that come as /Date(ms)/ in a readable form.
+    texto: function (valor) {
+        if (valor === null || valor === undefined) {
+            return '';
+        }
+        var fecha = /^\/Date\((-?\d+)\)\/$/.exec(valor);
+        return fecha ? new Date(parseInt(fecha[1], 10)).toLocaleString() : String(valor);
+    },
+
+    boton: function (texto, accion) {
+        var b = document.createElement('button');
+        b.type = 'button';
+        b.textContent = texto;
+        b.onclick = accion;
+        return b;
+    },
+
+    mensaje: function (elemento, texto, esError) {
+        elemento.textContent = texto || '';
+        elemento.className = esError ? 'error' : '';
+    }
+};

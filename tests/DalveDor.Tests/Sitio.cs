@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Specialized;
+using System.Globalization;
+using System.IO;
+using System.Web;
+using System.Web.Mvc;
+using System.Web.Routing;
+using DalveDor.BackEnd.DataRepository;
+using DalveDor.FrontEnd.WebUI;
+using Newtonsoft.Json.Linq;
+using Unity;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DalveDor.Tests
+{
+    /// <summary>
+    /// The program as Global.asax joins it (Bootstrapper's container, a fresh database from the shipped
+    /// schema and seed), with requests run through MVC's own action invoker: filters, model binding from
+    /// the given fields, the action; the result is kept instead of rendered.
+    /// </summary>
+    public class Sitio
+    {
+        private static readonly object bloqueo = new object();
+
+        public Sitio()
+        {
+            lock (bloqueo)
+            {
+                var carpeta = Path.Combine(Path.GetTempPath(), "DalveDorTests");
+                Directory.CreateDirectory(carpeta);
+                AppDomain.CurrentDomain.SetData("DataDirectory", carpeta);
+                File.Delete(BaseDeDatos.RutaDelArchivo);
+                BaseDeDatos.CrearSiNoExiste();
+                if (Bootstrapper._UnityConteiner == null)
+                {
+                    // Under Mono, System.Web (a cookie is enough) swaps the configuration for the web one,
+                    // which outside a web host has no connection strings: EF reads them before that.
+                    new DalveDor.BackEnd.Security.DalveDor_db_security().Database.Connection.Dispose();
+                    new DalveDor.FrontEnd.WebCore.DalveDor_db_frontend_web().Database.Connection.Dispose();
+                    Bootstrapper.Initialise();
+                }
+            }
+        }
+
+        /// <summary>Runs Controller/accion with the session of token (or none) and form fields "name=value".</summary>
+        public Respuesta Pedir(string metodo, string controlador, string accion, string token, params string[] campos)
+        {
+            var form = new NameValueCollection();
+            foreach (var campo in campos)
+                form.Add(campo.Substring(0, campo.IndexOf('=')), campo.Substring(campo.IndexOf('=') + 1));
+
+            var contexto = new Contexto(metodo, "/" + controlador + "/" + accion, form, token);
+            var rutas = new RouteData();
+            rutas.Values["controller"] = controlador;
+            rutas.Values["action"] = accion;
+
+            var controller = (Controller)Bootstrapper._UnityConteiner.Resolve(
+                Type.GetType("DalveDor.FrontEnd.WebUI.Controllers." + controlador + "Controller, DalveDor.FrontEnd.WebUI"));
+            controller.ValueProvider = new NameValueCollectionValueProvider(form, CultureInfo.InvariantCulture);
+            var invocador = new Invocador();
+            controller.ActionInvoker = invocador;
+            controller.ControllerContext = new ControllerContext(new RequestContext(contexto, rutas), controller);
+
+            var respuesta = new Respuesta { Contexto = contexto, Controller = controller };
+            try
+            {
+                Assert.True(invocador.InvokeAction(controller.ControllerContext, accion), "no existe la acción " + accion);
+            }
+            catch (Exception ex)
+            {
+                respuesta.Error = ex;
+            }
+            respuesta.Resultado = invocador.Resultado;
+            return respuesta;
+        }
+
+        /// <summary>Signs in through Session/IniciarSesion and returns the token it sets.</summary>
+        public string IniciarSesion(string usuario, string password)
+        {
+            var r = Pedir("POST", "Session", "IniciarSesion", null, "nombreUsuario=" + usuario, "password=" + password);
+            Assert.Equal("0", (string)r.Json["message"]);
+            return r.Contexto.Response.Cookies["DALVEDORCOOKIE"].Values["CURRENTTOKENVALUE"];
+        }
+
+        public class Respuesta
+        {
+            public Contexto Contexto;
+            public Controller Controller;
+            public ActionResult Resultado;
+            public Exception Error;
+
+            public JObject Json
+            {
+                get
+                {
+                    if (Resultado == null)
+                        throw new Exception("La acción no dio resultado", Error);
+                    return JObject.FromObject(((JsonResult)Resultado).Data);
+                }
+            }
+
+            public string Redireccion
+            {
+                get { return Contexto.Response.RedirectLocation; }
+            }
+        }
+
+        private class Invocador : ControllerActionInvoker
+        {
+            public ActionResult Resultado;
+
+            protected override void InvokeActionResult(ControllerContext controllerContext, ActionResult actionResult)
+            {
+                Resultado = actionResult;
+            }
+        }
+
+        public class Contexto : HttpContextBase
+        {
+            private readonly Solicitud request;
+            private readonly Salida response = new Salida();
+            private readonly HttpApplication aplicacion = new HttpApplication();
+            private readonly System.Collections.Hashtable items = new System.Collections.Hashtable();
+
+            public Contexto(string metodo, string url, NameValueCollection form, string token)
+            {
+                request = new Solicitud(metodo, url, form);
+                if (token != null)
+                {
+                    var cookie = new HttpCookie("DALVEDORCOOKIE");
+                    cookie.Values["CURRENTTOKENVALUE"] = token;
+                    request.Cookies.Add(cookie);
+                }
+            }
+
+            public override HttpRequestBase Request { get { return request; } }
+            public override HttpResponseBase Response { get { return response; } }
+            public override HttpApplication ApplicationInstance { get { return aplicacion; } }
+            public override System.Collections.IDictionary Items { get { return items; } }
+            public override System.Security.Principal.IPrincipal User { get; set; }
+        }
+
+        public class Solicitud : HttpRequestBase
+        {
+            private readonly string metodo;
+            private readonly string url;
+            private readonly NameValueCollection form;
+            private readonly HttpCookieCollection cookies = new HttpCookieCollection();
+            private readonly NameValueCollection headers = new NameValueCollection();
+
+            public Solicitud(string metodo, string url, NameValueCollection form)
+            {
+                this.metodo = metodo;
+                this.url = url;
+                this.form = form;
+            }
+
+            public override string HttpMethod { get { return metodo; } }
+            public override string RawUrl { get { return url; } }
+            public override Uri Url { get { return new Uri("http://127.0.0.1:8080" + url); } }
+            public override string AppRelativeCurrentExecutionFilePath { get { return "~" + url; } }
+            public override string ApplicationPath { get { return "/"; } }
+            public override string PathInfo { get { return ""; } }
+            public override NameValueCollection Form { get { return form; } }
+            public override NameValueCollection QueryString { get { return new NameValueCollection(); } }
+            public override NameValueCollection Headers { get { return headers; } }
+            public override HttpCookieCollection Cookies { get { return cookies; } }
+            public override void ValidateInput() { }
+        }
+
+        public class Salida : HttpResponseBase
+        {
+            private readonly HttpCookieCollection cookies = new HttpCookieCollection();
+
+            public override HttpCookieCollection Cookies { get { return cookies; } }
+            public override string RedirectLocation { get; set; }
+            public override void Redirect(string url, bool endResponse) { RedirectLocation = url; }
+            public override void Redirect(string url) { RedirectLocation = url; }
+        }
+    }
+}
