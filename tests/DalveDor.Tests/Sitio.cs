@@ -28,7 +28,7 @@ namespace DalveDor.Tests
         {
             lock (bloqueo)
             {
-                var carpeta = Path.Combine(Path.GetTempPath(), "DalveDorTests");
+                var carpeta = Path.Combine(Path.GetTempPath(), "DalveDorTests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
                 Directory.CreateDirectory(carpeta);
                 AppDomain.CurrentDomain.SetData("DataDirectory", carpeta);
                 File.Delete(BaseDeDatos.RutaDelArchivo);
