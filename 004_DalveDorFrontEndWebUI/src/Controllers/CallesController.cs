@@ -115,7 +115,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 // catch path sees the same setting.
                 this.GenerarLayout = false;
                 _srvGeneral.ModificarCalle(modelo.CalleModelo, CurrentToken);
-                var objViewModel = new { errorCode = "0", errorMessage = "El calle ha sido creado exitósamente", calleId = modelo.CalleModelo.id.ToString() };
+                var objViewModel = new { errorCode = "0", errorMessage = "La calle ha sido modificada exitósamente", calleId = modelo.CalleModelo.id.ToString() };
                 return Json(objViewModel, JsonRequestBehavior.AllowGet);
             }
             catch (Exception ex)

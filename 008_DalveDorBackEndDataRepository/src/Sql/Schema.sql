@@ -102,3 +102,40 @@ CREATE TABLE ValoresTablasSatelites (
     descripcion TEXT,
     UNIQUE (tablaSatelites_id, valor_ids)
 );
+
+-- W4 streets, W5 neighbourhoods, W7 lookup-table values (and the cities they refer to)
+CREATE TABLE Ciudades (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    nombreCiudad TEXT NOT NULL,
+    provincia_ids INTEGER NULL,
+    codigoPostal TEXT NULL,
+    codigoExterno INTEGER NULL
+);
+
+CREATE TABLE Calles (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    codigoExterno INTEGER NULL,
+    nombreCalle TEXT NOT NULL,
+    ciudad_id INTEGER NULL REFERENCES Ciudades(id)
+);
+
+CREATE TABLE Barrios (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    codigoExterno INTEGER NULL,
+    ciudad_id INTEGER NULL REFERENCES Ciudades(id),
+    nombreBarrio TEXT NOT NULL
+);
+
+-- The province of a city is the value provincia_ids of satellite table 40 (Provincias)
+CREATE VIEW VIEW_Calles AS
+SELECT c.id, c.codigoExterno, c.nombreCalle, c.ciudad_id, ci.nombreCiudad, ci.provincia_ids, p.valorTexto AS nombreProvincia
+FROM Calles c
+LEFT JOIN Ciudades ci ON ci.id = c.ciudad_id
+LEFT JOIN ValoresTablasSatelites p ON p.tablaSatelites_id = 40 AND p.valor_ids = ci.provincia_ids;
+
+CREATE VIEW VIEW_BarriosBuscar AS
+SELECT b.id, b.codigoExterno AS codigoExternoBarrio, b.nombreBarrio, ci.nombreCiudad, p.valorTexto AS nombreProvincia,
+       b.ciudad_id, ci.provincia_ids
+FROM Barrios b
+LEFT JOIN Ciudades ci ON ci.id = b.ciudad_id
+LEFT JOIN ValoresTablasSatelites p ON p.tablaSatelites_id = 40 AND p.valor_ids = ci.provincia_ids;
