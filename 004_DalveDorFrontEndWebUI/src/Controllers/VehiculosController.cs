@@ -73,7 +73,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
                 var resultados = new
                 {
-                    Estado = Constantes.ERROR_STATES.NO_ERROR,
+                    estado = Constantes.ERROR_STATES.NO_ERROR,
                     marcasDeVehiculos = marcasDeVehiculos,
                     estadosDiponibles = estadosDeVehiculos
                 };

@@ -102,3 +102,40 @@ CREATE TABLE ValoresTablasSatelites (
     descripcion TEXT,
     UNIQUE (tablaSatelites_id, valor_ids)
 );
+
+-- W6 cities, W8 vehicles, W10 configuration key/values
+CREATE TABLE Ciudades (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    nombreCiudad TEXT NOT NULL,
+    provincia_ids INTEGER NULL,
+    codigoPostal TEXT NULL,
+    codigoExterno INTEGER NULL
+);
+
+CREATE VIEW VIEW_Ciudades AS
+SELECT c.id, c.provincia_ids, c.nombreCiudad, c.codigoExterno, p.valorTexto AS provincia
+FROM Ciudades c LEFT JOIN ValoresTablasSatelites p ON p.tablaSatelites_id = 40 AND p.valor_ids = c.provincia_ids;
+
+CREATE TABLE Vehiculos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    nombreVehiculo TEXT NOT NULL,
+    estadoVehiculo_ids INTEGER NULL,
+    marcaVehiculo_ids INTEGER NULL,
+    añoVehiculo INTEGER NULL,
+    kilometrajeActual INTEGER NOT NULL DEFAULT 0,
+    kilosDeCarga DECIMAL NOT NULL DEFAULT 0,
+    activo BIT NOT NULL DEFAULT 1
+);
+
+CREATE VIEW VIEW_Vehiculos AS
+SELECT v.id, v.nombreVehiculo, v.estadoVehiculo_ids, e.valorTexto AS estadoVehiculo, v.marcaVehiculo_ids, m.valorTexto AS marcaVehiculo,
+       v.añoVehiculo, v.añoVehiculo AS anio, v.kilometrajeActual, v.kilosDeCarga, v.activo
+FROM Vehiculos v
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 920 AND e.valor_ids = v.estadoVehiculo_ids
+LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 910 AND m.valor_ids = v.marcaVehiculo_ids;
+
+CREATE TABLE Configuraciones (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    "key" TEXT NOT NULL UNIQUE,
+    "value" TEXT
+);
