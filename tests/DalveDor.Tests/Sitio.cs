@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
@@ -47,11 +48,18 @@ namespace DalveDor.Tests
         /// <summary>Runs Controller/accion with the session of token (or none) and form fields "name=value".</summary>
         public Respuesta Pedir(string metodo, string controlador, string accion, string token, params string[] campos)
         {
+            return Pedir(metodo, controlador, accion, token, new Dictionary<string, Archivo>(), campos);
+        }
+
+        /// <summary>As Pedir, with files sent as multipart fields (field name → file).</summary>
+        public Respuesta Pedir(string metodo, string controlador, string accion, string token, Dictionary<string, Archivo> archivos, params string[] campos)
+        {
             var form = new NameValueCollection();
             foreach (var campo in campos)
                 form.Add(campo.Substring(0, campo.IndexOf('=')), campo.Substring(campo.IndexOf('=') + 1));
 
             var contexto = new Contexto(metodo, "/" + controlador + "/" + accion, form, token);
+            ((Solicitud)contexto.Request).Archivos = archivos;
             var rutas = new RouteData();
             rutas.Values["controller"] = controlador;
             rutas.Values["action"] = accion;
@@ -140,6 +148,42 @@ namespace DalveDor.Tests
             public override HttpApplication ApplicationInstance { get { return aplicacion; } }
             public override System.Collections.IDictionary Items { get { return items; } }
             public override System.Security.Principal.IPrincipal User { get; set; }
+            public override HttpServerUtilityBase Server { get { return new Servidor(); } }
+        }
+
+        /// <summary>~/ is this test process's own folder, the database's.</summary>
+        public class Servidor : HttpServerUtilityBase
+        {
+            public override string MapPath(string path)
+            {
+                return Path.Combine((string)AppDomain.CurrentDomain.GetData("DataDirectory"), path.TrimStart('~', '/'));
+            }
+        }
+
+        public class Archivo : HttpPostedFileBase
+        {
+            private readonly string nombre;
+            private readonly byte[] contenido;
+
+            public Archivo(string nombre, byte[] contenido)
+            {
+                this.nombre = nombre;
+                this.contenido = contenido;
+            }
+
+            public override string FileName { get { return nombre; } }
+            public override int ContentLength { get { return contenido.Length; } }
+            public override Stream InputStream { get { return new MemoryStream(contenido); } }
+        }
+
+        private class ArchivosSubidos : HttpFileCollectionBase
+        {
+            private readonly Dictionary<string, Archivo> archivos;
+
+            public ArchivosSubidos(Dictionary<string, Archivo> archivos) { this.archivos = archivos; }
+
+            public override HttpPostedFileBase this[string name] { get { return archivos.TryGetValue(name, out var a) ? a : null; } }
+            public override System.Collections.IEnumerator GetEnumerator() { return archivos.Keys.GetEnumerator(); }
         }
 
         public class Solicitud : HttpRequestBase
@@ -167,6 +211,8 @@ namespace DalveDor.Tests
             public override NameValueCollection QueryString { get { return new NameValueCollection(); } }
             public override NameValueCollection Headers { get { return headers; } }
             public override HttpCookieCollection Cookies { get { return cookies; } }
+            public override HttpFileCollectionBase Files { get { return new ArchivosSubidos(Archivos); } }
+            public Dictionary<string, Archivo> Archivos = new Dictionary<string, Archivo>();
             public override void ValidateInput() { }
         }
 

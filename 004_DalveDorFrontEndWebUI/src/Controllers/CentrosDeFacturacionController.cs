@@ -33,8 +33,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         [TokenValidation("CENTROS_FACT")]
         public ActionResult Index()
         {
-            CodigoOpcionSeleccionada = "BACK_OFF_CIUDADES";
-            CodigosOpcionNavegacion = new string[] { "HOME", "BACKOFFICE", "BACK_OFF_CIUDADES" };
+            CodigoOpcionSeleccionada = "CENTROS_FACT";
+            CodigosOpcionNavegacion = new string[] { "HOME", "BACKOFFICE", "CENTROS_FACT" };
             return View();
         }
         #endregion

@@ -102,3 +102,71 @@ CREATE TABLE ValoresTablasSatelites (
     descripcion TEXT,
     UNIQUE (tablaSatelites_id, valor_ids)
 );
+
+-- W9 billing centres, W31 audit log
+CREATE TABLE CentrosDeFacturacion (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    razonSocial TEXT,
+    nombreDeFantasia TEXT,
+    fechaInicioActividades TEXT,
+    domicilio TEXT,
+    condicionIva TEXT,
+    cuit TEXT,
+    emailEmpresa TEXT,
+    sitioWebEmpresa TEXT,
+    telefonos TEXT,
+    nombreArchivoCertificado TEXT,
+    passwordCertificado TEXT,
+    tipoFacturacion_ids INTEGER NOT NULL,
+    puntoDeVenta TEXT,
+    entorno TEXT,
+    activo BIT NOT NULL DEFAULT 1,
+    archivoLogo TEXT,
+    ultimoFacturaA INTEGER NULL,
+    ultimoFacturaB INTEGER NULL,
+    ultimoFacturaC INTEGER NULL,
+    ultimaNotaDeCreditoA INTEGER NULL,
+    ultimaNotaDeCreditoB INTEGER NULL,
+    ultimaNotaDeCreditoC INTEGER NULL,
+    ultimaNotaDeDebitoA INTEGER NULL,
+    ultimaNotaDeDebitoB INTEGER NULL,
+    ultimaNotaDeDebitoC INTEGER NULL,
+    currentSign TEXT,
+    currentToken TEXT,
+    tokenSignExpiration DATETIME NULL,
+    codigoEmpresaRapipago INTEGER NOT NULL DEFAULT 0,
+    codigoEmpresaPagoMisCuentas INTEGER NOT NULL DEFAULT 0,
+    ingresosBrutos TEXT,
+    facturarTipoA BIT NOT NULL DEFAULT 0,
+    regimenAfiFacturapM BIT NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_CentrosDeFacturacion AS
+SELECT c.id, c.razonSocial, c.nombreDeFantasia, c.fechaInicioActividades, c.domicilio, c.condicionIva, c.cuit,
+       c.emailEmpresa, c.sitioWebEmpresa, c.telefonos, c.nombreArchivoCertificado, c.tipoFacturacion_ids,
+       v.valorTexto AS tipoDeFacturacion, c.passwordCertificado, c.puntoDeVenta, c.entorno, c.activo, c.archivoLogo,
+       c.ultimoFacturaA, c.ultimoFacturaB, c.ultimoFacturaC, c.ultimaNotaDeCreditoA, c.ultimaNotaDeCreditoB,
+       c.ultimaNotaDeCreditoC, c.ultimaNotaDeDebitoA, c.ultimaNotaDeDebitoB, c.ultimaNotaDeDebitoC,
+       c.codigoEmpresaRapipago, c.codigoEmpresaPagoMisCuentas, c.ingresosBrutos, c.facturarTipoA, c.regimenAfiFacturapM
+FROM CentrosDeFacturacion c
+LEFT JOIN ValoresTablasSatelites v ON v.tablaSatelites_id = 940 AND v.valor_ids = c.tipoFacturacion_ids;
+
+CREATE TABLE Logs (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    fechaHora DATETIME NOT NULL,
+    username TEXT,
+    mensaje TEXT,
+    tipoLog_ids INTEGER NOT NULL,
+    funcionalidad TEXT,
+    entidad TEXT,
+    entidadId INTEGER NULL
+);
+
+-- tipoLog names the TiposDeLogs value (005 BusinessEntities/TiposDeLogs.cs)
+CREATE VIEW VIEW_Logs AS
+SELECT l.id, l.fechaHora, l.username, l.mensaje, l.tipoLog_ids, l.funcionalidad, l.entidad, l.entidadId,
+       u.nombreApellido, u.id AS usuario_id,
+       CASE l.tipoLog_ids WHEN 1 THEN 'Creación' WHEN 2 THEN 'Modificación' WHEN 3 THEN 'Eliminación'
+                          WHEN 4 THEN 'Error' WHEN 5 THEN 'Denegación de acceso' WHEN 6 THEN 'Información' END AS tipoLog
+FROM Logs l
+LEFT JOIN Usuarios u ON u.userName = l.username;
