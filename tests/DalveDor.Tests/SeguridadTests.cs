@@ -56,7 +56,11 @@ namespace DalveDor.Tests
             var encontrados = sitio.Pedir("POST", "Usuarios", "ObtenerUsuarios", admin, "nombreApellido=pérez");
             Assert.Equal("jperez", (string)encontrados.Json["usuarios"].Single()["userName"]);
 
+            // A new role's user lands on Home with just Inicio; a page he lacks sends him there once
             var repartidor = sitio.IniciarSesion("jperez", "clave");
+            var inicio = sitio.Pedir("GET", "Home", "Index", repartidor);
+            Assert.IsType<ViewResult>(inicio.Resultado);
+            Assert.Equal(new[] { "HOME" }, ((MainMenu_Model)inicio.Controller.ViewBag.OpcionesMenu).OpcionesMenu.Select(x => x.Opcion.codigoOpcion));
             var sinPermiso = sitio.Pedir("GET", "Usuarios", "Index", repartidor);
             Assert.Equal("~/Home?meesage=No posee permisos para la acción solicitada", sinPermiso.Redireccion);
             Assert.NotNull(sinPermiso.Error);
@@ -75,16 +79,15 @@ namespace DalveDor.Tests
             var home = (int)grilla["opciones"].Single(x => (string)x["codigoOpcion"] == "HOME")["id"];
             Assert.Contains(grilla["roles"], x => (int)x["id"] == 70);
 
-            Assert.Equal(0, (int)sitio.Pedir("POST", "Security", "AsignarPermiso", admin, "opcionId=" + home, "rolId=70").Json["result"]);
             var repetido = sitio.Pedir("POST", "Security", "AsignarPermiso", admin, "opcionId=" + home, "rolId=70").Json;
             Assert.Equal(1, (int)repetido["result"]);
             Assert.Equal("El rol ya tiene asignada la opción seleccionada", (string)repetido["mensaje"]);
 
-            var ana = sitio.IniciarSesion("ana", "clave");
-            Assert.IsType<ViewResult>(sitio.Pedir("GET", "Home", "Index", ana).Resultado);
-
             Assert.Equal(0, (int)sitio.Pedir("POST", "Security", "QuitarPermiso", admin, "opcionId=" + home, "rolId=70").Json["result"]);
             Assert.Equal("~/Home?meesage=No posee permisos para la acción solicitada", sitio.Pedir("GET", "Home", "Index", sitio.IniciarSesion("ana", "clave")).Redireccion);
+
+            Assert.Equal(0, (int)sitio.Pedir("POST", "Security", "AsignarPermiso", admin, "opcionId=" + home, "rolId=70").Json["result"]);
+            Assert.IsType<ViewResult>(sitio.Pedir("GET", "Home", "Index", sitio.IniciarSesion("ana", "clave")).Resultado);
         }
 
         [Fact]

@@ -203,6 +203,10 @@ INSERT INTO OpcionesMenu (nivel, displayText, codigoOpcion, href, iconoCss, pare
 -- The super administrator role (10) holds every menu option
 INSERT INTO OpcionesMenuXRol (opcion_id, rol_id) SELECT id, 10 FROM OpcionesMenu ORDER BY id;
 
+-- Every data action is guarded by HOME, so every other role starts with it (Inicio) and is granted the rest
+INSERT INTO OpcionesMenuXRol (opcion_id, rol_id)
+SELECT o.id, r.id FROM OpcionesMenu o, Roles r WHERE o.codigoOpcion = 'HOME' AND r.id <> 10 ORDER BY r.id;
+
 -- Satellite tables: one row per BaseController.TABLA_* constant (id = the constant's value)
 INSERT INTO TablasSatelites (id, nombreTabla) VALUES
     (10, 'Actividades de clientes'),
