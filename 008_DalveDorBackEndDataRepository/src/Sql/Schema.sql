@@ -235,3 +235,141 @@ SELECT l.id, l.fechaHora, l.username, l.mensaje, l.tipoLog_ids, l.funcionalidad,
                           WHEN 4 THEN 'Error' WHEN 5 THEN 'Denegación de acceso' WHEN 6 THEN 'Información' END AS tipoLog
 FROM Logs l
 LEFT JOIN Usuarios u ON u.userName = l.username;
+
+-- Issue 9: articles, stock movements and dispensers
+-- VAT rates of the article and subscription forms; id = the AFIP code of the rate (005 Afip/Enums/AfipTiposDeIva)
+CREATE TABLE TiposDeIva (
+    id INTEGER PRIMARY KEY,
+    tipoDeIva TEXT NOT NULL,
+    porcentaje DECIMAL NOT NULL,
+    factor DECIMAL NOT NULL
+);
+
+CREATE TABLE Articulos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    codigoInterno TEXT,
+    rubro_ids INTEGER NOT NULL DEFAULT 0,
+    nombreArticulo TEXT NOT NULL,
+    unidad_ids INTEGER NOT NULL DEFAULT 0,
+    medidaUnidad DECIMAL NOT NULL DEFAULT 0,
+    cantidadXPack INTEGER NOT NULL DEFAULT 0,
+    tipoEnvase_ids INTEGER NOT NULL DEFAULT 0,
+    comisionFamilia DECIMAL NOT NULL DEFAULT 0,
+    comisionEmpresa DECIMAL NOT NULL DEFAULT 0,
+    tipoDeIva_consumidorFinal INTEGER NOT NULL DEFAULT 0,
+    tipoDeIva_facturaA INTEGER NOT NULL DEFAULT 0,
+    precioMaximo DECIMAL NOT NULL DEFAULT 0,
+    precioMinimo DECIMAL NOT NULL DEFAULT 0,
+    exportarAMovil BIT NOT NULL DEFAULT 0,
+    eliminado BIT NOT NULL DEFAULT 0,
+    controlableEnPlaya BIT NOT NULL DEFAULT 0,
+    pesoKilos DECIMAL NOT NULL DEFAULT 0,
+    rubroFiscal_ids INTEGER NOT NULL DEFAULT 0,
+    tipoArticulo_ids INTEGER NOT NULL DEFAULT 0,
+    marca_ids INTEGER NOT NULL DEFAULT 0,
+    modelo TEXT,
+    stockActual INTEGER NOT NULL DEFAULT 0,
+    stockMinimo INTEGER NOT NULL DEFAULT 0,
+    stockMaximo INTEGER NOT NULL DEFAULT 0,
+    esFrecuente BIT NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_Articulos AS
+SELECT a.id, a.codigoInterno, a.rubro_ids, a.nombreArticulo, a.unidad_ids, a.cantidadXPack, a.tipoEnvase_ids,
+       a.comisionFamilia, a.comisionEmpresa, a.precioMaximo, a.precioMinimo, r.valorTexto AS rubroArticulo,
+       e.valorTexto AS tipoEnvase, u.valorTexto AS unidadArticulo, a.medidaUnidad, a.exportarAMovil,
+       ia.porcentaje AS porcIVAFacA, ia.factor AS factIVAFacA, ic.porcentaje AS porcIVAConsF, ic.factor AS factIVAConsF,
+       a.controlableEnPlaya, a.eliminado, a.tipoDeIva_consumidorFinal, a.tipoDeIva_facturaA, a.pesoKilos, a.rubroFiscal_ids,
+       a.tipoArticulo_ids, a.modelo, a.marca_ids, a.stockActual, a.stockMinimo, a.stockMaximo, rf.valorTexto AS rubroFiscal,
+       t.valorTexto AS tipoArticulo, m.valorTexto AS marcaArticulo, a.esFrecuente
+FROM Articulos a
+LEFT JOIN ValoresTablasSatelites r ON r.tablaSatelites_id = 100 AND r.valor_ids = a.rubro_ids
+LEFT JOIN ValoresTablasSatelites u ON u.tablaSatelites_id = 110 AND u.valor_ids = a.unidad_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 120 AND e.valor_ids = a.tipoEnvase_ids
+LEFT JOIN ValoresTablasSatelites rf ON rf.tablaSatelites_id = 800 AND rf.valor_ids = a.rubroFiscal_ids
+LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 830 AND m.valor_ids = a.marca_ids
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 840 AND t.valor_ids = a.tipoArticulo_ids
+LEFT JOIN TiposDeIva ia ON ia.id = a.tipoDeIva_facturaA
+LEFT JOIN TiposDeIva ic ON ic.id = a.tipoDeIva_consumidorFinal;
+
+-- The article pickers: articles not deleted, "code - name"
+CREATE VIEW VIEW_ArticulosResumen AS
+SELECT a.id, CASE WHEN IFNULL(a.codigoInterno, '') = '' THEN a.nombreArticulo ELSE a.codigoInterno || ' - ' || a.nombreArticulo END AS articulo
+FROM Articulos a WHERE a.eliminado = 0;
+
+-- stockActual: the article's stock after the movement
+CREATE TABLE MovimientosDeStockDeArticulos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidad INTEGER NOT NULL,
+    costo DECIMAL NULL,
+    fecha DATETIME NOT NULL,
+    usuario_id INTEGER NULL,
+    comentarios TEXT,
+    proveedorId INTEGER NULL,
+    stockActual INTEGER NOT NULL,
+    motivoMovimiento_ids INTEGER NOT NULL,
+    entidadRelacionada_ids INTEGER NULL,
+    idEntidadRelacionada INTEGER NULL
+);
+
+CREATE VIEW VIEW_MovimientosDeStockDeArticulos AS
+SELECT mv.id, mv.articulo_id, mv.cantidad, mv.costo, mv.fecha, mv.usuario_id, mv.comentarios, mv.proveedorId, mv.stockActual,
+       mv.motivoMovimiento_ids, mv.entidadRelacionada_ids, mv.idEntidadRelacionada, a.codigoInterno, a.nombreArticulo,
+       us.nombreApellido AS usuario, en.valorTexto AS entidadRelacionada, mo.valorTexto AS motivoMovimiento
+FROM MovimientosDeStockDeArticulos mv
+JOIN Articulos a ON a.id = mv.articulo_id
+LEFT JOIN Usuarios us ON us.id = mv.usuario_id
+LEFT JOIN ValoresTablasSatelites mo ON mo.tablaSatelites_id = 880 AND mo.valor_ids = mv.motivoMovimiento_ids
+LEFT JOIN ValoresTablasSatelites en ON en.tablaSatelites_id = 890 AND en.valor_ids = mv.entidadRelacionada_ids;
+
+-- codigoCarcaDispenser_ids: value of table 140; marcaDispenser: a brand typed in, shown when no code is chosen
+CREATE TABLE Dispensers (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    numeroInterno TEXT NOT NULL,
+    numeroSerie TEXT,
+    tipoDispenser_ids INTEGER NOT NULL DEFAULT 0,
+    codigoCarcaDispenser_ids INTEGER NOT NULL DEFAULT 0,
+    marcaDispenser TEXT,
+    tipoContratoActual_ids INTEGER NOT NULL DEFAULT 0,
+    clienteActual_id INTEGER NULL,
+    observaciones TEXT,
+    estadoDispenserActual_ids INTEGER NOT NULL DEFAULT 0,
+    eliminado BIT NOT NULL DEFAULT 0,
+    abono_id INTEGER NULL,
+    clienteLocacion_id INTEGER NULL,
+    clienteFactura_id INTEGER NULL,
+    ubicacionActual_ids INTEGER NOT NULL DEFAULT 0,
+    condicionActual_ids INTEGER NOT NULL DEFAULT 0,
+    fechaDeNuevo DATETIME NULL,
+    fechaDeCompra DATETIME NULL,
+    fechaUltimaReparacion DATETIME NULL,
+    fechaUltimaRestauracion DATETIME NULL,
+    fechaInstalacionCliente DATETIME NULL,
+    fechaUltimaSanitización DATETIME NULL,
+    mesesEntreSanitizaciones INTEGER NOT NULL DEFAULT 0,
+    sanitizacionPorCliente BIT NOT NULL DEFAULT 0,
+    diasEntreSanitizacionesPorCliente INTEGER NULL,
+    fechaProximaSanitizacion DATETIME NULL,
+    color_ids INTEGER NOT NULL DEFAULT 0,
+    fechaUltimoCambioDeEstado DATETIME NULL
+);
+
+-- nombreCliente stays empty until the clients' table exists (the clients issue joins it here)
+CREATE VIEW VIEW_Dispensers AS
+SELECT d.id, d.numeroSerie, d.numeroInterno, d.tipoDispenser_ids, t.valorTexto AS tipoDispenser, d.codigoCarcaDispenser_ids AS codigoMarca,
+       NULL AS nombreCliente, d.clienteActual_id, d.estadoDispenserActual_ids, es.valorTexto AS estadoDispenser,
+       d.tipoContratoActual_ids, tc.valorTexto AS tipoContrato, d.abono_id, d.clienteLocacion_id, d.clienteFactura_id,
+       IFNULL(m.valorTexto, d.marcaDispenser) AS marcaDispenser, ub.valorTexto AS ubicacionActual, d.ubicacionActual_ids,
+       co.valorTexto AS condicionActual, d.condicionActual_ids, d.fechaDeNuevo, d.fechaDeCompra, d.fechaUltimaReparacion,
+       d.fechaUltimaRestauracion, d.fechaInstalacionCliente, d.fechaUltimaSanitización, d.mesesEntreSanitizaciones,
+       d.sanitizacionPorCliente, d.diasEntreSanitizacionesPorCliente, d.fechaProximaSanitizacion, cl.valorTexto AS color,
+       d.color_ids, d.fechaUltimoCambioDeEstado, d.eliminado
+FROM Dispensers d
+LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 140 AND m.valor_ids = d.codigoCarcaDispenser_ids
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 150 AND t.valor_ids = d.tipoDispenser_ids
+LEFT JOIN ValoresTablasSatelites tc ON tc.tablaSatelites_id = 160 AND tc.valor_ids = d.tipoContratoActual_ids
+LEFT JOIN ValoresTablasSatelites es ON es.tablaSatelites_id = 170 AND es.valor_ids = d.estadoDispenserActual_ids
+LEFT JOIN ValoresTablasSatelites ub ON ub.tablaSatelites_id = 560 AND ub.valor_ids = d.ubicacionActual_ids
+LEFT JOIN ValoresTablasSatelites co ON co.tablaSatelites_id = 570 AND co.valor_ids = d.condicionActual_ids
+LEFT JOIN ValoresTablasSatelites cl ON cl.tablaSatelites_id = 740 AND cl.valor_ids = d.color_ids;

@@ -498,3 +498,11 @@ INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VA
     (940, 1, 'AFIP electrónico'),
     (940, 2, 'AFIP papel'),
     (940, 3, 'Resumen de cuenta');
+
+-- Issue 9: articles, stock movements and dispensers
+-- VAT rates (no screen creates them); id = the AFIP code of the rate (AfipTiposDeIva), factor = porcentaje / 100
+INSERT INTO TiposDeIva (id, tipoDeIva, porcentaje, factor) VALUES
+    (3, 'IVA 0%', 0, 0),
+    (4, 'IVA 10,5%', 10.5, 0.105),
+    (5, 'IVA 21%', 21, 0.21),
+    (6, 'IVA 27%', 27, 0.27);
