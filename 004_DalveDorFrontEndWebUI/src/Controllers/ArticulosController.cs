@@ -148,7 +148,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 var resultado = new
                 {
                     Resultado = "0",
-                    Mensaje = "El Artículo ha sido creado exitósamente",
+                    Mensaje = "El Artículo ha sido modificado exitósamente",
                     Articulo_id = modelo.ArticuloModelo.id.ToString()
                 };
                 return Json(resultado, JsonRequestBehavior.AllowGet);

@@ -136,7 +136,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 GenerarLayout = false;
                 _srvDispenser.ModificarDispenser(modelo.DispenserModelo, CurrentToken);
 
-                var result = new { exito = "0", mensaje = "El Dispenser ha sido creado exitósamente", dispenser_id = modelo.DispenserModelo.id.ToString() };
+                var result = new { exito = "0", mensaje = "El Dispenser ha sido modificado exitósamente", dispenser_id = modelo.DispenserModelo.id.ToString() };
                 return Json(result, JsonRequestBehavior.AllowGet);
             }
             catch (Exception ex)

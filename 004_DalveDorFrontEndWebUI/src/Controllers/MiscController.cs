@@ -86,11 +86,11 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                     switch (entidad.ToUpper())
                     {
                         case "CLIENTES":
-                            modelo.URL_Redirect = string.Format("/Clientes/Edit/{0}", modelo.IdEntidad);
+                            modelo.URL_Redirect = string.Format("/Clientes/EditCliente/{0}", modelo.IdEntidad);
                             break;
 
                         case "ARTÍCULOS":
-                            modelo.URL_Redirect = string.Format("/Articulos/Edit/{0}", modelo.IdEntidad);
+                            modelo.URL_Redirect = string.Format("/Articulos/EditArticulo/{0}", modelo.IdEntidad);
                             break;
                     }
                 }

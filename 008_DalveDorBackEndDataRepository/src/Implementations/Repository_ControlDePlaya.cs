@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Dapper;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.DTOs;
 
@@ -39,7 +41,10 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_Articulos_DTO> ObtenerArticulosControlables()
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_Articulos_DTO>("SELECT * FROM VIEW_Articulos WHERE controlableEnPlaya = 1 AND eliminado = 0 ORDER BY nombreArticulo").ToList();
+            }
         }
 
         public ControlesDePlaya_DTO ObtenerControlDePlaya(long id)

@@ -239,12 +239,35 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<TiposDeIvaDTO> ObtenerTiposDeIva()
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<TiposDeIvaDTO>("SELECT id, tipoDeIva, porcentaje, factor FROM TiposDeIva ORDER BY porcentaje").ToList();
+            }
         }
 
+        /// <summary>
+        /// The global search: the first entity of the kind named (as the search box names it) whose name holds the text;
+        /// IdEntidad "0" when none does. Misc/BuscarGeneral builds the URL.
+        /// </summary>
         public ResultadoBusquedaDTO BuscarEntidad(string entidad, string valorBuscado)
         {
-            throw new NotImplementedException();
+            var texto = (valorBuscado ?? "").Trim();
+            ResultadoBusquedaDTO resultado = null;
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                switch ((entidad ?? "").Trim().ToUpper())
+                {
+                    case "ARTÍCULOS":
+                        resultado = conexion.QueryFirstOrDefault<ResultadoBusquedaDTO>(
+                            "SELECT CAST(id AS TEXT) AS IdEntidad, nombreArticulo AS TextoEntidad FROM Articulos " +
+                            "WHERE eliminado = 0 AND (nombreArticulo LIKE '%' || @texto || '%' OR codigoInterno = @texto) " +
+                            "ORDER BY nombreArticulo = @texto DESC, nombreArticulo", new { texto });
+                        break;
+                }
+            }
+            resultado = resultado ?? new ResultadoBusquedaDTO { IdEntidad = "0" };
+            resultado.TextoBuscado = valorBuscado;
+            return resultado;
         }
 
         private static void ValidarValor(ValoresTablasSateliteDTO item)
