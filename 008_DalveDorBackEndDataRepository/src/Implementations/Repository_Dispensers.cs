@@ -174,17 +174,20 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
-        // The edit form has no state, location or condition (the technical service changes them), and the client,
-        // plan and installation date are changed by the assignments: none of them is changed here.
+        // The state, location, condition and service dates are changed by the technical service, and the client, plan
+        // and installation date by the assignments: none of them is changed here (the edit form has none of them).
         public void Update_Dispenser(DispenserDTO dispenser)
         {
             ValidarDispenser(dispenser);
             using (var conexion = BaseDeDatos.AbrirConexion())
             {
                 ValidarNumeroInternoRepetido(conexion, dispenser);
-                var asignaciones = string.Join(", ", COLUMNAS.Split(new[] { ", " }, StringSplitOptions.None)
-                    .Where(c => !c.StartsWith("estado") && !c.StartsWith("ubicacion") && !c.StartsWith("condicion")).Select(c => c + " = @" + c));
-                if (conexion.Execute("UPDATE Dispensers SET " + asignaciones + " WHERE id = @id AND eliminado = 0", dispenser) == 0)
+                if (conexion.Execute(
+                    "UPDATE Dispensers SET numeroInterno = @numeroInterno, numeroSerie = @numeroSerie, tipoDispenser_ids = @tipoDispenser_ids, " +
+                    "codigoCarcaDispenser_ids = @codigoCarcaDispenser_ids, marcaDispenser = @marcaDispenser, tipoContratoActual_ids = @tipoContratoActual_ids, " +
+                    "observaciones = @observaciones, fechaDeNuevo = @fechaDeNuevo, fechaDeCompra = @fechaDeCompra, mesesEntreSanitizaciones = @mesesEntreSanitizaciones, " +
+                    "sanitizacionPorCliente = @sanitizacionPorCliente, diasEntreSanitizacionesPorCliente = @diasEntreSanitizacionesPorCliente, color_ids = @color_ids " +
+                    "WHERE id = @id AND eliminado = 0", dispenser) == 0)
                     throw new Exception("No existe el dispenser " + dispenser.id);
             }
         }
