@@ -235,3 +235,101 @@ SELECT l.id, l.fechaHora, l.username, l.mensaje, l.tipoLog_ids, l.funcionalidad,
                           WHEN 4 THEN 'Error' WHEN 5 THEN 'Denegación de acceso' WHEN 6 THEN 'Información' END AS tipoLog
 FROM Logs l
 LEFT JOIN Usuarios u ON u.userName = l.username;
+
+-- Issue 10: routes (job 18), handheld devices and their positions (W11), paper voucher ranges (W25)
+-- Devices: the last position is copied onto the device by InformarUbicacion; states are values of table 680
+CREATE TABLE Moviles (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    descripcion TEXT NOT NULL,
+    numeroTelefono TEXT NULL,
+    codigoIdentificacionDeMovil TEXT NULL,
+    activo BIT NOT NULL DEFAULT 1,
+    ultimaUbicacionLatitud TEXT NULL,
+    ultimaUbicacionLongitud TEXT NULL,
+    ultimaUbicacionFechaHora DATETIME NULL,
+    ultimaUbicacionEstado_ids INTEGER NULL,
+    repartidor_id INTEGER NULL REFERENCES Usuarios(id)
+);
+
+CREATE VIEW VIEW_Moviles AS
+SELECT m.id, m.descripcion, m.numeroTelefono, m.activo, m.ultimaUbicacionLatitud, m.ultimaUbicacionLongitud,
+       m.ultimaUbicacionFechaHora, m.ultimaUbicacionEstado_ids, e.valorTexto AS estadoMovil, m.repartidor_id
+FROM Moviles m
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 680 AND e.valor_ids = m.ultimaUbicacionEstado_ids;
+
+-- Routes: a route is deactivated, not deleted (clients and route sheets keep its id)
+CREATE TABLE Repartos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    nombreReparto TEXT NOT NULL,
+    codigoReparto TEXT NOT NULL,
+    repartidor_id INTEGER NOT NULL REFERENCES Usuarios(id),
+    movil_id INTEGER NULL REFERENCES Moviles(id),
+    vehiculoPredeterminado_id INTEGER NULL REFERENCES Vehiculos(id),
+    factorVentas DECIMAL NOT NULL DEFAULT 0,
+    activo BIT NOT NULL DEFAULT 1
+);
+
+-- The daily client counts (cantidadLunes..cantidadDomingo) stay null here: the clients of a route come with issue 11
+CREATE VIEW VIEW_Repartos AS
+SELECT r.id, r.repartidor_id, r.nombreReparto, u.nombreApellido, u.userName,
+       NULL AS cantidadLunes, NULL AS cantidadMartes, NULL AS cantidadMiercoles, NULL AS cantidadJueves,
+       NULL AS cantidadViernes, NULL AS cantidadSabado, NULL AS cantidadDomingo,
+       r.codigoReparto, r.movil_id, r.vehiculoPredeterminado_id, v.nombreVehiculo, m.numeroTelefono, m.descripcion AS descripcionMovil
+FROM Repartos r
+LEFT JOIN Usuarios u ON u.id = r.repartidor_id
+LEFT JOIN Vehiculos v ON v.id = r.vehiculoPredeterminado_id
+LEFT JOIN Moviles m ON m.id = r.movil_id
+WHERE r.activo = 1;
+
+-- Positions posted by a device; hojaDeRuta_id is the route sheet it was working, when any
+CREATE TABLE UbicacionesMoviles (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    longitud TEXT,
+    latitud TEXT,
+    fechaHora DATETIME NOT NULL,
+    movilId INTEGER NOT NULL REFERENCES Moviles(id),
+    repartidor_id INTEGER NOT NULL DEFAULT 0,
+    reparto_id INTEGER NULL,
+    hojaDeRuta_id INTEGER NULL,
+    estadoMovil_ids INTEGER NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_UbicacionesDeMoviles AS
+SELECT p.id, p.longitud, p.latitud, p.fechaHora, p.movilId, p.repartidor_id, p.reparto_id, p.hojaDeRuta_id, p.estadoMovil_ids,
+       m.descripcion AS descripcionDeMovil, m.numeroTelefono, m.activo, e.valorTexto AS estadoDeMovil, r.nombreReparto,
+       u.nombreApellido AS repartidor
+FROM UbicacionesMoviles p
+JOIN Moviles m ON m.id = p.movilId
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 680 AND e.valor_ids = p.estadoMovil_ids
+LEFT JOIN Repartos r ON r.id = p.reparto_id
+LEFT JOIN Usuarios u ON u.id = p.repartidor_id;
+
+-- Paper voucher ranges of a route: the type is a value of table 850; a number used by a document is a row of
+-- SecuenciaDeComprobantesFisicos, so the free numbers of a range are those from desde to hasta with no row
+CREATE TABLE RangosDeComprobantesFisicos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    tipoDeComprobanteFisico_ids INTEGER NOT NULL,
+    prefijo INTEGER NOT NULL,
+    desde INTEGER NOT NULL,
+    hasta INTEGER NOT NULL,
+    fechaDeAlta DATETIME NOT NULL,
+    reparto_id INTEGER NULL REFERENCES Repartos(id),
+    fechaDeAsignacion DATETIME NULL,
+    usuarioAsigna_id INTEGER NULL,
+    activo BIT NOT NULL DEFAULT 1
+);
+
+CREATE TABLE SecuenciaDeComprobantesFisicos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    rango_id INTEGER NULL REFERENCES RangosDeComprobantesFisicos(id),
+    numero INTEGER NOT NULL,
+    idEntidad INTEGER NULL,
+    tipoEntidadId INTEGER NULL
+);
+
+CREATE VIEW VIEW_RangosDeComprobantesFisicos AS
+SELECT g.id, g.tipoDeComprobanteFisico_ids, g.prefijo, g.desde, g.hasta, g.fechaDeAlta, g.reparto_id, g.fechaDeAsignacion,
+       g.usuarioAsigna_id, g.activo, r.nombreReparto, t.valorTexto AS tipoComprobanteFisico
+FROM RangosDeComprobantesFisicos g
+LEFT JOIN Repartos r ON r.id = g.reparto_id
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 850 AND t.valor_ids = g.tipoDeComprobanteFisico_ids;
