@@ -129,7 +129,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 DateTime fechaDesde_DT = Misc.GetStartDate(fechaDesde);
-                DateTime fechaHasta_DT = Misc.GetStartDate(fechaHasta);
+                DateTime fechaHasta_DT = Misc.GetEndtDate(fechaHasta);
 
                 List<VIEW_RangosDeComprobantesFisicos_DTO> rangos = _repCompFisicos.ObtenerRangos(fechaDesde_DT, fechaHasta_DT, repartoId, prefijo, nroComprobante, activo).OrderByDescending(x => x.fechaDeAlta).ToList();
 
@@ -266,7 +266,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             {
                 comprobantes = new List<View_ComprobantesFiscales_DTO>();
                 DateTime fechaDesde_DT = Misc.GetStartDate(fechaDesde);
-                DateTime fechaHasta_DT = Misc.GetStartDate(fechaHasta);
+                DateTime fechaHasta_DT = Misc.GetEndtDate(fechaHasta);
                 comprobantes = _repCompFisicos.ObtenerComprobantesFiscales(fechaDesde_DT, fechaHasta_DT, centroId, tipoComprobanteId, soloPendientes).OrderByDescending(x => x.fechaFactura).ToList();
 
                 return Json(new

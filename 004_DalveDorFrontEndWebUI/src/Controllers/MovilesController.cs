@@ -117,7 +117,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
                 var resultados = new
                 {
-                    Estado = Constantes.ERROR_STATES.NO_ERROR,
+                    estado = Constantes.ERROR_STATES.NO_ERROR,
                     repartidoresDisponibles = repartidoresDisponibles,
                     movil = movil,
                     estadosDiponibles = estadosDiponibles

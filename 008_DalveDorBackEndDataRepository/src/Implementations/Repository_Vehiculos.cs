@@ -43,7 +43,10 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<Vehiculo_DTO> ObtenerVehiculosActivos()
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<Vehiculo_DTO>("SELECT * FROM VIEW_Vehiculos WHERE activo = 1 ORDER BY nombreVehiculo").ToList();
+            }
         }
 
         public void Update_Vehiculo(Vehiculo_DTO vehiculo)
