@@ -22,10 +22,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         {
             using (var conexion = BaseDeDatos.AbrirConexion())
             {
-                var movil = conexion.QuerySingleOrDefault<MovilDTO>("SELECT * FROM Moviles WHERE id = @movilId AND activo = 1", new { movilId });
-                if (movil == null)
-                    throw new Exception("No existe el móvil " + movilId);
-                return movil;
+                // None for a new device: its page asks for the drivers and states with movilId 0.
+                return conexion.QuerySingleOrDefault<MovilDTO>("SELECT * FROM Moviles WHERE id = @movilId AND activo = 1", new { movilId });
             }
         }
 
@@ -54,6 +52,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     movil) == 0)
                     throw new Exception("No existe el móvil " + movil.id);
             }
+            movil.activo = true;
         }
 
         public void Delete_Movil(int movil_id)
