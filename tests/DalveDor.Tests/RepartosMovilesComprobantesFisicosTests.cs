@@ -110,6 +110,12 @@ namespace DalveDor.Tests
             var numeros = disponibles["secuencias"].Single()["disponibles"].Single()["numeros"];
             Assert.Equal(102, (long)numeros.First());
             Assert.Equal(99, numeros.Count());
+
+            // A billing centre's numbering starts at 0 for the types that have none
+            var centro = (int)sitio.Pedir("POST", "CentrosDeFacturacion", "Save", admin, "razonSocial=Aguas SA", "tipoFacturacion_ids=2", "activo=true").Json["CentroId"]["id"];
+            Assert.Equal(0, (int)sitio.Pedir("GET", "ComprobantesFisicos", "IniciarNumeracion", admin, "centroDeFacturacionId=" + centro).Json["resultCode"]);
+            Assert.Equal(0, (int)sitio.Pedir("GET", "CentrosDeFacturacion", "GetDataForIndex", admin, "pSoloActivos=true").Json["centros"].Single()["ultimoFacturaB"]);
+            Assert.Equal("No existe el centro de facturación 42", (string)sitio.Pedir("GET", "ComprobantesFisicos", "IniciarNumeracion", admin, "centroDeFacturacionId=42").Json["error"]);
         }
     }
 }

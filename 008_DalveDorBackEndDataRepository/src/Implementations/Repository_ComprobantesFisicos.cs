@@ -16,7 +16,18 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public void AsignarNumeracionInicialDeComprobantes(int centroDeFacturacionId)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                // A centre's numbering starts at 0 for each voucher type that has none yet; numbers already kept stay.
+                if (conexion.Execute(
+                    "UPDATE CentrosDeFacturacion SET ultimoFacturaA = IFNULL(ultimoFacturaA, 0), ultimoFacturaB = IFNULL(ultimoFacturaB, 0), " +
+                    "ultimoFacturaC = IFNULL(ultimoFacturaC, 0), ultimaNotaDeCreditoA = IFNULL(ultimaNotaDeCreditoA, 0), " +
+                    "ultimaNotaDeCreditoB = IFNULL(ultimaNotaDeCreditoB, 0), ultimaNotaDeCreditoC = IFNULL(ultimaNotaDeCreditoC, 0), " +
+                    "ultimaNotaDeDebitoA = IFNULL(ultimaNotaDeDebitoA, 0), ultimaNotaDeDebitoB = IFNULL(ultimaNotaDeDebitoB, 0), " +
+                    "ultimaNotaDeDebitoC = IFNULL(ultimaNotaDeDebitoC, 0) WHERE id = @centroDeFacturacionId",
+                    new { centroDeFacturacionId }) == 0)
+                    throw new Exception("No existe el centro de facturación " + centroDeFacturacionId);
+            }
         }
 
         public RangoDeComprobanteFisico_DTO CrearRangoDeComprobante(RangoDeComprobanteFisico_DTO rango)
