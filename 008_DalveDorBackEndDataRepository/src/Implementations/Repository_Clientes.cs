@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using Dapper;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
@@ -9,44 +11,137 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 {
     public class Repository_Clientes : IRepository_Clientes
     {
+        private const string COLUMNAS_DOMICILIO = "provincia_ids, ciudad_id, barrio_id, calle_id, codigoPostal, torre, piso, depto, manzana, lote, " +
+            "altitud, longitud, datoExtra1, datoExtra2, numeroPuerta, domicilioNoParametrizado";
+
+        private const string COLUMNAS_CONTACTO = "tipoContacto_ids, nombrePersona, sectorEmpresa, telefono, email, observaciones, contactoPrincipal, " +
+            "celular, sector_ids, caracteristicaCelular, porComprobantesFiscales, porCuentaCorriente";
+
+        private const string COLUMNAS_FACTURACION = "condicionIva_ids, tipoFactura_ids, tipoAbono_ids, cobrador_id, razonSocial, domicioFiscal, compensa, " +
+            "cuit, ingresosBrutos, facturacionAutomatica, conRemito, limiteFacturas, creditoPermitido, validaCredito, calificacionCrediticia_ids, " +
+            "dniPersona, facturarAbonoEnInicioCiclo, validarOrdenesDeCompra, modificacionMasivaDePrecios, generarResumenDeCuenta, centroFacturacion_id, formaDeCobro_ids";
+
         public ClienteDTO Create_Cliente(ClienteDTO cliente, int condicionIvaId, bool facturaActomatica)
         {
-            throw new NotImplementedException();
+            ValidarCliente(cliente);
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                if (cliente.fechaIngreso == DateTime.MinValue)
+                    cliente.fechaIngreso = DateTime.Now;
+                cliente.datosFacturacion_id = CrearDatosFacturacion(conexion, transaccion, cliente.nombreCliente, cliente.dniCliente, condicionIvaId, facturaActomatica);
+                cliente.id = (int)conexion.ExecuteScalar<long>(
+                    "INSERT INTO Clientes (nombreCliente, actividad_ids, tipoCliente_ids, fechaIngreso, estadoCliente_ids, promotor_id, reparto_id, datosFacturacion_id, " +
+                    "dniCliente, fechaNacimiento, clientePadre, zona_ids) VALUES (@nombreCliente, @actividad_ids, @tipoCliente_ids, @fechaIngreso, @estadoCliente_ids, " +
+                    "NULLIF(@promotor_id, 0), NULLIF(@reparto_id, 0), @datosFacturacion_id, @dniCliente, @fechaNacimiento, NULLIF(@clientePadre, 0), @zona_ids); SELECT last_insert_rowid();",
+                    cliente, transaccion);
+                GuardarDiasDeVisitas(conexion, transaccion, cliente.DiasDeVisitas, cliente.id);
+                transaccion.Commit();
+            }
+            return cliente;
         }
 
         public int CrearNuevoCliente(NuevoClienteDto cliente, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            if (cliente == null || string.IsNullOrWhiteSpace(cliente.nombre))
+                throw new Exception("El nombre del cliente es obligatorio");
+            var general = new Repository_General();
+            VIEW_BarriosDTO barrio = cliente.domicilio != null ? general.ObtenerViewBarrio(cliente.domicilio.barrioId) : null;
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                int? domicilio_id = null;
+                if (barrio != null)
+                {
+                    var d = cliente.domicilio;
+                    domicilio_id = (int)conexion.ExecuteScalar<long>(
+                        "INSERT INTO Domicilios (provincia_ids, ciudad_id, barrio_id, calle_id, codigoPostal, torre, piso, depto, manzana, lote, altitud, longitud, numeroPuerta, datoExtra1) " +
+                        "VALUES (@provincia_ids, @ciudad_id, @barrioId, NULLIF(@calleId, 0), @cp, @torre, @piso, @depto, @manzana, @lote, @latitud, @longitud, @puerta, @observaciones); SELECT last_insert_rowid();",
+                        new { barrio.provincia_ids, barrio.ciudad_id, d.barrioId, d.calleId, d.cp, d.torre, d.piso, d.depto, d.manzana, d.lote, d.latitud, d.longitud, puerta = d.puerta.ToString(), d.observaciones },
+                        transaccion);
+                }
+                var datosFacturacion_id = CrearDatosFacturacion(conexion, transaccion, cliente.nombre.Trim(), cliente.dniCuit, cliente.condicionIvaId, cliente.tipoDeClienteId == 2);
+                var id = (int)conexion.ExecuteScalar<long>(
+                    "INSERT INTO Clientes (nombreCliente, domicilio_id, actividad_ids, tipoCliente_ids, fechaIngreso, estadoCliente_ids, datosFacturacion_id, dniCliente) " +
+                    "VALUES (@nombre, @domicilio_id, @actividadId, @tipoDeClienteId, @fecha, @estado, @datosFacturacion_id, @dniCuit); SELECT last_insert_rowid();",
+                    new { nombre = cliente.nombre.Trim(), domicilio_id, cliente.actividadId, cliente.tipoDeClienteId, fecha = DateTime.Now, estado = (int)EstadosDeCliente.Activo, datosFacturacion_id, cliente.dniCuit },
+                    transaccion);
+                if (!string.IsNullOrWhiteSpace(cliente.telefono) || !string.IsNullOrWhiteSpace(cliente.email))
+                    conexion.Execute(
+                        "INSERT INTO DatosDeContactosDeCliente (nombrePersona, telefono, email, cliente_id, contactoPrincipal) VALUES (@nombre, @telefono, @email, @id, 1)",
+                        new { nombre = cliente.nombre.Trim(), cliente.telefono, cliente.email, id }, transaccion);
+                transaccion.Commit();
+                return id;
+            }
         }
 
         public void Update_Cliente(ClienteDTO cliente)
         {
-            throw new NotImplementedException();
+            ValidarCliente(cliente);
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                if (conexion.Execute(
+                    "UPDATE Clientes SET nombreCliente = @nombreCliente, actividad_ids = @actividad_ids, tipoCliente_ids = @tipoCliente_ids, estadoCliente_ids = @estadoCliente_ids, " +
+                    "promotor_id = NULLIF(@promotor_id, 0), reparto_id = NULLIF(@reparto_id, 0), dniCliente = @dniCliente, fechaNacimiento = @fechaNacimiento, zona_ids = @zona_ids " +
+                    "WHERE id = @id AND eliminado = 0", cliente, transaccion) == 0)
+                    throw new Exception("No existe el cliente " + cliente.id);
+                GuardarDiasDeVisitas(conexion, transaccion, cliente.DiasDeVisitas, cliente.id);
+                transaccion.Commit();
+            }
         }
 
         public void MarcarDatosCompletos(int cliente_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                if (conexion.Execute("UPDATE Clientes SET datosCompletos = 1 WHERE id = @cliente_id AND eliminado = 0", new { cliente_id }) == 0)
+                    throw new Exception("No existe el cliente " + cliente_id);
+            }
         }
 
         public void GuardarDiasDeVisitas(List<DiasDeVisitasXCliente_DTO> dias, int cliente_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                GuardarDiasDeVisitas(conexion, transaccion, dias, cliente_id);
+                transaccion.Commit();
+            }
         }
 
         public ClienteDTO Get_Cliente(int cliente_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var cliente = conexion.QuerySingleOrDefault<ClienteDTO>("SELECT * FROM Clientes WHERE id = @cliente_id AND eliminado = 0", new { cliente_id });
+                if (cliente == null)
+                    throw new Exception("No existe el cliente " + cliente_id);
+                cliente.DiasDeVisitas = conexion.Query<DiasDeVisitasXCliente_DTO>(
+                    "SELECT * FROM DiasDeVisitasXCliente WHERE cliente_id = @cliente_id ORDER BY dia_ids", new { cliente_id }).ToList();
+                return cliente;
+            }
         }
 
         public void EliminarCliente(int clienteId)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                if (conexion.Execute("UPDATE Clientes SET eliminado = 1 WHERE id = @clienteId AND eliminado = 0", new { clienteId }) == 0)
+                    throw new Exception("No existe el cliente " + clienteId);
+            }
         }
 
         public void CambiarDeEstadoACliente(int clienteId, EstadosDeCliente nuevoEstado, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                if (!Enum.IsDefined(typeof(EstadosDeCliente), nuevoEstado))
+                    throw new Exception("El estado " + (int)nuevoEstado + " no es un estado de cliente");
+                if (conexion.Execute("UPDATE Clientes SET estadoCliente_ids = @nuevoEstado WHERE id = @clienteId AND eliminado = 0",
+                    new { clienteId, nuevoEstado = (int)nuevoEstado }) == 0)
+                    throw new Exception("No existe el cliente " + clienteId);
+            }
         }
 
         public List<SaldoInicialCliente_DTO> ConfigurarSaldoInicialMasivo(List<SaldoInicialCliente_DTO> clientes, IRepository_ProcesoDeFacturacion repProcesoFacturacion, CurrentSession_DTO currentSession)
@@ -66,77 +161,181 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public DomicilioDTO AsignarDomicilio(DomicilioDTO domicilioDto, int cliente_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                domicilioDto.id = (int)conexion.ExecuteScalar<long>(
+                    "INSERT INTO Domicilios (" + COLUMNAS_DOMICILIO + ") VALUES (@" + COLUMNAS_DOMICILIO.Replace(", ", ", @") + "); SELECT last_insert_rowid();",
+                    domicilioDto, transaccion);
+                if (conexion.Execute("UPDATE Clientes SET domicilio_id = @id WHERE id = @cliente_id AND eliminado = 0", new { domicilioDto.id, cliente_id }, transaccion) == 0)
+                    throw new Exception("No existe el cliente " + cliente_id);
+                transaccion.Commit();
+            }
+            return domicilioDto;
         }
 
         public void EditarDomicilio(DomicilioDTO domicilioDto)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var asignaciones = string.Join(", ", COLUMNAS_DOMICILIO.Split(new[] { ", " }, StringSplitOptions.None).Select(c => c + " = @" + c));
+                if (conexion.Execute("UPDATE Domicilios SET " + asignaciones + " WHERE id = @id", domicilioDto) == 0)
+                    throw new Exception("No existe el domicilio " + domicilioDto.id);
+            }
         }
 
         public DomicilioDTO ObtenerDomicilio(int domicilio_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var domicilio = conexion.QuerySingleOrDefault<DomicilioDTO>("SELECT * FROM Domicilios WHERE id = @domicilio_id", new { domicilio_id });
+                if (domicilio == null)
+                    throw new Exception("No existe el domicilio " + domicilio_id);
+                return domicilio;
+            }
         }
 
         public DatosDeContactosDeCliente_DTO AgregarContacto(DatosDeContactosDeCliente_DTO item, int cliente_id)
         {
-            throw new NotImplementedException();
+            ValidarContacto(item);
+            item.cliente_id = cliente_id;
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                Get_Cliente(cliente_id);
+                item.id = conexion.ExecuteScalar<long>(
+                    "INSERT INTO DatosDeContactosDeCliente (" + COLUMNAS_CONTACTO + ", cliente_id) VALUES (@" + COLUMNAS_CONTACTO.Replace(", ", ", @") + ", @cliente_id); SELECT last_insert_rowid();",
+                    item);
+            }
+            return item;
         }
 
         public List<VIEW_DatosDeContactosDeClientes_DTO> ObtenerDatosDeContactos(int cliente_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_DatosDeContactosDeClientes_DTO>(
+                    "SELECT * FROM VIEW_DatosDeContactosDeClientes WHERE cliente_id = @cliente_id ORDER BY contactoPrincipal DESC, nombrePersona", new { cliente_id }).ToList();
+            }
         }
 
         public DatosDeContactosDeCliente_DTO ObtenerDatoDeContacto(long contacto_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var contacto = conexion.QuerySingleOrDefault<DatosDeContactosDeCliente_DTO>("SELECT * FROM DatosDeContactosDeCliente WHERE id = @contacto_id", new { contacto_id });
+                if (contacto == null)
+                    throw new Exception("No existe el contacto " + contacto_id);
+                return contacto;
+            }
         }
 
         public void ModificarContacto(DatosDeContactosDeCliente_DTO item)
         {
-            throw new NotImplementedException();
+            ValidarContacto(item);
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var asignaciones = string.Join(", ", COLUMNAS_CONTACTO.Split(new[] { ", " }, StringSplitOptions.None).Select(c => c + " = @" + c));
+                if (conexion.Execute("UPDATE DatosDeContactosDeCliente SET " + asignaciones + " WHERE id = @id", item) == 0)
+                    throw new Exception("No existe el contacto " + item.id);
+            }
         }
 
         public void EliminarContacto(long contacto_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                if (conexion.Execute("DELETE FROM DatosDeContactosDeCliente WHERE id = @contacto_id", new { contacto_id }) == 0)
+                    throw new Exception("No existe el contacto " + contacto_id);
+            }
         }
 
         public DatosFacturacion_DTO GuardarDatosFacturacion(DatosFacturacion_DTO item, int cliente_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                item.id = (int)conexion.ExecuteScalar<long>(
+                    "INSERT INTO DatosFacturacion (" + COLUMNAS_FACTURACION + ") VALUES (@" + COLUMNAS_FACTURACION.Replace(", ", ", @") + "); SELECT last_insert_rowid();",
+                    item, transaccion);
+                if (conexion.Execute("UPDATE Clientes SET datosFacturacion_id = @id WHERE id = @cliente_id AND eliminado = 0", new { item.id, cliente_id }, transaccion) == 0)
+                    throw new Exception("No existe el cliente " + cliente_id);
+                transaccion.Commit();
+            }
+            return item;
         }
 
         public void ModificarDatosFacturacion(DatosFacturacion_DTO item)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var asignaciones = string.Join(", ", COLUMNAS_FACTURACION.Split(new[] { ", " }, StringSplitOptions.None).Select(c => c + " = @" + c));
+                if (conexion.Execute("UPDATE DatosFacturacion SET " + asignaciones + " WHERE id = @id", item) == 0)
+                    throw new Exception("No existen los datos de facturación " + item.id);
+            }
         }
 
         public DatosFacturacion_DTO ObtenerDatosDeFacturacion(int datoFacturacion_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var datos = conexion.QuerySingleOrDefault<DatosFacturacion_DTO>("SELECT * FROM DatosFacturacion WHERE id = @datoFacturacion_id", new { datoFacturacion_id });
+                if (datos == null)
+                    throw new Exception("No existen los datos de facturación " + datoFacturacion_id);
+                return datos;
+            }
         }
 
         public List<CiclosDeFacturacionDTO> ObtenerCiclosDeFacturacion(int datoFacturacion_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<CiclosDeFacturacionDTO>(
+                    "SELECT id, datosFacturacion_id AS dactosFacturacion_id, diaInicio, diaFin, imputarAbonos, facturarAbonoEnInicio, facturarAbonoEnFin, 0 AS eliminado " +
+                    "FROM CiclosDeFacturacion WHERE datosFacturacion_id = @datoFacturacion_id ORDER BY diaInicio", new { datoFacturacion_id }).ToList();
+            }
         }
 
         public void GuardarCiclosFacturacion(List<CiclosDeFacturacionDTO> ciclosFacturacion, int datosFacturacion_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                if (conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM DatosFacturacion WHERE id = @datosFacturacion_id", new { datosFacturacion_id }, transaccion) == 0)
+                    throw new Exception("No existen los datos de facturación " + datosFacturacion_id);
+                conexion.Execute("DELETE FROM CiclosDeFacturacion WHERE datosFacturacion_id = @datosFacturacion_id", new { datosFacturacion_id }, transaccion);
+                foreach (var ciclo in ciclosFacturacion)
+                    conexion.Execute(
+                        "INSERT INTO CiclosDeFacturacion (datosFacturacion_id, diaInicio, diaFin, imputarAbonos, facturarAbonoEnInicio, facturarAbonoEnFin) " +
+                        "VALUES (@datosFacturacion_id, @diaInicio, @diaFin, @imputarAbonos, @facturarAbonoEnInicio, @facturarAbonoEnFin)",
+                        new { datosFacturacion_id, ciclo.diaInicio, ciclo.diaFin, ciclo.imputarAbonos, ciclo.facturarAbonoEnInicio, ciclo.facturarAbonoEnFin }, transaccion);
+                transaccion.Commit();
+            }
         }
 
         public void GuardarDiasFacturacion(List<DiasFacturacionCliente_DTO> diasFacturacion, int cliente_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                if ((diasFacturacion ?? new List<DiasFacturacionCliente_DTO>()).Any(x => x.dia < 1 || x.dia > 31))
+                    throw new Exception("Los días deben ser entre el 1 y el 31.");
+                conexion.Execute("DELETE FROM DiasFacturacionCliente WHERE cliente_id = @cliente_id", new { cliente_id }, transaccion);
+                foreach (var dia in diasFacturacion ?? new List<DiasFacturacionCliente_DTO>())
+                    conexion.Execute(
+                        "INSERT INTO DiasFacturacionCliente (cliente_id, dia, imputarAbonos, facturarAbonos, fechaUltimoProceso, esDiaInicio) " +
+                        "VALUES (@cliente_id, @dia, @imputarAbonos, @facturarAbonos, @fechaUltimoProceso, @esDiaInicio)",
+                        new { cliente_id, dia.dia, dia.imputarAbonos, dia.facturarAbonos, dia.fechaUltimoProceso, dia.esDiaInicio }, transaccion);
+                transaccion.Commit();
+            }
         }
 
         public List<DiasFacturacionCliente_DTO> ObtenerDiasDeFacturacionCliente(int cliente_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<DiasFacturacionCliente_DTO>(
+                    "SELECT * FROM DiasFacturacionCliente WHERE cliente_id = @cliente_id ORDER BY dia", new { cliente_id }).ToList();
+            }
         }
 
         public List<VIEW_DiasFacturacionClientes_DTO> BuscarDiasDeFacturacionClientes(DateTime fecha)
@@ -146,17 +345,45 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_Clientes_DTO> BuscarClientes(int? id, string datosCliente, string domicilio, int? tipo_id, int? estado_id, int? promotor_id, int? reparto_id, bool soloIncompletos, string telefono, int[] diasVisitas)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var dias = diasVisitas ?? new int[0];
+                return conexion.Query<VIEW_Clientes_DTO>(
+                    "SELECT * FROM VIEW_Clientes c WHERE eliminado = 0 AND (@id IS NULL OR cliente_id = @id) " +
+                    "AND (@datosCliente IS NULL OR nombreCliente LIKE @datosCliente OR dniCliente LIKE @datosCliente OR razonSocial LIKE @datosCliente OR cuit LIKE @datosCliente OR CAST(cliente_id AS TEXT) = @texto) " +
+                    "AND (@domicilio IS NULL OR domicilioCompleto LIKE @domicilio) " +
+                    "AND (@tipo_id IS NULL OR tipoCliente_ids = @tipo_id) AND (@estado_id IS NULL OR estadoCliente_ids = @estado_id) " +
+                    "AND (@promotor_id IS NULL OR promotor_id = @promotor_id) AND (@reparto_id IS NULL OR reparto_id = @reparto_id) " +
+                    "AND (@soloIncompletos = 0 OR datosCompletos = 0) " +
+                    "AND (@telefono IS NULL OR EXISTS (SELECT 1 FROM DatosDeContactosDeCliente dc WHERE dc.cliente_id = c.cliente_id AND (dc.telefono LIKE @telefono OR dc.celular LIKE @telefono))) " +
+                    "AND (@cantidadDias = 0 OR EXISTS (SELECT 1 FROM DiasDeVisitasXCliente v WHERE v.cliente_id = c.cliente_id AND v.dia_ids IN @dias)) " +
+                    "ORDER BY nombreCliente",
+                    new
+                    {
+                        id, datosCliente = Patron(datosCliente), texto = string.IsNullOrWhiteSpace(datosCliente) ? null : datosCliente.Trim(), domicilio = Patron(domicilio),
+                        tipo_id, estado_id, promotor_id, reparto_id, soloIncompletos, telefono = Patron(telefono), cantidadDias = dias.Length, dias
+                    }).ToList();
+            }
         }
 
         public VIEW_Clientes_DTO BuscarCliente(int id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var cliente = conexion.QuerySingleOrDefault<VIEW_Clientes_DTO>("SELECT * FROM VIEW_Clientes WHERE cliente_id = @id AND eliminado = 0", new { id });
+                if (cliente == null)
+                    throw new Exception("No existe el cliente " + id);
+                return cliente;
+            }
         }
 
         public List<VIEW_Clientes_DTO> ObtenerSucursales(int cliente_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_Clientes_DTO>(
+                    "SELECT * FROM VIEW_Clientes WHERE clientePadre = @cliente_id AND eliminado = 0 ORDER BY nombreCliente", new { cliente_id }).ToList();
+            }
         }
 
         public List<AbonosClienteDTO> ObtenerAbonosDeCliente(int cliente_id)
@@ -166,17 +393,33 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public ObtenerSaldosDelCliente_DTO ObtenerSaldosDeCliente(int cliente_id)
         {
-            throw new NotImplementedException();
+            // The balances are the sums of the client's account movements, which come with a later issue:
+            // until then both are zero.
+            var cliente = BuscarCliente(cliente_id);
+            return new ObtenerSaldosDelCliente_DTO { cliente_id = cliente.cliente_id, nombreCliente = cliente.nombreCliente };
         }
 
         public DetalleDeClienteDto ObtenerDetalleDeCliente(int clienteId, IRepository_AbonosClientes repAbonos)
         {
-            throw new NotImplementedException();
+            var cliente = BuscarCliente(clienteId);
+            var saldos = ObtenerSaldosDeCliente(clienteId);
+            // Subscriptions (abonos) and loans (comodatos) come with their own tables (issue 12).
+            return new DetalleDeClienteDto
+            {
+                id = cliente.cliente_id, nombreCliente = cliente.nombreCliente, reparto = cliente.nombreReparto,
+                domiclioCompleto = cliente.domicilioCompleto, disponibles = new List<string>(), comodatos = new List<string>(),
+                saldoFacturacion = saldos.saldoCuentaFacturacion, saldoConsumos = saldos.saldoCuentaConsumo
+            };
         }
 
         public List<VIEW_Clientes_DTO> ObtenerClientesPorIds(List<long> idsClientes, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_Clientes_DTO>(
+                    "SELECT * FROM VIEW_Clientes WHERE cliente_id IN @idsClientes AND eliminado = 0 ORDER BY nombreCliente",
+                    new { idsClientes = idsClientes ?? new List<long>() }).ToList();
+            }
         }
 
         public Dictionary<int, bool> ObtenerClientesConGeneracionDeResumenDeCuentaActivada(List<int> clientesIds)
@@ -186,7 +429,15 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public DatosClienteForPopover ObtenerDatosDeClienteParaPopover(int clienteId, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            BuscarCliente(clienteId);
+            return new DatosClienteForPopover
+            {
+                contactos = ObtenerDatosDeContactos(clienteId).Select(x => new ContactoDeCliente
+                {
+                    nombrePersona = x.nombrePersona, tipo = x.tipoContacto, telefonoFijo = x.telefono,
+                    telefonoCelular = x.celular, email = x.email, sector = x.sectorContacto
+                }).ToList()
+            };
         }
 
         public List<VIEW_PrecioDeClienteDTO> ObtenerPreciosDeCliente(int cliente_id)
@@ -212,6 +463,55 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         public void QuitarListaDePrecio(int cliente_id, IDbTransaction transaction)
         {
             throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// A new client's billing data, when an IVA condition is given: invoice A for a registered taxpayer (1),
+        /// otherwise B, with the defaults the billing screen offers.
+        /// </summary>
+        private static int? CrearDatosFacturacion(IDbConnection conexion, IDbTransaction transaccion, string razonSocial, string dni, int condicionIva_ids, bool facturacionAutomatica)
+        {
+            if (condicionIva_ids <= 0)
+                return null;
+            return (int)conexion.ExecuteScalar<long>(
+                "INSERT INTO DatosFacturacion (condicionIva_ids, tipoFactura_ids, razonSocial, dniPersona, facturacionAutomatica, limiteFacturas, creditoPermitido, validaCredito, modificacionMasivaDePrecios) " +
+                "VALUES (@condicionIva_ids, @tipoFactura_ids, @razonSocial, @dni, @facturacionAutomatica, 3, 100, 1, 1); SELECT last_insert_rowid();",
+                new { condicionIva_ids, tipoFactura_ids = condicionIva_ids == 1 ? 1 : 2, razonSocial, dni, facturacionAutomatica }, transaccion);
+        }
+
+        /// <summary>
+        /// Keeps the visit days given: the others are removed, a new one goes last in its day's visit order of the route.
+        /// </summary>
+        private static void GuardarDiasDeVisitas(IDbConnection conexion, IDbTransaction transaccion, List<DiasDeVisitasXCliente_DTO> dias, int cliente_id)
+        {
+            if (dias == null)
+                return;
+            var ids = dias.Select(x => x.dia_ids).ToList();
+            conexion.Execute("DELETE FROM DiasDeVisitasXCliente WHERE cliente_id = @cliente_id AND dia_ids NOT IN @ids", new { cliente_id, ids }, transaccion);
+            foreach (var dia_ids in ids)
+                conexion.Execute(
+                    "INSERT OR IGNORE INTO DiasDeVisitasXCliente (cliente_id, dia_ids, orden) SELECT @cliente_id, @dia_ids, IFNULL(MAX(v.orden), 0) + 1 " +
+                    "FROM DiasDeVisitasXCliente v JOIN Clientes c ON c.id = v.cliente_id WHERE v.dia_ids = @dia_ids " +
+                    "AND c.reparto_id IS (SELECT reparto_id FROM Clientes WHERE id = @cliente_id)",
+                    new { cliente_id, dia_ids }, transaccion);
+        }
+
+        private static void ValidarCliente(ClienteDTO cliente)
+        {
+            if (cliente == null || string.IsNullOrWhiteSpace(cliente.nombreCliente))
+                throw new Exception("El nombre del cliente es obligatorio");
+            cliente.nombreCliente = cliente.nombreCliente.Trim();
+        }
+
+        private static void ValidarContacto(DatosDeContactosDeCliente_DTO contacto)
+        {
+            if (contacto == null || string.IsNullOrWhiteSpace(contacto.nombrePersona))
+                throw new Exception("El nombre del contacto es obligatorio");
+        }
+
+        private static string Patron(string texto)
+        {
+            return string.IsNullOrWhiteSpace(texto) ? null : "%" + texto.Trim() + "%";
         }
     }
 }

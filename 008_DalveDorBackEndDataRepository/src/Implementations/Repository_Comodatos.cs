@@ -9,7 +9,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
     {
         public List<VIEW_ComodatosXCliente_DTO> ObtenerComodatosDeCliente(int cliente_id)
         {
-            throw new NotImplementedException();
+            // The client detail page lists the loans; they come with their table (issue 12), until then there are none.
+            return new List<VIEW_ComodatosXCliente_DTO>();
         }
 
         public ComodatosXCliente_DTO ObtenerComodato(long comodato_id)

@@ -98,12 +98,21 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public VIEW_BarriosDTO ObtenerViewBarrio(int barrio_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var barrio = conexion.QuerySingleOrDefault<VIEW_BarriosDTO>("SELECT * FROM VIEW_Barrios WHERE id = @barrio_id", new { barrio_id });
+                if (barrio == null)
+                    throw new Exception(barrio_id == 0 ? "Debe seleccionar un barrio" : "No existe el barrio " + barrio_id);
+                return barrio;
+            }
         }
 
         public List<VIEW_BarriosDTO> ObtenerBarrios()
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_BarriosDTO>("SELECT * FROM VIEW_Barrios ORDER BY barrioCiudadProvincia").ToList();
+            }
         }
 
         public List<VIEW_BarriosBuscar_DTO> BuscarBarrios(string barrio, int? ciudad_id)

@@ -62,7 +62,9 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         {
             using (var conexion = BaseDeDatos.AbrirConexion())
             {
-                return conexion.QueryFirstOrDefault<Usuario_DTO>(SELECT_USUARIO + " WHERE cliente_id = @cliente_id AND activo = 1", new { cliente_id });
+                // The client's web login, with its password as the client screen shows it; a client without one gets an empty user.
+                return conexion.QueryFirstOrDefault<Usuario_DTO>("SELECT id, nombreApellido, userName, password, email, activo FROM Usuarios WHERE cliente_id = @cliente_id AND activo = 1",
+                    new { cliente_id }) ?? new Usuario_DTO();
             }
         }
 

@@ -235,3 +235,157 @@ SELECT l.id, l.fechaHora, l.username, l.mensaje, l.tipoLog_ids, l.funcionalidad,
                           WHEN 4 THEN 'Error' WHEN 5 THEN 'Denegación de acceso' WHEN 6 THEN 'Información' END AS tipoLog
 FROM Logs l
 LEFT JOIN Usuarios u ON u.userName = l.username;
+
+-- Issue 11: clients, their address, visit days, contacts, billing data, billing cycles and billing days
+CREATE TABLE Domicilios (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    provincia_ids INTEGER NULL,
+    ciudad_id INTEGER NULL REFERENCES Ciudades(id),
+    barrio_id INTEGER NULL REFERENCES Barrios(id),
+    calle_id INTEGER NULL REFERENCES Calles(id),
+    codigoPostal TEXT, torre TEXT, piso TEXT, depto TEXT, manzana TEXT, lote TEXT,
+    altitud TEXT, longitud TEXT, datoExtra1 TEXT, datoExtra2 TEXT, numeroPuerta TEXT, domicilioNoParametrizado TEXT
+);
+
+CREATE TABLE DatosFacturacion (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    condicionIva_ids INTEGER NOT NULL,
+    tipoFactura_ids INTEGER NOT NULL,
+    tipoAbono_ids INTEGER NOT NULL DEFAULT 0,
+    cobrador_id INTEGER NOT NULL DEFAULT 0,
+    razonSocial TEXT,
+    domicioFiscal TEXT,
+    compensa BIT NOT NULL DEFAULT 0,
+    cuit TEXT,
+    ingresosBrutos TEXT,
+    facturacionAutomatica BIT NOT NULL DEFAULT 0,
+    conRemito BIT NOT NULL DEFAULT 0,
+    limiteFacturas INTEGER NOT NULL DEFAULT 0,
+    creditoPermitido DECIMAL NOT NULL DEFAULT 0,
+    validaCredito BIT NOT NULL DEFAULT 0,
+    calificacionCrediticia_ids INTEGER NOT NULL DEFAULT 0,
+    dniPersona TEXT,
+    facturarAbonoEnInicioCiclo BIT NOT NULL DEFAULT 0,
+    validarOrdenesDeCompra BIT NOT NULL DEFAULT 0,
+    modificacionMasivaDePrecios BIT NOT NULL DEFAULT 0,
+    generarResumenDeCuenta BIT NOT NULL DEFAULT 0,
+    centroFacturacion_id INTEGER NULL REFERENCES CentrosDeFacturacion(id),
+    formaDeCobro_ids INTEGER NOT NULL DEFAULT 0
+);
+
+-- A client is marked eliminado rather than deleted; clientePadre is the client this one is a branch of
+CREATE TABLE Clientes (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    nombreCliente TEXT NOT NULL,
+    domicilio_id INTEGER NULL REFERENCES Domicilios(id),
+    actividad_ids INTEGER NOT NULL DEFAULT 0,
+    tipoCliente_ids INTEGER NOT NULL DEFAULT 0,
+    fechaIngreso DATETIME NOT NULL,
+    estadoCliente_ids INTEGER NOT NULL DEFAULT 0,
+    promotor_id INTEGER NULL,
+    reparto_id INTEGER NULL,
+    datosFacturacion_id INTEGER NULL REFERENCES DatosFacturacion(id),
+    eliminado BIT NOT NULL DEFAULT 0,
+    dniCliente TEXT,
+    fechaNacimiento DATETIME NULL,
+    datosCompletos BIT NOT NULL DEFAULT 0,
+    clientePadre INTEGER NULL REFERENCES Clientes(id),
+    sistemaExterno_ids INTEGER NULL,
+    clienteIdSistemaExterno INTEGER NULL,
+    zona_ids INTEGER NOT NULL DEFAULT 0,
+    listaDePrecios_id INTEGER NULL
+);
+
+-- orden is the client's place in the visit order of its route on that day
+CREATE TABLE DiasDeVisitasXCliente (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    dia_ids INTEGER NOT NULL,
+    orden DECIMAL NOT NULL DEFAULT 0,
+    UNIQUE (cliente_id, dia_ids)
+);
+
+CREATE TABLE DatosDeContactosDeCliente (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    tipoContacto_ids INTEGER NOT NULL DEFAULT 0,
+    nombrePersona TEXT NOT NULL,
+    sectorEmpresa TEXT, telefono TEXT, email TEXT, observaciones TEXT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    contactoPrincipal BIT NOT NULL DEFAULT 0,
+    celular TEXT,
+    sector_ids INTEGER NULL,
+    caracteristicaCelular TEXT,
+    porComprobantesFiscales BIT NOT NULL DEFAULT 0,
+    porCuentaCorriente BIT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE CiclosDeFacturacion (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    datosFacturacion_id INTEGER NOT NULL REFERENCES DatosFacturacion(id),
+    diaInicio INTEGER NOT NULL,
+    diaFin INTEGER NOT NULL,
+    imputarAbonos BIT NOT NULL DEFAULT 0,
+    facturarAbonoEnInicio BIT NOT NULL DEFAULT 0,
+    facturarAbonoEnFin BIT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE DiasFacturacionCliente (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    dia INTEGER NOT NULL,
+    imputarAbonos BIT NOT NULL DEFAULT 0,
+    facturarAbonos BIT NOT NULL DEFAULT 0,
+    fechaUltimoProceso DATETIME NULL,
+    esDiaInicio BIT NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_Barrios AS
+SELECT b.id, b.codigoExterno, b.ciudad_id, ci.provincia_ids,
+       b.nombreBarrio || ', ' || IFNULL(ci.nombreCiudad, '') || IFNULL(', ' || p.valorTexto, '') AS barrioCiudadProvincia
+FROM Barrios b
+LEFT JOIN Ciudades ci ON ci.id = b.ciudad_id
+LEFT JOIN ValoresTablasSatelites p ON p.tablaSatelites_id = 40 AND p.valor_ids = ci.provincia_ids;
+
+-- The dates of last delivery, collection, containers and returns come with the movements (a later issue)
+CREATE VIEW VIEW_Clientes AS
+SELECT c.id AS cliente_id, c.nombreCliente, r.nombreReparto, pr.nombreApellido AS nombrePromotor,
+       c.actividad_ids, c.tipoCliente_ids, c.estadoCliente_ids, c.promotor_id, c.reparto_id, c.dniCliente,
+       p.valorTexto AS nombreProvincia, ci.nombreCiudad, b.nombreBarrio,
+       CASE WHEN d.id IS NULL THEN NULL ELSE TRIM(IFNULL(ca.nombreCalle, '') || ' ' || IFNULL(d.numeroPuerta, '')
+           || IFNULL(' piso ' || NULLIF(d.piso, ''), '') || IFNULL(' depto ' || NULLIF(d.depto, ''), '')
+           || IFNULL(', ' || b.nombreBarrio, '') || IFNULL(', ' || ci.nombreCiudad, '')) END AS domicilioCompleto,
+       d.provincia_ids, d.ciudad_id, d.barrio_id, d.calle_id, d.torre, d.piso, d.depto, d.manzana, d.lote, d.numeroPuerta,
+       ca.nombreCalle, ac.valorTexto AS actividadCliente, t.valorTexto AS tipoCliente, e.valorTexto AS estadoCliente,
+       c.datosCompletos, c.clientePadre, c.fechaNacimiento, c.fechaIngreso, d.codigoPostal, d.altitud, d.longitud,
+       NULL AS fechaUtlimaEntrega, NULL AS fechaUltimoCobroFactura, NULL AS fechaUltimoCobroConsumos,
+       NULL AS fechaUltimaEnvases, NULL AS fechaUltimaDevoluciones,
+       f.validarOrdenesDeCompra, f.validaCredito, f.creditoPermitido, f.limiteFacturas, f.facturacionAutomatica,
+       c.datosFacturacion_id, f.condicionIva_ids, f.tipoFactura_ids, f.cuit, f.dniPersona, f.ingresosBrutos,
+       f.domicioFiscal, f.razonSocial, 0 AS orden, c.eliminado
+FROM Clientes c
+LEFT JOIN Repartos r ON r.id = c.reparto_id
+LEFT JOIN Usuarios pr ON pr.id = c.promotor_id
+LEFT JOIN Domicilios d ON d.id = c.domicilio_id
+LEFT JOIN Calles ca ON ca.id = d.calle_id
+LEFT JOIN Barrios b ON b.id = d.barrio_id
+LEFT JOIN Ciudades ci ON ci.id = d.ciudad_id
+LEFT JOIN ValoresTablasSatelites p ON p.tablaSatelites_id = 40 AND p.valor_ids = d.provincia_ids
+LEFT JOIN ValoresTablasSatelites ac ON ac.tablaSatelites_id = 10 AND ac.valor_ids = c.actividad_ids
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 20 AND t.valor_ids = c.tipoCliente_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 30 AND e.valor_ids = c.estadoCliente_ids
+LEFT JOIN DatosFacturacion f ON f.id = c.datosFacturacion_id;
+
+CREATE VIEW VIEW_DatosDeContactosDeClientes AS
+SELECT dc.id, t.valorTexto AS tipoContacto, dc.tipoContacto_ids, dc.nombrePersona, dc.sectorEmpresa, dc.telefono, dc.email,
+       dc.observaciones, dc.cliente_id, dc.contactoPrincipal, dc.celular, dc.sector_ids, s.valorTexto AS sectorContacto
+FROM DatosDeContactosDeCliente dc
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 50 AND t.valor_ids = dc.tipoContacto_ids
+LEFT JOIN ValoresTablasSatelites s ON s.tablaSatelites_id = 350 AND s.valor_ids = dc.sector_ids;
+
+-- One row per client and visit day, on the client's route
+CREATE VIEW VIEW_ClientesXRepartos AS
+SELECT v.cliente_id, v.dia_ids, v.orden, c.nombreCliente, c.domicilioCompleto, c.reparto_id, c.tipoCliente, c.estadoCliente,
+       d.valorTexto AS dia, c.altitud, c.longitud, 0 AS haCambiado
+FROM DiasDeVisitasXCliente v
+JOIN VIEW_Clientes c ON c.cliente_id = v.cliente_id AND c.eliminado = 0
+LEFT JOIN ValoresTablasSatelites d ON d.tablaSatelites_id = 90 AND d.valor_ids = v.dia_ids;
