@@ -236,6 +236,144 @@ SELECT l.id, l.fechaHora, l.username, l.mensaje, l.tipoLog_ids, l.funcionalidad,
 FROM Logs l
 LEFT JOIN Usuarios u ON u.userName = l.username;
 
+-- Issue 9: articles, stock movements and dispensers
+-- VAT rates of the article and subscription forms; id = the AFIP code of the rate (005 Afip/Enums/AfipTiposDeIva)
+CREATE TABLE TiposDeIva (
+    id INTEGER PRIMARY KEY,
+    tipoDeIva TEXT NOT NULL,
+    porcentaje DECIMAL NOT NULL,
+    factor DECIMAL NOT NULL
+);
+
+CREATE TABLE Articulos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    codigoInterno TEXT,
+    rubro_ids INTEGER NOT NULL DEFAULT 0,
+    nombreArticulo TEXT NOT NULL,
+    unidad_ids INTEGER NOT NULL DEFAULT 0,
+    medidaUnidad DECIMAL NOT NULL DEFAULT 0,
+    cantidadXPack INTEGER NOT NULL DEFAULT 0,
+    tipoEnvase_ids INTEGER NOT NULL DEFAULT 0,
+    comisionFamilia DECIMAL NOT NULL DEFAULT 0,
+    comisionEmpresa DECIMAL NOT NULL DEFAULT 0,
+    tipoDeIva_consumidorFinal INTEGER NOT NULL DEFAULT 0,
+    tipoDeIva_facturaA INTEGER NOT NULL DEFAULT 0,
+    precioMaximo DECIMAL NOT NULL DEFAULT 0,
+    precioMinimo DECIMAL NOT NULL DEFAULT 0,
+    exportarAMovil BIT NOT NULL DEFAULT 0,
+    eliminado BIT NOT NULL DEFAULT 0,
+    controlableEnPlaya BIT NOT NULL DEFAULT 0,
+    pesoKilos DECIMAL NOT NULL DEFAULT 0,
+    rubroFiscal_ids INTEGER NOT NULL DEFAULT 0,
+    tipoArticulo_ids INTEGER NOT NULL DEFAULT 0,
+    marca_ids INTEGER NOT NULL DEFAULT 0,
+    modelo TEXT,
+    stockActual INTEGER NOT NULL DEFAULT 0,
+    stockMinimo INTEGER NOT NULL DEFAULT 0,
+    stockMaximo INTEGER NOT NULL DEFAULT 0,
+    esFrecuente BIT NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_Articulos AS
+SELECT a.id, a.codigoInterno, a.rubro_ids, a.nombreArticulo, a.unidad_ids, a.cantidadXPack, a.tipoEnvase_ids,
+       a.comisionFamilia, a.comisionEmpresa, a.precioMaximo, a.precioMinimo, r.valorTexto AS rubroArticulo,
+       e.valorTexto AS tipoEnvase, u.valorTexto AS unidadArticulo, a.medidaUnidad, a.exportarAMovil,
+       ia.porcentaje AS porcIVAFacA, ia.factor AS factIVAFacA, ic.porcentaje AS porcIVAConsF, ic.factor AS factIVAConsF,
+       a.controlableEnPlaya, a.eliminado, a.tipoDeIva_consumidorFinal, a.tipoDeIva_facturaA, a.pesoKilos, a.rubroFiscal_ids,
+       a.tipoArticulo_ids, a.modelo, a.marca_ids, a.stockActual, a.stockMinimo, a.stockMaximo, rf.valorTexto AS rubroFiscal,
+       t.valorTexto AS tipoArticulo, m.valorTexto AS marcaArticulo, a.esFrecuente
+FROM Articulos a
+LEFT JOIN ValoresTablasSatelites r ON r.tablaSatelites_id = 100 AND r.valor_ids = a.rubro_ids
+LEFT JOIN ValoresTablasSatelites u ON u.tablaSatelites_id = 110 AND u.valor_ids = a.unidad_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 120 AND e.valor_ids = a.tipoEnvase_ids
+LEFT JOIN ValoresTablasSatelites rf ON rf.tablaSatelites_id = 800 AND rf.valor_ids = a.rubroFiscal_ids
+LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 830 AND m.valor_ids = a.marca_ids
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 840 AND t.valor_ids = a.tipoArticulo_ids
+LEFT JOIN TiposDeIva ia ON ia.id = a.tipoDeIva_facturaA
+LEFT JOIN TiposDeIva ic ON ic.id = a.tipoDeIva_consumidorFinal;
+
+-- The article pickers: articles not deleted, "code - name"
+CREATE VIEW VIEW_ArticulosResumen AS
+SELECT a.id, CASE WHEN IFNULL(a.codigoInterno, '') = '' THEN a.nombreArticulo ELSE a.codigoInterno || ' - ' || a.nombreArticulo END AS articulo
+FROM Articulos a WHERE a.eliminado = 0;
+
+-- stockActual: the article's stock after the movement
+CREATE TABLE MovimientosDeStockDeArticulos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidad INTEGER NOT NULL,
+    costo DECIMAL NULL,
+    fecha DATETIME NOT NULL,
+    usuario_id INTEGER NULL,
+    comentarios TEXT,
+    proveedorId INTEGER NULL,
+    stockActual INTEGER NOT NULL,
+    motivoMovimiento_ids INTEGER NOT NULL,
+    entidadRelacionada_ids INTEGER NULL,
+    idEntidadRelacionada INTEGER NULL
+);
+
+CREATE VIEW VIEW_MovimientosDeStockDeArticulos AS
+SELECT mv.id, mv.articulo_id, mv.cantidad, mv.costo, mv.fecha, mv.usuario_id, mv.comentarios, mv.proveedorId, mv.stockActual,
+       mv.motivoMovimiento_ids, mv.entidadRelacionada_ids, mv.idEntidadRelacionada, a.codigoInterno, a.nombreArticulo,
+       us.nombreApellido AS usuario, en.valorTexto AS entidadRelacionada, mo.valorTexto AS motivoMovimiento
+FROM MovimientosDeStockDeArticulos mv
+JOIN Articulos a ON a.id = mv.articulo_id
+LEFT JOIN Usuarios us ON us.id = mv.usuario_id
+LEFT JOIN ValoresTablasSatelites mo ON mo.tablaSatelites_id = 880 AND mo.valor_ids = mv.motivoMovimiento_ids
+LEFT JOIN ValoresTablasSatelites en ON en.tablaSatelites_id = 890 AND en.valor_ids = mv.entidadRelacionada_ids;
+
+-- codigoCarcaDispenser_ids: value of table 140; marcaDispenser: a brand typed in, shown when no code is chosen
+CREATE TABLE Dispensers (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    numeroInterno TEXT NOT NULL,
+    numeroSerie TEXT,
+    tipoDispenser_ids INTEGER NOT NULL DEFAULT 0,
+    codigoCarcaDispenser_ids INTEGER NOT NULL DEFAULT 0,
+    marcaDispenser TEXT,
+    tipoContratoActual_ids INTEGER NOT NULL DEFAULT 0,
+    clienteActual_id INTEGER NULL,
+    observaciones TEXT,
+    estadoDispenserActual_ids INTEGER NOT NULL DEFAULT 0,
+    eliminado BIT NOT NULL DEFAULT 0,
+    abono_id INTEGER NULL,
+    clienteLocacion_id INTEGER NULL,
+    clienteFactura_id INTEGER NULL,
+    ubicacionActual_ids INTEGER NOT NULL DEFAULT 0,
+    condicionActual_ids INTEGER NOT NULL DEFAULT 0,
+    fechaDeNuevo DATETIME NULL,
+    fechaDeCompra DATETIME NULL,
+    fechaUltimaReparacion DATETIME NULL,
+    fechaUltimaRestauracion DATETIME NULL,
+    fechaInstalacionCliente DATETIME NULL,
+    fechaUltimaSanitización DATETIME NULL,
+    mesesEntreSanitizaciones INTEGER NOT NULL DEFAULT 0,
+    sanitizacionPorCliente BIT NOT NULL DEFAULT 0,
+    diasEntreSanitizacionesPorCliente INTEGER NULL,
+    fechaProximaSanitizacion DATETIME NULL,
+    color_ids INTEGER NOT NULL DEFAULT 0,
+    fechaUltimoCambioDeEstado DATETIME NULL
+);
+
+-- nombreCliente stays empty until the clients' table exists (the clients issue joins it here)
+CREATE VIEW VIEW_Dispensers AS
+SELECT d.id, d.numeroSerie, d.numeroInterno, d.tipoDispenser_ids, t.valorTexto AS tipoDispenser, d.codigoCarcaDispenser_ids AS codigoMarca,
+       NULL AS nombreCliente, d.clienteActual_id, d.estadoDispenserActual_ids, es.valorTexto AS estadoDispenser,
+       d.tipoContratoActual_ids, tc.valorTexto AS tipoContrato, d.abono_id, d.clienteLocacion_id, d.clienteFactura_id,
+       IFNULL(m.valorTexto, d.marcaDispenser) AS marcaDispenser, ub.valorTexto AS ubicacionActual, d.ubicacionActual_ids,
+       co.valorTexto AS condicionActual, d.condicionActual_ids, d.fechaDeNuevo, d.fechaDeCompra, d.fechaUltimaReparacion,
+       d.fechaUltimaRestauracion, d.fechaInstalacionCliente, d.fechaUltimaSanitización, d.mesesEntreSanitizaciones,
+       d.sanitizacionPorCliente, d.diasEntreSanitizacionesPorCliente, d.fechaProximaSanitizacion, cl.valorTexto AS color,
+       d.color_ids, d.fechaUltimoCambioDeEstado, d.eliminado
+FROM Dispensers d
+LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 140 AND m.valor_ids = d.codigoCarcaDispenser_ids
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 150 AND t.valor_ids = d.tipoDispenser_ids
+LEFT JOIN ValoresTablasSatelites tc ON tc.tablaSatelites_id = 160 AND tc.valor_ids = d.tipoContratoActual_ids
+LEFT JOIN ValoresTablasSatelites es ON es.tablaSatelites_id = 170 AND es.valor_ids = d.estadoDispenserActual_ids
+LEFT JOIN ValoresTablasSatelites ub ON ub.tablaSatelites_id = 560 AND ub.valor_ids = d.ubicacionActual_ids
+LEFT JOIN ValoresTablasSatelites co ON co.tablaSatelites_id = 570 AND co.valor_ids = d.condicionActual_ids
+LEFT JOIN ValoresTablasSatelites cl ON cl.tablaSatelites_id = 740 AND cl.valor_ids = d.color_ids;
+
 -- Issue 10: routes (job 18), handheld devices and their positions (W11), paper voucher ranges (W25)
 -- Devices: the last position is copied onto the device by InformarUbicacion; states are values of table 680
 CREATE TABLE Moviles (
@@ -333,3 +471,157 @@ SELECT g.id, g.tipoDeComprobanteFisico_ids, g.prefijo, g.desde, g.hasta, g.fecha
 FROM RangosDeComprobantesFisicos g
 LEFT JOIN Repartos r ON r.id = g.reparto_id
 LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 850 AND t.valor_ids = g.tipoDeComprobanteFisico_ids;
+
+-- Issue 11: clients, their address, visit days, contacts, billing data, billing cycles and billing days
+CREATE TABLE Domicilios (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    provincia_ids INTEGER NULL,
+    ciudad_id INTEGER NULL REFERENCES Ciudades(id),
+    barrio_id INTEGER NULL REFERENCES Barrios(id),
+    calle_id INTEGER NULL REFERENCES Calles(id),
+    codigoPostal TEXT, torre TEXT, piso TEXT, depto TEXT, manzana TEXT, lote TEXT,
+    altitud TEXT, longitud TEXT, datoExtra1 TEXT, datoExtra2 TEXT, numeroPuerta TEXT, domicilioNoParametrizado TEXT
+);
+
+CREATE TABLE DatosFacturacion (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    condicionIva_ids INTEGER NOT NULL,
+    tipoFactura_ids INTEGER NOT NULL,
+    tipoAbono_ids INTEGER NOT NULL DEFAULT 0,
+    cobrador_id INTEGER NOT NULL DEFAULT 0,
+    razonSocial TEXT,
+    domicioFiscal TEXT,
+    compensa BIT NOT NULL DEFAULT 0,
+    cuit TEXT,
+    ingresosBrutos TEXT,
+    facturacionAutomatica BIT NOT NULL DEFAULT 0,
+    conRemito BIT NOT NULL DEFAULT 0,
+    limiteFacturas INTEGER NOT NULL DEFAULT 0,
+    creditoPermitido DECIMAL NOT NULL DEFAULT 0,
+    validaCredito BIT NOT NULL DEFAULT 0,
+    calificacionCrediticia_ids INTEGER NOT NULL DEFAULT 0,
+    dniPersona TEXT,
+    facturarAbonoEnInicioCiclo BIT NOT NULL DEFAULT 0,
+    validarOrdenesDeCompra BIT NOT NULL DEFAULT 0,
+    modificacionMasivaDePrecios BIT NOT NULL DEFAULT 0,
+    generarResumenDeCuenta BIT NOT NULL DEFAULT 0,
+    centroFacturacion_id INTEGER NULL REFERENCES CentrosDeFacturacion(id),
+    formaDeCobro_ids INTEGER NOT NULL DEFAULT 0
+);
+
+-- A client is marked eliminado rather than deleted; clientePadre is the client this one is a branch of
+CREATE TABLE Clientes (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    nombreCliente TEXT NOT NULL,
+    domicilio_id INTEGER NULL REFERENCES Domicilios(id),
+    actividad_ids INTEGER NOT NULL DEFAULT 0,
+    tipoCliente_ids INTEGER NOT NULL DEFAULT 0,
+    fechaIngreso DATETIME NOT NULL,
+    estadoCliente_ids INTEGER NOT NULL DEFAULT 0,
+    promotor_id INTEGER NULL,
+    reparto_id INTEGER NULL,
+    datosFacturacion_id INTEGER NULL REFERENCES DatosFacturacion(id),
+    eliminado BIT NOT NULL DEFAULT 0,
+    dniCliente TEXT,
+    fechaNacimiento DATETIME NULL,
+    datosCompletos BIT NOT NULL DEFAULT 0,
+    clientePadre INTEGER NULL REFERENCES Clientes(id),
+    sistemaExterno_ids INTEGER NULL,
+    clienteIdSistemaExterno INTEGER NULL,
+    zona_ids INTEGER NOT NULL DEFAULT 0,
+    listaDePrecios_id INTEGER NULL
+);
+
+-- orden is the client's place in the visit order of its route on that day
+CREATE TABLE DiasDeVisitasXCliente (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    dia_ids INTEGER NOT NULL,
+    orden DECIMAL NOT NULL DEFAULT 0,
+    UNIQUE (cliente_id, dia_ids)
+);
+
+CREATE TABLE DatosDeContactosDeCliente (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    tipoContacto_ids INTEGER NOT NULL DEFAULT 0,
+    nombrePersona TEXT NOT NULL,
+    sectorEmpresa TEXT, telefono TEXT, email TEXT, observaciones TEXT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    contactoPrincipal BIT NOT NULL DEFAULT 0,
+    celular TEXT,
+    sector_ids INTEGER NULL,
+    caracteristicaCelular TEXT,
+    porComprobantesFiscales BIT NOT NULL DEFAULT 0,
+    porCuentaCorriente BIT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE CiclosDeFacturacion (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    datosFacturacion_id INTEGER NOT NULL REFERENCES DatosFacturacion(id),
+    diaInicio INTEGER NOT NULL,
+    diaFin INTEGER NOT NULL,
+    imputarAbonos BIT NOT NULL DEFAULT 0,
+    facturarAbonoEnInicio BIT NOT NULL DEFAULT 0,
+    facturarAbonoEnFin BIT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE DiasFacturacionCliente (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    dia INTEGER NOT NULL,
+    imputarAbonos BIT NOT NULL DEFAULT 0,
+    facturarAbonos BIT NOT NULL DEFAULT 0,
+    fechaUltimoProceso DATETIME NULL,
+    esDiaInicio BIT NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_Barrios AS
+SELECT b.id, b.codigoExterno, b.ciudad_id, ci.provincia_ids,
+       b.nombreBarrio || ', ' || IFNULL(ci.nombreCiudad, '') || IFNULL(', ' || p.valorTexto, '') AS barrioCiudadProvincia
+FROM Barrios b
+LEFT JOIN Ciudades ci ON ci.id = b.ciudad_id
+LEFT JOIN ValoresTablasSatelites p ON p.tablaSatelites_id = 40 AND p.valor_ids = ci.provincia_ids;
+
+-- The dates of last delivery, collection, containers and returns come with the movements (a later issue)
+CREATE VIEW VIEW_Clientes AS
+SELECT c.id AS cliente_id, c.nombreCliente, r.nombreReparto, pr.nombreApellido AS nombrePromotor,
+       c.actividad_ids, c.tipoCliente_ids, c.estadoCliente_ids, c.promotor_id, c.reparto_id, c.dniCliente,
+       p.valorTexto AS nombreProvincia, ci.nombreCiudad, b.nombreBarrio,
+       CASE WHEN d.id IS NULL THEN NULL ELSE TRIM(IFNULL(ca.nombreCalle, '') || ' ' || IFNULL(d.numeroPuerta, '')
+           || IFNULL(' piso ' || NULLIF(d.piso, ''), '') || IFNULL(' depto ' || NULLIF(d.depto, ''), '')
+           || IFNULL(', ' || b.nombreBarrio, '') || IFNULL(', ' || ci.nombreCiudad, '')) END AS domicilioCompleto,
+       d.provincia_ids, d.ciudad_id, d.barrio_id, d.calle_id, d.torre, d.piso, d.depto, d.manzana, d.lote, d.numeroPuerta,
+       ca.nombreCalle, ac.valorTexto AS actividadCliente, t.valorTexto AS tipoCliente, e.valorTexto AS estadoCliente,
+       c.datosCompletos, c.clientePadre, c.fechaNacimiento, c.fechaIngreso, d.codigoPostal, d.altitud, d.longitud,
+       NULL AS fechaUtlimaEntrega, NULL AS fechaUltimoCobroFactura, NULL AS fechaUltimoCobroConsumos,
+       NULL AS fechaUltimaEnvases, NULL AS fechaUltimaDevoluciones,
+       f.validarOrdenesDeCompra, f.validaCredito, f.creditoPermitido, f.limiteFacturas, f.facturacionAutomatica,
+       c.datosFacturacion_id, f.condicionIva_ids, f.tipoFactura_ids, f.cuit, f.dniPersona, f.ingresosBrutos,
+       f.domicioFiscal, f.razonSocial, 0 AS orden, c.eliminado
+FROM Clientes c
+LEFT JOIN Repartos r ON r.id = c.reparto_id
+LEFT JOIN Usuarios pr ON pr.id = c.promotor_id
+LEFT JOIN Domicilios d ON d.id = c.domicilio_id
+LEFT JOIN Calles ca ON ca.id = d.calle_id
+LEFT JOIN Barrios b ON b.id = d.barrio_id
+LEFT JOIN Ciudades ci ON ci.id = d.ciudad_id
+LEFT JOIN ValoresTablasSatelites p ON p.tablaSatelites_id = 40 AND p.valor_ids = d.provincia_ids
+LEFT JOIN ValoresTablasSatelites ac ON ac.tablaSatelites_id = 10 AND ac.valor_ids = c.actividad_ids
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 20 AND t.valor_ids = c.tipoCliente_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 30 AND e.valor_ids = c.estadoCliente_ids
+LEFT JOIN DatosFacturacion f ON f.id = c.datosFacturacion_id;
+
+CREATE VIEW VIEW_DatosDeContactosDeClientes AS
+SELECT dc.id, t.valorTexto AS tipoContacto, dc.tipoContacto_ids, dc.nombrePersona, dc.sectorEmpresa, dc.telefono, dc.email,
+       dc.observaciones, dc.cliente_id, dc.contactoPrincipal, dc.celular, dc.sector_ids, s.valorTexto AS sectorContacto
+FROM DatosDeContactosDeCliente dc
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 50 AND t.valor_ids = dc.tipoContacto_ids
+LEFT JOIN ValoresTablasSatelites s ON s.tablaSatelites_id = 350 AND s.valor_ids = dc.sector_ids;
+
+-- One row per client and visit day, on the client's route
+CREATE VIEW VIEW_ClientesXRepartos AS
+SELECT v.cliente_id, v.dia_ids, v.orden, c.nombreCliente, c.domicilioCompleto, c.reparto_id, c.tipoCliente, c.estadoCliente,
+       d.valorTexto AS dia, c.altitud, c.longitud, 0 AS haCambiado
+FROM DiasDeVisitasXCliente v
+JOIN VIEW_Clientes c ON c.cliente_id = v.cliente_id AND c.eliminado = 0
+LEFT JOIN ValoresTablasSatelites d ON d.tablaSatelites_id = 90 AND d.valor_ids = v.dia_ids;
