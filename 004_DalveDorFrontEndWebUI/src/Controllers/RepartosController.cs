@@ -314,8 +314,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         [HttpGet]
         public ActionResult CambiosRepartos()
         {
-            this.CodigoOpcionSeleccionada = "CLIENTES_BUSCAR";
-            this.CodigosOpcionNavegacion = new[] { "HOME", "CLIENTES_BUSCAR" };
+            this.CodigoOpcionSeleccionada = "REPARTOS_CAMBIOS";
+            this.CodigosOpcionNavegacion = new[] { "HOME", "REPARTOS_CAMBIOS" };
 
             var vm = new Repartos_CambiosRepartos();
             // Satellite tables 30, 20 and 90 are fetched in a single call and then split by
@@ -511,8 +511,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         [TokenValidation("REPARTOS_PLANIF")]
         public ActionResult PlanificarRepartos()
         {
-            this.CodigoOpcionSeleccionada = "REPARTOS_CAMBIOS";
-            CodigosOpcionNavegacion = new[] { "HOME", "REPARTOS_CAMBIOS" };
+            this.CodigoOpcionSeleccionada = "REPARTOS_PLANIF";
+            CodigosOpcionNavegacion = new[] { "HOME", "REPARTOS_PLANIF" };
 
             return View();
         }

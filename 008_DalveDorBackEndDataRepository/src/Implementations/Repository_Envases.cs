@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Dapper;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.DTOs;
 
@@ -72,9 +74,17 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// The containers the clients of the sheet owe, in the sheet's order.
+        /// </summary>
         public List<VIEW_PrestamosDeEnvasesAcumulado_DTO> ObtenerPrestamosPendientesDeHojaDeRuta(long hojaDeRutaId, CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_PrestamosDeEnvasesAcumulado_DTO>(
+                    "SELECT p.* FROM VIEW_PrestamosDeEnvasesAcumulado p JOIN ClientesXHojasDeRuta x ON x.cliente_id = p.cliente_id " +
+                    "WHERE x.hojaDeRuta_id = @hojaDeRutaId AND p.cantidadAdeudada > 0 ORDER BY x.orden, p.nombreArticulo", new { hojaDeRutaId }).ToList();
+            }
         }
 
         public List<VIEW_SolicitudDeStock_DTO> ObtenerSolicitudesDeStock(int? estadoId, int? clienteId, DateTime? desde, DateTime? hasta, int? repartoId, int? tipoSolicitudId, int? idVerRelevamiento)

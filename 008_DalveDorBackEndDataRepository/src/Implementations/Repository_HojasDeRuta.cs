@@ -1,30 +1,98 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Dapper;
+using DalveDor.BackEnd.Common.Utilities;
 using DalveDor.BackEnd.DataRepository.Interfaces;
+using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
 
 namespace DalveDor.BackEnd.DataRepository.Implementations
 {
     public class Repository_HojasDeRuta : IRepository_HojasDeRuta
     {
+        private const string SELECT_HOJA = "SELECT id, reparto_id, dia_ids, fechaRuta, montoEfectivoDeclarado, diferenciaActual, eliminada, cerrada, " +
+            "estadoHojaDeRuta_ids, repartidor_id, movil_id AS movilId FROM HojasDeRuta";
+
         public void GenerarHojasDeRuta(DateTime fecha)
         {
-            throw new NotImplementedException();
+            List<int> repartos;
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                repartos = conexion.Query<int>("SELECT id FROM Repartos WHERE activo = 1 ORDER BY id").ToList();
+            }
+            foreach (var reparto_id in repartos)
+                GenerarHojaDeRuta(fecha, reparto_id, false);
         }
 
         public void GenerarHojaDeRuta(DateTime fecha, int reparto_id, bool crearSinClientes)
         {
-            throw new NotImplementedException();
+            // The sheet of a route and date holds the route's clients visited on that weekday, in the route's order, and
+            // then the clients planned onto the route for the date. Generating again makes no second sheet: it only adds
+            // the clients planned since.
+            fecha = fecha.Date;
+            var dia_ids = Misc.ObtenerNumeroDiaDeLaSemana(fecha);
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                var reparto = conexion.QueryFirstOrDefault<RepartoDTO>(
+                    "SELECT id, repartidor_id, IFNULL(movil_id, 0) AS movil_id, IFNULL(vehiculoPredeterminado_id, 0) AS vehiculoPredeterminado_id " +
+                    "FROM Repartos WHERE id = @reparto_id AND activo = 1", new { reparto_id }, transaccion);
+                if (reparto == null)
+                    throw new Exception("No existe el reparto " + reparto_id);
+
+                var hojaDeRuta_id = conexion.ExecuteScalar<long?>(
+                    "SELECT id FROM HojasDeRuta WHERE reparto_id = @reparto_id AND date(fechaRuta) = date(@fecha) AND eliminada = 0",
+                    new { reparto_id, fecha }, transaccion);
+                var clientes = new List<int>();
+                if (hojaDeRuta_id == null)
+                    clientes.AddRange(conexion.Query<int>(
+                        "SELECT cliente_id FROM VIEW_ClientesXRepartos WHERE reparto_id = @reparto_id AND dia_ids = @dia_ids ORDER BY orden = 0, orden, nombreCliente",
+                        new { reparto_id, dia_ids }, transaccion));
+                var planificados = conexion.Query<VIEW_ClientesPlanificados_DTO>(
+                    "SELECT id, cliente_id FROM ClientesPlanificados p WHERE reparto_id = @reparto_id AND date(fechaReparto) = date(@fecha) " +
+                    "AND hojaDeRuta_id IS NULL AND EXISTS (SELECT 1 FROM Clientes c WHERE c.id = p.cliente_id AND c.eliminado = 0) ORDER BY id",
+                    new { reparto_id, fecha }, transaccion).ToList();
+                clientes.AddRange(planificados.Select(x => x.cliente_id));
+
+                if (hojaDeRuta_id == null)
+                {
+                    if (clientes.Count == 0 && !crearSinClientes)
+                        return;
+                    hojaDeRuta_id = conexion.ExecuteScalar<long>(
+                        "INSERT INTO HojasDeRuta (reparto_id, dia_ids, fechaRuta, estadoHojaDeRuta_ids, repartidor_id, movil_id, vehiculo_id) " +
+                        "VALUES (@reparto_id, @dia_ids, @fecha, @estado, @repartidor_id, NULLIF(@movil_id, 0), NULLIF(@vehiculo_id, 0)); SELECT last_insert_rowid();",
+                        new { reparto_id, dia_ids, fecha, estado = Estados_HojasDeRuta.GENERADA, reparto.repartidor_id, reparto.movil_id, vehiculo_id = reparto.vehiculoPredeterminado_id },
+                        transaccion);
+                }
+                foreach (var cliente_id in clientes)
+                    AgregarCliente(conexion, transaccion, cliente_id, hojaDeRuta_id.Value, false, false, null, null, null);
+                foreach (var planificado in planificados)
+                    conexion.Execute("UPDATE ClientesPlanificados SET hojaDeRuta_id = @hojaDeRuta_id WHERE id = @id",
+                        new { hojaDeRuta_id, planificado.id }, transaccion);
+                transaccion.Commit();
+            }
         }
 
         public HojaDeRuta_DTO ObtenerHojaDeRuta(DateTime fecha, int reparto_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return ConClientes(conexion, conexion.QueryFirstOrDefault<HojaDeRuta_DTO>(
+                    SELECT_HOJA + " WHERE reparto_id = @reparto_id AND date(fechaRuta) = date(@fecha) AND eliminada = 0", new { reparto_id, fecha = fecha.Date }));
+            }
         }
 
         public HojaDeRuta_DTO ObtenerHojaDeRuta(long hojaDeRutaId)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var hojaDeRuta = conexion.QueryFirstOrDefault<HojaDeRuta_DTO>(SELECT_HOJA + " WHERE id = @hojaDeRutaId AND eliminada = 0", new { hojaDeRutaId });
+                if (hojaDeRuta == null)
+                    throw new Exception("No existe la hoja de ruta " + hojaDeRutaId);
+                return ConClientes(conexion, hojaDeRuta);
+            }
         }
 
         public HojaDeRuta_DTO ObtenerHojaDeRuta(string codigoIdentificacionMovil, DateTime fechaDeHojaDeRuta)
@@ -34,7 +102,14 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public VIEW_HojasDeRutas_DTO ObtenerDetallesHojaDeRuta(long hojaDeRutaId)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var hojaDeRuta = conexion.QueryFirstOrDefault<VIEW_HojasDeRutas_DTO>("SELECT * FROM VIEW_HojasDeRutas WHERE id = @hojaDeRutaId", new { hojaDeRutaId });
+                if (hojaDeRuta == null)
+                    throw new Exception("No existe la hoja de ruta " + hojaDeRutaId);
+                hojaDeRuta.Clientes = ObtenerClientes(conexion, hojaDeRutaId);
+                return hojaDeRuta;
+            }
         }
 
         public VIEW_HojasDeRutas_DTO ObtenerHojaDeRutaSinClientes(long hojaDeRutaId, CurrentSession_DTO currentSession)
@@ -49,7 +124,15 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_HojasDeRutas_DTO> BuscarHojasDeRutas(DateTime fecha, int? reparto_id, bool cargarClientes, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var hojasDeRutas = conexion.Query<VIEW_HojasDeRutas_DTO>(
+                    "SELECT * FROM VIEW_HojasDeRutas WHERE date(fechaRuta) = date(@fecha) AND (@reparto_id IS NULL OR reparto_id = @reparto_id) ORDER BY nombreReparto",
+                    new { fecha = fecha.Date, reparto_id }).ToList();
+                if (cargarClientes)
+                    hojasDeRutas.ForEach(x => x.Clientes = ObtenerClientes(conexion, x.id));
+                return hojasDeRutas;
+            }
         }
 
         public List<VIEW_HojasDeRutas_DTO> ObtenerHojasDeRutasActivas()
@@ -84,12 +167,29 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public void AgregarClienteAHojaDeRuta(int clienteId, long hojaDeRuta_id, bool esPedido, bool esVentaExtra, long? servicioTecnicoId, long? incidenteId, string notas)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                ValidarHojaAbierta(conexion, transaccion, hojaDeRuta_id);
+                if (conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM Clientes WHERE id = @clienteId AND eliminado = 0", new { clienteId }, transaccion) == 0)
+                    throw new Exception("No existe el cliente " + clienteId);
+                if (!AgregarCliente(conexion, transaccion, clienteId, hojaDeRuta_id, esPedido, esVentaExtra, servicioTecnicoId, incidenteId, notas))
+                    throw new Exception("El cliente ya está en la hoja de ruta");
+                transaccion.Commit();
+            }
         }
 
         public void EliminarClienteDeHojaDeRuta(int clienteId, long hojaRuta_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                ValidarHojaAbierta(conexion, transaccion, hojaRuta_id);
+                if (conexion.Execute("DELETE FROM ClientesXHojasDeRuta WHERE cliente_id = @clienteId AND hojaDeRuta_id = @hojaRuta_id",
+                    new { clienteId, hojaRuta_id }, transaccion) == 0)
+                    throw new Exception("El cliente no está en la hoja de ruta");
+                transaccion.Commit();
+            }
         }
 
         public void CambiarDeEstadoHojaDeRuta(long hojaDeRuta_id, int estadoIds)
@@ -119,37 +219,129 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public HojaDeRutaExportableDto ObtenerHojaDeRutaExportable(long hojaDeRutaId, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            var hojaDeRuta = ObtenerDetallesHojaDeRuta(hojaDeRutaId);
+            var clientes = hojaDeRuta.Clientes.Select(x => x.cliente_id).ToList();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                // Pending invoices, containers on loan by comodato and technical service orders come with the billing,
+                // containers and technical service issues: empty until then.
+                return new HojaDeRutaExportableDto
+                {
+                    HojaDeRuta = hojaDeRuta,
+                    ArticulosComodato = new List<VIEW_ComodatosXCliente_DTO>(),
+                    ArticulosAbonos = new List<VIEW_ArticulosXAbonoDTO>(),
+                    FacturasPendientes = new List<VIEW_Facturas_DTO>(),
+                    ArticulosLista = conexion.Query<VIEW_Articulos_DTO>("SELECT * FROM VIEW_Articulos WHERE eliminado = 0 ORDER BY nombreArticulo").ToList(),
+                    Envases = new List<VIEW_EnvasesPorComodato_DTO>(),
+                    ServiciosTecnicos = new List<VIEW_ServiciosTecnicos_DTO>()
+                };
+            }
         }
 
         public void AsignarMovil(long hojasDeRutasId, int movilAsignadoId, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                if (conexion.Execute("UPDATE HojasDeRuta SET movil_id = NULLIF(@movilAsignadoId, 0) WHERE id = @hojasDeRutasId AND eliminada = 0",
+                    new { hojasDeRutasId, movilAsignadoId }) == 0)
+                    throw new Exception("No existe la hoja de ruta " + hojasDeRutasId);
+            }
         }
 
         public void AsignarMovilYVehiculo(long hojasDeRutasId, int movilAsignadoId, int vehiculoId, int repartidorId, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                if (conexion.Execute(
+                    "UPDATE HojasDeRuta SET movil_id = NULLIF(@movilAsignadoId, 0), vehiculo_id = NULLIF(@vehiculoId, 0), repartidor_id = NULLIF(@repartidorId, 0) " +
+                    "WHERE id = @hojasDeRutasId AND eliminada = 0", new { hojasDeRutasId, movilAsignadoId, vehiculoId, repartidorId }) == 0)
+                    throw new Exception("No existe la hoja de ruta " + hojasDeRutasId);
+            }
         }
 
         public List<VIEW_HojasDeRutasConMoviles_DTO> ObtenerUbicacionesDeRepartos(DateTime fecha, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_HojasDeRutasConMoviles_DTO>(
+                    "SELECT * FROM VIEW_HojasDeRutasConMoviles WHERE date(fechaRuta) = date(@fecha) ORDER BY nombreReparto", new { fecha = fecha.Date }).ToList();
+            }
         }
 
         public List<PrestamosPendientesDeClientePorHojaDeRuta_DTO> ObtenerAlarmasDelCliente(long hojaDeRutaId, int clienteId)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<PrestamosPendientesDeClientePorHojaDeRuta_DTO>(
+                    "SELECT p.id, p.cliente_id, p.cliente, p.cantidadAdeudada, p.nombreArticulo, p.articulo_id FROM VIEW_PrestamosDeEnvasesAcumulado p " +
+                    "JOIN ClientesXHojasDeRuta x ON x.cliente_id = p.cliente_id AND x.hojaDeRuta_id = @hojaDeRutaId " +
+                    "WHERE p.cliente_id = @clienteId AND p.cantidadAdeudada > 0 ORDER BY p.nombreArticulo", new { hojaDeRutaId, clienteId }).ToList();
+            }
         }
 
         public void OrdenarClientes(List<OrdenDeClienteDeHojaDeRutaDto> clientes, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            if (clientes == null || clientes.Count == 0)
+                throw new Exception("No hay clientes para ordenar");
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                foreach (var cliente in clientes)
+                {
+                    if (conexion.Execute("UPDATE ClientesXHojasDeRuta SET orden = @orden WHERE cliente_id = @cliente_id AND hojaDeRuta_id = @hojaDeRutaId",
+                        cliente, transaccion) == 0)
+                        throw new Exception("El cliente " + cliente.cliente_id + " no está en la hoja de ruta " + cliente.hojaDeRutaId);
+                }
+                transaccion.Commit();
+            }
         }
 
         public void CerrarHojasDeRutas(DateTime desde, DateTime hasta, CurrentSession_DTO currentSession)
         {
             throw new NotImplementedException();
+        }
+
+        private static HojaDeRuta_DTO ConClientes(IDbConnection conexion, HojaDeRuta_DTO hojaDeRuta)
+        {
+            if (hojaDeRuta != null)
+                hojaDeRuta.Clientes = ObtenerClientes(conexion, hojaDeRuta.id);
+            return hojaDeRuta;
+        }
+
+        private static List<VIEW_ClientesXHojaDeRuta_DTO> ObtenerClientes(IDbConnection conexion, long hojaDeRuta_id)
+        {
+            return conexion.Query<VIEW_ClientesXHojaDeRuta_DTO>(
+                "SELECT * FROM VIEW_ClientesXHojaDeRuta WHERE hojaDeRuta_id = @hojaDeRuta_id ORDER BY orden, id", new { hojaDeRuta_id }).ToList();
+        }
+
+        /// <summary>
+        /// Clients are added to or removed from a sheet until it is closed.
+        /// </summary>
+        private static void ValidarHojaAbierta(IDbConnection conexion, IDbTransaction transaccion, long hojaDeRuta_id)
+        {
+            var cerrada = conexion.ExecuteScalar<bool?>("SELECT cerrada FROM HojasDeRuta WHERE id = @hojaDeRuta_id AND eliminada = 0", new { hojaDeRuta_id }, transaccion);
+            if (cerrada == null)
+                throw new Exception("No existe la hoja de ruta " + hojaDeRuta_id);
+            if (cerrada.Value)
+                throw new Exception("La hoja de ruta " + hojaDeRuta_id + " está cerrada");
+        }
+
+        /// <summary>
+        /// Puts the client last on the sheet with its current balances; false when it is already on it.
+        /// </summary>
+        private static bool AgregarCliente(IDbConnection conexion, IDbTransaction transaccion, int cliente_id, long hojaDeRuta_id, bool esPedido,
+            bool esVentaExtra, long? servicioTecnico_id, long? incidente_id, string notas)
+        {
+            var saldos = new Repository_Clientes().ObtenerSaldosDeCliente(cliente_id);
+            return conexion.Execute(
+                "INSERT OR IGNORE INTO ClientesXHojasDeRuta (hojaDeRuta_id, cliente_id, orden, saldoFacturacion, saldoConsumos, esPedido, esVentaExtra, " +
+                "servicioTecnico_id, incidente_id, notas) SELECT @hojaDeRuta_id, @cliente_id, IFNULL(MAX(orden), 0) + 1, @saldoFacturacion, @saldoConsumos, " +
+                "@esPedido, @esVentaExtra, @servicioTecnico_id, @incidente_id, @notas FROM ClientesXHojasDeRuta WHERE hojaDeRuta_id = @hojaDeRuta_id",
+                new
+                {
+                    hojaDeRuta_id, cliente_id, saldoFacturacion = saldos.saldoCuentaFacturacion, saldoConsumos = saldos.saldoCuentaConsumo,
+                    esPedido, esVentaExtra, servicioTecnico_id, incidente_id, notas
+                }, transaccion) == 1;
         }
     }
 }

@@ -36,24 +36,81 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
+        /// <summary>
+        /// Saves each client's place in the visit order of its day (orden 0: not placed on the route yet).
+        /// </summary>
         public void GuardarCambiosHojaDeRuta(List<VIEW_ClientesXRepartos_DTO> clientes)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                foreach (var cliente in clientes)
+                {
+                    if (conexion.Execute("UPDATE DiasDeVisitasXCliente SET orden = @orden WHERE cliente_id = @cliente_id AND dia_ids = @dia_ids",
+                        cliente, transaccion) == 0)
+                        throw new Exception("El cliente " + cliente.cliente_id + " no tiene visita el día " + cliente.dia_ids);
+                }
+                transaccion.Commit();
+            }
         }
 
+        /// <summary>
+        /// Puts the clients on the route with exactly the days given. A day goes last in the route's order of that day,
+        /// unless mantenerOrden and the client already had that day: then it keeps its place number.
+        /// </summary>
         public void ModificacionMasivaRepartoDias(List<int> clientes, int reparto_id, List<int> dias_reparto, bool mantenerOrden)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                if (conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM Repartos WHERE id = @reparto_id AND activo = 1", new { reparto_id }, transaccion) == 0)
+                    throw new Exception("No existe el reparto " + reparto_id);
+                foreach (var cliente_id in clientes)
+                {
+                    var anteriores = conexion.Query<VIEW_ClientesXRepartos_DTO>(
+                        "SELECT dia_ids, orden FROM DiasDeVisitasXCliente WHERE cliente_id = @cliente_id", new { cliente_id }, transaccion)
+                        .ToDictionary(x => x.dia_ids, x => x.orden);
+                    if (conexion.Execute("UPDATE Clientes SET reparto_id = @reparto_id WHERE id = @cliente_id AND eliminado = 0",
+                        new { reparto_id, cliente_id }, transaccion) == 0)
+                        throw new Exception("No existe el cliente " + cliente_id);
+                    conexion.Execute("DELETE FROM DiasDeVisitasXCliente WHERE cliente_id = @cliente_id", new { cliente_id }, transaccion);
+                    foreach (var dia_ids in dias_reparto.Distinct())
+                    {
+                        decimal orden;
+                        if (!mantenerOrden || !anteriores.TryGetValue(dia_ids, out orden))
+                            orden = conexion.ExecuteScalar<decimal>(
+                                "SELECT IFNULL(MAX(v.orden), 0) + 1 FROM DiasDeVisitasXCliente v JOIN Clientes c ON c.id = v.cliente_id " +
+                                "WHERE v.dia_ids = @dia_ids AND c.reparto_id = @reparto_id AND c.eliminado = 0", new { dia_ids, reparto_id }, transaccion);
+                        conexion.Execute("INSERT INTO DiasDeVisitasXCliente (cliente_id, dia_ids, orden) VALUES (@cliente_id, @dia_ids, @orden)",
+                            new { cliente_id, dia_ids, orden }, transaccion);
+                    }
+                }
+                transaccion.Commit();
+            }
         }
 
+        /// <summary>
+        /// The clients of the route that are visited on the day, in visit order; those not placed yet (orden 0) last.
+        /// </summary>
         public List<VIEW_ClientesXRepartos_DTO> ObtenerClientesDeReparto(int reparto_id, int dia_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_ClientesXRepartos_DTO>(
+                    "SELECT * FROM VIEW_ClientesXRepartos WHERE reparto_id = @reparto_id AND dia_ids = @dia_id ORDER BY orden = 0, orden, nombreCliente",
+                    new { reparto_id, dia_id }).ToList();
+            }
         }
 
         public List<VIEW_ClientesPlanificados_DTO> ObtenerClientesPlanificadosPorFechaReparto(int? repartoId, DateTime fecha, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_ClientesPlanificados_DTO>(
+                    "SELECT * FROM VIEW_ClientesPlanificados WHERE date(fechaReparto) = date(@fecha) AND (@repartoId IS NULL OR reparto_id = @repartoId) " +
+                    "ORDER BY nombreReparto, nombreCliente",
+                    new { repartoId, fecha = fecha.Date }).ToList();
+            }
         }
 
         public RepartoDTO ObtenerReparto(string codigoDeReparto)
@@ -93,9 +150,31 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Plans the clients onto the route for the date; a client already planned there is left as it is. The route
+        /// sheet of that date takes them in when it is generated.
+        /// </summary>
         public void PlanificarClientes(List<int> idsClientes, DateTime fecha, int repartoId, int motivoId, string comentarios, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            if (idsClientes == null || idsClientes.Count == 0)
+                throw new Exception("Debe elegir al menos un cliente");
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                if (conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM Repartos WHERE id = @repartoId AND activo = 1", new { repartoId }, transaccion) == 0)
+                    throw new Exception("No existe el reparto " + repartoId);
+                foreach (var cliente_id in idsClientes)
+                {
+                    if (conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM Clientes WHERE id = @cliente_id AND eliminado = 0", new { cliente_id }, transaccion) == 0)
+                        throw new Exception("No existe el cliente " + cliente_id);
+                    conexion.Execute(
+                        "INSERT INTO ClientesPlanificados (cliente_id, reparto_id, fechaReparto, motivoDePlanificacion_ids, comentarios, usuarioReplanifica_id) " +
+                        "SELECT @cliente_id, @repartoId, @fecha, @motivoId, @comentarios, @usuario_id WHERE NOT EXISTS (SELECT 1 FROM ClientesPlanificados " +
+                        "WHERE cliente_id = @cliente_id AND reparto_id = @repartoId AND date(fechaReparto) = date(@fecha))",
+                        new { cliente_id, repartoId, fecha = fecha.Date, motivoId, comentarios, usuario_id = currentSession.User.usuario_id }, transaccion);
+                }
+                transaccion.Commit();
+            }
         }
 
         public void Update_Reparto(RepartoDTO reparto)

@@ -625,3 +625,155 @@ SELECT v.cliente_id, v.dia_ids, v.orden, c.nombreCliente, c.domicilioCompleto, c
 FROM DiasDeVisitasXCliente v
 JOIN VIEW_Clientes c ON c.cliente_id = v.cliente_id AND c.eliminado = 0
 LEFT JOIN ValoresTablasSatelites d ON d.tablaSatelites_id = 90 AND d.valor_ids = v.dia_ids;
+
+-- Issue 13: clients planned onto a route, route sheets and their clients, container loans (read here, written by the containers issue)
+-- States of a route sheet: the values of Estados_HojasDeRuta (005), seeded
+CREATE TABLE EstadosHojasDeRuta (
+    id INTEGER PRIMARY KEY,
+    estadoHojaDeRuta TEXT NOT NULL
+);
+
+-- A sheet per route and date; movil_id, vehiculo_id and repartidor_id start as the route's own
+CREATE TABLE HojasDeRuta (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    reparto_id INTEGER NOT NULL REFERENCES Repartos(id),
+    dia_ids INTEGER NOT NULL,
+    fechaRuta DATETIME NOT NULL,
+    montoEfectivoDeclarado DECIMAL NOT NULL DEFAULT 0,
+    diferenciaActual DECIMAL NOT NULL DEFAULT 0,
+    eliminada BIT NOT NULL DEFAULT 0,
+    cerrada BIT NOT NULL DEFAULT 0,
+    estadoHojaDeRuta_ids INTEGER NOT NULL REFERENCES EstadosHojasDeRuta(id),
+    repartidor_id INTEGER NULL REFERENCES Usuarios(id),
+    movil_id INTEGER NULL REFERENCES Moviles(id),
+    vehiculo_id INTEGER NULL REFERENCES Vehiculos(id)
+);
+
+-- The clients of a sheet in visit order; the balances are those of the client when it was put on the sheet
+CREATE TABLE ClientesXHojasDeRuta (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    hojaDeRuta_id INTEGER NOT NULL REFERENCES HojasDeRuta(id),
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    orden INTEGER NOT NULL,
+    estadoVisita_ids INTEGER NULL,
+    saldoFacturacion DECIMAL NOT NULL DEFAULT 0,
+    saldoConsumos DECIMAL NOT NULL DEFAULT 0,
+    permiteVender BIT NOT NULL DEFAULT 1,
+    permiteCobrar BIT NOT NULL DEFAULT 1,
+    permitePrestarEnvases BIT NOT NULL DEFAULT 1,
+    enviarSMS BIT NOT NULL DEFAULT 0,
+    esPedido BIT NOT NULL DEFAULT 0,
+    esVentaExtra BIT NOT NULL DEFAULT 0,
+    fechaUltimaCompra DATETIME NULL,
+    fechaUltimaVisita DATETIME NULL,
+    comunicacion1 TEXT, comunicacion2 TEXT, comunicacion3 TEXT, comunicacion4 TEXT,
+    creditoDisponible DECIMAL NOT NULL DEFAULT 0,
+    servicioTecnico_id INTEGER NULL,
+    incidente_id INTEGER NULL,
+    notas TEXT,
+    UNIQUE (hojaDeRuta_id, cliente_id)
+);
+
+-- A client planned onto a route for a date; hojaDeRuta_id is the sheet that took it in
+CREATE TABLE ClientesPlanificados (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    reparto_id INTEGER NOT NULL REFERENCES Repartos(id),
+    fechaReparto DATETIME NOT NULL,
+    motivoDePlanificacion_ids INTEGER NOT NULL DEFAULT 0,
+    comentarios TEXT,
+    usuarioReplanifica_id INTEGER NOT NULL,
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id)
+);
+
+-- Container loans (tipoAccion_ids 1, TiposOperacionesEnvasesMobile.Prestamo) and returns (0); prestamo_id is the loan a return closes
+CREATE TABLE PrestamosDevoluciones (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    tipoAccion_ids INTEGER NOT NULL,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidad INTEGER NOT NULL,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id),
+    fechaHora DATETIME NOT NULL,
+    usuario_id INTEGER NOT NULL,
+    comentarios TEXT,
+    eliminado BIT NOT NULL DEFAULT 0,
+    clienteFactura_id INTEGER NOT NULL DEFAULT 0,
+    visita_id INTEGER NULL,
+    liquidada BIT NULL,
+    esPorRelevamiento BIT NOT NULL DEFAULT 0,
+    prestamo_id INTEGER NULL REFERENCES PrestamosDevoluciones(id),
+    fechaVencimiento DATETIME NULL
+);
+
+-- Containers a client owes, per article: loans less returns
+CREATE VIEW VIEW_PrestamosDeEnvasesAcumulado AS
+SELECT MIN(p.id) AS id, r.nombreReparto, IFNULL(c.reparto_id, 0) AS reparto_id, p.cliente_id, c.nombreCliente AS cliente,
+       p.articulo_id, a.nombreArticulo, SUM(CASE p.tipoAccion_ids WHEN 1 THEN p.cantidad ELSE -p.cantidad END) AS cantidadAdeudada
+FROM PrestamosDevoluciones p
+JOIN Clientes c ON c.id = p.cliente_id
+LEFT JOIN Repartos r ON r.id = c.reparto_id
+LEFT JOIN Articulos a ON a.id = p.articulo_id
+WHERE p.eliminado = 0
+GROUP BY p.cliente_id, p.articulo_id;
+
+-- The totals collected, the route's expenses and the cash difference come with the sales, collections, expenses and
+-- settlement issues: 0 or NULL until then
+CREATE VIEW VIEW_HojasDeRutas AS
+SELECT h.id, h.reparto_id, r.nombreReparto, h.dia_ids, d.valorTexto AS dia, h.fechaRuta, h.montoEfectivoDeclarado, h.diferenciaActual,
+       h.eliminada, h.cerrada, 0 AS totalCobrosFacturas, 0 AS totalCobrosConsumos, NULL AS totalCobrado, 0 AS totalGastos,
+       m.descripcion AS descripcionMovil, m.codigoIdentificacionDeMovil, m.numeroTelefono, h.movil_id,
+       NULL AS diferencia, e.estadoHojaDeRuta, h.estadoHojaDeRuta_ids, u.nombreApellido AS nombreRepartidor,
+       h.repartidor_id, r.codigoReparto,
+       EXISTS (SELECT 1 FROM ClientesXHojasDeRuta x JOIN VIEW_PrestamosDeEnvasesAcumulado p ON p.cliente_id = x.cliente_id
+               WHERE x.hojaDeRuta_id = h.id AND p.cantidadAdeudada > 0) AS tieneAlarmas,
+       h.vehiculo_id, v.nombreVehiculo
+FROM HojasDeRuta h
+JOIN Repartos r ON r.id = h.reparto_id
+LEFT JOIN ValoresTablasSatelites d ON d.tablaSatelites_id = 90 AND d.valor_ids = h.dia_ids
+LEFT JOIN EstadosHojasDeRuta e ON e.id = h.estadoHojaDeRuta_ids
+LEFT JOIN Moviles m ON m.id = h.movil_id
+LEFT JOIN Usuarios u ON u.id = h.repartidor_id
+LEFT JOIN Vehiculos v ON v.id = h.vehiculo_id
+WHERE h.eliminada = 0;
+
+-- The visit's outcome (visitado … liquidada) comes with the visits of the handheld issue: empty until then
+CREATE VIEW VIEW_ClientesXHojaDeRuta AS
+SELECT x.id, c.nombreCliente, r.nombreReparto, c.actividad_ids, c.tipoCliente_ids, c.estadoCliente_ids, c.promotor_id, h.reparto_id,
+       c.dniCliente, c.nombreProvincia, c.nombreCiudad, c.nombreBarrio, c.domicilioCompleto, c.provincia_ids, c.ciudad_id, c.barrio_id,
+       c.calle_id, c.torre, c.piso, c.depto, c.manzana, c.lote, c.numeroPuerta, c.nombreCalle, c.actividadCliente, c.estadoCliente,
+       c.tipoCliente, c.datosCompletos, c.clientePadre, c.fechaNacimiento, c.fechaIngreso, c.codigoPostal, c.altitud, c.longitud,
+       c.fechaUtlimaEntrega, c.fechaUltimoCobroFactura, c.fechaUltimoCobroConsumos, c.fechaUltimaEnvases, c.fechaUltimaDevoluciones,
+       x.hojaDeRuta_id, x.cliente_id, x.orden, x.esVentaExtra, x.saldoFacturacion, x.saldoConsumos, x.permiteVender, x.permiteCobrar,
+       x.permitePrestarEnvases, x.enviarSMS, x.esPedido, x.fechaUltimaCompra, x.fechaUltimaVisita, x.comunicacion1, x.comunicacion2,
+       x.comunicacion3, x.comunicacion4, x.creditoDisponible, 0 AS visitado, 0 AS ausente, 0 AS ventaEntrega, 0 AS cobroConsumo,
+       0 AS cobroFactura, 0 AS devolucionEnvases, 0 AS prestamoEnvases, 0 AS devolucionArticulo, NULL AS visita_id,
+       NULL AS ventaVisitaTemporal_id, NULL AS visita_altitud, NULL AS visita_longitud, NULL AS visita_fechaHora, NULL AS liquidada,
+       NULL AS mensajeProcesoCierre, x.incidente_id,
+       EXISTS (SELECT 1 FROM VIEW_PrestamosDeEnvasesAcumulado p WHERE p.cliente_id = x.cliente_id AND p.cantidadAdeudada > 0) AS tieneAlarmas,
+       0 AS saldoNotasDeCredito, NULL AS conRemito, x.servicioTecnico_id, NULL AS sintoma_ids, NULL AS sintomaServicioTecnico,
+       cl.listaDePrecios_id
+FROM ClientesXHojasDeRuta x
+JOIN HojasDeRuta h ON h.id = x.hojaDeRuta_id
+JOIN Repartos r ON r.id = h.reparto_id
+JOIN VIEW_Clientes c ON c.cliente_id = x.cliente_id
+JOIN Clientes cl ON cl.id = x.cliente_id;
+
+-- The sheets with their device's last position
+CREATE VIEW VIEW_HojasDeRutasConMoviles AS
+SELECT h.id, h.reparto_id, h.nombreReparto, h.dia_ids, h.dia, h.fechaRuta, h.movil_id, m.descripcion, m.numeroTelefono,
+       m.ultimaUbicacionLatitud, m.ultimaUbicacionLongitud, m.ultimaUbicacionFechaHora, m.ultimaUbicacionEstado_ids,
+       m.codigoIdentificacionDeMovil, NULL AS Expr1, h.estadoHojaDeRuta, h.estadoHojaDeRuta_ids, h.nombreRepartidor,
+       IFNULL(m.ultimaUbicacionEstado_ids, 0) AS estadoMovilId
+FROM VIEW_HojasDeRutas h
+LEFT JOIN Moviles m ON m.id = h.movil_id;
+
+-- No lookup table of planning reasons is named by the code: motivoPlanificacion stays NULL
+CREATE VIEW VIEW_ClientesPlanificados AS
+SELECT p.id, p.cliente_id, p.reparto_id, p.fechaReparto, p.motivoDePlanificacion_ids, p.comentarios, p.usuarioReplanifica_id,
+       p.hojaDeRuta_id, c.nombreCliente, r.nombreReparto, c.domicilioCompleto, c.altitud, c.longitud,
+       NULL AS motivoPlanificacion, u.nombreApellido AS usuarioPlanifica
+FROM ClientesPlanificados p
+JOIN VIEW_Clientes c ON c.cliente_id = p.cliente_id
+JOIN Repartos r ON r.id = p.reparto_id
+LEFT JOIN Usuarios u ON u.id = p.usuarioReplanifica_id;

@@ -510,3 +510,18 @@ INSERT INTO TiposDeIva (id, tipoDeIva, porcentaje, factor) VALUES
     (4, 'IVA 10,5%', 10.5, 0.105),
     (5, 'IVA 21%', 21, 0.21),
     (6, 'IVA 27%', 27, 0.27);
+
+-- Issue 13: route sheets
+-- States of a route sheet: Estados_HojasDeRuta (EnumEstadosHojasDeRutas names four of them)
+INSERT INTO EstadosHojasDeRuta (id, estadoHojaDeRuta) VALUES
+    (10, 'Generada'),
+    (20, 'En reparto'),
+    (30, 'Descargada'),
+    (40, 'Reparto finalizado'),
+    (50, 'Cerrada'),
+    (60, 'Cerrando ruta');
+
+-- RepartosController.OrdenClientes shows every route to a user holding REPARTOS_VER_TODOS (the administrator holds every option)
+INSERT INTO OpcionesMenu (nivel, displayText, codigoOpcion, href, iconoCss, parent_menu_codigo, orden, visible) VALUES
+    (2, 'Ver todos los repartos', 'REPARTOS_VER_TODOS', NULL, NULL, 'REPARTOS', 15, 0);
+INSERT INTO OpcionesMenuXRol (opcion_id, rol_id) SELECT id, 10 FROM OpcionesMenu WHERE codigoOpcion = 'REPARTOS_VER_TODOS';
