@@ -235,3 +235,239 @@ SELECT l.id, l.fechaHora, l.username, l.mensaje, l.tipoLog_ids, l.funcionalidad,
                           WHEN 4 THEN 'Error' WHEN 5 THEN 'Denegación de acceso' WHEN 6 THEN 'Información' END AS tipoLog
 FROM Logs l
 LEFT JOIN Usuarios u ON u.userName = l.username;
+
+-- Issue 9: articles, stock movements and dispensers
+-- VAT rates of the article and subscription forms; id = the AFIP code of the rate (005 Afip/Enums/AfipTiposDeIva)
+CREATE TABLE TiposDeIva (
+    id INTEGER PRIMARY KEY,
+    tipoDeIva TEXT NOT NULL,
+    porcentaje DECIMAL NOT NULL,
+    factor DECIMAL NOT NULL
+);
+
+CREATE TABLE Articulos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    codigoInterno TEXT,
+    rubro_ids INTEGER NOT NULL DEFAULT 0,
+    nombreArticulo TEXT NOT NULL,
+    unidad_ids INTEGER NOT NULL DEFAULT 0,
+    medidaUnidad DECIMAL NOT NULL DEFAULT 0,
+    cantidadXPack INTEGER NOT NULL DEFAULT 0,
+    tipoEnvase_ids INTEGER NOT NULL DEFAULT 0,
+    comisionFamilia DECIMAL NOT NULL DEFAULT 0,
+    comisionEmpresa DECIMAL NOT NULL DEFAULT 0,
+    tipoDeIva_consumidorFinal INTEGER NOT NULL DEFAULT 0,
+    tipoDeIva_facturaA INTEGER NOT NULL DEFAULT 0,
+    precioMaximo DECIMAL NOT NULL DEFAULT 0,
+    precioMinimo DECIMAL NOT NULL DEFAULT 0,
+    exportarAMovil BIT NOT NULL DEFAULT 0,
+    eliminado BIT NOT NULL DEFAULT 0,
+    controlableEnPlaya BIT NOT NULL DEFAULT 0,
+    pesoKilos DECIMAL NOT NULL DEFAULT 0,
+    rubroFiscal_ids INTEGER NOT NULL DEFAULT 0,
+    tipoArticulo_ids INTEGER NOT NULL DEFAULT 0,
+    marca_ids INTEGER NOT NULL DEFAULT 0,
+    modelo TEXT,
+    stockActual INTEGER NOT NULL DEFAULT 0,
+    stockMinimo INTEGER NOT NULL DEFAULT 0,
+    stockMaximo INTEGER NOT NULL DEFAULT 0,
+    esFrecuente BIT NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_Articulos AS
+SELECT a.id, a.codigoInterno, a.rubro_ids, a.nombreArticulo, a.unidad_ids, a.cantidadXPack, a.tipoEnvase_ids,
+       a.comisionFamilia, a.comisionEmpresa, a.precioMaximo, a.precioMinimo, r.valorTexto AS rubroArticulo,
+       e.valorTexto AS tipoEnvase, u.valorTexto AS unidadArticulo, a.medidaUnidad, a.exportarAMovil,
+       ia.porcentaje AS porcIVAFacA, ia.factor AS factIVAFacA, ic.porcentaje AS porcIVAConsF, ic.factor AS factIVAConsF,
+       a.controlableEnPlaya, a.eliminado, a.tipoDeIva_consumidorFinal, a.tipoDeIva_facturaA, a.pesoKilos, a.rubroFiscal_ids,
+       a.tipoArticulo_ids, a.modelo, a.marca_ids, a.stockActual, a.stockMinimo, a.stockMaximo, rf.valorTexto AS rubroFiscal,
+       t.valorTexto AS tipoArticulo, m.valorTexto AS marcaArticulo, a.esFrecuente
+FROM Articulos a
+LEFT JOIN ValoresTablasSatelites r ON r.tablaSatelites_id = 100 AND r.valor_ids = a.rubro_ids
+LEFT JOIN ValoresTablasSatelites u ON u.tablaSatelites_id = 110 AND u.valor_ids = a.unidad_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 120 AND e.valor_ids = a.tipoEnvase_ids
+LEFT JOIN ValoresTablasSatelites rf ON rf.tablaSatelites_id = 800 AND rf.valor_ids = a.rubroFiscal_ids
+LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 830 AND m.valor_ids = a.marca_ids
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 840 AND t.valor_ids = a.tipoArticulo_ids
+LEFT JOIN TiposDeIva ia ON ia.id = a.tipoDeIva_facturaA
+LEFT JOIN TiposDeIva ic ON ic.id = a.tipoDeIva_consumidorFinal;
+
+-- The article pickers: articles not deleted, "code - name"
+CREATE VIEW VIEW_ArticulosResumen AS
+SELECT a.id, CASE WHEN IFNULL(a.codigoInterno, '') = '' THEN a.nombreArticulo ELSE a.codigoInterno || ' - ' || a.nombreArticulo END AS articulo
+FROM Articulos a WHERE a.eliminado = 0;
+
+-- stockActual: the article's stock after the movement
+CREATE TABLE MovimientosDeStockDeArticulos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidad INTEGER NOT NULL,
+    costo DECIMAL NULL,
+    fecha DATETIME NOT NULL,
+    usuario_id INTEGER NULL,
+    comentarios TEXT,
+    proveedorId INTEGER NULL,
+    stockActual INTEGER NOT NULL,
+    motivoMovimiento_ids INTEGER NOT NULL,
+    entidadRelacionada_ids INTEGER NULL,
+    idEntidadRelacionada INTEGER NULL
+);
+
+CREATE VIEW VIEW_MovimientosDeStockDeArticulos AS
+SELECT mv.id, mv.articulo_id, mv.cantidad, mv.costo, mv.fecha, mv.usuario_id, mv.comentarios, mv.proveedorId, mv.stockActual,
+       mv.motivoMovimiento_ids, mv.entidadRelacionada_ids, mv.idEntidadRelacionada, a.codigoInterno, a.nombreArticulo,
+       us.nombreApellido AS usuario, en.valorTexto AS entidadRelacionada, mo.valorTexto AS motivoMovimiento
+FROM MovimientosDeStockDeArticulos mv
+JOIN Articulos a ON a.id = mv.articulo_id
+LEFT JOIN Usuarios us ON us.id = mv.usuario_id
+LEFT JOIN ValoresTablasSatelites mo ON mo.tablaSatelites_id = 880 AND mo.valor_ids = mv.motivoMovimiento_ids
+LEFT JOIN ValoresTablasSatelites en ON en.tablaSatelites_id = 890 AND en.valor_ids = mv.entidadRelacionada_ids;
+
+-- codigoCarcaDispenser_ids: value of table 140; marcaDispenser: a brand typed in, shown when no code is chosen
+CREATE TABLE Dispensers (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    numeroInterno TEXT NOT NULL,
+    numeroSerie TEXT,
+    tipoDispenser_ids INTEGER NOT NULL DEFAULT 0,
+    codigoCarcaDispenser_ids INTEGER NOT NULL DEFAULT 0,
+    marcaDispenser TEXT,
+    tipoContratoActual_ids INTEGER NOT NULL DEFAULT 0,
+    clienteActual_id INTEGER NULL,
+    observaciones TEXT,
+    estadoDispenserActual_ids INTEGER NOT NULL DEFAULT 0,
+    eliminado BIT NOT NULL DEFAULT 0,
+    abono_id INTEGER NULL,
+    clienteLocacion_id INTEGER NULL,
+    clienteFactura_id INTEGER NULL,
+    ubicacionActual_ids INTEGER NOT NULL DEFAULT 0,
+    condicionActual_ids INTEGER NOT NULL DEFAULT 0,
+    fechaDeNuevo DATETIME NULL,
+    fechaDeCompra DATETIME NULL,
+    fechaUltimaReparacion DATETIME NULL,
+    fechaUltimaRestauracion DATETIME NULL,
+    fechaInstalacionCliente DATETIME NULL,
+    fechaUltimaSanitización DATETIME NULL,
+    mesesEntreSanitizaciones INTEGER NOT NULL DEFAULT 0,
+    sanitizacionPorCliente BIT NOT NULL DEFAULT 0,
+    diasEntreSanitizacionesPorCliente INTEGER NULL,
+    fechaProximaSanitizacion DATETIME NULL,
+    color_ids INTEGER NOT NULL DEFAULT 0,
+    fechaUltimoCambioDeEstado DATETIME NULL
+);
+
+-- nombreCliente stays empty until the clients' table exists (the clients issue joins it here)
+CREATE VIEW VIEW_Dispensers AS
+SELECT d.id, d.numeroSerie, d.numeroInterno, d.tipoDispenser_ids, t.valorTexto AS tipoDispenser, d.codigoCarcaDispenser_ids AS codigoMarca,
+       NULL AS nombreCliente, d.clienteActual_id, d.estadoDispenserActual_ids, es.valorTexto AS estadoDispenser,
+       d.tipoContratoActual_ids, tc.valorTexto AS tipoContrato, d.abono_id, d.clienteLocacion_id, d.clienteFactura_id,
+       IFNULL(m.valorTexto, d.marcaDispenser) AS marcaDispenser, ub.valorTexto AS ubicacionActual, d.ubicacionActual_ids,
+       co.valorTexto AS condicionActual, d.condicionActual_ids, d.fechaDeNuevo, d.fechaDeCompra, d.fechaUltimaReparacion,
+       d.fechaUltimaRestauracion, d.fechaInstalacionCliente, d.fechaUltimaSanitización, d.mesesEntreSanitizaciones,
+       d.sanitizacionPorCliente, d.diasEntreSanitizacionesPorCliente, d.fechaProximaSanitizacion, cl.valorTexto AS color,
+       d.color_ids, d.fechaUltimoCambioDeEstado, d.eliminado
+FROM Dispensers d
+LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 140 AND m.valor_ids = d.codigoCarcaDispenser_ids
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 150 AND t.valor_ids = d.tipoDispenser_ids
+LEFT JOIN ValoresTablasSatelites tc ON tc.tablaSatelites_id = 160 AND tc.valor_ids = d.tipoContratoActual_ids
+LEFT JOIN ValoresTablasSatelites es ON es.tablaSatelites_id = 170 AND es.valor_ids = d.estadoDispenserActual_ids
+LEFT JOIN ValoresTablasSatelites ub ON ub.tablaSatelites_id = 560 AND ub.valor_ids = d.ubicacionActual_ids
+LEFT JOIN ValoresTablasSatelites co ON co.tablaSatelites_id = 570 AND co.valor_ids = d.condicionActual_ids
+LEFT JOIN ValoresTablasSatelites cl ON cl.tablaSatelites_id = 740 AND cl.valor_ids = d.color_ids;
+
+-- Issue 10: routes (job 18), handheld devices and their positions (W11), paper voucher ranges (W25)
+-- Devices: the last position is copied onto the device by InformarUbicacion; states are values of table 680
+CREATE TABLE Moviles (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    descripcion TEXT NOT NULL,
+    numeroTelefono TEXT NULL,
+    codigoIdentificacionDeMovil TEXT NULL,
+    activo BIT NOT NULL DEFAULT 1,
+    ultimaUbicacionLatitud TEXT NULL,
+    ultimaUbicacionLongitud TEXT NULL,
+    ultimaUbicacionFechaHora DATETIME NULL,
+    ultimaUbicacionEstado_ids INTEGER NULL,
+    repartidor_id INTEGER NULL REFERENCES Usuarios(id)
+);
+
+CREATE VIEW VIEW_Moviles AS
+SELECT m.id, m.descripcion, m.numeroTelefono, m.activo, m.ultimaUbicacionLatitud, m.ultimaUbicacionLongitud,
+       m.ultimaUbicacionFechaHora, m.ultimaUbicacionEstado_ids, e.valorTexto AS estadoMovil, m.repartidor_id
+FROM Moviles m
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 680 AND e.valor_ids = m.ultimaUbicacionEstado_ids;
+
+-- Routes: a route is deactivated, not deleted (clients and route sheets keep its id)
+CREATE TABLE Repartos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    nombreReparto TEXT NOT NULL,
+    codigoReparto TEXT NOT NULL,
+    repartidor_id INTEGER NOT NULL REFERENCES Usuarios(id),
+    movil_id INTEGER NULL REFERENCES Moviles(id),
+    vehiculoPredeterminado_id INTEGER NULL REFERENCES Vehiculos(id),
+    factorVentas DECIMAL NOT NULL DEFAULT 0,
+    activo BIT NOT NULL DEFAULT 1
+);
+
+-- The daily client counts (cantidadLunes..cantidadDomingo) stay null here: the clients of a route come with issue 11
+CREATE VIEW VIEW_Repartos AS
+SELECT r.id, r.repartidor_id, r.nombreReparto, u.nombreApellido, u.userName,
+       NULL AS cantidadLunes, NULL AS cantidadMartes, NULL AS cantidadMiercoles, NULL AS cantidadJueves,
+       NULL AS cantidadViernes, NULL AS cantidadSabado, NULL AS cantidadDomingo,
+       r.codigoReparto, r.movil_id, r.vehiculoPredeterminado_id, v.nombreVehiculo, m.numeroTelefono, m.descripcion AS descripcionMovil
+FROM Repartos r
+LEFT JOIN Usuarios u ON u.id = r.repartidor_id
+LEFT JOIN Vehiculos v ON v.id = r.vehiculoPredeterminado_id
+LEFT JOIN Moviles m ON m.id = r.movil_id
+WHERE r.activo = 1;
+
+-- Positions posted by a device; hojaDeRuta_id is the route sheet it was working, when any
+CREATE TABLE UbicacionesMoviles (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    longitud TEXT,
+    latitud TEXT,
+    fechaHora DATETIME NOT NULL,
+    movilId INTEGER NOT NULL REFERENCES Moviles(id),
+    repartidor_id INTEGER NOT NULL DEFAULT 0,
+    reparto_id INTEGER NULL,
+    hojaDeRuta_id INTEGER NULL,
+    estadoMovil_ids INTEGER NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_UbicacionesDeMoviles AS
+SELECT p.id, p.longitud, p.latitud, p.fechaHora, p.movilId, p.repartidor_id, p.reparto_id, p.hojaDeRuta_id, p.estadoMovil_ids,
+       m.descripcion AS descripcionDeMovil, m.numeroTelefono, m.activo, e.valorTexto AS estadoDeMovil, r.nombreReparto,
+       u.nombreApellido AS repartidor
+FROM UbicacionesMoviles p
+JOIN Moviles m ON m.id = p.movilId
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 680 AND e.valor_ids = p.estadoMovil_ids
+LEFT JOIN Repartos r ON r.id = p.reparto_id
+LEFT JOIN Usuarios u ON u.id = p.repartidor_id;
+
+-- Paper voucher ranges of a route: the type is a value of table 850; a number used by a document is a row of
+-- SecuenciaDeComprobantesFisicos, so the free numbers of a range are those from desde to hasta with no row
+CREATE TABLE RangosDeComprobantesFisicos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    tipoDeComprobanteFisico_ids INTEGER NOT NULL,
+    prefijo INTEGER NOT NULL,
+    desde INTEGER NOT NULL,
+    hasta INTEGER NOT NULL,
+    fechaDeAlta DATETIME NOT NULL,
+    reparto_id INTEGER NULL REFERENCES Repartos(id),
+    fechaDeAsignacion DATETIME NULL,
+    usuarioAsigna_id INTEGER NULL,
+    activo BIT NOT NULL DEFAULT 1
+);
+
+CREATE TABLE SecuenciaDeComprobantesFisicos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    rango_id INTEGER NULL REFERENCES RangosDeComprobantesFisicos(id),
+    numero INTEGER NOT NULL,
+    idEntidad INTEGER NULL,
+    tipoEntidadId INTEGER NULL
+);
+
+CREATE VIEW VIEW_RangosDeComprobantesFisicos AS
+SELECT g.id, g.tipoDeComprobanteFisico_ids, g.prefijo, g.desde, g.hasta, g.fechaDeAlta, g.reparto_id, g.fechaDeAsignacion,
+       g.usuarioAsigna_id, g.activo, r.nombreReparto, t.valorTexto AS tipoComprobanteFisico
+FROM RangosDeComprobantesFisicos g
+LEFT JOIN Repartos r ON r.id = g.reparto_id
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 850 AND t.valor_ids = g.tipoDeComprobanteFisico_ids;
