@@ -116,7 +116,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 var resultado = new
                 {
                     Resultado = "0",
-                    Mensaje = "El comodato ha sido creado exitósamente",
+                    Mensaje = "El comodato ha sido modificado exitósamente",
                     Comodato_id = modelo.ComodatoModel.id.ToString()
                 };
                 return Json(resultado, JsonRequestBehavior.AllowGet);
@@ -148,7 +148,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 var resultado = new
                 {
                     Resultado = "0",
-                    Mensaje = "El comodato ha sido creado exitósamente",
+                    Mensaje = "El comodato ha sido desactivado exitósamente",
                     Comodato_id = comodato_id.ToString()
                 };
                 return Json(resultado, JsonRequestBehavior.AllowGet);

@@ -24,12 +24,11 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         private IService_Comodatos _srvComodatos;
         private IService_OrdenesDeCompra _srvOrdenesDeCompra;
 
-        /// <summary>
-        /// _srvComodatos is not among the parameters, so it is never assigned here.
-        /// </summary>
         public OrdenesDeCompraController(IRepository_Usuarios repUsuarios, IService_Security srvSecurity, IService_Menu srvMenu, IService_General srvGeneral,
-                                            IService_Cliente srvCliente, IService_Usuario srvUsuario, IService_Reparto srvReparto, IService_Articulos srvArticulos, IService_OrdenesDeCompra srvOrdenesDeCompra)
+                                            IService_Cliente srvCliente, IService_Usuario srvUsuario, IService_Reparto srvReparto, IService_Articulos srvArticulos, IService_OrdenesDeCompra srvOrdenesDeCompra,
+                                            IService_Comodatos srvComodatos)
         {
+            _srvComodatos = srvComodatos;
             _srvSecurity = srvSecurity;
             _srvMenu = srvMenu;
             _srvGeneral = srvGeneral;
@@ -177,7 +176,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 // Reached through the CLIENTES_COMODATOS option even though it acts on loan
                 // agreements rather than orders; the id is echoed back as Orden_id.
                 _srvComodatos.EliminarComodato(comodato_id, CurrentToken);
-                var result = new { Status = "0", Mensaje = "El comodato ha sido creado exitósamente", Orden_id = comodato_id.ToString() };
+                var result = new { Status = "0", Mensaje = "El comodato ha sido desactivado exitósamente", Orden_id = comodato_id.ToString() };
                 return Json(result, JsonRequestBehavior.AllowGet);
             }
             catch (Exception ex)

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using Dapper;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
@@ -161,7 +163,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<AbonosClienteDTO> ObtenerAbonosDeCliente(int cliente_id)
         {
-            throw new NotImplementedException();
+            return new Repository_AbonosClientes().ObtenerAbonosDeCliente(cliente_id);
         }
 
         public ObtenerSaldosDelCliente_DTO ObtenerSaldosDeCliente(int cliente_id)
@@ -191,27 +193,55 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_PrecioDeClienteDTO> ObtenerPreciosDeCliente(int cliente_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_PrecioDeClienteDTO>("SELECT * FROM VIEW_PrecioDeCliente WHERE cliente_id = @cliente_id ORDER BY activo DESC, id DESC",
+                    new { cliente_id }).ToList();
+            }
         }
 
         public void AgregarPrecioEspecial(PrecioDeClienteDto precio, CurrentSession_DTO currentSession, IDbTransaction transaction)
         {
-            throw new NotImplementedException();
+            if (precio == null || precio.articulo_id == 0 || precio.precio <= 0)
+                throw new Exception("Debe indicar el artículo y un precio mayor a cero");
+            // The article's earlier special price of the client gives way to the new one
+            EjecutarPrecios(
+                "UPDATE PreciosDeClientes SET activo = 0, fechaInactivo = @fecha WHERE cliente_id = @cliente_id AND articulo_id = @articulo_id AND activo = 1; " +
+                "INSERT INTO PreciosDeClientes (cliente_id, articulo_id, precio, activo, fechaAlta, usuarioAlta_id, esAjusteMasivoDePrecios) " +
+                "VALUES (@cliente_id, @articulo_id, @precio, 1, @fecha, @usuario_id, @esAjusteMasivoDePrecios)",
+                new { precio.cliente_id, precio.articulo_id, precio.precio, precio.esAjusteMasivoDePrecios, fecha = DateTime.Now,
+                      usuario_id = currentSession != null && currentSession.User != null ? currentSession.User.usuario_id : 0 }, transaction);
         }
 
         public void InactivarPrecio(long precio_id, CurrentSession_DTO currentSession, IDbTransaction transaction)
         {
-            throw new NotImplementedException();
+            if (EjecutarPrecios("UPDATE PreciosDeClientes SET activo = 0, fechaInactivo = @fecha WHERE id = @precio_id AND activo = 1",
+                new { precio_id, fecha = DateTime.Now }, transaction) == 0)
+                throw new Exception("No existe el precio activo " + precio_id);
         }
 
         public void AsignarListaDePrecio(int cliente_id, int listaDePrecios_id, IDbTransaction transaction)
         {
-            throw new NotImplementedException();
+            if (EjecutarPrecios("UPDATE Clientes SET listaDePrecios_id = @listaDePrecios_id WHERE id = @cliente_id " +
+                "AND EXISTS (SELECT 1 FROM ListasDePrecios WHERE id = @listaDePrecios_id AND activo = 1)", new { cliente_id, listaDePrecios_id }, transaction) == 0)
+                throw new Exception("No existe el cliente o la lista de precios");
         }
 
         public void QuitarListaDePrecio(int cliente_id, IDbTransaction transaction)
         {
-            throw new NotImplementedException();
+            if (EjecutarPrecios("UPDATE Clientes SET listaDePrecios_id = NULL WHERE id = @cliente_id", new { cliente_id }, transaction) == 0)
+                throw new Exception("No existe el cliente " + cliente_id);
+        }
+
+        // Runs on the caller's transaction when there is one
+        private static int EjecutarPrecios(string sql, object parametros, IDbTransaction transaction)
+        {
+            if (transaction != null)
+                return transaction.Connection.Execute(sql, parametros, transaction);
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Execute(sql, parametros);
+            }
         }
     }
 }

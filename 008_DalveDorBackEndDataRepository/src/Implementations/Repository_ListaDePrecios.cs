@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Dapper;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.DTOs;
 
@@ -7,14 +9,39 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 {
     public class Repository_ListaDePrecios : IRepository_ListaDePrecios
     {
+        // The active lists, each with its active article prices
         public List<VIEW_ListaDePrecios_DTO> GetAllListas()
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var listas = conexion.Query<VIEW_ListaDePrecios_DTO>("SELECT * FROM VIEW_ListaDePrecios WHERE activo = 1 ORDER BY nombre").ToList();
+                var articulos = conexion.Query<VIEW_ArticulosDeListaDePrecio_DTO>(
+                    "SELECT x.id, x.articulo_id, a.nombreArticulo AS nombreDeArticulo, x.listaDePrecio_id, l.nombre AS nombreDeListaDePrecio, x.precio, x.activo, " +
+                    "x.fechaAlta, x.usuarioAlta_id, x.fechaBaja, x.usuarioBaja_id FROM ArticulosDeListaDePrecio x JOIN Articulos a ON a.id = x.articulo_id " +
+                    "JOIN ListasDePrecios l ON l.id = x.listaDePrecio_id WHERE x.activo = 1 ORDER BY a.nombreArticulo").ToList();
+                foreach (var lista in listas)
+                    lista.ArticulosDeListaDePrecios = articulos.Where(x => x.listaDePrecio_id == lista.id).ToList();
+                return listas;
+            }
         }
 
+        // Each article's price for the client: its active special price, else the price of the client's list, else the
+        // article's own (precioMaximo, the price the handhelds sell it at)
         public List<PrecioDeArticuloDeClienteDTO> ObtenerPreciosParaArticulosPorCliente(int cliente_id, List<int> idsArticulos)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<PrecioDeArticuloDeClienteDTO>(
+                    "SELECT a.id AS articulo_id, COALESCE(pe.precio, lp.precio, a.precioMaximo) AS precio, " +
+                    "CASE WHEN pe.precio IS NOT NULL THEN @especial WHEN lp.precio IS NOT NULL THEN @lista ELSE @articulo END AS origen " +
+                    "FROM Articulos a JOIN Clientes c ON c.id = @cliente_id " +
+                    "LEFT JOIN PreciosDeClientes pe ON pe.id = (SELECT MAX(p.id) FROM PreciosDeClientes p WHERE p.cliente_id = c.id AND p.articulo_id = a.id AND p.activo = 1) " +
+                    "LEFT JOIN ListasDePrecios l ON l.id = c.listaDePrecios_id AND l.activo = 1 " +
+                    "LEFT JOIN ArticulosDeListaDePrecio lp ON lp.id = (SELECT MAX(x.id) FROM ArticulosDeListaDePrecio x WHERE x.listaDePrecio_id = l.id " +
+                    "AND x.articulo_id = a.id AND x.activo = 1) WHERE a.id IN @idsArticulos ORDER BY a.id",
+                    new { cliente_id, idsArticulos = idsArticulos ?? new List<int>(), especial = (int)OrigenPrecio.PrecioEspecial,
+                          lista = (int)OrigenPrecio.ListaDePrecio, articulo = (int)OrigenPrecio.ArticuloLista }).ToList();
+            }
         }
     }
 }

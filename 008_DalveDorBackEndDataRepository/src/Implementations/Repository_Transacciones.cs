@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using Dapper;
+using DalveDor.BackEnd.Common.Utilities;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.BackEnd.DataRepository.Interfaces;
@@ -11,17 +14,25 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
     {
         public void CambiarPreciosMasivamenteAbonos(TiposDeModificacionDePrecio tipoModificacion, decimal porcentajeAumento, decimal montoAumento, decimal topeMaximoFinal, int tipoDeCliente, decimal precioFinal, List<int> clientesIncluidos, List<int> clientesExcluidos, int? zona_ids)
         {
-            throw new NotImplementedException();
+            CambiarPreciosMasivamente("SELECT ab.id, ab.precio FROM AbonosClientes ab JOIN Clientes c ON c.id = ab.cliente_id WHERE ab.eliminado = 0",
+                "UPDATE AbonosClientes SET precio = @precio WHERE id = @id", tipoModificacion, porcentajeAumento, montoAumento, topeMaximoFinal,
+                tipoDeCliente, precioFinal, null, null, clientesIncluidos, clientesExcluidos, zona_ids);
         }
 
         public void CambiarPreciosMasivamenteArticulosDeAbono(TiposDeModificacionDePrecio tipoModificacion, decimal porcentajeAumento, decimal montoAumento, decimal topeMaximoFinal, int tipoDeCliente, decimal precioFinal, int? rubro_id, int? producto, List<int> clientesIncluidos, List<int> clientesExcluidos, int? zona_ids)
         {
-            throw new NotImplementedException();
+            CambiarPreciosMasivamente("SELECT x.id, x.precioExcendente AS precio FROM ArticulosXAbono x JOIN AbonosClientes ab ON ab.id = x.abono_id " +
+                "JOIN Clientes c ON c.id = ab.cliente_id JOIN Articulos a ON a.id = x.articulo_id WHERE ab.eliminado = 0",
+                "UPDATE ArticulosXAbono SET precioExcendente = @precio WHERE id = @id", tipoModificacion, porcentajeAumento, montoAumento, topeMaximoFinal,
+                tipoDeCliente, precioFinal, rubro_id, producto, clientesIncluidos, clientesExcluidos, zona_ids);
         }
 
         public void CambiarPreciosMasivamenteComodatos(TiposDeModificacionDePrecio tipoModificacion, decimal porcentajeAumento, decimal montoAumento, decimal topeMaximoFinal, int tipoDeCliente, decimal precioFinal, int? rubro_id, int? producto, List<int> clientesIncluidos, List<int> clientesExcluidos, int? zona_ids)
         {
-            throw new NotImplementedException();
+            CambiarPreciosMasivamente("SELECT x.id, x.precio FROM ComodatosXCliente x JOIN Clientes c ON c.id = x.cliente_id " +
+                "JOIN Articulos a ON a.id = x.articulo_id WHERE x.activo = 1",
+                "UPDATE ComodatosXCliente SET precio = @precio WHERE id = @id", tipoModificacion, porcentajeAumento, montoAumento, topeMaximoFinal,
+                tipoDeCliente, precioFinal, rubro_id, producto, clientesIncluidos, clientesExcluidos, zona_ids);
         }
 
         public long EjecutarProcesoDiario(DateTime fechaDeProceso, long procesoId, int? repartoId, int? diaId, IDbTransaction transaction, CurrentSession_DTO currentSession)
@@ -31,7 +42,23 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public void GenerarDisponiblidadDeArticulosDeAbonos(int articuloId, int clienteId, DateTime fechaDesde, DateTime fechaHasta, int cantidad, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            if (cantidad <= 0)
+                throw new Exception("La cantidad debe ser mayor a cero");
+            if (fechaHasta.Date < fechaDesde.Date)
+                throw new Exception("La fecha hasta no puede ser anterior a la fecha desde");
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                // Tied to the client's subscription item of that article in force on fechaDesde, when there is one
+                var item = conexion.QueryFirstOrDefault<ArticulosXAbonoDTO>(
+                    "SELECT x.* FROM ArticulosXAbono x JOIN AbonosClientes ab ON ab.id = x.abono_id WHERE ab.cliente_id = @clienteId AND x.articulo_id = @articuloId " +
+                    "AND ab.eliminado = 0 AND date(ab.fechaVigencia) <= date(@fechaDesde) AND (ab.fechaVigenciaHasta IS NULL OR date(ab.fechaVigenciaHasta) >= date(@fechaDesde)) " +
+                    "ORDER BY x.id", new { clienteId, articuloId, fechaDesde });
+                conexion.Execute(
+                    "INSERT INTO ArticulosXAbonos_Disponibles (articuloAbono_id, abono_id, cliente_id, articulo_id, vigenciaDesde, vigenciaHasta, cantidad, precioExcendente) " +
+                    "VALUES (@articuloAbono_id, @abono_id, @clienteId, @articuloId, @fechaDesde, @fechaHasta, @cantidad, @precioExcendente)",
+                    new { articuloAbono_id = item?.id, abono_id = item?.abono_id, clienteId, articuloId, fechaDesde = fechaDesde.Date, fechaHasta = fechaHasta.Date,
+                          cantidad, precioExcendente = item?.precioExcendente });
+            }
         }
 
         public void GenerarFacturasPdfPendientes(IRepository_Facturas repFacturas, CurrentSession_DTO currentSession)
@@ -41,27 +68,121 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public void ImputarAbonosDeCliente(DateTime fecha, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            List<int> clientes;
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                clientes = conexion.Query<int>("SELECT DISTINCT cliente_id FROM AbonosClientes WHERE eliminado = 0").ToList();
+            }
+            foreach (var cliente_id in clientes)
+                ImputarAbonosDeCliente(fecha, cliente_id, null, currentSession);
         }
 
         public void ImputarAbonosDeCliente(DateTime fecha, int cliente_id, List<long> abonosIds, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            // The period is the month of the date; a subscription already charged in it is left alone
+            var desde = new DateTime(fecha.Year, fecha.Month, 1);
+            var hasta = desde.AddMonths(1).AddDays(-1);
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                var abonos = conexion.Query<AbonosClienteDTO>(
+                    "SELECT ab.* FROM AbonosClientes ab WHERE ab.cliente_id = @cliente_id AND ab.eliminado = 0 AND date(ab.fechaVigencia) <= date(@hasta) " +
+                    "AND (ab.fechaVigenciaHasta IS NULL OR date(ab.fechaVigenciaHasta) >= date(@desde)) AND NOT EXISTS (SELECT 1 FROM ArticulosXVentasEntregas i " +
+                    "JOIN VentasEntregas v ON v.id = i.ventaEntrega_id WHERE i.abono_id = ab.id AND i.tipoItem_id = @tipo AND v.eliminada = 0 " +
+                    "AND date(v.fechaVenta) BETWEEN date(@desde) AND date(@hasta)) ORDER BY ab.id",
+                    new { cliente_id, desde, hasta, tipo = (int)TiposDeArticuloVendido.Abono }, transaccion)
+                    .Where(ab => abonosIds == null || abonosIds.Count == 0 || abonosIds.Contains(ab.id)).ToList();
+                foreach (var abono in abonos)
+                {
+                    var monto = abono.precio * abono.cantidadAbonos;
+                    var venta_id = conexion.ExecuteScalar<long>(
+                        "INSERT INTO VentasEntregas (cliente_id, fechaVenta, fechaAlta, montoVentaEntrega) VALUES (@cliente_id, @fecha, @ahora, @monto); " +
+                        "SELECT last_insert_rowid();", new { cliente_id, fecha = fecha.Date, ahora = DateTime.Now, monto }, transaccion);
+                    conexion.Execute(
+                        "INSERT INTO ArticulosXVentasEntregas (ventaEntrega_id, tipoItem_id, precioUnitario, cantidad, factorIVA, abono_id) " +
+                        "VALUES (@venta_id, @tipo, @precio, @cantidadAbonos, IFNULL((SELECT factor FROM TiposDeIva WHERE id = @ivaNoExcentos), 0), @id)",
+                        new { venta_id, tipo = (int)TiposDeArticuloVendido.Abono, abono.precio, abono.cantidadAbonos, abono.ivaNoExcentos, abono.id }, transaccion);
+                    var saldoAnterior = conexion.ExecuteScalar<decimal?>(
+                        "SELECT saldoActual FROM MovimientosCuentasConsumos WHERE cliente_id = @cliente_id ORDER BY fechaMovimiento DESC, id DESC LIMIT 1",
+                        new { cliente_id }, transaccion) ?? 0;
+                    conexion.Execute(
+                        "INSERT INTO MovimientosCuentasConsumos (cliente_id, eventoDescripcion, tipoMovimientosCuentasConsumos_ids, fechaMovimiento, debitoCuenta, " +
+                        "saldoAnterior, saldoActual, ventaEntrega_id, ordenTransaccion) VALUES (@cliente_id, @descripcion, @tipo, @fecha, @monto, @saldoAnterior, " +
+                        "@saldoActual, @venta_id, 1)",
+                        new { cliente_id, descripcion = "Abono " + abono.leyendaFactura + " " + desde.ToString("MM/yyyy"), tipo = (int)TiposMovimientosConsumos.VentaEntrega,
+                              fecha = fecha.Date, monto, saldoAnterior, saldoActual = saldoAnterior + monto, venta_id }, transaccion);
+                    // The subscription's items become the client's allowances of the period
+                    conexion.Execute(
+                        "INSERT INTO ArticulosXAbonos_Disponibles (articuloAbono_id, abono_id, cliente_id, articulo_id, vigenciaDesde, vigenciaHasta, cantidad, precioExcendente) " +
+                        "SELECT x.id, x.abono_id, @cliente_id, x.articulo_id, @desde, @hasta, x.cantidad * @cantidadAbonos, x.precioExcendente FROM ArticulosXAbono x " +
+                        "WHERE x.abono_id = @id", new { cliente_id, desde, hasta, abono.cantidadAbonos, abono.id }, transaccion);
+                    conexion.Execute(
+                        "UPDATE AbonosClientes SET cicloActualInicio = @desde, cicloActualFin = @hasta WHERE id = @id AND (cicloActualInicio IS NULL OR cicloActualInicio < @desde)",
+                        new { desde, hasta, abono.id }, transaccion);
+                }
+                transaccion.Commit();
+            }
         }
 
         public void ImputarAbonosDeCliente_Hoy(CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            ImputarAbonosDeCliente(Misc.DateNow().Date, currentSession);
         }
 
         public void ModificarDisponibilidad(long disponibleId, int cantidad, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var consumida = conexion.ExecuteScalar<int?>("SELECT cantidadConsumida FROM ArticulosXAbonos_Disponibles WHERE id = @disponibleId", new { disponibleId });
+                if (consumida == null)
+                    throw new Exception("No existe el disponible " + disponibleId);
+                if (cantidad < consumida)
+                    throw new Exception("La cantidad no puede ser menor a la ya consumida (" + consumida + ")");
+                conexion.Execute("UPDATE ArticulosXAbonos_Disponibles SET cantidad = @cantidad WHERE id = @disponibleId", new { cantidad, disponibleId });
+            }
         }
 
         public void TransaccionVentaEntregaCobro(Confirmacion_VentaEntrega datosConfirmacion)
         {
             throw new NotImplementedException();
+        }
+
+        // Applies the change to each row that the select returns (columns id and precio) among the clients that pass the filters
+        private static void CambiarPreciosMasivamente(string seleccion, string actualizacion, TiposDeModificacionDePrecio tipoModificacion, decimal porcentajeAumento,
+            decimal montoAumento, decimal topeMaximoFinal, int tipoDeCliente, decimal precioFinal, int? rubro_id, int? producto, List<int> clientesIncluidos,
+            List<int> clientesExcluidos, int? zona_ids)
+        {
+            var sql = seleccion + (tipoDeCliente > 0 ? " AND c.tipoCliente_ids = @tipoDeCliente" : "") + (zona_ids > 0 ? " AND c.zona_ids = @zona_ids" : "")
+                + (rubro_id > 0 ? " AND a.rubro_ids = @rubro_id" : "") + (producto > 0 ? " AND a.id = @producto" : "")
+                + (clientesIncluidos != null && clientesIncluidos.Count > 0 ? " AND c.id IN @clientesIncluidos" : "")
+                + (clientesExcluidos != null && clientesExcluidos.Count > 0 ? " AND c.id NOT IN @clientesExcluidos" : "");
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                var filas = conexion.Query<FilaDePrecio>(sql, new { tipoDeCliente, zona_ids, rubro_id, producto, clientesIncluidos, clientesExcluidos }, transaccion).ToList();
+                foreach (var fila in filas)
+                {
+                    var precio = fila.precio;
+                    switch (tipoModificacion)
+                    {
+                        case TiposDeModificacionDePrecio.PorPorcentaje: precio = precio * (1 + porcentajeAumento); break;
+                        case TiposDeModificacionDePrecio.PorAdicionAlPrecio: precio = precio + montoAumento; break;
+                        case TiposDeModificacionDePrecio.PrecioFinal: precio = precioFinal; break;
+                        default: throw new Exception("Tipo de modificación de precio inválido");
+                    }
+                    // A ceiling of 0 means none
+                    if (topeMaximoFinal > 0 && precio > topeMaximoFinal)
+                        precio = topeMaximoFinal;
+                    conexion.Execute(actualizacion, new { precio = Math.Round(precio, 2), fila.id }, transaccion);
+                }
+                transaccion.Commit();
+            }
+        }
+
+        private class FilaDePrecio
+        {
+            public long id { get; set; }
+            public decimal precio { get; set; }
         }
     }
 }

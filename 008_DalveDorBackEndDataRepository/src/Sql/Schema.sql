@@ -471,3 +471,223 @@ SELECT g.id, g.tipoDeComprobanteFisico_ids, g.prefijo, g.desde, g.hasta, g.fecha
 FROM RangosDeComprobantesFisicos g
 LEFT JOIN Repartos r ON r.id = g.reparto_id
 LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 850 AND t.valor_ids = g.tipoDeComprobanteFisico_ids;
+
+-- Issue 12: a client's subscriptions (abonos) with their items, dispensers and allowances, loans (comodatos),
+-- purchase orders, special prices and price lists, and the sale and account movement of an imputed subscription
+-- cicloActualInicio/Fin: the period last imputed (charged); cantidadAbonos multiplies the price and the items
+CREATE TABLE AbonosClientes (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    leyendaFactura TEXT,
+    fechaVigencia DATETIME NOT NULL,
+    precio DECIMAL NOT NULL DEFAULT 0,
+    eliminado BIT NOT NULL DEFAULT 0,
+    cicloActualInicio DATETIME NULL,
+    cicloActualFin DATETIME NULL,
+    cantidadAbonos INTEGER NOT NULL DEFAULT 1,
+    bloqueado BIT NOT NULL DEFAULT 0,
+    fechaVigenciaHasta DATETIME NULL,
+    ivaNoExcentos INTEGER NOT NULL DEFAULT 0,
+    ivaExcentos INTEGER NOT NULL DEFAULT 0
+);
+
+CREATE TABLE ArticulosXAbono (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    abono_id INTEGER NOT NULL REFERENCES AbonosClientes(id),
+    cantidad INTEGER NOT NULL DEFAULT 0,
+    precioExcendente DECIMAL NOT NULL DEFAULT 0
+);
+
+-- Allowances: units of an article the client takes without charge from vigenciaDesde to vigenciaHasta
+CREATE TABLE ArticulosXAbonos_Disponibles (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    articuloAbono_id INTEGER NULL,
+    abono_id INTEGER NULL,
+    cliente_id INTEGER NOT NULL,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    vigenciaDesde DATETIME NOT NULL,
+    vigenciaHasta DATETIME NOT NULL,
+    cantidad INTEGER NOT NULL,
+    cantidadConsumida INTEGER NOT NULL DEFAULT 0,
+    precioExcendente DECIMAL NULL
+);
+
+-- CantidadConsumida/CantidadDisponibleSinCosto: of the allowance of the subscription's current period
+CREATE VIEW VIEW_ArticulosXAbono AS
+SELECT x.id, x.articulo_id, a.nombreArticulo, x.cantidad, x.precioExcendente, x.abono_id, ab.cliente_id, ab.cicloActualInicio,
+       ab.cicloActualFin, ab.cantidadAbonos, ab.fechaVigenciaHasta, ab.fechaVigencia, ab.leyendaFactura AS leyendaFacturaAbono,
+       ab.precio AS precioAbono, d.cantidadConsumida AS CantidadConsumida,
+       IFNULL(d.cantidad - d.cantidadConsumida, x.cantidad * ab.cantidadAbonos) AS CantidadDisponibleSinCosto
+FROM ArticulosXAbono x
+JOIN AbonosClientes ab ON ab.id = x.abono_id
+JOIN Articulos a ON a.id = x.articulo_id
+LEFT JOIN ArticulosXAbonos_Disponibles d ON d.articuloAbono_id = x.id AND d.vigenciaDesde = ab.cicloActualInicio;
+
+CREATE VIEW VIEW_ArticulosXAbonos_Disponibles AS
+SELECT d.id, d.articuloAbono_id, a.nombreArticulo, d.vigenciaDesde, d.vigenciaHasta, d.cantidad, d.cantidadConsumida,
+       d.precioExcendente, d.abono_id, d.cliente_id, ab.cantidadAbonos, d.articulo_id, d.cantidad - d.cantidadConsumida AS disponibles,
+       a.id AS articuloListaId, a.codigoInterno AS codigoInternoArtLista, a.nombreArticulo AS nombreArticuloLista
+FROM ArticulosXAbonos_Disponibles d
+JOIN Articulos a ON a.id = d.articulo_id
+LEFT JOIN AbonosClientes ab ON ab.id = d.abono_id;
+
+-- Loans: deactivating one sets activo = 0 and fechaInactivo
+CREATE TABLE ComodatosXCliente (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidad DECIMAL NOT NULL DEFAULT 0,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    fechaAlta DATETIME NOT NULL,
+    fechaInactivo DATETIME NULL,
+    activo BIT NOT NULL DEFAULT 1,
+    precio DECIMAL NOT NULL DEFAULT 0,
+    observaciones TEXT
+);
+
+CREATE VIEW VIEW_ComodatosXCliente AS
+SELECT a.codigoInterno, a.nombreArticulo, r.valorTexto AS rubro, u.valorTexto AS unidad, a.medidaUnidad, a.cantidadXPack,
+       e.valorTexto AS tipoEnvase, c.id, c.cliente_id, c.articulo_id, c.cantidad, c.precio, c.observaciones, c.fechaAlta,
+       c.fechaInactivo, c.activo
+FROM ComodatosXCliente c
+JOIN Articulos a ON a.id = c.articulo_id
+LEFT JOIN ValoresTablasSatelites r ON r.tablaSatelites_id = 100 AND r.valor_ids = a.rubro_ids
+LEFT JOIN ValoresTablasSatelites u ON u.tablaSatelites_id = 110 AND u.valor_ids = a.unidad_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 120 AND e.valor_ids = a.tipoEnvase_ids;
+
+-- Purchase orders: the item is a subscription item (type 1), a loan (2) or an article (3) of table 270; state: table 190
+CREATE TABLE OrdenesDeCompra (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    tipoItemOrdenDeCompra_ids INTEGER NOT NULL,
+    articuloAbono_id INTEGER NULL,
+    articuloComodato_id INTEGER NULL,
+    articulo_id INTEGER NULL,
+    vigenciaXCantidad BIT NOT NULL DEFAULT 0,
+    vigenciaXFecha BIT NOT NULL DEFAULT 0,
+    cantidadVigencia INTEGER NULL,
+    fechaVigenciaDesde DATETIME NULL,
+    fechaVigenciaHasta DATETIME NULL,
+    cantidadConsumida INTEGER NOT NULL DEFAULT 0,
+    precioPactado DECIMAL NOT NULL DEFAULT 0,
+    estadoOrdenCompra_ids INTEGER NOT NULL DEFAULT 1,
+    eliminada BIT NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_OrdenesDeCompra AS
+SELECT o.id, o.cliente_id, t.valorTexto AS tipoDeArticulo, o.tipoItemOrdenDeCompra_ids, o.articuloAbono_id, o.articuloComodato_id,
+       o.articulo_id, o.vigenciaXCantidad, o.vigenciaXFecha, o.cantidadVigencia, o.fechaVigenciaDesde, o.fechaVigenciaHasta,
+       o.cantidadConsumida, o.precioPactado, o.estadoOrdenCompra_ids, e.valorTexto AS estadoOrden,
+       aa.nombreArticulo AS nombreArticuloAbono, ac.nombreArticulo AS nombreArticuloComodato, al.nombreArticulo AS nombreArticuloLista
+FROM OrdenesDeCompra o
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 270 AND t.valor_ids = o.tipoItemOrdenDeCompra_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 190 AND e.valor_ids = o.estadoOrdenCompra_ids
+LEFT JOIN ArticulosXAbono xa ON xa.id = o.articuloAbono_id
+LEFT JOIN Articulos aa ON aa.id = xa.articulo_id
+LEFT JOIN ComodatosXCliente xc ON xc.id = o.articuloComodato_id
+LEFT JOIN Articulos ac ON ac.id = xc.articulo_id
+LEFT JOIN Articulos al ON al.id = o.articulo_id
+WHERE o.eliminada = 0;
+
+-- Price lists (type: table 950) and their article prices; a client names its list in Clientes.listaDePrecios_id
+CREATE TABLE ListasDePrecios (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    nombre TEXT NOT NULL,
+    fechaAlta DATETIME NOT NULL,
+    usuarioAlta_id INTEGER NOT NULL,
+    activo BIT NOT NULL DEFAULT 1,
+    predeterminada BIT NOT NULL DEFAULT 0,
+    descripcion TEXT,
+    tipoDeLista_ids INTEGER NOT NULL DEFAULT 0,
+    fechaBaja DATETIME NULL,
+    usuarioBaja_id INTEGER NULL
+);
+
+CREATE TABLE ArticulosDeListaDePrecio (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    listaDePrecio_id INTEGER NOT NULL REFERENCES ListasDePrecios(id),
+    precio DECIMAL NOT NULL,
+    activo BIT NOT NULL DEFAULT 1,
+    fechaAlta DATETIME NULL,
+    usuarioAlta_id INTEGER NULL,
+    fechaBaja DATETIME NULL,
+    usuarioBaja_id INTEGER NULL
+);
+
+CREATE VIEW VIEW_ListaDePrecios AS
+SELECT l.id, l.nombre, l.fechaAlta, l.usuarioAlta_id, ua.nombreApellido AS nombreApellidoAlta, l.activo, l.predeterminada,
+       l.descripcion, l.tipoDeLista_ids, t.valorTexto AS tipoDeListaDePrecios, l.fechaBaja, l.usuarioBaja_id,
+       ub.nombreApellido AS nombreApellidoBaja
+FROM ListasDePrecios l
+LEFT JOIN Usuarios ua ON ua.id = l.usuarioAlta_id
+LEFT JOIN Usuarios ub ON ub.id = l.usuarioBaja_id
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 950 AND t.valor_ids = l.tipoDeLista_ids;
+
+-- Special prices of a client: inactivating one sets activo = 0 and fechaInactivo
+CREATE TABLE PreciosDeClientes (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    precio DECIMAL NOT NULL,
+    activo BIT NOT NULL DEFAULT 1,
+    fechaInactivo DATETIME NULL,
+    fechaAlta DATETIME NOT NULL,
+    usuarioAlta_id INTEGER NOT NULL,
+    esAjusteMasivoDePrecios BIT NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_PrecioDeCliente AS
+SELECT p.id, p.cliente_id, p.articulo_id, p.precio, p.activo, p.fechaInactivo, p.fechaAlta, p.usuarioAlta_id,
+       p.esAjusteMasivoDePrecios, c.nombreCliente, a.codigoInterno, a.nombreArticulo, u.nombreApellido AS usuario
+FROM PreciosDeClientes p
+JOIN Clientes c ON c.id = p.cliente_id
+JOIN Articulos a ON a.id = p.articulo_id
+LEFT JOIN Usuarios u ON u.id = p.usuarioAlta_id;
+
+-- A sale (venta/entrega) and its items (tipoItem_id: BusinessEntities.TiposDeArticuloVendido); imputing a subscription
+-- records one with an item of type 4 (Abono)
+CREATE TABLE VentasEntregas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    fechaVenta DATETIME NOT NULL,
+    fechaAlta DATETIME NOT NULL,
+    repartidor_id INTEGER NOT NULL DEFAULT 0,
+    montoVentaEntrega DECIMAL NOT NULL DEFAULT 0,
+    liquidada BIT NOT NULL DEFAULT 0,
+    remito_id INTEGER NULL,
+    eliminada BIT NOT NULL DEFAULT 0,
+    factura_id INTEGER NULL
+);
+
+CREATE TABLE ArticulosXVentasEntregas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ventaEntrega_id INTEGER NULL REFERENCES VentasEntregas(id),
+    tipoItem_id INTEGER NOT NULL,
+    articuloComodato_id INTEGER NULL,
+    articuloAbono_id INTEGER NULL,
+    articulo_id INTEGER NULL,
+    precioUnitario DECIMAL NOT NULL DEFAULT 0,
+    cantidad INTEGER NOT NULL DEFAULT 0,
+    factorIVA DECIMAL NOT NULL DEFAULT 0,
+    abono_id INTEGER NULL
+);
+
+-- The client's consumption account: tipoMovimientosCuentasConsumos_ids is BusinessEntities.TiposMovimientosConsumos;
+-- saldoActual = saldoAnterior + debitoCuenta - creditoCuenta (what the client owes)
+CREATE TABLE MovimientosCuentasConsumos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    eventoDescripcion TEXT,
+    tipoMovimientosCuentasConsumos_ids INTEGER NOT NULL,
+    fechaMovimiento DATETIME NOT NULL,
+    debitoCuenta DECIMAL NULL,
+    creditoCuenta DECIMAL NULL,
+    saldoAnterior DECIMAL NOT NULL DEFAULT 0,
+    saldoActual DECIMAL NOT NULL DEFAULT 0,
+    ventaEntrega_id INTEGER NULL REFERENCES VentasEntregas(id),
+    cobroCuenta_id INTEGER NULL,
+    recibo_id INTEGER NULL,
+    remito_id INTEGER NULL,
+    ordenTransaccion INTEGER NOT NULL DEFAULT 0
+);
