@@ -12,9 +12,6 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
     {
         private const string COLUMNAS_ABONO = "cliente_id, leyendaFactura, fechaVigencia, precio, cantidadAbonos, bloqueado, fechaVigenciaHasta, ivaNoExcentos, ivaExcentos";
 
-        // A subscription is in force on a date from fechaVigencia to fechaVigenciaHasta (open when null)
-        private const string VIGENTE = "ab.eliminado = 0 AND date(ab.fechaVigencia) <= date(@fecha) AND (ab.fechaVigenciaHasta IS NULL OR date(ab.fechaVigenciaHasta) >= date(@fecha))";
-
         public AbonosClienteDTO GuardarNuevoAbono(AbonosClienteDTO abono)
         {
             ValidarAbono(abono);
@@ -141,16 +138,13 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
-        // The items of the client's subscriptions in force today, one row per item, with what is left of its allowance
+        // The client's allowances in force today or later, each with what is left of it
         public List<VIEW_ArticulosXAbonos_Disponibles_DTO> ObtenerArticulosDeAbonos(int cliente_id, CurrentSession_DTO currentSession)
         {
             using (var conexion = BaseDeDatos.AbrirConexion())
             {
                 return conexion.Query<VIEW_ArticulosXAbonos_Disponibles_DTO>(
-                    "SELECT x.id, x.id AS articuloAbono_id, x.nombreArticulo, x.cicloActualInicio AS vigenciaDesde, x.cicloActualFin AS vigenciaHasta, " +
-                    "x.cantidad * x.cantidadAbonos AS cantidad, IFNULL(x.CantidadConsumida, 0) AS cantidadConsumida, x.precioExcendente, x.abono_id, x.cliente_id, " +
-                    "x.cantidadAbonos, x.articulo_id, x.CantidadDisponibleSinCosto AS disponibles FROM VIEW_ArticulosXAbono x " +
-                    "JOIN AbonosClientes ab ON ab.id = x.abono_id WHERE x.cliente_id = @cliente_id AND " + VIGENTE + " ORDER BY x.abono_id, x.id",
+                    "SELECT * FROM VIEW_ArticulosXAbonos_Disponibles WHERE cliente_id = @cliente_id AND date(vigenciaHasta) >= date(@fecha) ORDER BY vigenciaDesde, id",
                     new { cliente_id, fecha = DateTime.Today }).ToList();
             }
         }
