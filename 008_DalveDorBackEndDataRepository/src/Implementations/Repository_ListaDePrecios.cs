@@ -31,17 +31,28 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         {
             using (var conexion = BaseDeDatos.AbrirConexion())
             {
-                return conexion.Query<PrecioDeArticuloDeClienteDTO>(
-                    "SELECT a.id AS articulo_id, COALESCE(pe.precio, lp.precio, a.precioMaximo) AS precio, " +
-                    "CASE WHEN pe.precio IS NOT NULL THEN @especial WHEN lp.precio IS NOT NULL THEN @lista ELSE @articulo END AS origen " +
-                    "FROM Articulos a JOIN Clientes c ON c.id = @cliente_id " +
+                return conexion.Query<PreciosDeArticulo>(
+                    "SELECT a.id AS articulo_id, pe.precio AS precioEspecial, lp.precio AS precioLista, a.precioMaximo FROM Articulos a JOIN Clientes c ON c.id = @cliente_id " +
                     "LEFT JOIN PreciosDeClientes pe ON pe.id = (SELECT MAX(p.id) FROM PreciosDeClientes p WHERE p.cliente_id = c.id AND p.articulo_id = a.id AND p.activo = 1) " +
                     "LEFT JOIN ListasDePrecios l ON l.id = c.listaDePrecios_id AND l.activo = 1 " +
                     "LEFT JOIN ArticulosDeListaDePrecio lp ON lp.id = (SELECT MAX(x.id) FROM ArticulosDeListaDePrecio x WHERE x.listaDePrecio_id = l.id " +
                     "AND x.articulo_id = a.id AND x.activo = 1) WHERE a.id IN @idsArticulos ORDER BY a.id",
-                    new { cliente_id, idsArticulos = idsArticulos ?? new List<int>(), especial = (int)OrigenPrecio.PrecioEspecial,
-                          lista = (int)OrigenPrecio.ListaDePrecio, articulo = (int)OrigenPrecio.ArticuloLista }).ToList();
+                    new { cliente_id, idsArticulos = idsArticulos ?? new List<int>() })
+                    .Select(p => new PrecioDeArticuloDeClienteDTO
+                    {
+                        articulo_id = p.articulo_id,
+                        precio = p.precioEspecial ?? p.precioLista ?? p.precioMaximo,
+                        origen = p.precioEspecial.HasValue ? OrigenPrecio.PrecioEspecial : p.precioLista.HasValue ? OrigenPrecio.ListaDePrecio : OrigenPrecio.ArticuloLista
+                    }).ToList();
             }
+        }
+
+        private class PreciosDeArticulo
+        {
+            public int articulo_id { get; set; }
+            public decimal? precioEspecial { get; set; }
+            public decimal? precioLista { get; set; }
+            public decimal precioMaximo { get; set; }
         }
     }
 }
