@@ -675,7 +675,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 var result = new
                 {
                     result = "0",
-                    message = "El cliente ha sido creado exitósamente",
+                    message = "El cliente ha sido modificado exitósamente",
                     data = modelo.ClienteModelo.id.ToString()
                 };
 
@@ -857,10 +857,10 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         [TokenValidation("HOME")]
         public ActionResult VerClientesEnMapa()
         {
-            this.CodigoOpcionSeleccionada = "SER_TEC_ORDENES";
+            this.CodigoOpcionSeleccionada = "CLIENTES_BUSCAR";
             this.CodigosOpcionNavegacion = new[]
             {
-                "HOME", "SER_TEC_ORDENES", "SER_TEC_ORDENES"
+                "HOME", "CLIENTES", "CLIENTES_BUSCAR"
             };
             return View();
         }
@@ -1123,7 +1123,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                     result = "1",
                     message = ex.Message,
                     data = modelo.ClienteModelo.id,
-                    domicilioId = 0
+                    datosFacturacionId = 0
                 };
 
                 return this.Json(result, JsonRequestBehavior.AllowGet);
@@ -1218,7 +1218,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 var result = new
                 {
                     result = "0",
-                    message = "Los días de facturacion se han guardado exitósamente",
+                    message = "",
                     data = dias
                 };
 
@@ -1315,7 +1315,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
             try
             {
-                _srvCliente.AgregarContacto(modelo.ModeloContacto, modelo.ModeloContacto.cliente_id, CurrentToken);
+                modelo.ModeloContacto = _srvCliente.AgregarContacto(modelo.ModeloContacto, modelo.ModeloContacto.cliente_id, CurrentToken);
 
                 var result = new
                 {
@@ -1692,7 +1692,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             this.CodigoOpcionSeleccionada = "CLIENTES_BUSCAR";
             this.CodigosOpcionNavegacion = new[]
             {
-                "HOME", "CLIENTES", "CLIENTES_COMODATOS"
+                "HOME", "CLIENTES", "CLIENTES_PRECIOS"
             };
 
             var modelo = new ClienteDTO();

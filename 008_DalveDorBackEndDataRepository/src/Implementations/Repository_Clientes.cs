@@ -82,7 +82,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             using (var transaccion = conexion.BeginTransaction())
             {
                 if (conexion.Execute(
-                    "UPDATE Clientes SET nombreCliente = @nombreCliente, actividad_ids = @actividad_ids, tipoCliente_ids = @tipoCliente_ids, estadoCliente_ids = @estadoCliente_ids, " +
+                    "UPDATE Clientes SET nombreCliente = @nombreCliente, actividad_ids = @actividad_ids, tipoCliente_ids = @tipoCliente_ids, " +
                     "promotor_id = NULLIF(@promotor_id, 0), reparto_id = NULLIF(@reparto_id, 0), dniCliente = @dniCliente, fechaNacimiento = @fechaNacimiento, zona_ids = @zona_ids " +
                     "WHERE id = @id AND eliminado = 0", cliente, transaccion) == 0)
                     throw new Exception("No existe el cliente " + cliente.id);

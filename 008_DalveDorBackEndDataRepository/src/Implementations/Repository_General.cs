@@ -272,6 +272,13 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                             "WHERE eliminado = 0 AND (nombreArticulo LIKE '%' || @texto || '%' OR codigoInterno = @texto) " +
                             "ORDER BY nombreArticulo = @texto DESC, nombreArticulo", new { texto });
                         break;
+
+                    case "CLIENTES":
+                        resultado = conexion.QueryFirstOrDefault<ResultadoBusquedaDTO>(
+                            "SELECT CAST(id AS TEXT) AS IdEntidad, nombreCliente AS TextoEntidad FROM Clientes " +
+                            "WHERE eliminado = 0 AND (nombreCliente LIKE '%' || @texto || '%' OR CAST(id AS TEXT) = @texto) " +
+                            "ORDER BY nombreCliente = @texto DESC, nombreCliente", new { texto });
+                        break;
                 }
             }
             resultado = resultado ?? new ResultadoBusquedaDTO { IdEntidad = "0" };

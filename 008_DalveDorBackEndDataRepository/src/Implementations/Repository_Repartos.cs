@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Dapper;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 
@@ -59,7 +61,11 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_ClientesXRepartos_DTO> ObtenerVisitasDeClientes(int cliente_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_ClientesXRepartos_DTO>(
+                    "SELECT * FROM VIEW_ClientesXRepartos WHERE cliente_id = @cliente_id ORDER BY dia_ids", new { cliente_id }).ToList();
+            }
         }
 
         public void PlanificarClientes(List<int> idsClientes, DateTime fecha, int repartoId, int motivoId, string comentarios, CurrentSession_DTO currentSession)
