@@ -90,7 +90,11 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_ClientesXRepartos_DTO> ObtenerVisitasDeClientes(int cliente_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_ClientesXRepartos_DTO>(
+                    "SELECT * FROM VIEW_ClientesXRepartos WHERE cliente_id = @cliente_id ORDER BY dia_ids", new { cliente_id }).ToList();
+            }
         }
 
         public void PlanificarClientes(List<int> idsClientes, DateTime fecha, int repartoId, int motivoId, string comentarios, CurrentSession_DTO currentSession)
