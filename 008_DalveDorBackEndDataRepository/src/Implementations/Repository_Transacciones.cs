@@ -173,7 +173,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     // A ceiling of 0 means none
                     if (topeMaximoFinal > 0 && precio > topeMaximoFinal)
                         precio = topeMaximoFinal;
-                    conexion.Execute(actualizacion, new { precio = Math.Round(precio, 2), fila.id }, transaccion);
+                    conexion.Execute(actualizacion, new { precio = Math.Round(precio, 2, MidpointRounding.AwayFromZero), fila.id }, transaccion);
                 }
                 transaccion.Commit();
             }
