@@ -81,6 +81,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             using (var conexion = BaseDeDatos.AbrirConexion())
             using (var transaccion = conexion.BeginTransaction())
             {
+                // The state is not part of the edit: it changes through CambiarDeEstadoACliente (its own permission).
                 if (conexion.Execute(
                     "UPDATE Clientes SET nombreCliente = @nombreCliente, actividad_ids = @actividad_ids, tipoCliente_ids = @tipoCliente_ids, " +
                     "promotor_id = NULLIF(@promotor_id, 0), reparto_id = NULLIF(@reparto_id, 0), dniCliente = @dniCliente, fechaNacimiento = @fechaNacimiento, zona_ids = @zona_ids " +
@@ -317,8 +318,6 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             using (var conexion = BaseDeDatos.AbrirConexion())
             using (var transaccion = conexion.BeginTransaction())
             {
-                if ((diasFacturacion ?? new List<DiasFacturacionCliente_DTO>()).Any(x => x.dia < 1 || x.dia > 31))
-                    throw new Exception("Los días deben ser entre el 1 y el 31.");
                 conexion.Execute("DELETE FROM DiasFacturacionCliente WHERE cliente_id = @cliente_id", new { cliente_id }, transaccion);
                 foreach (var dia in diasFacturacion ?? new List<DiasFacturacionCliente_DTO>())
                     conexion.Execute(

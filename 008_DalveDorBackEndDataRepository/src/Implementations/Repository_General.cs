@@ -178,7 +178,12 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<CalleDTO> ObtenerCalles(int? ciudad_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<CalleDTO>(
+                    "SELECT id, codigoExterno, nombreCalle, ciudad_id FROM Calles WHERE (@ciudad_id IS NULL OR ciudad_id = @ciudad_id) ORDER BY nombreCalle",
+                    new { ciudad_id }).ToList();
+            }
         }
 
         public List<VIEW_Calles_DTO> BuscarCalles(string nombreCalle, int? ciudad_id)
