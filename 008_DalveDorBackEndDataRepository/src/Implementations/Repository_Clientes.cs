@@ -60,6 +60,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                         new { barrio.provincia_ids, barrio.ciudad_id, d.barrioId, d.calleId, d.cp, d.torre, d.piso, d.depto, d.manzana, d.lote, d.latitud, d.longitud, puerta = d.puerta.ToString(), d.observaciones },
                         transaccion);
                 }
+                // Automatic billing for a company (type 2), as GuardarCliente sets it.
                 var datosFacturacion_id = CrearDatosFacturacion(conexion, transaccion, cliente.nombre.Trim(), cliente.dniCuit, cliente.condicionIvaId, cliente.tipoDeClienteId == 2);
                 var id = (int)conexion.ExecuteScalar<long>(
                     "INSERT INTO Clientes (nombreCliente, domicilio_id, actividad_ids, tipoCliente_ids, fechaIngreso, estadoCliente_ids, datosFacturacion_id, dniCliente) " +
