@@ -149,7 +149,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         {
             this.GenerarLayout = false;
             List<VentasEntregas_RegistroArticulo> retVal = new List<VentasEntregas_RegistroArticulo>();
-            var comodatos = this._srvComodatos.ObtenerComodatosDeCliente(cliente_id, this.CurrentToken);
+            var comodatos = this._srvComodatos.ObtenerComodatosDeCliente(cliente_id, this.CurrentToken).Where(x => x.activo).ToList();
 
             var articulosDeAbonosQueTieneElCliente = _srvAbonosClientes.ObtenerArticulosDeAbonosActivos(cliente_id, this.CurrentSession);
             if (articulosDeAbonosQueTieneElCliente != null)
@@ -159,6 +159,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                     VentasEntregas_RegistroArticulo modelo = new VentasEntregas_RegistroArticulo();
                     modelo.Cantidad = 0;
                     modelo.NombreArticuloSeleccionado = articuloAbono.nombreArticulo + " (ABO)";
+                    modelo.Articulo_id = articuloAbono.articulo_id.Value;
+                    modelo.CantidadDisponibleSinCosto = articuloAbono.disponibles.Value;
                     modelo.PrecioUnitario = articuloAbono.precioExcendente.Value;
                     modelo.PuedeSeleccionar = false;
                     modelo.TipoArticuloSeleccionado = 2;
@@ -172,6 +174,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                     VentasEntregas_RegistroArticulo modelo = new VentasEntregas_RegistroArticulo();
                     modelo.Cantidad = 0;
                     modelo.NombreArticuloSeleccionado = comodato.nombreArticulo + " (COM)";
+                    modelo.Articulo_id = comodato.articulo_id;
                     modelo.PrecioUnitario = comodato.precio;
                     modelo.PuedeSeleccionar = false;
                     modelo.TipoArticuloSeleccionado = 3;

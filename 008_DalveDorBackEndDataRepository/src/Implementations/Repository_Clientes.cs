@@ -393,10 +393,15 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public ObtenerSaldosDelCliente_DTO ObtenerSaldosDeCliente(int cliente_id)
         {
-            // The balances are the sums of the client's account movements, which come with a later issue:
-            // until then both are zero.
+            // The consumption balance is the sum of the client's consumption-account movements (what it owes); the
+            // invoice balance comes with the billing issue's invoices: zero until then.
             var cliente = BuscarCliente(cliente_id);
-            return new ObtenerSaldosDelCliente_DTO { cliente_id = cliente.cliente_id, nombreCliente = cliente.nombreCliente };
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var saldo = conexion.ExecuteScalar<decimal?>(
+                    "SELECT SUM(IFNULL(debitoCuenta, 0) - IFNULL(creditoCuenta, 0)) FROM MovimientosCuentasConsumos WHERE cliente_id = @cliente_id", new { cliente_id }) ?? 0;
+                return new ObtenerSaldosDelCliente_DTO { cliente_id = cliente.cliente_id, nombreCliente = cliente.nombreCliente, saldoCuentaConsumo = saldo };
+            }
         }
 
         public DetalleDeClienteDto ObtenerDetalleDeCliente(int clienteId, IRepository_AbonosClientes repAbonos)

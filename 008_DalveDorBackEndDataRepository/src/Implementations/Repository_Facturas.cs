@@ -95,12 +95,14 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_Facturas_DTO> ObtenerImpagasFacturasDelCliente(int cliente_id)
         {
-            throw new NotImplementedException();
+            // Invoices come with the billing issue: a client has no unpaid one until then
+            return new List<VIEW_Facturas_DTO>();
         }
 
         public List<VIEW_Facturas_DTO> ObtenerImpagasFacturasDelClienteParaVentaTemporal(int cliente_id, long hojaDeRutaId)
         {
-            throw new NotImplementedException();
+            // Invoices come with the billing issue: a client has no unpaid one until then
+            return new List<VIEW_Facturas_DTO>();
         }
 
         public List<VIEW_ItemsFacturas_DTO> ObtenerItemsFactura(long factura_id)

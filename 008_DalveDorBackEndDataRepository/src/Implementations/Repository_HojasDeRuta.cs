@@ -114,7 +114,10 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public VIEW_HojasDeRutas_DTO ObtenerHojaDeRutaSinClientes(long hojaDeRutaId, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.QueryFirstOrDefault<VIEW_HojasDeRutas_DTO>("SELECT * FROM VIEW_HojasDeRutas WHERE id = @hojaDeRutaId", new { hojaDeRutaId });
+            }
         }
 
         public List<HojaDeRuta_DTO> ObtenerHojasDeRutas(DateTime fecha, List<int> reparto_ids)

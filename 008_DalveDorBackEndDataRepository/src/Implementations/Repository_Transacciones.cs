@@ -144,7 +144,112 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public void TransaccionVentaEntregaCobro(Confirmacion_VentaEntrega datosConfirmacion)
         {
-            throw new NotImplementedException();
+            var d = datosConfirmacion;
+            var articulos = (d.ArticulosVendidos ?? new List<ArticuloVentaEntrega>()).Where(a => a.Cantidad != 0).ToList();
+            if (articulos.Any(a => a.Cantidad < 0))
+                throw new Exception("La cantidad vendida debe ser mayor a cero");
+            if (articulos.Count == 0 && d.MontoCobradoCuenta <= 0 && (d.CobrosFactuas == null || !d.CobrosFactuas.Any()))
+                throw new Exception("No hay artículos ni cobros para registrar");
+            // Invoice collections need the client's unpaid invoices, which the billing issue makes: none until then
+            if (d.CobrosFactuas != null && d.CobrosFactuas.Any(c => c.ObtenerMontoCobradoTotal() > 0))
+                throw new Exception("El cliente no tiene facturas impagas");
+            var fecha = Misc.ConverToDateTime(d.FechaVentaEntrega);
+            // Whatever the allowances do not cover is charged at the client's price
+            var precios = new Repository_ListaDePrecios().ObtenerPreciosParaArticulosPorCliente(d.Cliente_id, articulos.Select(a => a.Articulo_id).Distinct().ToList());
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                if (conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM Clientes WHERE id = @Cliente_id AND eliminado = 0", d, transaccion) == 0)
+                    throw new Exception("No existe el cliente " + d.Cliente_id);
+                long? hoja = d.esHojaDeRuta && d.hojaDeRutaId > 0 ? d.hojaDeRutaId : (long?)null;
+                long? visita_id = null;
+                if (hoja.HasValue)
+                    visita_id = conexion.ExecuteScalar<long>(
+                        "INSERT INTO VisitasAClientes (cliente_id, hojaDeRuta_id, fechaHora, esAusente, latitud, longitud, usuario_id) VALUES (@Cliente_id, @hoja, @ahora, 0, " +
+                        "@latitud, @longitud, @usuarioRegistradorId); SELECT last_insert_rowid();", new { d.Cliente_id, hoja, ahora = DateTime.Now, d.latitud, d.longitud, d.usuarioRegistradorId }, transaccion);
+                long? venta_id = null;
+                if (articulos.Count > 0)
+                {
+                    var repartidor_id = conexion.ExecuteScalar<long?>(hoja.HasValue ? "SELECT repartidor_id FROM HojasDeRuta WHERE id = @hoja" : "SELECT repartidor_id FROM Repartos WHERE id = @Reparto_id",
+                        new { hoja, d.Reparto_id }, transaccion) ?? 0;
+                    venta_id = conexion.ExecuteScalar<long>(
+                        "INSERT INTO VentasEntregas (cliente_id, fechaVenta, fechaAlta, repartidor_id, montoVentaEntrega, hojaRuta_id, visita_id, nroRemito, esVentaExtra) " +
+                        "VALUES (@Cliente_id, @fecha, @ahora, @repartidor_id, 0, @hoja, @visita_id, @NroRemito, @esVentaExtra); SELECT last_insert_rowid();",
+                        new { d.Cliente_id, fecha, ahora = DateTime.Now, repartidor_id, hoja, visita_id, d.NroRemito, d.esVentaExtra }, transaccion);
+                    decimal monto = 0;
+                    foreach (var articulo in articulos)
+                    {
+                        var factorIVA = conexion.ExecuteScalar<decimal?>("SELECT i.factor FROM Articulos a JOIN TiposDeIva i ON i.id = a.tipoDeIva_consumidorFinal WHERE a.id = @Articulo_id",
+                            articulo, transaccion) ?? 0;
+                        var pendientes = articulo.Cantidad;
+                        // The client's allowances in force on the sale's date go first, the ones ending soonest first
+                        var disponibles = conexion.Query<VIEW_ArticulosXAbonos_Disponibles_DTO>(
+                            "SELECT * FROM VIEW_ArticulosXAbonos_Disponibles WHERE cliente_id = @Cliente_id AND articulo_id = @Articulo_id AND disponibles > 0 " +
+                            "AND date(vigenciaDesde) <= date(@fecha) AND date(vigenciaHasta) >= date(@fecha) ORDER BY vigenciaHasta, id",
+                            new { d.Cliente_id, articulo.Articulo_id, fecha }, transaccion).ToList();
+                        foreach (var disponible in disponibles)
+                        {
+                            var consumidos = Math.Min(pendientes, disponible.disponibles.Value);
+                            if (consumidos == 0)
+                                break;
+                            conexion.Execute("UPDATE ArticulosXAbonos_Disponibles SET cantidadConsumida = cantidadConsumida + @consumidos WHERE id = @id", new { consumidos, disponible.id }, transaccion);
+                            conexion.Execute(
+                                "INSERT INTO ArticulosXVentasEntregas (ventaEntrega_id, tipoItem_id, articuloAbono_id, articulo_id, precioUnitario, cantidad, factorIVA, abono_id) " +
+                                "VALUES (@venta_id, @tipo, @articuloAbono_id, @Articulo_id, 0, @consumidos, @factorIVA, @abono_id)",
+                                new { venta_id, tipo = (int)TiposDeArticuloVendido.ArticuloDisponible, disponible.articuloAbono_id, articulo.Articulo_id, consumidos, factorIVA, disponible.abono_id }, transaccion);
+                            pendientes -= consumidos;
+                        }
+                        if (pendientes > 0)
+                        {
+                            var precio = precios.FirstOrDefault(p => p.articulo_id == articulo.Articulo_id);
+                            if (precio == null)
+                                throw new Exception("No existe el artículo " + articulo.Articulo_id);
+                            conexion.Execute(
+                                "INSERT INTO ArticulosXVentasEntregas (ventaEntrega_id, tipoItem_id, articulo_id, precioUnitario, cantidad, factorIVA) " +
+                                "VALUES (@venta_id, @tipo, @Articulo_id, @precio, @pendientes, @factorIVA)",
+                                new { venta_id, tipo = (int)TiposDeArticuloVendido.ArticuloLista, articulo.Articulo_id, precio.precio, pendientes, factorIVA }, transaccion);
+                            monto += pendientes * precio.precio;
+                        }
+                        // What is delivered leaves the stock
+                        conexion.Execute("UPDATE Articulos SET stockActual = stockActual - @Cantidad WHERE id = @Articulo_id", articulo, transaccion);
+                    }
+                    conexion.Execute("UPDATE VentasEntregas SET montoVentaEntrega = @monto WHERE id = @venta_id", new { monto, venta_id }, transaccion);
+                    if (monto > 0)
+                        RegistrarMovimientoConsumos(conexion, transaccion, d.Cliente_id, "Venta/entrega " + venta_id, TiposMovimientosConsumos.VentaEntrega, fecha, monto, 0, venta_id, null);
+                }
+                if (d.MontoCobradoCuenta > 0)
+                {
+                    var cobro_id = conexion.ExecuteScalar<long>(
+                        "INSERT INTO CobrosConsumos (cliente_id, fechaCobro, montoCobrado, nroRecibo, ventaEntrega_id, visita_id, hojaDeRuta_id, usuario_id) " +
+                        "VALUES (@Cliente_id, @fecha, @MontoCobradoCuenta, @NroRecibo, @venta_id, @visita_id, @hoja, @usuarioRegistradorId); SELECT last_insert_rowid();",
+                        new { d.Cliente_id, fecha, d.MontoCobradoCuenta, d.NroRecibo, venta_id, visita_id, hoja, d.usuarioRegistradorId }, transaccion);
+                    RegistrarMovimientoConsumos(conexion, transaccion, d.Cliente_id, "Cobro " + (string.IsNullOrEmpty(d.NroRecibo) ? cobro_id.ToString() : d.NroRecibo),
+                        TiposMovimientosConsumos.CobroCuenta, fecha, 0, d.MontoCobradoCuenta, venta_id, cobro_id);
+                }
+                // Containers lent (eventoId 1) or given back (0)
+                foreach (var envase in d.PrestamosDevoluciones ?? new List<PrestamoDevolucionEnvases>())
+                    conexion.Execute(
+                        "INSERT INTO PrestamosDevoluciones (tipoAccion_ids, articulo_id, cantidad, cliente_id, hojaDeRuta_id, fechaHora, usuario_id, comentarios, clienteFactura_id, visita_id) " +
+                        "VALUES (@eventoId, @articulo_id, @cantidad, @cliente_id, @hoja, @fecha, @usuario_id, @comentarios, @cliente_id, @visita_id)",
+                        new { envase.eventoId, envase.articulo_id, envase.cantidad, cliente_id = d.Cliente_id, hoja, fecha, usuario_id = d.usuarioRegistradorId, envase.comentarios, visita_id }, transaccion);
+                transaccion.Commit();
+            }
+        }
+
+        /// <summary>
+        /// A movement of the client's consumption account; its balance is what the client owes after it.
+        /// </summary>
+        internal static void RegistrarMovimientoConsumos(IDbConnection conexion, IDbTransaction transaccion, int cliente_id, string descripcion, TiposMovimientosConsumos tipo,
+            DateTime fecha, decimal debito, decimal credito, long? venta_id, long? cobro_id)
+        {
+            var saldoAnterior = conexion.ExecuteScalar<decimal?>(
+                "SELECT SUM(IFNULL(debitoCuenta, 0) - IFNULL(creditoCuenta, 0)) FROM MovimientosCuentasConsumos WHERE cliente_id = @cliente_id", new { cliente_id }, transaccion) ?? 0;
+            conexion.Execute(
+                "INSERT INTO MovimientosCuentasConsumos (cliente_id, eventoDescripcion, tipoMovimientosCuentasConsumos_ids, fechaMovimiento, debitoCuenta, creditoCuenta, " +
+                "saldoAnterior, saldoActual, ventaEntrega_id, cobroCuenta_id, ordenTransaccion) VALUES (@cliente_id, @descripcion, @tipo, @fecha, @debito, @credito, @saldoAnterior, " +
+                "@saldoActual, @venta_id, @cobro_id, (SELECT COUNT(*) + 1 FROM MovimientosCuentasConsumos WHERE cliente_id = @cliente_id))",
+                new { cliente_id, descripcion, tipo = (int)tipo, fecha, debito = debito == 0 ? (decimal?)null : debito, credito = credito == 0 ? (decimal?)null : credito,
+                      saldoAnterior, saldoActual = saldoAnterior + debito - credito, venta_id, cobro_id }, transaccion);
         }
 
         // Applies the change to each row that the select returns (columns id and precio) among the clients that pass the filters

@@ -998,3 +998,182 @@ FROM ClientesPlanificados p
 JOIN VIEW_Clientes c ON c.cliente_id = p.cliente_id
 JOIN Repartos r ON r.id = p.reparto_id
 LEFT JOIN Usuarios u ON u.id = p.usuarioReplanifica_id;
+
+-- Issue 14: sales and deliveries with collections, visits, captured visit sales, returns and credit notes
+-- A sale's route sheet, visit, delivery-note number and whether it was an extra sale on the sheet
+ALTER TABLE VentasEntregas ADD COLUMN hojaRuta_id INTEGER NULL REFERENCES HojasDeRuta(id);
+ALTER TABLE VentasEntregas ADD COLUMN visita_id INTEGER NULL;
+ALTER TABLE VentasEntregas ADD COLUMN nroRemito TEXT;
+ALTER TABLE VentasEntregas ADD COLUMN esVentaExtra BIT NOT NULL DEFAULT 0;
+
+-- A visit to a client, on a route sheet or not
+CREATE TABLE VisitasAClientes (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id),
+    fechaHora DATETIME NOT NULL,
+    esAusente BIT NOT NULL DEFAULT 0,
+    latitud TEXT,
+    longitud TEXT,
+    usuario_id INTEGER NULL
+);
+
+-- Collections into the consumption account (a receipt each)
+CREATE TABLE CobrosConsumos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    fechaCobro DATETIME NOT NULL,
+    montoCobrado DECIMAL NOT NULL,
+    nroRecibo TEXT,
+    ventaEntrega_id INTEGER NULL REFERENCES VentasEntregas(id),
+    visita_id INTEGER NULL REFERENCES VisitasAClientes(id),
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id),
+    usuario_id INTEGER NULL
+);
+
+-- visita_id: the visit of the sale; repratidor: the driver, as the DTO spells it
+CREATE VIEW VIEW_VentasEntregas AS
+SELECT v.id, v.fechaVenta, c.nombreCliente, u.nombreApellido AS repratidor, v.repartidor_id, v.fechaAlta, v.montoVentaEntrega AS montoTotalVenta,
+       0 AS totalCobradoFactura, (SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.ventaEntrega_id = v.id) AS totalCobrado,
+       v.liquidada, c.domicilioCompleto, v.esVentaExtra, v.hojaRuta_id, v.cliente_id AS clienteEntrega_id, IFNULL(v.visita_id, 0) AS visita_id,
+       v.factura_id, v.remito_id, v.nroRemito, NULL AS pathImagenFirma, c.nombreCliente AS clienteEntrega, h.reparto_id, c.cliente_id
+FROM VentasEntregas v
+JOIN VIEW_Clientes c ON c.cliente_id = v.cliente_id
+LEFT JOIN Usuarios u ON u.id = v.repartidor_id
+LEFT JOIN HojasDeRuta h ON h.id = v.hojaRuta_id
+WHERE v.eliminada = 0;
+
+CREATE VIEW VIEW_ArticulosXVentasEntregas AS
+SELECT i.id, IFNULL(i.articulo_id, IFNULL(xa.articulo_id, xc.articulo_id)) AS articulo_id, i.ventaEntrega_id, i.tipoItem_id, i.precioUnitario,
+       i.cantidad, i.factorIVA, v.cliente_id, a.codigoInterno, IFNULL(a.nombreArticulo, ab.leyendaFactura) AS nombreArticulo, v.fechaVenta,
+       i.articuloAbono_id, i.articuloComodato_id, v.cliente_id AS clienteFacturable_id, i.abono_id, v.cliente_id AS clienteEntrega_id,
+       IFNULL(v.visita_id, 0) AS visita_id, v.hojaRuta_id, i.tipoItem_id = 4 AS esImputacionAbono, v.factura_id, ab.ivaNoExcentos,
+       ab.ivaExcentos, ab.leyendaFactura AS leyenda, NULL AS facturaDeItem_id
+FROM ArticulosXVentasEntregas i
+JOIN VentasEntregas v ON v.id = i.ventaEntrega_id
+LEFT JOIN ArticulosXAbono xa ON xa.id = i.articuloAbono_id
+LEFT JOIN ComodatosXCliente xc ON xc.id = i.articuloComodato_id
+LEFT JOIN Articulos a ON a.id = IFNULL(i.articulo_id, IFNULL(xa.articulo_id, xc.articulo_id))
+LEFT JOIN AbonosClientes ab ON ab.id = i.abono_id
+WHERE v.eliminada = 0;
+
+-- Credit notes: utilizado is what has been imputed of montoCredito
+CREATE TABLE NotasDeCredito (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    fechaNotaDeCredito DATETIME NOT NULL,
+    descripcion TEXT,
+    montoCredito DECIMAL NOT NULL,
+    imputada BIT NOT NULL DEFAULT 0,
+    utilizado DECIMAL NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_NotasDeCredito AS
+SELECT n.id, n.cliente_id, n.fechaNotaDeCredito, n.descripcion, n.montoCredito, n.imputada, n.utilizado,
+       n.montoCredito - n.utilizado AS disponible, c.nombreCliente
+FROM NotasDeCredito n
+JOIN Clientes c ON c.id = n.cliente_id;
+
+-- Returned articles; motivoDevolucion_ids: satellite table 200; each batch of returns makes one credit note
+CREATE TABLE Devoluciones (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidadDevuelta INTEGER NOT NULL,
+    motivoDevolucion_ids INTEGER NOT NULL DEFAULT 0,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    clienteFacturar_id INTEGER NOT NULL,
+    fechaDevolucion DATETIME NOT NULL,
+    esCambioDirecto BIT NOT NULL DEFAULT 0,
+    notaDeCredito_id INTEGER NULL REFERENCES NotasDeCredito(id),
+    montoAcreditado DECIMAL NOT NULL DEFAULT 0,
+    factorIvaArticulo DECIMAL NOT NULL DEFAULT 0,
+    reparto_id INTEGER NOT NULL DEFAULT 0,
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id),
+    visita_id INTEGER NULL
+);
+
+CREATE VIEW VIEW_Devoluciones AS
+SELECT d.id, d.articulo_id, a.codigoInterno, a.nombreArticulo, d.cliente_id, d.cantidadDevuelta, d.motivoDevolucion_ids,
+       m.valorTexto AS motivoDevolucion, d.clienteFacturar_id, d.notaDeCredito_id, d.esCambioDirecto, d.fechaDevolucion, d.montoAcreditado,
+       d.factorIvaArticulo, c.nombreCliente, c.domicilioCompleto, d.reparto_id, d.hojaDeRuta_id, d.visita_id, IFNULL(c.clientePadre, c.cliente_id) AS clientePadre_id
+FROM Devoluciones d
+JOIN Articulos a ON a.id = d.articulo_id
+JOIN VIEW_Clientes c ON c.cliente_id = d.cliente_id
+LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 200 AND m.valor_ids = d.motivoDevolucion_ids;
+
+CREATE VIEW SAT_Motivos_Devolucion AS
+SELECT v.id, v.valor_ids, v.valorTexto, v.codigoExterno, v.codigo, v.descripcion, v.tablaSatelites_id, t.nombreTabla
+FROM ValoresTablasSatelites v
+JOIN TablasSatelites t ON t.id = v.tablaSatelites_id
+WHERE v.tablaSatelites_id = 200;
+
+-- The articles a client has taken (what it may return), with the units taken
+CREATE VIEW VIEW_ArticulosConsumidosRecientes AS
+SELECT a.id, a.codigoInterno, a.rubro_ids, a.nombreArticulo, a.unidad_ids, a.cantidadXPack, a.tipoEnvase_ids, a.comisionFamilia, a.comisionEmpresa,
+       a.precioMaximo, a.precioMinimo, a.rubroArticulo, a.tipoEnvase, a.unidadArticulo, a.medidaUnidad, a.exportarAMovil, a.porcIVAFacA,
+       a.factIVAFacA, a.porcIVAConsF, a.factIVAConsF, i.cliente_id, SUM(i.cantidad) AS cantidad
+FROM VIEW_ArticulosXVentasEntregas i
+JOIN VIEW_Articulos a ON a.id = i.articulo_id
+WHERE i.tipoItem_id <> 4
+GROUP BY i.cliente_id, a.id;
+
+-- Visit sales captured on a route sheet before it is settled, and their articles
+CREATE TABLE TEMP_VisitasVentasEntregas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    hojaDeRuta_id INTEGER NOT NULL REFERENCES HojasDeRuta(id),
+    montoCobroConsumos DECIMAL NOT NULL DEFAULT 0,
+    nroReciboCobroConsumos TEXT,
+    fechaHora DATETIME NOT NULL,
+    altitud TEXT,
+    longitud TEXT,
+    esVisitado BIT NOT NULL DEFAULT 0,
+    esVentaEntrega BIT NOT NULL DEFAULT 0,
+    esCobroConsumos BIT NOT NULL DEFAULT 0,
+    esCobroFacturas BIT NOT NULL DEFAULT 0,
+    esEnvases BIT NOT NULL DEFAULT 0,
+    esDevoluciones BIT NOT NULL DEFAULT 0,
+    esAusente BIT NOT NULL DEFAULT 0,
+    esNoGestion BIT NOT NULL DEFAULT 0,
+    clienteXHojaDeRuta_id INTEGER NULL,
+    esVentaExtra BIT NOT NULL DEFAULT 0,
+    mensajeProcesoCierre TEXT,
+    liquidada BIT NOT NULL DEFAULT 0,
+    montoCobroACuenta DECIMAL NOT NULL DEFAULT 0,
+    formaDePago_ids INTEGER NULL,
+    esVentaMovil BIT NOT NULL DEFAULT 0,
+    esDescartada BIT NOT NULL DEFAULT 0,
+    fueEditada BIT NOT NULL DEFAULT 0,
+    facturarVenta BIT NOT NULL DEFAULT 0,
+    origenDeTransaccion INTEGER NOT NULL DEFAULT 0
+);
+
+CREATE TABLE TEMP_ArticulosXVentasEntregas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    venta_id INTEGER NOT NULL REFERENCES TEMP_VisitasVentasEntregas(id) ON DELETE CASCADE,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidad INTEGER NOT NULL,
+    precio DECIMAL NOT NULL DEFAULT 0,
+    abono_id INTEGER NULL
+);
+
+CREATE VIEW VIEW_TEMP_ArticulosXVentasEntregas AS
+SELECT t.id, t.venta_id, t.articulo_id, t.cantidad, t.precio, a.codigoInterno, a.nombreArticulo, a.comisionFamilia, a.comisionEmpresa,
+       a.rubroArticulo, a.tipoEnvase, a.tipoEnvase_ids, a.controlableEnPlaya, h.fechaRuta, h.estadoHojaDeRuta_ids, r.nombreReparto, h.reparto_id,
+       c.nombreCliente, v.hojaDeRuta_id
+FROM TEMP_ArticulosXVentasEntregas t
+JOIN TEMP_VisitasVentasEntregas v ON v.id = t.venta_id
+JOIN VIEW_Articulos a ON a.id = t.articulo_id
+JOIN HojasDeRuta h ON h.id = v.hojaDeRuta_id
+JOIN Repartos r ON r.id = h.reparto_id
+JOIN Clientes c ON c.id = v.cliente_id;
+
+CREATE VIEW VIEW_TEMP_CobrosConsumosACuenta AS
+SELECT v.id, v.cliente_id, v.hojaDeRuta_id, h.fechaRuta, h.estadoHojaDeRuta_ids, r.nombreReparto, c.nombreCliente, v.montoCobroACuenta,
+       v.montoCobroConsumos, f.valorTexto AS formaDePago, h.reparto_id
+FROM TEMP_VisitasVentasEntregas v
+JOIN HojasDeRuta h ON h.id = v.hojaDeRuta_id
+JOIN Repartos r ON r.id = h.reparto_id
+JOIN Clientes c ON c.id = v.cliente_id
+LEFT JOIN ValoresTablasSatelites f ON f.tablaSatelites_id = 380 AND f.valor_ids = v.formaDePago_ids
+WHERE v.montoCobroConsumos > 0 OR v.montoCobroACuenta > 0;

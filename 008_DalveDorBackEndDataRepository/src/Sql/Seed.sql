@@ -525,3 +525,11 @@ INSERT INTO EstadosHojasDeRuta (id, estadoHojaDeRuta) VALUES
 INSERT INTO OpcionesMenu (nivel, displayText, codigoOpcion, href, iconoCss, parent_menu_codigo, orden, visible) VALUES
     (2, 'Ver todos los repartos', 'REPARTOS_VER_TODOS', NULL, NULL, 'REPARTOS', 15, 0);
 INSERT INTO OpcionesMenuXRol (opcion_id, rol_id) SELECT id, 10 FROM OpcionesMenu WHERE codigoOpcion = 'REPARTOS_VER_TODOS';
+
+-- Issue 14: sales, returns and credit notes
+-- Reasons for a return (Devoluciones.motivoDevolucion_ids, SAT_Motivos_Devolucion): no screen of the code creates them
+INSERT INTO TablasSatelites (id, nombreTabla) VALUES (200, 'Motivos de devolución');
+INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VALUES
+    (200, 1, 'Producto en mal estado'),
+    (200, 2, 'Error de entrega'),
+    (200, 3, 'Cambio directo');
