@@ -12,14 +12,19 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 {
     public class Repository_VentasEntregas : IRepository_VentasEntregas
     {
+        // Each sale comes with its articles
         public List<VIEW_VentasEntregas_DTO> BuscarVentasEntregas(DateTime desde, DateTime hasta, int? reparto_id, int? repartidor_id)
         {
             using (var conexion = BaseDeDatos.AbrirConexion())
             {
-                return conexion.Query<VIEW_VentasEntregas_DTO>(
+                var ventas = conexion.Query<VIEW_VentasEntregas_DTO>(
                     "SELECT * FROM VIEW_VentasEntregas WHERE date(fechaVenta) BETWEEN date(@desde) AND date(@hasta)" +
                     (reparto_id.HasValue ? " AND reparto_id = @reparto_id" : "") + (repartidor_id.HasValue ? " AND repartidor_id = @repartidor_id" : "") +
                     " ORDER BY fechaVenta, id", new { desde, hasta, reparto_id, repartidor_id }).ToList();
+                var articulos = conexion.Query<VIEW_ArticulosXVentasEntregas_DTO>("SELECT * FROM VIEW_ArticulosXVentasEntregas WHERE ventaEntrega_id IN @ids ORDER BY id",
+                    new { ids = ventas.Select(v => v.id).ToList() }).ToList();
+                ventas.ForEach(v => v.Articulos = articulos.Where(a => a.ventaEntrega_id == v.id).ToList());
+                return ventas;
             }
         }
 
