@@ -1034,7 +1034,7 @@ CREATE TABLE CobrosConsumos (
 -- visita_id: the visit of the sale; repratidor: the driver, as the DTO spells it
 CREATE VIEW VIEW_VentasEntregas AS
 SELECT v.id, v.fechaVenta, c.nombreCliente, u.nombreApellido AS repratidor, v.repartidor_id, v.fechaAlta, v.montoVentaEntrega AS montoTotalVenta,
-       0 AS totalCobradoFactura, (SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.ventaEntrega_id = v.id) AS totalCobrado,
+       0 AS totalCobradoFactura, CAST((SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.ventaEntrega_id = v.id) AS REAL) AS totalCobrado,
        v.liquidada, c.domicilioCompleto, v.esVentaExtra, v.hojaRuta_id, v.cliente_id AS clienteEntrega_id, IFNULL(v.visita_id, 0) AS visita_id,
        v.factura_id, v.remito_id, v.nroRemito, NULL AS pathImagenFirma, c.nombreCliente AS clienteEntrega, h.reparto_id, c.cliente_id
 FROM VentasEntregas v
@@ -1057,7 +1057,8 @@ LEFT JOIN Articulos a ON a.id = IFNULL(i.articulo_id, IFNULL(xa.articulo_id, xc.
 LEFT JOIN AbonosClientes ab ON ab.id = i.abono_id
 WHERE v.eliminada = 0;
 
--- Credit notes: utilizado is what has been imputed of montoCredito
+-- Credit notes: utilizado is what has been imputed of montoCredito. A computed amount is CAST AS REAL: SQLite answers an expression as
+-- an integer or a real row by row, and a column must keep one type for Dapper
 CREATE TABLE NotasDeCredito (
     id INTEGER PRIMARY KEY AUTOINCREMENT,
     cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
@@ -1070,7 +1071,7 @@ CREATE TABLE NotasDeCredito (
 
 CREATE VIEW VIEW_NotasDeCredito AS
 SELECT n.id, n.cliente_id, n.fechaNotaDeCredito, n.descripcion, n.montoCredito, n.imputada, n.utilizado,
-       n.montoCredito - n.utilizado AS disponible, c.nombreCliente
+       CAST(n.montoCredito - n.utilizado AS REAL) AS disponible, c.nombreCliente
 FROM NotasDeCredito n
 JOIN Clientes c ON c.id = n.cliente_id;
 
