@@ -199,9 +199,19 @@ namespace DalveDor.Tests
         {
             var hoja = GenerarHojaDelLunes(1);
             Ejecutar("INSERT INTO Articulos (codigoInterno, nombreArticulo) VALUES ('B20', 'Bidón 20 l')");
+            var abono = (long)sitio.Pedir("POST", "AbonosCliente", "Create", admin, "Cliente_id=2", "AbonoModelo.leyendaFactura=Abono familiar",
+                "AbonoModelo.precio=1000", "AbonoModelo.fechaVigencia=2026-01-01", "AbonoModelo.cantidadAbonos=1").Json["Id"];
+            sitio.Pedir("POST", "AbonosCliente", "AgregarArticulo", admin, "Abono_id=" + abono, "ArticuloModelo.articulo_id=1", "ArticuloModelo.cantidad=4");
+            // A subscription not yet in force on the sheet's date is left out
+            sitio.Pedir("POST", "AbonosCliente", "Create", admin, "Cliente_id=1", "AbonoModelo.leyendaFactura=Futuro", "AbonoModelo.precio=10",
+                "AbonoModelo.fechaVigencia=2027-01-01", "AbonoModelo.cantidadAbonos=1");
+
             var exportable = Modelo<HojaDeRutaExportableDto>(sitio.Pedir("GET", "HojasDeRuta", "DetallesDeClientes", admin, "hojaDeRutaId=" + hoja));
             Assert.Equal(new[] { "Ana", "Beto" }, exportable.HojaDeRuta.Clientes.Select(x => x.nombreCliente));
             Assert.Equal(0m, exportable.HojaDeRuta.Clientes[0].saldoFacturacion);
+            var item = exportable.ArticulosAbonos.Single();
+            Assert.Equal(2, item.cliente_id);
+            Assert.Equal(4, item.cantidad);
             Assert.Equal("Bidón 20 l", exportable.ArticulosLista.Single().nombreArticulo);
         }
 

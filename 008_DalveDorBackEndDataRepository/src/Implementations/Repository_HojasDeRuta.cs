@@ -228,8 +228,13 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 return new HojaDeRutaExportableDto
                 {
                     HojaDeRuta = hojaDeRuta,
-                    ArticulosComodato = new List<VIEW_ComodatosXCliente_DTO>(),
-                    ArticulosAbonos = new List<VIEW_ArticulosXAbonoDTO>(),
+                    ArticulosComodato = conexion.Query<VIEW_ComodatosXCliente_DTO>(
+                        "SELECT * FROM VIEW_ComodatosXCliente WHERE cliente_id IN @clientes AND activo = 1 ORDER BY cliente_id, id", new { clientes }).ToList(),
+                    // The items of the subscriptions in force on the sheet's date
+                    ArticulosAbonos = conexion.Query<VIEW_ArticulosXAbonoDTO>(
+                        "SELECT * FROM VIEW_ArticulosXAbono WHERE cliente_id IN @clientes AND abono_id IN (SELECT id FROM AbonosClientes WHERE eliminado = 0) " +
+                        "AND date(fechaVigencia) <= date(@fechaRuta) AND (fechaVigenciaHasta IS NULL OR date(fechaVigenciaHasta) >= date(@fechaRuta)) ORDER BY cliente_id, id",
+                        new { clientes, hojaDeRuta.fechaRuta }).ToList(),
                     FacturasPendientes = new List<VIEW_Facturas_DTO>(),
                     ArticulosLista = conexion.Query<VIEW_Articulos_DTO>("SELECT * FROM VIEW_Articulos WHERE eliminado = 0 ORDER BY nombreArticulo").ToList(),
                     Envases = new List<VIEW_EnvasesPorComodato_DTO>(),
