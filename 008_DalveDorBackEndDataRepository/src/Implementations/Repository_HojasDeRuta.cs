@@ -30,7 +30,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         {
             // The sheet of a route and date holds the route's clients visited on that weekday, in the route's order, and
             // then the clients planned onto the route for the date. Generating again makes no second sheet: it only adds
-            // the clients planned since.
+            // the clients planned since, unless the sheet is closed.
             fecha = fecha.Date;
             var dia_ids = Misc.ObtenerNumeroDiaDeLaSemana(fecha);
             using (var conexion = BaseDeDatos.AbrirConexion())
@@ -42,9 +42,12 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 if (reparto == null)
                     throw new Exception("No existe el reparto " + reparto_id);
 
-                var hojaDeRuta_id = conexion.ExecuteScalar<long?>(
-                    "SELECT id FROM HojasDeRuta WHERE reparto_id = @reparto_id AND date(fechaRuta) = date(@fecha) AND eliminada = 0",
+                var hoja = conexion.QueryFirstOrDefault<HojaDeRuta_DTO>(
+                    "SELECT id, cerrada FROM HojasDeRuta WHERE reparto_id = @reparto_id AND date(fechaRuta) = date(@fecha) AND eliminada = 0",
                     new { reparto_id, fecha }, transaccion);
+                if (hoja != null && hoja.cerrada)
+                    return;
+                var hojaDeRuta_id = hoja == null ? (long?)null : hoja.id;
                 var clientes = new List<int>();
                 if (hojaDeRuta_id == null)
                     clientes.AddRange(conexion.Query<int>(
