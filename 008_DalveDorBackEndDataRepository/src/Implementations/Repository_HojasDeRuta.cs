@@ -30,7 +30,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         {
             // The sheet of a route and date holds the route's clients visited on that weekday, in the route's order, and
             // then the clients planned onto the route for the date. Generating again makes no second sheet: it only adds
-            // the clients planned since.
+            // the clients planned since, unless the sheet is closed.
             fecha = fecha.Date;
             var dia_ids = Misc.ObtenerNumeroDiaDeLaSemana(fecha);
             using (var conexion = BaseDeDatos.AbrirConexion())
@@ -42,9 +42,12 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 if (reparto == null)
                     throw new Exception("No existe el reparto " + reparto_id);
 
-                var hojaDeRuta_id = conexion.ExecuteScalar<long?>(
-                    "SELECT id FROM HojasDeRuta WHERE reparto_id = @reparto_id AND date(fechaRuta) = date(@fecha) AND eliminada = 0",
+                var hoja = conexion.QueryFirstOrDefault<HojaDeRuta_DTO>(
+                    "SELECT id, cerrada FROM HojasDeRuta WHERE reparto_id = @reparto_id AND date(fechaRuta) = date(@fecha) AND eliminada = 0",
                     new { reparto_id, fecha }, transaccion);
+                if (hoja != null && hoja.cerrada)
+                    return;
+                var hojaDeRuta_id = hoja == null ? (long?)null : hoja.id;
                 var clientes = new List<int>();
                 if (hojaDeRuta_id == null)
                     clientes.AddRange(conexion.Query<int>(
@@ -231,8 +234,13 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 return new HojaDeRutaExportableDto
                 {
                     HojaDeRuta = hojaDeRuta,
-                    ArticulosComodato = new List<VIEW_ComodatosXCliente_DTO>(),
-                    ArticulosAbonos = new List<VIEW_ArticulosXAbonoDTO>(),
+                    ArticulosComodato = conexion.Query<VIEW_ComodatosXCliente_DTO>(
+                        "SELECT * FROM VIEW_ComodatosXCliente WHERE cliente_id IN @clientes AND activo = 1 ORDER BY cliente_id, id", new { clientes }).ToList(),
+                    // The items of the subscriptions in force on the sheet's date
+                    ArticulosAbonos = conexion.Query<VIEW_ArticulosXAbonoDTO>(
+                        "SELECT * FROM VIEW_ArticulosXAbono WHERE cliente_id IN @clientes AND abono_id IN (SELECT id FROM AbonosClientes WHERE eliminado = 0) " +
+                        "AND date(fechaVigencia) <= date(@fechaRuta) AND (fechaVigenciaHasta IS NULL OR date(fechaVigenciaHasta) >= date(@fechaRuta)) ORDER BY cliente_id, id",
+                        new { clientes, hojaDeRuta.fechaRuta }).ToList(),
                     FacturasPendientes = new List<VIEW_Facturas_DTO>(),
                     ArticulosLista = conexion.Query<VIEW_Articulos_DTO>("SELECT * FROM VIEW_Articulos WHERE eliminado = 0 ORDER BY nombreArticulo").ToList(),
                     Envases = new List<VIEW_EnvasesPorComodato_DTO>(),
