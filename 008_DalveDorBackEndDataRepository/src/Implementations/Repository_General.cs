@@ -98,12 +98,21 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public VIEW_BarriosDTO ObtenerViewBarrio(int barrio_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var barrio = conexion.QuerySingleOrDefault<VIEW_BarriosDTO>("SELECT * FROM VIEW_Barrios WHERE id = @barrio_id", new { barrio_id });
+                if (barrio == null)
+                    throw new Exception(barrio_id == 0 ? "Debe seleccionar un barrio" : "No existe el barrio " + barrio_id);
+                return barrio;
+            }
         }
 
         public List<VIEW_BarriosDTO> ObtenerBarrios()
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_BarriosDTO>("SELECT * FROM VIEW_Barrios ORDER BY barrioCiudadProvincia").ToList();
+            }
         }
 
         public List<VIEW_BarriosBuscar_DTO> BuscarBarrios(string barrio, int? ciudad_id)
@@ -169,7 +178,12 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<CalleDTO> ObtenerCalles(int? ciudad_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<CalleDTO>(
+                    "SELECT id, codigoExterno, nombreCalle, ciudad_id FROM Calles WHERE (@ciudad_id IS NULL OR ciudad_id = @ciudad_id) ORDER BY nombreCalle",
+                    new { ciudad_id }).ToList();
+            }
         }
 
         public List<VIEW_Calles_DTO> BuscarCalles(string nombreCalle, int? ciudad_id)
@@ -262,6 +276,13 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                             "SELECT CAST(id AS TEXT) AS IdEntidad, nombreArticulo AS TextoEntidad FROM Articulos " +
                             "WHERE eliminado = 0 AND (nombreArticulo LIKE '%' || @texto || '%' OR codigoInterno = @texto) " +
                             "ORDER BY nombreArticulo = @texto DESC, nombreArticulo", new { texto });
+                        break;
+
+                    case "CLIENTES":
+                        resultado = conexion.QueryFirstOrDefault<ResultadoBusquedaDTO>(
+                            "SELECT CAST(id AS TEXT) AS IdEntidad, nombreCliente AS TextoEntidad FROM Clientes " +
+                            "WHERE eliminado = 0 AND (nombreCliente LIKE '%' || @texto || '%' OR CAST(id AS TEXT) = @texto) " +
+                            "ORDER BY nombreCliente = @texto DESC, nombreCliente", new { texto });
                         break;
                 }
             }
