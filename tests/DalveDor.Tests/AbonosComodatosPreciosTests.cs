@@ -115,6 +115,7 @@ namespace DalveDor.Tests
             Assert.Equal(160m, pantalla.ComodatosDelCliente_Activos.Single().precio);
             Assert.Equal("Sifón", pantalla.ComodatosDelCliente_NoActivos.Single().nombreArticulo);
             Assert.NotNull(pantalla.ComodatosDelCliente_NoActivos.Single().fechaInactivo);
+            Assert.Equal("3 Bidón 20 l", (string)sitio.Pedir("GET", "Clientes", "ObtenerDetallesDeCliente", admin, "clienteId=" + cliente).Json["data"]["comodatos"].Single());
 
             var sinCantidad = sitio.Pedir("POST", "Comodatos", "CreateFromCliente", admin, "Cliente_id=" + cliente, "ComodatoModel.articulo_id=" + agua).Json;
             Assert.Equal("1", (string)sinCantidad["Resultado"]);
@@ -229,6 +230,9 @@ namespace DalveDor.Tests
             var disponible = sitio.Pedir("GET", "AbonosCliente", "ObtenerArticulosDeAbonosVigentes", admin, "clienteId=" + cliente).Json["respuesta"].Single();
             Assert.Equal(abono, (long)disponible["abono_id"]);
             Assert.Equal("0", (string)sitio.Pedir("POST", "AbonosCliente", "ModificarDisponible", admin, "disponibleId=" + disponible["id"], "cantidad=5").Json["Codigo"]);
+            var tarjeta = sitio.Pedir("GET", "Clientes", "ObtenerDetallesDeCliente", admin, "clienteId=" + cliente).Json["data"];
+            Assert.True((bool)tarjeta["tieneAbonos"]);
+            Assert.Equal("5 Bidón 20 l", (string)tarjeta["disponibles"].Single());
 
             // A sale of 7 of the article that day: 5 come from the allowance at no charge
             var venta = Insertar("INSERT INTO VentasEntregas (cliente_id, fechaVenta, fechaAlta, montoVentaEntrega) VALUES (@cliente, @hoy, @hoy, 700)", new { cliente, hoy });

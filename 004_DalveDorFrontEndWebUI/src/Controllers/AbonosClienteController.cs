@@ -65,6 +65,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 DalveDor.Common.Entities.DTOs.AbonosClienteDTO obj = null;
+                var mensaje = "El abono se ha creado exitosamente";
                 // An id of 0 means the plan has not been saved yet and is created. Any other id
                 // updates the existing plan.
                 if (modelo.AbonoModelo.id == 0)
@@ -81,9 +82,9 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                     // On update the reply id comes from the posted model, not from a value read
                     // back from storage.
                     obj = modelo.AbonoModelo;
+                    mensaje = "El abono se ha modificado exitosamente";
                 }
-                // The same success message is returned for both creation and update.
-                return Json(new { Codigo = "0", Mensaje = "El abono se ha creado exitosamente", Id = obj.id });
+                return Json(new { Codigo = "0", Mensaje = mensaje, Id = obj.id });
             }
             catch (Exception ex)
             {

@@ -403,11 +403,19 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         {
             var cliente = BuscarCliente(clienteId);
             var saldos = ObtenerSaldosDeCliente(clienteId);
-            // Subscriptions (abonos) and loans (comodatos) come with their own tables (issue 12).
+            List<string> comodatos;
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                comodatos = conexion.Query<string>(
+                    "SELECT cantidad || ' ' || nombreArticulo FROM VIEW_ComodatosXCliente WHERE cliente_id = @clienteId AND activo = 1 ORDER BY id",
+                    new { clienteId }).ToList();
+            }
             return new DetalleDeClienteDto
             {
                 id = cliente.cliente_id, nombreCliente = cliente.nombreCliente, reparto = cliente.nombreReparto,
-                domiclioCompleto = cliente.domicilioCompleto, disponibles = new List<string>(), comodatos = new List<string>(),
+                domiclioCompleto = cliente.domicilioCompleto, tieneAbonos = repAbonos.ObtenerAbonosDeCliente(clienteId).Any(),
+                disponibles = repAbonos.ObtenerDisponiblesAcumuladosPorArticulos(clienteId, DateTime.Today).Select(x => x.disponibles + " " + x.nombreArticulo).ToList(),
+                comodatos = comodatos,
                 saldoFacturacion = saldos.saldoCuentaFacturacion, saldoConsumos = saldos.saldoCuentaConsumo
             };
         }
