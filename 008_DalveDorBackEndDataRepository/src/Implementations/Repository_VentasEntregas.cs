@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using Dapper;
+using DalveDor.Common.Utilities;
 using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.BackEnd.DataRepository.Interfaces;
@@ -174,11 +174,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             var ruta = Path.Combine(DocumentosPdf.Carpeta("Remitos"), nombre);
             if (File.Exists(ruta))
                 File.Delete(ruta);
-            using (var zip = ZipFile.Open(ruta, ZipArchiveMode.Create))
-            {
-                foreach (var remito in idsVentas.Distinct().Select(id => ObtenerPathDeRemitoPorVenta(id, currentSession).First()))
-                    zip.CreateEntryFromFile(remito.Value, remito.Key);
-            }
+            FileFunctions.CreateZipFile(idsVentas.Distinct().Select(id => ObtenerPathDeRemitoPorVenta(id, currentSession).First()).ToDictionary(r => r.Key, r => r.Value), ruta);
             return new Dictionary<string, string> { { nombre, ruta } };
         }
 
