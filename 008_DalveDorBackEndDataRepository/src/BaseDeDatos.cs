@@ -1,7 +1,10 @@
 using System;
 using System.Configuration;
+using System.Data;
 using System.Data.SQLite;
+using System.Globalization;
 using System.IO;
+using Dapper;
 
 namespace DalveDor.BackEnd.DataRepository
 {
@@ -12,6 +15,30 @@ namespace DalveDor.BackEnd.DataRepository
     public static class BaseDeDatos
     {
         public const string NOMBRE_CONEXION = "DalveDor_db";
+
+        static BaseDeDatos()
+        {
+            // A SQLite column computed in a view has no declared type: each row's value comes with its own (NULL, INTEGER
+            // or REAL), while Dapper reads every row as the first one came. Numbers are converted to the DTO's type.
+            SqlMapper.AddTypeHandler(new Conversion<int>());
+            SqlMapper.AddTypeHandler(new Conversion<long>());
+            SqlMapper.AddTypeHandler(new Conversion<decimal>());
+            SqlMapper.AddTypeHandler(new Conversion<double>());
+            SqlMapper.AddTypeHandler(new Conversion<bool>());
+        }
+
+        private class Conversion<T> : SqlMapper.TypeHandler<T>
+        {
+            public override T Parse(object value)
+            {
+                return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
+            }
+
+            public override void SetValue(IDbDataParameter parameter, T value)
+            {
+                parameter.Value = value;
+            }
+        }
 
         private static readonly Lazy<string> cadenaDeConexion =
             new Lazy<string>(() => ConfigurationManager.ConnectionStrings[NOMBRE_CONEXION].ConnectionString);

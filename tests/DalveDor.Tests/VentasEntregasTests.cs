@@ -104,13 +104,16 @@ namespace DalveDor.Tests
         [Fact]
         public void Busqueda_EncuentraLaVentaDelDiaConSusArticulos()
         {
-            // A sale with nothing collected, then one with a collection: the column keeps its type from row to row
+            // The first sale has nothing collected and an item with no article (a subscription's): the next rows'
+            // computed columns are read all the same
+            sitio.Pedir("POST", "AbonosCliente", "ImputarAbonosCliente", admin, "fechaImputacion=" + HOY, "cliente_id=" + beto,
+                "abonosIds=" + Insertar("INSERT INTO AbonosClientes (cliente_id, leyendaFactura, precio, cantidadAbonos, fechaVigencia) VALUES (@beto, 'Abono', 100, 1, '2026-01-01')", new { beto }));
             Vender(beto, 0, soda, 2);
             Vender(ana, 500, soda, 1);
             var r = sitio.Pedir("POST", "VentasEntregas", "Index", admin, "FechaDesde=2026-12-13", "FechaHasta=2026-12-13", "Repartidor_id=0", "Reparto_id=0");
             var ventas = (List<VIEW_VentasEntregas_DTO>)((ViewResult)r.Resultado).Model;
-            Assert.Equal(500m, ventas[1].totalCobrado);
-            var venta = ventas[0];
+            Assert.Equal(500m, ventas[2].totalCobrado);
+            var venta = ventas[1];
             Assert.Equal("Beto", venta.nombreCliente);
             Assert.Equal(600m, venta.montoTotalVenta);
             Assert.Equal("Sifón", venta.Articulos.Single().nombreArticulo);

@@ -1034,7 +1034,7 @@ CREATE TABLE CobrosConsumos (
 -- visita_id: the visit of the sale; repratidor: the driver, as the DTO spells it
 CREATE VIEW VIEW_VentasEntregas AS
 SELECT v.id, v.fechaVenta, c.nombreCliente, u.nombreApellido AS repratidor, v.repartidor_id, v.fechaAlta, v.montoVentaEntrega AS montoTotalVenta,
-       0 AS totalCobradoFactura, CAST(IFNULL((SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.ventaEntrega_id = v.id), 0) AS REAL) AS totalCobrado,
+       0 AS totalCobradoFactura, CAST((SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.ventaEntrega_id = v.id) AS REAL) AS totalCobrado,
        v.liquidada, c.domicilioCompleto, v.esVentaExtra, v.hojaRuta_id, v.cliente_id AS clienteEntrega_id, IFNULL(v.visita_id, 0) AS visita_id,
        v.factura_id, v.remito_id, v.nroRemito, NULL AS pathImagenFirma, c.nombreCliente AS clienteEntrega, h.reparto_id, c.cliente_id
 FROM VentasEntregas v
