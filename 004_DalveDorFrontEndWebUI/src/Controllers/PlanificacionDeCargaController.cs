@@ -81,7 +81,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 {
                     estado = Constantes.ERROR_STATES.ERROR,
                     mensaje = ex.Message
-                });
+                }, JsonRequestBehavior.AllowGet);
             }
         }
 

@@ -135,9 +135,15 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
+        /// <summary>
+        /// The sheets not closed yet (the yard checks are made on them), the latest first.
+        /// </summary>
         public List<VIEW_HojasDeRutas_DTO> ObtenerHojasDeRutasActivas()
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_HojasDeRutas_DTO>("SELECT * FROM VIEW_HojasDeRutas WHERE cerrada = 0 ORDER BY fechaRuta DESC, nombreReparto").ToList();
+            }
         }
 
         public void ModificarHojaDeRuta(List<ClientesXHojasDeRuta_DTO> clientes, long hojaDeRuta_id)

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using Dapper;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.BackEnd.DataRepository.Interfaces;
@@ -124,9 +126,17 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// The dispensers loaded on the truck of a route sheet: those its departure yard checks counted.
+        /// </summary>
         public List<VIEW_Dispensers_DTO> ObtenerDispensersPrecargadosParaHojaDeRuta(long hojaDeRutaId, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_Dispensers_DTO>(
+                    "SELECT * FROM VIEW_Dispensers WHERE id IN (SELECT x.dispenser_id FROM DispensersXControlDePlaya x JOIN ControlesDePlaya c ON c.id = x.controlDePlaya_id " +
+                    "WHERE c.hojaDeRuta_id = @hojaDeRutaId AND c.tipoEvento_ids = 1) ORDER BY numeroInterno", new { hojaDeRutaId }).ToList();
+            }
         }
 
         public List<VIEW_MantenimientosDispensers_DTO> ObtenerMantenimientosPorDispenser(long dispenserId, IDbTransaction transaction, CurrentSession_DTO currentSession)

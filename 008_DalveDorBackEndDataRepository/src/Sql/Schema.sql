@@ -998,3 +998,117 @@ FROM ClientesPlanificados p
 JOIN VIEW_Clientes c ON c.cliente_id = p.cliente_id
 JOIN Repartos r ON r.id = p.reparto_id
 LEFT JOIN Usuarios u ON u.id = p.usuarioReplanifica_id;
+
+-- Issue 15: yard checks of trucks leaving and returning (W21, W22), route expenses (W23), load planning (W24)
+-- A yard check of a route sheet: tipoEvento_ids TiposDeControlDePlaya (1 Salida, 2 Entrada), estadoControlDePlaya_ids
+-- EstadosControlDePlaya (1 Aprobado, 2 Pendiente, 3 Rechazado); a return check points at the sheet's departure check
+CREATE TABLE ControlesDePlaya (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    fechaHora DATETIME NOT NULL,
+    usuarioControla_id INTEGER NULL REFERENCES Usuarios(id),
+    hojaDeRuta_id INTEGER NOT NULL REFERENCES HojasDeRuta(id),
+    tipoEvento_ids INTEGER NOT NULL,
+    controlDePlayaSalida_id INTEGER NULL REFERENCES ControlesDePlaya(id),
+    pathRemito TEXT,
+    kilometrosRodado INTEGER NOT NULL DEFAULT 0,
+    comentarios TEXT,
+    estadoControlDePlaya_ids INTEGER NOT NULL DEFAULT 2,
+    usuarioAprueba_id INTEGER NULL REFERENCES Usuarios(id),
+    fechaHoraAprobacion DATETIME NULL
+);
+
+-- The counted articles of a check
+CREATE TABLE ArticulosXControlDePlaya (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    controlDePlaya_id INTEGER NOT NULL REFERENCES ControlesDePlaya(id),
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidadVacios INTEGER NOT NULL DEFAULT 0,
+    cantidadLlenos INTEGER NOT NULL DEFAULT 0,
+    cantidadFallados INTEGER NOT NULL DEFAULT 0
+);
+
+-- The dispensers seen on the truck at a check
+CREATE TABLE DispensersXControlDePlaya (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    controlDePlaya_id INTEGER NOT NULL REFERENCES ControlesDePlaya(id),
+    dispenser_id INTEGER NOT NULL REFERENCES Dispensers(id)
+);
+
+CREATE VIEW VIEW_ControlesDePlaya AS
+SELECT c.id, c.fechaHora, c.usuarioControla_id, h.reparto_id, c.hojaDeRuta_id, c.tipoEvento_ids, c.controlDePlayaSalida_id,
+       r.nombreReparto, u.nombreApellido AS usuarioControlla,
+       CASE c.tipoEvento_ids WHEN 1 THEN 'Salida' WHEN 2 THEN 'Entrada' END AS evento,
+       s.fechaHora AS fechaHoraSalida, us.nombreApellido AS usuarioControlaSalida,
+       CASE s.tipoEvento_ids WHEN 1 THEN 'Salida' WHEN 2 THEN 'Entrada' END AS eventoSalida,
+       c.pathRemito, h.fechaRuta, c.kilometrosRodado, c.comentarios, c.estadoControlDePlaya_ids, c.usuarioAprueba_id,
+       c.fechaHoraAprobacion, ua.nombreApellido AS usuarioAprueba,
+       CASE c.estadoControlDePlaya_ids WHEN 1 THEN 'Aprobado' WHEN 2 THEN 'Pendiente' WHEN 3 THEN 'Rechazado' END AS estadoControlDePlaya
+FROM ControlesDePlaya c
+JOIN HojasDeRuta h ON h.id = c.hojaDeRuta_id
+JOIN Repartos r ON r.id = h.reparto_id
+LEFT JOIN Usuarios u ON u.id = c.usuarioControla_id
+LEFT JOIN ControlesDePlaya s ON s.id = c.controlDePlayaSalida_id
+LEFT JOIN Usuarios us ON us.id = s.usuarioControla_id
+LEFT JOIN Usuarios ua ON ua.id = c.usuarioAprueba_id;
+
+CREATE VIEW VIEW_ArticulosXControlDePlaya AS
+SELECT x.id, x.controlDePlaya_id, x.articulo_id, x.cantidadVacios, x.cantidadLlenos, x.cantidadFallados, a.codigoInterno,
+       a.nombreArticulo, a.tipoEnvase, a.tipoEnvase_ids, a.cantidadXPack, a.rubroArticulo, a.medidaUnidad, a.unidadArticulo,
+       c.hojaDeRuta_id, c.tipoEvento_ids, a.pesoKilos, a.tipoArticulo, a.tipoArticulo_ids
+FROM ArticulosXControlDePlaya x
+JOIN ControlesDePlaya c ON c.id = x.controlDePlaya_id
+JOIN VIEW_Articulos a ON a.id = x.articulo_id;
+
+-- An expense of a route sheet; tipoGasto_ids: value of satellite table 390 (Tipos de gastos)
+CREATE TABLE GastosReparto (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    tipoGasto_ids INTEGER NOT NULL,
+    monto DECIMAL NOT NULL,
+    hojaDeRuta_id INTEGER NOT NULL REFERENCES HojasDeRuta(id),
+    descripcionGasto TEXT
+);
+
+CREATE VIEW VIEW_GastosReparto AS
+SELECT g.id, g.monto, g.hojaDeRuta_id, h.reparto_id, r.nombreReparto, d.valorTexto AS dia, h.fechaRuta, t.valorTexto AS tipoGasto,
+       g.descripcionGasto, g.tipoGasto_ids
+FROM GastosReparto g
+JOIN HojasDeRuta h ON h.id = g.hojaDeRuta_id
+JOIN Repartos r ON r.id = h.reparto_id
+LEFT JOIN ValoresTablasSatelites d ON d.tablaSatelites_id = 90 AND d.valor_ids = h.dia_ids
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 390 AND t.valor_ids = g.tipoGasto_ids;
+
+-- A load plan per date, the reference dates it was calculated from, and its quantities per route and article
+CREATE TABLE PlanificacionesDeCarga (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    fechaDeCarga DATETIME NOT NULL,
+    factor DECIMAL NOT NULL,
+    fechaDeGeneracion DATETIME NOT NULL,
+    usuarioGenera_id INTEGER NOT NULL REFERENCES Usuarios(id)
+);
+
+CREATE TABLE FechasXPlanificacionDeCarga (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    planificacion_id INTEGER NOT NULL REFERENCES PlanificacionesDeCarga(id),
+    fecha DATETIME NOT NULL
+);
+
+CREATE TABLE ArticulosXPlanificacionDeCarga (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    planificacion_id INTEGER NOT NULL REFERENCES PlanificacionesDeCarga(id),
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    reparto_id INTEGER NOT NULL REFERENCES Repartos(id),
+    cantidadCalculada INTEGER NOT NULL,
+    cantidadFinal INTEGER NOT NULL
+);
+
+CREATE VIEW VIEW_PlanificacionDeCarga AS
+SELECT p.id, p.fechaDeCarga, p.factor, p.fechaDeGeneracion, p.usuarioGenera_id, u.nombreApellido AS usuario
+FROM PlanificacionesDeCarga p
+LEFT JOIN Usuarios u ON u.id = p.usuarioGenera_id;
+
+CREATE VIEW VIEW_ArticulosXPlanificacionDeCarga AS
+SELECT x.id, x.planificacion_id, x.articulo_id, x.reparto_id, x.cantidadCalculada, x.cantidadFinal, a.codigoInterno, a.nombreArticulo,
+       a.pesoKilos, a.cantidadXPack, a.tipoEnvase_ids, a.tipoEnvase, a.unidadArticulo, a.medidaUnidad, r.nombreReparto
+FROM ArticulosXPlanificacionDeCarga x
+JOIN VIEW_Articulos a ON a.id = x.articulo_id
+JOIN Repartos r ON r.id = x.reparto_id;

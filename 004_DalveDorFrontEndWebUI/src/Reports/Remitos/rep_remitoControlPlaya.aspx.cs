@@ -74,8 +74,7 @@ namespace DalveDor.FrontEnd.WebUI.Reports.Remitos
                     // are passed as strings.
                     parametros[0] = new ReportParameter("fechaHora", controlRuta.fechaHora.ToString("dd/MM/yyyy HH:mm") );
                     parametros[1] = new ReportParameter("reparto", controlRuta.nombreReparto);
-                    // A fixed dash is sent because no distance value is read from the control.
-                    parametros[2] = new ReportParameter("kilometros", "-");
+                    parametros[2] = new ReportParameter("kilometros", controlRuta.kilometrosRodado.ToString());
                     parametros[3] = new ReportParameter("evento", controlRuta.evento);
                     parametros[4] = new ReportParameter("controladoPor", controlRuta.usuarioControlla);
                     parametros[5] = new ReportParameter("controlRutaId", controlRuta.id.ToString());
