@@ -5,6 +5,7 @@ using System.Linq;
 using Dapper;
 using DalveDor.BackEnd.Common.Utilities;
 using DalveDor.BackEnd.DataRepository.Interfaces;
+using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
 
 namespace DalveDor.BackEnd.DataRepository.Implementations
@@ -24,7 +25,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         /// <summary>
         /// Replaces the date's plan. The quantity of a route and article is the sum of the articles delivered on the route's
-        /// sheets on the reference dates (subscription imputations, item type 4, are no delivery) times the factor, rounded up.
+        /// sheets on the reference dates (imputing a subscription, an item of type Abono, delivers nothing) times the factor, rounded up.
         /// </summary>
         public VIEW_PlanificacionDeCarga_DTO GenerarPlanificacion(List<DateTime> fechasReferencia, DateTime fecha, decimal factor, CurrentSession_DTO currentSession)
         {
@@ -49,8 +50,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
                 var entregados = conexion.Query<ArticulosXPlanificacionDeCarga_DTO>(
                     "SELECT h.reparto_id, i.articulo_id, SUM(i.cantidad) AS cantidadCalculada FROM ArticulosXVentasEntregas i JOIN VentasEntregas v ON v.id = i.ventaEntrega_id " +
-                    "JOIN HojasDeRuta h ON h.id = v.hojaRuta_id WHERE v.eliminada = 0 AND i.tipoItem_id <> 4 AND i.articulo_id IS NOT NULL AND date(v.fechaVenta) IN @dias " +
-                    "GROUP BY h.reparto_id, i.articulo_id", new { dias = fechas.Select(x => x.ToString("yyyy-MM-dd")).ToList() }, transaccion);
+                    "JOIN HojasDeRuta h ON h.id = v.hojaRuta_id WHERE v.eliminada = 0 AND i.tipoItem_id <> @abono AND i.articulo_id IS NOT NULL AND date(v.fechaVenta) IN @dias " +
+                    "GROUP BY h.reparto_id, i.articulo_id", new { dias = fechas.Select(x => x.ToString("yyyy-MM-dd")).ToList(), abono = (int)TiposDeArticuloVendido.Abono }, transaccion);
                 foreach (var e in entregados)
                 {
                     var cantidad = (int)Math.Ceiling(e.cantidadCalculada * factor);
