@@ -626,3 +626,375 @@ SELECT v.cliente_id, v.dia_ids, v.orden, c.nombreCliente, c.domicilioCompleto, c
 FROM DiasDeVisitasXCliente v
 JOIN VIEW_Clientes c ON c.cliente_id = v.cliente_id AND c.eliminado = 0
 LEFT JOIN ValoresTablasSatelites d ON d.tablaSatelites_id = 90 AND d.valor_ids = v.dia_ids;
+
+-- Issue 12: a client's subscriptions (abonos) with their items, dispensers and allowances, loans (comodatos),
+-- purchase orders, special prices and price lists, and the sale and account movement of an imputed subscription
+-- cicloActualInicio/Fin: the period last imputed (charged); cantidadAbonos multiplies the price and the items
+CREATE TABLE AbonosClientes (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    leyendaFactura TEXT,
+    fechaVigencia DATETIME NOT NULL,
+    precio DECIMAL NOT NULL DEFAULT 0,
+    eliminado BIT NOT NULL DEFAULT 0,
+    cicloActualInicio DATETIME NULL,
+    cicloActualFin DATETIME NULL,
+    cantidadAbonos INTEGER NOT NULL DEFAULT 1,
+    bloqueado BIT NOT NULL DEFAULT 0,
+    fechaVigenciaHasta DATETIME NULL,
+    ivaNoExcentos INTEGER NOT NULL DEFAULT 0,
+    ivaExcentos INTEGER NOT NULL DEFAULT 0
+);
+
+CREATE TABLE ArticulosXAbono (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    abono_id INTEGER NOT NULL REFERENCES AbonosClientes(id),
+    cantidad INTEGER NOT NULL DEFAULT 0,
+    precioExcendente DECIMAL NOT NULL DEFAULT 0
+);
+
+-- Allowances: units of an article the client takes without charge from vigenciaDesde to vigenciaHasta
+CREATE TABLE ArticulosXAbonos_Disponibles (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    articuloAbono_id INTEGER NULL,
+    abono_id INTEGER NULL,
+    cliente_id INTEGER NOT NULL,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    vigenciaDesde DATETIME NOT NULL,
+    vigenciaHasta DATETIME NOT NULL,
+    cantidad INTEGER NOT NULL,
+    cantidadConsumida INTEGER NOT NULL DEFAULT 0,
+    precioExcendente DECIMAL NULL
+);
+
+-- CantidadConsumida/CantidadDisponibleSinCosto: of the allowance of the subscription's current period
+CREATE VIEW VIEW_ArticulosXAbono AS
+SELECT x.id, x.articulo_id, a.nombreArticulo, x.cantidad, x.precioExcendente, x.abono_id, ab.cliente_id, ab.cicloActualInicio,
+       ab.cicloActualFin, ab.cantidadAbonos, ab.fechaVigenciaHasta, ab.fechaVigencia, ab.leyendaFactura AS leyendaFacturaAbono,
+       ab.precio AS precioAbono, d.cantidadConsumida AS CantidadConsumida,
+       IFNULL(d.cantidad - d.cantidadConsumida, x.cantidad * ab.cantidadAbonos) AS CantidadDisponibleSinCosto
+FROM ArticulosXAbono x
+JOIN AbonosClientes ab ON ab.id = x.abono_id
+JOIN Articulos a ON a.id = x.articulo_id
+LEFT JOIN ArticulosXAbonos_Disponibles d ON d.articuloAbono_id = x.id AND d.vigenciaDesde = ab.cicloActualInicio;
+
+CREATE VIEW VIEW_ArticulosXAbonos_Disponibles AS
+SELECT d.id, d.articuloAbono_id, a.nombreArticulo, d.vigenciaDesde, d.vigenciaHasta, d.cantidad, d.cantidadConsumida,
+       d.precioExcendente, d.abono_id, d.cliente_id, ab.cantidadAbonos, d.articulo_id, d.cantidad - d.cantidadConsumida AS disponibles,
+       a.id AS articuloListaId, a.codigoInterno AS codigoInternoArtLista, a.nombreArticulo AS nombreArticuloLista
+FROM ArticulosXAbonos_Disponibles d
+JOIN Articulos a ON a.id = d.articulo_id
+LEFT JOIN AbonosClientes ab ON ab.id = d.abono_id;
+
+-- Loans: deactivating one sets activo = 0 and fechaInactivo
+CREATE TABLE ComodatosXCliente (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidad DECIMAL NOT NULL DEFAULT 0,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    fechaAlta DATETIME NOT NULL,
+    fechaInactivo DATETIME NULL,
+    activo BIT NOT NULL DEFAULT 1,
+    precio DECIMAL NOT NULL DEFAULT 0,
+    observaciones TEXT
+);
+
+CREATE VIEW VIEW_ComodatosXCliente AS
+SELECT a.codigoInterno, a.nombreArticulo, r.valorTexto AS rubro, u.valorTexto AS unidad, a.medidaUnidad, a.cantidadXPack,
+       e.valorTexto AS tipoEnvase, c.id, c.cliente_id, c.articulo_id, c.cantidad, c.precio, c.observaciones, c.fechaAlta,
+       c.fechaInactivo, c.activo
+FROM ComodatosXCliente c
+JOIN Articulos a ON a.id = c.articulo_id
+LEFT JOIN ValoresTablasSatelites r ON r.tablaSatelites_id = 100 AND r.valor_ids = a.rubro_ids
+LEFT JOIN ValoresTablasSatelites u ON u.tablaSatelites_id = 110 AND u.valor_ids = a.unidad_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 120 AND e.valor_ids = a.tipoEnvase_ids;
+
+-- Purchase orders: the item is a subscription item (type 1), a loan (2) or an article (3) of table 270; state: table 190
+CREATE TABLE OrdenesDeCompra (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    tipoItemOrdenDeCompra_ids INTEGER NOT NULL,
+    articuloAbono_id INTEGER NULL,
+    articuloComodato_id INTEGER NULL,
+    articulo_id INTEGER NULL,
+    vigenciaXCantidad BIT NOT NULL DEFAULT 0,
+    vigenciaXFecha BIT NOT NULL DEFAULT 0,
+    cantidadVigencia INTEGER NULL,
+    fechaVigenciaDesde DATETIME NULL,
+    fechaVigenciaHasta DATETIME NULL,
+    cantidadConsumida INTEGER NOT NULL DEFAULT 0,
+    precioPactado DECIMAL NOT NULL DEFAULT 0,
+    estadoOrdenCompra_ids INTEGER NOT NULL DEFAULT 1,
+    eliminada BIT NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_OrdenesDeCompra AS
+SELECT o.id, o.cliente_id, t.valorTexto AS tipoDeArticulo, o.tipoItemOrdenDeCompra_ids, o.articuloAbono_id, o.articuloComodato_id,
+       o.articulo_id, o.vigenciaXCantidad, o.vigenciaXFecha, o.cantidadVigencia, o.fechaVigenciaDesde, o.fechaVigenciaHasta,
+       o.cantidadConsumida, o.precioPactado, o.estadoOrdenCompra_ids, e.valorTexto AS estadoOrden,
+       aa.nombreArticulo AS nombreArticuloAbono, ac.nombreArticulo AS nombreArticuloComodato, al.nombreArticulo AS nombreArticuloLista
+FROM OrdenesDeCompra o
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 270 AND t.valor_ids = o.tipoItemOrdenDeCompra_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 190 AND e.valor_ids = o.estadoOrdenCompra_ids
+LEFT JOIN ArticulosXAbono xa ON xa.id = o.articuloAbono_id
+LEFT JOIN Articulos aa ON aa.id = xa.articulo_id
+LEFT JOIN ComodatosXCliente xc ON xc.id = o.articuloComodato_id
+LEFT JOIN Articulos ac ON ac.id = xc.articulo_id
+LEFT JOIN Articulos al ON al.id = o.articulo_id
+WHERE o.eliminada = 0;
+
+-- Price lists (type: table 950) and their article prices; a client names its list in Clientes.listaDePrecios_id
+CREATE TABLE ListasDePrecios (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    nombre TEXT NOT NULL,
+    fechaAlta DATETIME NOT NULL,
+    usuarioAlta_id INTEGER NOT NULL,
+    activo BIT NOT NULL DEFAULT 1,
+    predeterminada BIT NOT NULL DEFAULT 0,
+    descripcion TEXT,
+    tipoDeLista_ids INTEGER NOT NULL DEFAULT 0,
+    fechaBaja DATETIME NULL,
+    usuarioBaja_id INTEGER NULL
+);
+
+CREATE TABLE ArticulosDeListaDePrecio (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    listaDePrecio_id INTEGER NOT NULL REFERENCES ListasDePrecios(id),
+    precio DECIMAL NOT NULL,
+    activo BIT NOT NULL DEFAULT 1,
+    fechaAlta DATETIME NULL,
+    usuarioAlta_id INTEGER NULL,
+    fechaBaja DATETIME NULL,
+    usuarioBaja_id INTEGER NULL
+);
+
+CREATE VIEW VIEW_ListaDePrecios AS
+SELECT l.id, l.nombre, l.fechaAlta, l.usuarioAlta_id, ua.nombreApellido AS nombreApellidoAlta, l.activo, l.predeterminada,
+       l.descripcion, l.tipoDeLista_ids, t.valorTexto AS tipoDeListaDePrecios, l.fechaBaja, l.usuarioBaja_id,
+       ub.nombreApellido AS nombreApellidoBaja
+FROM ListasDePrecios l
+LEFT JOIN Usuarios ua ON ua.id = l.usuarioAlta_id
+LEFT JOIN Usuarios ub ON ub.id = l.usuarioBaja_id
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 950 AND t.valor_ids = l.tipoDeLista_ids;
+
+-- Special prices of a client: inactivating one sets activo = 0 and fechaInactivo
+CREATE TABLE PreciosDeClientes (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    precio DECIMAL NOT NULL,
+    activo BIT NOT NULL DEFAULT 1,
+    fechaInactivo DATETIME NULL,
+    fechaAlta DATETIME NOT NULL,
+    usuarioAlta_id INTEGER NOT NULL,
+    esAjusteMasivoDePrecios BIT NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_PrecioDeCliente AS
+SELECT p.id, p.cliente_id, p.articulo_id, p.precio, p.activo, p.fechaInactivo, p.fechaAlta, p.usuarioAlta_id,
+       p.esAjusteMasivoDePrecios, c.nombreCliente, a.codigoInterno, a.nombreArticulo, u.nombreApellido AS usuario
+FROM PreciosDeClientes p
+JOIN Clientes c ON c.id = p.cliente_id
+JOIN Articulos a ON a.id = p.articulo_id
+LEFT JOIN Usuarios u ON u.id = p.usuarioAlta_id;
+
+-- A sale (venta/entrega) and its items (tipoItem_id: BusinessEntities.TiposDeArticuloVendido); imputing a subscription
+-- records one with an item of type 4 (Abono)
+CREATE TABLE VentasEntregas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    fechaVenta DATETIME NOT NULL,
+    fechaAlta DATETIME NOT NULL,
+    repartidor_id INTEGER NOT NULL DEFAULT 0,
+    montoVentaEntrega DECIMAL NOT NULL DEFAULT 0,
+    liquidada BIT NOT NULL DEFAULT 0,
+    remito_id INTEGER NULL,
+    eliminada BIT NOT NULL DEFAULT 0,
+    factura_id INTEGER NULL
+);
+
+CREATE TABLE ArticulosXVentasEntregas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ventaEntrega_id INTEGER NULL REFERENCES VentasEntregas(id),
+    tipoItem_id INTEGER NOT NULL,
+    articuloComodato_id INTEGER NULL,
+    articuloAbono_id INTEGER NULL,
+    articulo_id INTEGER NULL,
+    precioUnitario DECIMAL NOT NULL DEFAULT 0,
+    cantidad INTEGER NOT NULL DEFAULT 0,
+    factorIVA DECIMAL NOT NULL DEFAULT 0,
+    abono_id INTEGER NULL
+);
+
+-- The client's consumption account: tipoMovimientosCuentasConsumos_ids is BusinessEntities.TiposMovimientosConsumos;
+-- saldoActual = saldoAnterior + debitoCuenta - creditoCuenta (what the client owes)
+CREATE TABLE MovimientosCuentasConsumos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    eventoDescripcion TEXT,
+    tipoMovimientosCuentasConsumos_ids INTEGER NOT NULL,
+    fechaMovimiento DATETIME NOT NULL,
+    debitoCuenta DECIMAL NULL,
+    creditoCuenta DECIMAL NULL,
+    saldoAnterior DECIMAL NOT NULL DEFAULT 0,
+    saldoActual DECIMAL NOT NULL DEFAULT 0,
+    ventaEntrega_id INTEGER NULL REFERENCES VentasEntregas(id),
+    cobroCuenta_id INTEGER NULL,
+    recibo_id INTEGER NULL,
+    remito_id INTEGER NULL,
+    ordenTransaccion INTEGER NOT NULL DEFAULT 0
+);
+
+-- Issue 13: clients planned onto a route, route sheets and their clients, container loans (read here, written by the containers issue)
+-- States of a route sheet: the values of Estados_HojasDeRuta (005), seeded
+CREATE TABLE EstadosHojasDeRuta (
+    id INTEGER PRIMARY KEY,
+    estadoHojaDeRuta TEXT NOT NULL
+);
+
+-- A sheet per route and date; movil_id, vehiculo_id and repartidor_id start as the route's own
+CREATE TABLE HojasDeRuta (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    reparto_id INTEGER NOT NULL REFERENCES Repartos(id),
+    dia_ids INTEGER NOT NULL,
+    fechaRuta DATETIME NOT NULL,
+    montoEfectivoDeclarado DECIMAL NOT NULL DEFAULT 0,
+    diferenciaActual DECIMAL NOT NULL DEFAULT 0,
+    eliminada BIT NOT NULL DEFAULT 0,
+    cerrada BIT NOT NULL DEFAULT 0,
+    estadoHojaDeRuta_ids INTEGER NOT NULL REFERENCES EstadosHojasDeRuta(id),
+    repartidor_id INTEGER NULL REFERENCES Usuarios(id),
+    movil_id INTEGER NULL REFERENCES Moviles(id),
+    vehiculo_id INTEGER NULL REFERENCES Vehiculos(id)
+);
+
+-- The clients of a sheet in visit order; the balances are those of the client when it was put on the sheet
+CREATE TABLE ClientesXHojasDeRuta (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    hojaDeRuta_id INTEGER NOT NULL REFERENCES HojasDeRuta(id),
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    orden INTEGER NOT NULL,
+    estadoVisita_ids INTEGER NULL,
+    saldoFacturacion DECIMAL NOT NULL DEFAULT 0,
+    saldoConsumos DECIMAL NOT NULL DEFAULT 0,
+    permiteVender BIT NOT NULL DEFAULT 1,
+    permiteCobrar BIT NOT NULL DEFAULT 1,
+    permitePrestarEnvases BIT NOT NULL DEFAULT 1,
+    enviarSMS BIT NOT NULL DEFAULT 0,
+    esPedido BIT NOT NULL DEFAULT 0,
+    esVentaExtra BIT NOT NULL DEFAULT 0,
+    fechaUltimaCompra DATETIME NULL,
+    fechaUltimaVisita DATETIME NULL,
+    comunicacion1 TEXT, comunicacion2 TEXT, comunicacion3 TEXT, comunicacion4 TEXT,
+    creditoDisponible DECIMAL NOT NULL DEFAULT 0,
+    servicioTecnico_id INTEGER NULL,
+    incidente_id INTEGER NULL,
+    notas TEXT,
+    UNIQUE (hojaDeRuta_id, cliente_id)
+);
+
+-- A client planned onto a route for a date; hojaDeRuta_id is the sheet that took it in
+CREATE TABLE ClientesPlanificados (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    reparto_id INTEGER NOT NULL REFERENCES Repartos(id),
+    fechaReparto DATETIME NOT NULL,
+    motivoDePlanificacion_ids INTEGER NOT NULL DEFAULT 0,
+    comentarios TEXT,
+    usuarioReplanifica_id INTEGER NOT NULL,
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id)
+);
+
+-- Container loans (tipoAccion_ids 1, TiposOperacionesEnvasesMobile.Prestamo) and returns (0); prestamo_id is the loan a return closes
+CREATE TABLE PrestamosDevoluciones (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    tipoAccion_ids INTEGER NOT NULL,
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidad INTEGER NOT NULL,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id),
+    fechaHora DATETIME NOT NULL,
+    usuario_id INTEGER NOT NULL,
+    comentarios TEXT,
+    eliminado BIT NOT NULL DEFAULT 0,
+    clienteFactura_id INTEGER NOT NULL DEFAULT 0,
+    visita_id INTEGER NULL,
+    liquidada BIT NULL,
+    esPorRelevamiento BIT NOT NULL DEFAULT 0,
+    prestamo_id INTEGER NULL REFERENCES PrestamosDevoluciones(id),
+    fechaVencimiento DATETIME NULL
+);
+
+-- Containers a client owes, per article: loans less returns
+CREATE VIEW VIEW_PrestamosDeEnvasesAcumulado AS
+SELECT MIN(p.id) AS id, r.nombreReparto, IFNULL(c.reparto_id, 0) AS reparto_id, p.cliente_id, c.nombreCliente AS cliente,
+       p.articulo_id, a.nombreArticulo, SUM(CASE p.tipoAccion_ids WHEN 1 THEN p.cantidad ELSE -p.cantidad END) AS cantidadAdeudada
+FROM PrestamosDevoluciones p
+JOIN Clientes c ON c.id = p.cliente_id
+LEFT JOIN Repartos r ON r.id = c.reparto_id
+LEFT JOIN Articulos a ON a.id = p.articulo_id
+WHERE p.eliminado = 0
+GROUP BY p.cliente_id, p.articulo_id;
+
+-- The totals collected, the route's expenses and the cash difference come with the sales, collections, expenses and
+-- settlement issues: 0 or NULL until then
+CREATE VIEW VIEW_HojasDeRutas AS
+SELECT h.id, h.reparto_id, r.nombreReparto, h.dia_ids, d.valorTexto AS dia, h.fechaRuta, h.montoEfectivoDeclarado, h.diferenciaActual,
+       h.eliminada, h.cerrada, 0 AS totalCobrosFacturas, 0 AS totalCobrosConsumos, NULL AS totalCobrado, 0 AS totalGastos,
+       m.descripcion AS descripcionMovil, m.codigoIdentificacionDeMovil, m.numeroTelefono, h.movil_id,
+       NULL AS diferencia, e.estadoHojaDeRuta, h.estadoHojaDeRuta_ids, u.nombreApellido AS nombreRepartidor,
+       h.repartidor_id, r.codigoReparto,
+       EXISTS (SELECT 1 FROM ClientesXHojasDeRuta x JOIN VIEW_PrestamosDeEnvasesAcumulado p ON p.cliente_id = x.cliente_id
+               WHERE x.hojaDeRuta_id = h.id AND p.cantidadAdeudada > 0) AS tieneAlarmas,
+       h.vehiculo_id, v.nombreVehiculo
+FROM HojasDeRuta h
+JOIN Repartos r ON r.id = h.reparto_id
+LEFT JOIN ValoresTablasSatelites d ON d.tablaSatelites_id = 90 AND d.valor_ids = h.dia_ids
+LEFT JOIN EstadosHojasDeRuta e ON e.id = h.estadoHojaDeRuta_ids
+LEFT JOIN Moviles m ON m.id = h.movil_id
+LEFT JOIN Usuarios u ON u.id = h.repartidor_id
+LEFT JOIN Vehiculos v ON v.id = h.vehiculo_id
+WHERE h.eliminada = 0;
+
+-- The visit's outcome (visitado … liquidada) comes with the visits of the handheld issue: empty until then
+CREATE VIEW VIEW_ClientesXHojaDeRuta AS
+SELECT x.id, c.nombreCliente, r.nombreReparto, c.actividad_ids, c.tipoCliente_ids, c.estadoCliente_ids, c.promotor_id, h.reparto_id,
+       c.dniCliente, c.nombreProvincia, c.nombreCiudad, c.nombreBarrio, c.domicilioCompleto, c.provincia_ids, c.ciudad_id, c.barrio_id,
+       c.calle_id, c.torre, c.piso, c.depto, c.manzana, c.lote, c.numeroPuerta, c.nombreCalle, c.actividadCliente, c.estadoCliente,
+       c.tipoCliente, c.datosCompletos, c.clientePadre, c.fechaNacimiento, c.fechaIngreso, c.codigoPostal, c.altitud, c.longitud,
+       c.fechaUtlimaEntrega, c.fechaUltimoCobroFactura, c.fechaUltimoCobroConsumos, c.fechaUltimaEnvases, c.fechaUltimaDevoluciones,
+       x.hojaDeRuta_id, x.cliente_id, x.orden, x.esVentaExtra, x.saldoFacturacion, x.saldoConsumos, x.permiteVender, x.permiteCobrar,
+       x.permitePrestarEnvases, x.enviarSMS, x.esPedido, x.fechaUltimaCompra, x.fechaUltimaVisita, x.comunicacion1, x.comunicacion2,
+       x.comunicacion3, x.comunicacion4, x.creditoDisponible, 0 AS visitado, 0 AS ausente, 0 AS ventaEntrega, 0 AS cobroConsumo,
+       0 AS cobroFactura, 0 AS devolucionEnvases, 0 AS prestamoEnvases, 0 AS devolucionArticulo, NULL AS visita_id,
+       NULL AS ventaVisitaTemporal_id, NULL AS visita_altitud, NULL AS visita_longitud, NULL AS visita_fechaHora, NULL AS liquidada,
+       NULL AS mensajeProcesoCierre, x.incidente_id,
+       EXISTS (SELECT 1 FROM VIEW_PrestamosDeEnvasesAcumulado p WHERE p.cliente_id = x.cliente_id AND p.cantidadAdeudada > 0) AS tieneAlarmas,
+       0 AS saldoNotasDeCredito, NULL AS conRemito, x.servicioTecnico_id, NULL AS sintoma_ids, NULL AS sintomaServicioTecnico,
+       cl.listaDePrecios_id
+FROM ClientesXHojasDeRuta x
+JOIN HojasDeRuta h ON h.id = x.hojaDeRuta_id
+JOIN Repartos r ON r.id = h.reparto_id
+JOIN VIEW_Clientes c ON c.cliente_id = x.cliente_id
+JOIN Clientes cl ON cl.id = x.cliente_id;
+
+-- The sheets with their device's last position
+CREATE VIEW VIEW_HojasDeRutasConMoviles AS
+SELECT h.id, h.reparto_id, h.nombreReparto, h.dia_ids, h.dia, h.fechaRuta, h.movil_id, m.descripcion, m.numeroTelefono,
+       m.ultimaUbicacionLatitud, m.ultimaUbicacionLongitud, m.ultimaUbicacionFechaHora, m.ultimaUbicacionEstado_ids,
+       m.codigoIdentificacionDeMovil, NULL AS Expr1, h.estadoHojaDeRuta, h.estadoHojaDeRuta_ids, h.nombreRepartidor,
+       IFNULL(m.ultimaUbicacionEstado_ids, 0) AS estadoMovilId
+FROM VIEW_HojasDeRutas h
+LEFT JOIN Moviles m ON m.id = h.movil_id;
+
+-- No lookup table of planning reasons is named by the code: motivoPlanificacion stays NULL
+CREATE VIEW VIEW_ClientesPlanificados AS
+SELECT p.id, p.cliente_id, p.reparto_id, p.fechaReparto, p.motivoDePlanificacion_ids, p.comentarios, p.usuarioReplanifica_id,
+       p.hojaDeRuta_id, c.nombreCliente, r.nombreReparto, c.domicilioCompleto, c.altitud, c.longitud,
+       NULL AS motivoPlanificacion, u.nombreApellido AS usuarioPlanifica
+FROM ClientesPlanificados p
+JOIN VIEW_Clientes c ON c.cliente_id = p.cliente_id
+JOIN Repartos r ON r.id = p.reparto_id
+LEFT JOIN Usuarios u ON u.id = p.usuarioReplanifica_id;
