@@ -90,7 +90,7 @@ namespace DalveDor.Tests
             Assert.Equal("1234", ValoresDeContexto.ObtenerValorDeConfiguracion("PAGOMISCUENTAS_EMPRESA", "5866"));
 
             Assert.Equal(0, (int)sitio.Pedir("POST", "Configuraciones", "Save", admin, "id=" + id, "key=PAGOMISCUENTAS_EMPRESA", "value=4321").Json["resultCode"]);
-            Assert.Equal("4321", (string)sitio.Pedir("GET", "Configuraciones", "GetDataForIndex", admin).Json["lista"].Single()["value"]);
+            Assert.Equal("4321", (string)sitio.Pedir("GET", "Configuraciones", "GetDataForIndex", admin).Json["lista"].Single(x => (string)x["key"] == "PAGOMISCUENTAS_EMPRESA")["value"]);
             Assert.Equal("4321", ValoresDeContexto.ObtenerValorDeConfiguracion("PAGOMISCUENTAS_EMPRESA"));
 
             var repetida = sitio.Pedir("POST", "Configuraciones", "Save", admin, "key=PAGOMISCUENTAS_EMPRESA", "value=1").Json;

@@ -349,11 +349,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(110, CurrentToken);
-                // Table 170 is requested by literal number, not through a named constant. The
-                // filter on the next lines must use the same number or sintomas comes back empty.
-                List<ValoresTablasSateliteDTO> valores = _srvGeneral.ObtenerValoresSatelites(new List<int> { 170, TABLA_Soluciones_Serv_Tec, TABLA_CondicionesDispensers, TABLA_UbicacionesDispensers }, CurrentToken);
-                // Filters on the same literal 170 used in the request above.
-                List<ValoresTablasSateliteDTO> sintomas = valores.Where(x => x.tablaSatelites_id == 170).ToList();
+                List<ValoresTablasSateliteDTO> valores = _srvGeneral.ObtenerValoresSatelites(new List<int> { TABLA_Sintomas_Serv_Tec, TABLA_Soluciones_Serv_Tec, TABLA_CondicionesDispensers, TABLA_UbicacionesDispensers }, CurrentToken);
+                List<ValoresTablasSateliteDTO> sintomas = valores.Where(x => x.tablaSatelites_id == TABLA_Sintomas_Serv_Tec).ToList();
                 List<ValoresTablasSateliteDTO> soluciones = valores.Where(x => x.tablaSatelites_id == TABLA_Soluciones_Serv_Tec).ToList();
                 List<ValoresTablasSateliteDTO> condiciones = valores.Where(x => x.tablaSatelites_id == TABLA_CondicionesDispensers).ToList();
                 List<ValoresTablasSateliteDTO> ubicaciones = valores.Where(x => x.tablaSatelites_id == TABLA_UbicacionesDispensers).ToList();
@@ -415,14 +412,13 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
 
-                // Empty planned-date strings become null, which leaves that bound open. Both
-                // planned bounds go through GetStartDate, so the "hasta" value is a start-of-day
-                // value. The sanitization and maintenance searches use GetEndtDate for their upper
-                // bound instead. The creation dates are passed through ConverToDateTime whether or
-                // not they are empty.
+                // Empty planned-date strings become null, which leaves that bound open. The planned
+                // range runs from the start of "desde" to the end of "hasta", as the sanitization and
+                // maintenance searches do. The creation dates are passed through ConverToDateTime
+                // whether or not they are empty.
                 var serviciosTecnicos = _srvServicioTecnico.BuscarServiciosTecnicos(sintomasIds, repartoId,
                     !string.IsNullOrEmpty(fechaPlanificadoDesde) ? (DateTime?)fechaPlanificadoDesde.GetStartDate() : null,
-                    !string.IsNullOrEmpty(fechaPlanificadoHasta) ? (DateTime?)fechaPlanificadoHasta.GetStartDate() : null,
+                    !string.IsNullOrEmpty(fechaPlanificadoHasta) ? (DateTime?)fechaPlanificadoHasta.GetEndtDate() : null,
                     fechaCreadoDesde.ConverToDateTime(), fechaCreadoHasta.ConverToDateTime(), soloAbiertos, soloNoPlanificados, estadoId, CurrentSession);
                 return Json(new { success = result_ok, serviciosTecnicos }, JsonRequestBehavior.AllowGet);
             }
@@ -563,7 +559,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
             try
             {
-                var servicioTecnico = _repServicioTecnico.CerrarServicioTecnico(servicioTecnicoId, comentarios, motivoDeCierreIds, tecnicoId, CurrentSession);
+                var servicioTecnico = _repServicioTecnico.CerrarServicioTecnico(servicioTecnicoId, solucionesIds, dispenserInstaladoId, dispenserQuitadoId, comentarios, motivoDeCierreIds, tecnicoId, CurrentSession);
                 return Json(new { success = result_ok, servicioTecnico }, JsonRequestBehavior.AllowGet);
             }
             catch (Exception ex)

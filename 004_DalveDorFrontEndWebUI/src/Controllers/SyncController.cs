@@ -45,13 +45,14 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                     {
                          cliente_id = request.servicioTecnico.cliente_id,
                          codigoSecretoMobil = request.identificadorMovil,
-                         fechaHora = DateTime.Now,
+                         fechaHora = Misc.DateNow(),
                          hojaDeruta_id = request.hojaDeRutaId,
                          latitud = request.latitud,
                          longitud = request.longitud,
                          motivoDeCierre_id = request.servicioTecnico.motivoDeCierreId,
                          servicioTecnico_id = request.servicioTecnico.ordenDeTrabajoServer_id,
                          sintoma_id = request.servicioTecnico.sintoma_id,
+                         comentarios = request.servicioTecnico.comentarios,
                          usuarioCierra_id = request.servicioTecnico.usuario_id,
                          nroRemitoFisico = request.servicioTecnico.nroRemitoFisico,
                          nroRemitoFisicoPrefijo = request.servicioTecnico.nroRemitoFisicoPrefijo

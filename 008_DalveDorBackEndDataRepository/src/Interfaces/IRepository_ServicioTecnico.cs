@@ -14,7 +14,7 @@ namespace DalveDor.BackEnd.DataRepository.Interfaces
 
         void CancelarServicioTecnico(ServicioTecnico_DTO servicioTecnico, IDbTransaction transaction, CurrentSession_DTO currentSession);
 
-        ServicioTecnico_DTO CerrarServicioTecnico(long servicioTecnicoId, string comentarios, int motivoDeCierreIds, int tecnicoId, CurrentSession_DTO currentSession);
+        ServicioTecnico_DTO CerrarServicioTecnico(long servicioTecnicoId, List<int> solucionesIds, int? dispenserInstaladoId, int? dispenserQuitadoId, string comentarios, int motivoDeCierreIds, int tecnicoId, CurrentSession_DTO currentSession);
 
         void ConfirmarTransferenciaDeCostos(List<long> idsMantenimientos, TiposDePreciosDeTransferencias tipo, int clienteId, List<long> idsDetallesMantenimientosSeleccionados, string leyendaPersonalizada, decimal precioTotalPersonalizado, decimal precioManoDeObra, decimal precioRepuestos, CurrentSession_DTO currentSession);
 

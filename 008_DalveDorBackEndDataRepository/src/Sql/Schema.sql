@@ -998,3 +998,191 @@ FROM ClientesPlanificados p
 JOIN VIEW_Clientes c ON c.cliente_id = p.cliente_id
 JOIN Repartos r ON r.id = p.reparto_id
 LEFT JOIN Usuarios u ON u.id = p.usuarioReplanifica_id;
+
+-- Issue 19: technical service orders, their dispensers and solutions, dispenser maintenances with their activities,
+-- spare parts and measurements
+-- An order: estadoServicioTecnico_ids is EstadosDeServicioTecnico (table 710); reparto_id and fechaVisitaPlanificada plan it;
+-- archivoFirmaComprobanteDeServicio is the file of the signature posted by the technician's handheld
+CREATE TABLE ServiciosTecnicos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NULL REFERENCES Clientes(id),
+    dispenser_id INTEGER NULL REFERENCES Dispensers(id),
+    sintoma_ids INTEGER NOT NULL DEFAULT 0,
+    fechaCreacion DATETIME NOT NULL,
+    prioridad_ids INTEGER NOT NULL DEFAULT 0,
+    estadoServicioTecnico_ids INTEGER NOT NULL,
+    comentarios TEXT,
+    franjaHoraria_ids INTEGER NULL,
+    cantidadDispensers INTEGER NOT NULL DEFAULT 0,
+    sectorUbicacion TEXT,
+    responsableEnCliente TEXT,
+    telefonoResponsable TEXT,
+    comentariosDeCierre TEXT,
+    usuarioTecnicoId INTEGER NULL REFERENCES Usuarios(id),
+    fechaVisitaPlanificada DATETIME NULL,
+    cumplido BIT NOT NULL DEFAULT 0,
+    fechaRealVisita DATETIME NULL,
+    esSanitizacionPlanificada BIT NOT NULL DEFAULT 0,
+    precio DECIMAL NULL,
+    RazonesDeCierre_ids INTEGER NULL,
+    orden INTEGER NULL,
+    incidente_id INTEGER NULL,
+    reparto_id INTEGER NULL REFERENCES Repartos(id),
+    usuarioTelefonista_id INTEGER NULL,
+    archivoFirmaComprobanteDeServicio TEXT,
+    firmante TEXT,
+    firmaRemito_id INTEGER NULL,
+    nroRemitoFisicoPrefijo INTEGER NULL,
+    nroRemitoFisicoComprobante INTEGER NULL
+);
+
+-- The solutions (table 540) recorded when an order is closed
+CREATE TABLE SolucionesXServicioTecnico (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    servicioTecnico_id INTEGER NOT NULL REFERENCES ServiciosTecnicos(id),
+    solucion_ids INTEGER NOT NULL
+);
+
+-- The dispensers of an order: tipoDeAccion_ids is TiposDeAccionesSobreDispensers (table 860)
+CREATE TABLE DispensersAsociadosAServiciosTecnicos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    servicioTecnico_id INTEGER NOT NULL REFERENCES ServiciosTecnicos(id),
+    dispenser_id INTEGER NOT NULL REFERENCES Dispensers(id),
+    tipoDeAccion_ids INTEGER NOT NULL,
+    deCliente BIT NOT NULL DEFAULT 0
+);
+
+-- A maintenance keeps the dispenser's state and condition before and after it; ventaEntrega_id is the sale (charge on
+-- the client's account) its cost was transferred to, when it was
+CREATE TABLE MantenimientosDispensers (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    dispenser_id INTEGER NOT NULL REFERENCES Dispensers(id),
+    dispenserAsociadoAServicioTecnico_id INTEGER NULL REFERENCES DispensersAsociadosAServiciosTecnicos(id),
+    estadoDispenserActual_ids INTEGER NOT NULL DEFAULT 0,
+    condicionActual_ids INTEGER NOT NULL DEFAULT 0,
+    ubicacionActual_ids INTEGER NOT NULL DEFAULT 0,
+    estadoDispenserAnterior_ids INTEGER NULL,
+    condicionAnterior_ids INTEGER NULL,
+    comentarios TEXT,
+    tecnico_id INTEGER NOT NULL DEFAULT 0,
+    fechaHora DATETIME NOT NULL,
+    eliminado BIT NOT NULL DEFAULT 0,
+    cliente_id INTEGER NULL,
+    clienteInstalado_id INTEGER NULL,
+    clienteFacturado_id INTEGER NULL,
+    esCobrable BIT NOT NULL DEFAULT 0,
+    liquidado BIT NOT NULL DEFAULT 0,
+    accionPrincipal_ids INTEGER NOT NULL DEFAULT 0,
+    sintomaReal_ids INTEGER NOT NULL DEFAULT 0,
+    esRecambio BIT NOT NULL DEFAULT 0,
+    leyendaParaFactura TEXT,
+    totalPrecioEnFactura DECIMAL NULL,
+    cobrarAlCliente BIT NULL,
+    mostrarSoloLeyendaEnFactura BIT NULL,
+    inicio DATETIME NULL,
+    final DATETIME NULL,
+    ventaEntrega_id INTEGER NULL REFERENCES VentasEntregas(id)
+);
+
+-- Activities (articles of type 4) and spare parts (type 3) of a maintenance
+CREATE TABLE DetallesDeMantenimientos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    mantenimiento_id INTEGER NOT NULL REFERENCES MantenimientosDispensers(id),
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidad INTEGER NOT NULL DEFAULT 0,
+    costo DECIMAL NOT NULL DEFAULT 0,
+    precioAlCliente DECIMAL NOT NULL DEFAULT 0,
+    cobrarAlCliente BIT NOT NULL DEFAULT 0
+);
+
+-- Measurements taken in the workshop (the parameters are values of table 870)
+CREATE TABLE MedicionesDeMantenimiento (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    mantenimiento_id INTEGER NOT NULL REFERENCES MantenimientosDispensers(id),
+    descripcionMedicion TEXT,
+    valorMedicion TEXT,
+    observaciones TEXT
+);
+
+CREATE VIEW VIEW_ServiciosTecnicos AS
+SELECT st.id, st.cantidadDispensers, st.sectorUbicacion, st.responsableEnCliente, st.telefonoResponsable, st.comentariosDeCierre,
+       st.usuarioTecnicoId, st.fechaVisitaPlanificada, st.cumplido, st.fechaRealVisita, st.esSanitizacionPlanificada, st.precio,
+       st.RazonesDeCierre_ids, st.orden, u.nombreApellido AS usuarioTecnico, st.incidente_id, st.cliente_id, c.nombreCliente,
+       c.domicilioCompleto, c.altitud, c.longitud, c.clientePadre, si.valorTexto AS sintoma, d.numeroInterno AS dispenserNumeroInterno,
+       d.numeroSerie AS dispenserNumeroSerie, d.marcaDispenser, st.dispenser_id, st.sintoma_ids, st.fechaCreacion, st.prioridad_ids,
+       st.estadoServicioTecnico_ids, st.comentarios, es.valorTexto AS estadoServicioTecnico, st.franjaHoraria_ids,
+       fr.valorTexto AS franjaHoraria, pr.valorTexto AS prioridad, st.reparto_id, r.nombreReparto, st.archivoFirmaComprobanteDeServicio,
+       st.firmaRemito_id, st.nroRemitoFisicoPrefijo, st.nroRemitoFisicoComprobante
+FROM ServiciosTecnicos st
+LEFT JOIN VIEW_Clientes c ON c.cliente_id = st.cliente_id
+LEFT JOIN VIEW_Dispensers d ON d.id = st.dispenser_id
+LEFT JOIN Usuarios u ON u.id = st.usuarioTecnicoId
+LEFT JOIN Repartos r ON r.id = st.reparto_id
+LEFT JOIN ValoresTablasSatelites si ON si.tablaSatelites_id = 550 AND si.valor_ids = st.sintoma_ids
+LEFT JOIN ValoresTablasSatelites es ON es.tablaSatelites_id = 710 AND es.valor_ids = st.estadoServicioTecnico_ids
+LEFT JOIN ValoresTablasSatelites fr ON fr.tablaSatelites_id = 750 AND fr.valor_ids = st.franjaHoraria_ids
+LEFT JOIN ValoresTablasSatelites pr ON pr.tablaSatelites_id = 660 AND pr.valor_ids = st.prioridad_ids;
+
+-- The clients a technician visits on a day (open or planned orders), in the visit order
+CREATE VIEW VIEW_ServiciosTecnicosClientes AS
+SELECT date(st.fechaVisitaPlanificada) AS fechaVisitaPlanificada, u.nombreApellido AS usuarioTecnico, st.usuarioTecnicoId,
+       MIN(st.orden) AS orden, st.cliente_id, c.nombreCliente, c.domicilioCompleto, c.altitud, c.longitud
+FROM ServiciosTecnicos st
+JOIN VIEW_Clientes c ON c.cliente_id = st.cliente_id
+LEFT JOIN Usuarios u ON u.id = st.usuarioTecnicoId
+WHERE st.estadoServicioTecnico_ids IN (1, 2) AND st.fechaVisitaPlanificada IS NOT NULL
+GROUP BY date(st.fechaVisitaPlanificada), st.usuarioTecnicoId, st.cliente_id;
+
+-- motivoDeAsociacion: the value of table 670 of the same number as the action
+CREATE VIEW VIEW_DispensersAsociadosAServiciosTecnicos AS
+SELECT d.id, a.tipoDeAccion_ids, m.valorTexto AS motivoDeAsociacion, a.servicioTecnico_id, d.numeroSerie, d.numeroInterno,
+       d.tipoDispenser_ids, d.tipoDispenser, d.codigoMarca, d.nombreCliente, d.clienteActual_id, d.estadoDispenserActual_ids,
+       d.estadoDispenser, d.tipoContratoActual_ids, d.tipoContrato, d.abono_id, d.clienteLocacion_id, d.clienteFactura_id,
+       d.marcaDispenser, d.ubicacionActual, d.ubicacionActual_ids, d.condicionActual, d.condicionActual_ids, d.fechaDeNuevo,
+       d.fechaDeCompra, d.fechaUltimaReparacion, d.fechaUltimaRestauracion, d.fechaInstalacionCliente, d.fechaUltimaSanitización,
+       d.mesesEntreSanitizaciones, d.sanitizacionPorCliente, d.diasEntreSanitizacionesPorCliente, d.fechaProximaSanitizacion,
+       a.id AS dispensersAsociadosAServicioTecnico_id, a.deCliente
+FROM DispensersAsociadosAServiciosTecnicos a
+JOIN VIEW_Dispensers d ON d.id = a.dispenser_id
+LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 670 AND m.valor_ids = a.tipoDeAccion_ids;
+
+CREATE VIEW VIEW_DetallesDeMantenimientos AS
+SELECT dm.id, dm.mantenimiento_id, dm.articulo_id, dm.cantidad, dm.costo, dm.precioAlCliente, dm.cobrarAlCliente, a.codigoInterno,
+       a.nombreArticulo, a.modelo, a.tipoArticulo, a.tipoArticulo_ids, IFNULL(da.servicioTecnico_id, 0) AS servicioTecnico_id,
+       m.dispenser_id, d.numeroSerie, d.numeroInterno, d.marcaDispenser, d.tipoDispenser
+FROM DetallesDeMantenimientos dm
+JOIN MantenimientosDispensers m ON m.id = dm.mantenimiento_id
+JOIN VIEW_Articulos a ON a.id = dm.articulo_id
+JOIN VIEW_Dispensers d ON d.id = m.dispenser_id
+LEFT JOIN DispensersAsociadosAServiciosTecnicos da ON da.id = m.dispenserAsociadoAServicioTecnico_id;
+
+-- trabajos: the activities and parts done; costoActividad/costoRepuestos: cantidad x costo of the type 4 / type 3 lines
+CREATE VIEW VIEW_MantenimientosDispensers AS
+SELECT m.id, m.dispenser_id, m.dispenserAsociadoAServicioTecnico_id, m.estadoDispenserActual_ids, m.condicionActual_ids,
+       m.ubicacionActual_ids, m.comentarios, m.tecnico_id, m.fechaHora, m.eliminado, ea.valorTexto AS estadoDispenserActual,
+       ca.valorTexto AS condicionActual, ub.valorTexto AS ubicacionActual,
+       (SELECT group_concat(x.nombreArticulo, ', ') FROM VIEW_DetallesDeMantenimientos x WHERE x.mantenimiento_id = m.id) AS trabajos,
+       m.condicionAnterior_ids, m.estadoDispenserAnterior_ids, m.clienteInstalado_id, m.clienteFacturado_id, m.esCobrable, m.cliente_id,
+       m.liquidado, cn.valorTexto AS condicionAnterior, en.valorTexto AS estadoAnterior, u.nombreApellido AS tecnico,
+       ci.nombreCliente AS clienteInstalado, m.accionPrincipal_ids, m.leyendaParaFactura, m.totalPrecioEnFactura, m.cobrarAlCliente,
+       m.mostrarSoloLeyendaEnFactura, m.sintomaReal_ids, ac.valorTexto AS accionPrincipal, si.valorTexto AS sintomaReal, m.esRecambio,
+       m.final, m.inicio,
+       (SELECT c2.nombreCliente FROM MantenimientosDispensers m2 JOIN Clientes c2 ON c2.id = m2.clienteInstalado_id
+        WHERE m2.dispenser_id = m.dispenser_id AND m2.id <= m.id ORDER BY m2.id DESC LIMIT 1) AS ultimoClienteInstalado,
+       d.numeroInterno,
+       IFNULL((SELECT SUM(x.cantidad * x.costo) FROM DetallesDeMantenimientos x JOIN Articulos a ON a.id = x.articulo_id
+               WHERE x.mantenimiento_id = m.id AND a.tipoArticulo_ids = 4), 0) AS costoActividad,
+       IFNULL((SELECT SUM(x.cantidad * x.costo) FROM DetallesDeMantenimientos x JOIN Articulos a ON a.id = x.articulo_id
+               WHERE x.mantenimiento_id = m.id AND a.tipoArticulo_ids = 3), 0) AS costoRepuestos,
+       (SELECT SUM(x.cantidad * x.costo) FROM DetallesDeMantenimientos x WHERE x.mantenimiento_id = m.id) AS costoTotal
+FROM MantenimientosDispensers m
+JOIN Dispensers d ON d.id = m.dispenser_id
+LEFT JOIN Usuarios u ON u.id = m.tecnico_id
+LEFT JOIN Clientes ci ON ci.id = m.clienteInstalado_id
+LEFT JOIN ValoresTablasSatelites ea ON ea.tablaSatelites_id = 170 AND ea.valor_ids = m.estadoDispenserActual_ids
+LEFT JOIN ValoresTablasSatelites en ON en.tablaSatelites_id = 170 AND en.valor_ids = m.estadoDispenserAnterior_ids
+LEFT JOIN ValoresTablasSatelites ca ON ca.tablaSatelites_id = 570 AND ca.valor_ids = m.condicionActual_ids
+LEFT JOIN ValoresTablasSatelites cn ON cn.tablaSatelites_id = 570 AND cn.valor_ids = m.condicionAnterior_ids
+LEFT JOIN ValoresTablasSatelites ub ON ub.tablaSatelites_id = 560 AND ub.valor_ids = m.ubicacionActual_ids
+LEFT JOIN ValoresTablasSatelites ac ON ac.tablaSatelites_id = 860 AND ac.valor_ids = m.accionPrincipal_ids
+LEFT JOIN ValoresTablasSatelites si ON si.tablaSatelites_id = 550 AND si.valor_ids = m.sintomaReal_ids;

@@ -525,3 +525,12 @@ INSERT INTO EstadosHojasDeRuta (id, estadoHojaDeRuta) VALUES
 INSERT INTO OpcionesMenu (nivel, displayText, codigoOpcion, href, iconoCss, parent_menu_codigo, orden, visible) VALUES
     (2, 'Ver todos los repartos', 'REPARTOS_VER_TODOS', NULL, NULL, 'REPARTOS', 15, 0);
 INSERT INTO OpcionesMenuXRol (opcion_id, rol_id) SELECT id, 10 FROM OpcionesMenu WHERE codigoOpcion = 'REPARTOS_VER_TODOS';
+
+-- Issue 19: technical service
+-- The activity articles (type 4) that ServiciosTecnicosController and the closing of an order read by id: empty until
+-- the administrator creates the articles and sets their ids here (an empty key reads as the default 0, no article)
+INSERT INTO Configuraciones ("key", "value") VALUES
+    ('ART_ID_INSTALACION', ''),
+    ('ART_ID_DESINSTALACION', ''),
+    ('ART_ID_REUBICACION', ''),
+    ('ART_ID_SANITIZACION', '');

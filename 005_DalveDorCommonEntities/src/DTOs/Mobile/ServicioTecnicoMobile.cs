@@ -12,6 +12,7 @@ namespace DalveDor.Common.Entities.DTOs.Mobile
         public long? servicioTecnico_id { get; set; }
         public int cliente_id { get; set; }
         public int sintoma_id { get; set; }
+        public string comentarios { get; set; }
         public int motivoDeCierre_id { get; set; }
         public DateTime fechaHora { get; set; }
         public int usuarioCierra_id { get; set; }
