@@ -553,7 +553,6 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             var d = c.QueryFirstOrDefault<VIEW_Dispensers_DTO>(SELECT_DISPENSER, new { dispenserId }, tx) ?? throw new Exception("No existe el dispenser " + dispenserId);
             m.estadoDispenserAnterior_ids = d.estadoDispenserActual_ids;
             m.condicionAnterior_ids = d.condicionActual_ids;
-            m.clienteInstalado_id = d.clienteActual_id;
             m.clienteFacturado_id = d.clienteFactura_id;
             if (m.estadoDispenserActual_ids == 0) m.estadoDispenserActual_ids = d.estadoDispenserActual_ids;
             if (m.condicionActual_ids == 0) m.condicionActual_ids = d.condicionActual_ids;
@@ -581,6 +580,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     m.ubicacionActual_ids = (int)UbicacionesDispensers.EnTransporte;
             }
             m.cliente_id = m.cliente_id ?? clienteDeLaOrden ?? d.clienteActual_id;
+            // The client the dispenser is at: after an installation, the new one; after a removal, the one it left
+            m.clienteInstalado_id = cliente ?? d.clienteActual_id;
 
             var lineas = m.actividadesYRepuestos ?? new List<DetallesDeMantenimiento_DTO>();
             var cobrar = lineas.Where(l => l.cobrarAlCliente && l.precioAlCliente * l.cantidad != 0).ToList();
