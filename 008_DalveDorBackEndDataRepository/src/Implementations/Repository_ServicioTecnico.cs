@@ -410,7 +410,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             using (var conexion = BaseDeDatos.AbrirConexion())
             {
                 return conexion.Query<VIEW_ServiciosTecnicosClientes_DTO>(
-                    "SELECT * FROM VIEW_ServiciosTecnicosClientes WHERE usuarioTecnicoId = @tecnicoId AND fechaVisitaPlanificada = date(@fecha) " +
+                    "SELECT * FROM VIEW_ServiciosTecnicosClientes WHERE usuarioTecnicoId = @tecnicoId AND date(fechaVisitaPlanificada) = date(@fecha) " +
                     "ORDER BY orden IS NULL, orden, nombreCliente", new { tecnicoId, fecha }).ToList();
             }
         }

@@ -1123,10 +1123,10 @@ LEFT JOIN ValoresTablasSatelites es ON es.tablaSatelites_id = 710 AND es.valor_i
 LEFT JOIN ValoresTablasSatelites fr ON fr.tablaSatelites_id = 750 AND fr.valor_ids = st.franjaHoraria_ids
 LEFT JOIN ValoresTablasSatelites pr ON pr.tablaSatelites_id = 660 AND pr.valor_ids = st.prioridad_ids;
 
--- The clients a technician visits on a day (open or planned orders), in the visit order
+-- The clients a technician visits on a day (open or planned orders); the visit order is set on every order of the
+-- client that day, so any of them gives it
 CREATE VIEW VIEW_ServiciosTecnicosClientes AS
-SELECT date(st.fechaVisitaPlanificada) AS fechaVisitaPlanificada, u.nombreApellido AS usuarioTecnico, st.usuarioTecnicoId,
-       MIN(st.orden) AS orden, st.cliente_id, c.nombreCliente, c.domicilioCompleto, c.altitud, c.longitud
+SELECT st.fechaVisitaPlanificada, u.nombreApellido AS usuarioTecnico, st.usuarioTecnicoId, st.orden, st.cliente_id, c.nombreCliente, c.domicilioCompleto, c.altitud, c.longitud
 FROM ServiciosTecnicos st
 JOIN VIEW_Clientes c ON c.cliente_id = st.cliente_id
 LEFT JOIN Usuarios u ON u.id = st.usuarioTecnicoId
@@ -1156,7 +1156,8 @@ JOIN VIEW_Articulos a ON a.id = dm.articulo_id
 JOIN VIEW_Dispensers d ON d.id = m.dispenser_id
 LEFT JOIN DispensersAsociadosAServiciosTecnicos da ON da.id = m.dispenserAsociadoAServicioTecnico_id;
 
--- trabajos: the activities and parts done; costoActividad/costoRepuestos: cantidad x costo of the type 4 / type 3 lines
+-- trabajos: the activities and parts done; costoActividad/costoRepuestos: cantidad x costo of the type 4 / type 3 lines (REAL and
+-- never NULL, so that every row reads as the same type)
 CREATE VIEW VIEW_MantenimientosDispensers AS
 SELECT m.id, m.dispenser_id, m.dispenserAsociadoAServicioTecnico_id, m.estadoDispenserActual_ids, m.condicionActual_ids,
        m.ubicacionActual_ids, m.comentarios, m.tecnico_id, m.fechaHora, m.eliminado, ea.valorTexto AS estadoDispenserActual,
@@ -1170,11 +1171,11 @@ SELECT m.id, m.dispenser_id, m.dispenserAsociadoAServicioTecnico_id, m.estadoDis
        (SELECT c2.nombreCliente FROM MantenimientosDispensers m2 JOIN Clientes c2 ON c2.id = m2.clienteInstalado_id
         WHERE m2.dispenser_id = m.dispenser_id AND m2.id <= m.id ORDER BY m2.id DESC LIMIT 1) AS ultimoClienteInstalado,
        d.numeroInterno,
-       IFNULL((SELECT SUM(x.cantidad * x.costo) FROM DetallesDeMantenimientos x JOIN Articulos a ON a.id = x.articulo_id
-               WHERE x.mantenimiento_id = m.id AND a.tipoArticulo_ids = 4), 0) AS costoActividad,
-       IFNULL((SELECT SUM(x.cantidad * x.costo) FROM DetallesDeMantenimientos x JOIN Articulos a ON a.id = x.articulo_id
-               WHERE x.mantenimiento_id = m.id AND a.tipoArticulo_ids = 3), 0) AS costoRepuestos,
-       (SELECT SUM(x.cantidad * x.costo) FROM DetallesDeMantenimientos x WHERE x.mantenimiento_id = m.id) AS costoTotal
+       IFNULL((SELECT CAST(SUM(x.cantidad * x.costo) AS REAL) FROM DetallesDeMantenimientos x JOIN Articulos a ON a.id = x.articulo_id
+               WHERE x.mantenimiento_id = m.id AND a.tipoArticulo_ids = 4), 0.0) AS costoActividad,
+       IFNULL((SELECT CAST(SUM(x.cantidad * x.costo) AS REAL) FROM DetallesDeMantenimientos x JOIN Articulos a ON a.id = x.articulo_id
+               WHERE x.mantenimiento_id = m.id AND a.tipoArticulo_ids = 3), 0.0) AS costoRepuestos,
+       IFNULL((SELECT CAST(SUM(x.cantidad * x.costo) AS REAL) FROM DetallesDeMantenimientos x WHERE x.mantenimiento_id = m.id), 0.0) AS costoTotal
 FROM MantenimientosDispensers m
 JOIN Dispensers d ON d.id = m.dispenser_id
 LEFT JOIN Usuarios u ON u.id = m.tecnico_id
