@@ -393,21 +393,34 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public ObtenerSaldosDelCliente_DTO ObtenerSaldosDeCliente(int cliente_id)
         {
-            // The balances are the sums of the client's account movements, which come with a later issue:
-            // until then both are zero.
+            // The consumption balance is the sum of the client's consumption-account movements (what it owes); the
+            // invoice balance comes with the billing issue's invoices: zero until then.
             var cliente = BuscarCliente(cliente_id);
-            return new ObtenerSaldosDelCliente_DTO { cliente_id = cliente.cliente_id, nombreCliente = cliente.nombreCliente };
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var saldo = conexion.ExecuteScalar<decimal?>(
+                    "SELECT SUM(IFNULL(debitoCuenta, 0) - IFNULL(creditoCuenta, 0)) FROM MovimientosCuentasConsumos WHERE cliente_id = @cliente_id", new { cliente_id }) ?? 0;
+                return new ObtenerSaldosDelCliente_DTO { cliente_id = cliente.cliente_id, nombreCliente = cliente.nombreCliente, saldoCuentaConsumo = saldo };
+            }
         }
 
         public DetalleDeClienteDto ObtenerDetalleDeCliente(int clienteId, IRepository_AbonosClientes repAbonos)
         {
             var cliente = BuscarCliente(clienteId);
             var saldos = ObtenerSaldosDeCliente(clienteId);
-            // Subscriptions (abonos) and loans (comodatos) come with their own tables (issue 12).
+            List<string> comodatos;
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                comodatos = conexion.Query<string>(
+                    "SELECT cantidad || ' ' || nombreArticulo FROM VIEW_ComodatosXCliente WHERE cliente_id = @clienteId AND activo = 1 ORDER BY id",
+                    new { clienteId }).ToList();
+            }
             return new DetalleDeClienteDto
             {
                 id = cliente.cliente_id, nombreCliente = cliente.nombreCliente, reparto = cliente.nombreReparto,
-                domiclioCompleto = cliente.domicilioCompleto, disponibles = new List<string>(), comodatos = new List<string>(),
+                domiclioCompleto = cliente.domicilioCompleto, tieneAbonos = repAbonos.ObtenerAbonosDeCliente(clienteId).Any(),
+                disponibles = repAbonos.ObtenerDisponiblesAcumuladosPorArticulos(clienteId, DateTime.Today).Select(x => x.disponibles + " " + x.nombreArticulo).ToList(),
+                comodatos = comodatos,
                 saldoFacturacion = saldos.saldoCuentaFacturacion, saldoConsumos = saldos.saldoCuentaConsumo
             };
         }

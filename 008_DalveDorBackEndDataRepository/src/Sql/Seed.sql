@@ -534,3 +534,11 @@ INSERT INTO Configuraciones ("key", "value") VALUES
     ('ART_ID_DESINSTALACION', ''),
     ('ART_ID_REUBICACION', ''),
     ('ART_ID_SANITIZACION', '');
+
+-- Issue 14: sales, returns and credit notes
+-- Reasons for a return (Devoluciones.motivoDevolucion_ids, SAT_Motivos_Devolucion): no screen of the code creates them
+INSERT INTO TablasSatelites (id, nombreTabla) VALUES (200, 'Motivos de devolución');
+INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VALUES
+    (200, 1, 'Producto en mal estado'),
+    (200, 2, 'Error de entrega'),
+    (200, 3, 'Cambio directo');
