@@ -86,33 +86,51 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S1_S2_S4_S5_BuscarPlanificarEditarReplanificarYCancelar()
+        public void S1_BuscarPorSintomaYPorFechaPlanificada()
         {
             var instalar = NuevaOrden(trejo, 1, 1, "2026-03-10");
             var revisar = NuevaOrden(gomez, 99, 2, "2026-03-12");
             Assert.Equal(revisar, (long)Buscar("sintomasIds[0]=99")["serviciosTecnicos"].Single()["id"]);
             // The planned range takes the whole of its last day
             Assert.Equal(instalar, (long)Buscar("fechaPlanificadoDesde=10/03/2026", "fechaPlanificadoHasta=10/03/2026")["serviciosTecnicos"].Single()["id"]);
-
-            Assert.True((bool)Pedir("POST", "Planificar", "serviciosTecnicosIds[0]=" + instalar, "repartoId=" + reparto, "fecha=11/03/2026")["success"]);
-            Assert.Equal("Norte", (string)Buscar("repartoId=" + reparto)["serviciosTecnicos"].Single()["nombreReparto"]);
-            Assert.Equal("No existe el reparto 99", Error(Pedir("POST", "Planificar", "serviciosTecnicosIds[0]=" + instalar, "repartoId=99")));
-            Assert.True((bool)Pedir("POST", "QuitarPlanificacion", "serviciosTecnicosIds[0]=" + instalar)["success"]);
-            Assert.Equal(2, Buscar("soloNoPlanificados=true")["serviciosTecnicos"].Count());
-
-            Assert.True((bool)Pedir("POST", "EditarServicioTecnico", "servicioTecnico.id=" + revisar, "servicioTecnico.sintoma_ids=99", "servicioTecnico.comentarios=Pierde agua",
-                "servicioTecnico.responsableEnCliente=Sr. Gómez")["success"]);
-            Assert.Equal("Sr. Gómez", (string)Pedir("GET", "GetDataForEditar", "servicioTecnicoId=" + revisar)["servicioTecnico"]["responsableEnCliente"]);
-
-            var r = Pedir("POST", "ReplanificarServicioTecnico", "servicioTecnicoId=" + revisar, "repartoId=" + reparto, "fecha=13/03/2026", "franjaHoraria_ids=1");
-            Assert.Equal(2, (int)r["servicioTecnico"]["estadoServicioTecnico_ids"]);
-            Assert.True((bool)Pedir("POST", "CancelarServicioTecnico", "servicioTecnico.id=" + instalar, "servicioTecnico.comentariosDeCierre=Ya no lo necesita")["success"]);
-            Assert.Equal("El servicio técnico " + instalar + " está cancelado", Error(Pedir("POST", "CancelarServicioTecnico", "servicioTecnico.id=" + instalar)));
-            Assert.Equal("Cancelado", (string)Pedir("POST", "ObtenerDetalleServicioTecnico", "servicioTecnicoId=" + instalar)["servicioTecnico"]["estadoServicioTecnico"]);
+            Assert.Equal("Panadería Trejo", (string)Pedir("POST", "ObtenerDetalleServicioTecnico", "servicioTecnicoId=" + instalar)["servicioTecnico"]["nombreCliente"]);
         }
 
         [Fact]
-        public void S6_S7_CerrarConSolucionYDispenserInstalado_YOrdenarVisitas()
+        public void S2_PlanificarEnUnRepartoYQuitar()
+        {
+            var orden = NuevaOrden(trejo, 1, 1, "2026-03-10");
+            Assert.True((bool)Pedir("POST", "Planificar", "serviciosTecnicosIds[0]=" + orden, "repartoId=" + reparto, "fecha=11/03/2026")["success"]);
+            Assert.Equal("Norte", (string)Buscar("repartoId=" + reparto)["serviciosTecnicos"].Single()["nombreReparto"]);
+            Assert.Equal("No existe el reparto 99", Error(Pedir("POST", "Planificar", "serviciosTecnicosIds[0]=" + orden, "repartoId=99")));
+            Assert.True((bool)Pedir("POST", "QuitarPlanificacion", "serviciosTecnicosIds[0]=" + orden)["success"]);
+            Assert.Single(Buscar("soloNoPlanificados=true")["serviciosTecnicos"]);
+        }
+
+        [Fact]
+        public void S4_EditarYVer()
+        {
+            var orden = NuevaOrden(gomez, 99, 2, "2026-03-12", "dispensersAsociados[0].dispenser_id=" + d101, "dispensersAsociados[0].tipoDeAccion_ids=3");
+            Assert.True((bool)Pedir("POST", "EditarServicioTecnico", "servicioTecnico.id=" + orden, "servicioTecnico.sintoma_ids=99", "servicioTecnico.comentarios=Pierde agua",
+                "servicioTecnico.responsableEnCliente=Sr. Gómez")["success"]);
+            var r = Pedir("GET", "ObtenerServicioTecnico", "servicioTecnicoId=" + orden);
+            Assert.Equal("Sr. Gómez", (string)r["servicioTecnico"]["responsableEnCliente"]);
+            Assert.Equal("Para reparar", (string)r["dispensersAsociados"].Single()["motivoDeAsociacion"]);
+        }
+
+        [Fact]
+        public void S5_ReplanificarYCancelar()
+        {
+            var orden = NuevaOrden(gomez, 99, 2, "2026-03-12");
+            var r = Pedir("POST", "ReplanificarServicioTecnico", "servicioTecnicoId=" + orden, "repartoId=" + reparto, "fecha=13/03/2026", "franjaHoraria_ids=1");
+            Assert.Equal(2, (int)r["servicioTecnico"]["estadoServicioTecnico_ids"]);
+            Assert.True((bool)Pedir("POST", "CancelarServicioTecnico", "servicioTecnico.id=" + orden, "servicioTecnico.comentariosDeCierre=Ya no lo necesita")["success"]);
+            Assert.Equal("El servicio técnico " + orden + " está cancelado", Error(Pedir("POST", "CancelarServicioTecnico", "servicioTecnico.id=" + orden)));
+            Assert.Equal("El servicio técnico " + orden + " está cancelado", Error(Pedir("POST", "EditarServicioTecnico", "servicioTecnico.id=" + orden)));
+        }
+
+        [Fact]
+        public void S6_CerrarConSolucionYDispenserInstalado_YCrearYCerrar()
         {
             var instalar = NuevaOrden(trejo, 1, 1, "2026-03-10");
             var r = Pedir("POST", "CerrarServicioTecnico", "servicioTecnicoId=" + instalar, "solucionesIds[0]=1", "tecnicoId=" + tecnico, "dispenserInstaladoId=" + d100,
@@ -125,7 +143,11 @@ namespace DalveDor.Tests
                 Error(Pedir("POST", "CrearYCerrarServicioTecnico", "clienteId=" + gomez, "dispenserId=0", "dispenserInstaladoId=" + d100, "usuarioTecnicoId=" + tecnico)));
             Assert.True((bool)Pedir("POST", "CrearYCerrarServicioTecnico", "clienteId=" + trejo, "dispenserId=" + d100, "dispenserQuitadoId=" + d100, "usuarioTecnicoId=" + tecnico)["success"]);
             Assert.Null(Valor<int?>("SELECT clienteActual_id FROM Dispensers WHERE id = @d100 AND ubicacionActual_ids = 4", new { d100 }));
+        }
 
+        [Fact]
+        public void S7_OrdenarLasVisitasDeUnTecnico()
+        {
             NuevaOrden(gomez, 99, 2, "2026-03-12");
             NuevaOrden(trejo, 99, 1, "2026-03-12");
             Assert.True((bool)Pedir("POST", "OrdenarVisitas", "tecnicoId=" + tecnico, "fechaVisita=12/03/2026", "clientes[0].ClienteId=" + gomez, "clientes[0].Orden=2",
@@ -159,13 +181,21 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S9_S10_MantenimientoMedicionesTallerEHistorial()
+        public void S9_MantenimientoEHistorialDelDispenser()
         {
             Assert.Equal("Debe seleccionar el dispenser", Error(Pedir("POST", "CrearMantenimiento", "mantenimiento.accionPrincipal_ids=3")));
             Assert.True((bool)Pedir("POST", "CrearMantenimiento", "mantenimiento.dispenser_id=" + d101, "mantenimiento.accionPrincipal_ids=3", "mantenimiento.tecnico_id=" + tecnico,
                 "pasarAObservacion=true", "mantenimiento.actividadesYRepuestos[0].articulo_id=" + canilla, "mantenimiento.actividadesYRepuestos[0].cantidad=2",
                 "mantenimiento.actividadesYRepuestos[0].costo=150")["success"]);
+            var historial = Pedir("GET", "ObtenerMantenimientosPorDispenser", "dispenserId=" + d101)["mantenimientos"];
+            Assert.Equal(new object[] { "En observación", 300m }, new object[] { (string)historial.Single()["estadoDispenserActual"], (decimal)historial.Single()["costoRepuestos"] });
+            var detalle = Pedir("GET", "ObtenerMantenimientoDeDispenser", "mantenimientoId=" + (long)historial.Single()["id"])["mantenimiento"];
+            Assert.Equal(canilla, (int)detalle["actividadesYRepuestos"].Single()["articulo_id"]);
+        }
 
+        [Fact]
+        public void S10_TallerNoFuncionalReparacionMedicionesYTransferencia()
+        {
             Assert.True((bool)Pedir("POST", "MoverANoFuncional", "dispenserId=" + d101)["success"]);
             Assert.Equal("El dispenser D-101 ya es no funcional", Error(Pedir("POST", "MoverANoFuncional", "dispenserId=" + d101)));
             Assert.Equal("El dispenser D-101 no está en reparación", Error(Pedir("POST", "GuardarMedicionesDeDispenser", "dispenserId=" + d101,
@@ -174,13 +204,8 @@ namespace DalveDor.Tests
             Assert.Equal(1, (int)Pedir("GET", "ObtenerDatosDeTaller")["data"]["cantidadEnReparacion"]);
             Assert.True((bool)Pedir("POST", "GuardarMedicionesDeDispenser", "dispenserId=" + d101, "mediciones[0].descripcionMedicion=Temperatura",
                 "mediciones[0].valorMedicion=6", "mediciones[1].descripcionMedicion=Presión", "mediciones[1].valorMedicion=2")["success"]);
-
-            var h = Pedir("GET", "ObtenerMantenimientosPorDispenser", "dispenserId=" + d101); Assert.True((bool)h["success"], (string)h["error"]); var historial = h["mantenimientos"];
-            Assert.Equal(new[] { "Funcional", "En observación" }, historial.Select(m => (string)m["estadoDispenserActual"]).ToArray());
-            Assert.Equal(2, historial[0]["mediciones"].Count());
-            Assert.Equal(300m, (decimal)historial[1]["costoRepuestos"]);
-            var detalle = Pedir("GET", "ObtenerMantenimientoDeDispenser", "mantenimientoId=" + (long)historial[1]["id"])["mantenimiento"];
-            Assert.Equal(canilla, (int)detalle["actividadesYRepuestos"].Single()["articulo_id"]);
+            var reparacion = Pedir("GET", "ObtenerMantenimientosPorDispenser", "dispenserId=" + d101)["mantenimientos"].Single();
+            Assert.Equal(new object[] { "Funcional", 2 }, new object[] { (string)reparacion["estadoDispenserActual"], reparacion["mediciones"].Count() });
 
             // A dispenser removed from a client arrives in transport and is transferred to the workshop
             Assert.Equal("El dispenser D-101 no está en transporte", Error(Pedir("POST", "TransferirDispenser", "dispenserId=" + d101)));
