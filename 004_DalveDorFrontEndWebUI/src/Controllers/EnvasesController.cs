@@ -193,11 +193,10 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             GenerarLayout = false;
             try
             {
+                // The pending loans of the sheet's clients, as HojasDeRuta/ObtenerAlarmas takes them
+                var prestamos = _repEnvases.ObtenerPrestamosPendientesDeHojaDeRuta(hojaDeRutaId, CurrentSession);
 
-                _repEnvases.ActualizarPrestamos();
-
-
-                return Json(new { codigoError = 0, mensajeError = "" }, JsonRequestBehavior.AllowGet);
+                return Json(new { codigoError = 0, mensajeError = "", prestamos }, JsonRequestBehavior.AllowGet);
             }
             catch (Exception ex)
             {

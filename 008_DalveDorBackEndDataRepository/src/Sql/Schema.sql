@@ -1177,3 +1177,147 @@ JOIN Repartos r ON r.id = h.reparto_id
 JOIN Clientes c ON c.id = v.cliente_id
 LEFT JOIN ValoresTablasSatelites f ON f.tablaSatelites_id = 380 AND f.valor_ids = v.formaDePago_ids
 WHERE v.montoCobroConsumos > 0 OR v.montoCobroACuenta > 0;
+
+-- Issue 20: incidents with their orders and coordinates requests, container loans and returns, stock requests
+-- Orders: tipoPedido_ids is a value of table 320, estadoPedido_ids of table 330; reparto_id and fechaPlanificadaAtencion plan the
+-- visit and hojaDeRuta_id is the route sheet that took it in
+CREATE TABLE Pedidos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    clienteFactura_id INTEGER NOT NULL REFERENCES Clientes(id),
+    clienteAVisitar_id INTEGER NOT NULL REFERENCES Clientes(id),
+    fechaRecepcion DATETIME NOT NULL,
+    usuarioRegistra INTEGER NOT NULL,
+    tipoPedido_ids INTEGER NOT NULL DEFAULT 0,
+    comentarios TEXT,
+    asignarHojaDeRuta BIT NOT NULL DEFAULT 0,
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id),
+    reparto_id INTEGER NULL REFERENCES Repartos(id),
+    fechaPlanificadaAtencion DATETIME NULL,
+    estadoPedido_ids INTEGER NOT NULL DEFAULT 0,
+    fechaRealAtencion DATETIME NULL,
+    repartoIdRealAtencion INTEGER NULL REFERENCES Repartos(id),
+    comentariosAtencion TEXT,
+    enviadoAMovil BIT NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_Pedido AS
+SELECT p.id, c.nombreCliente, c.domicilioCompleto, p.clienteFactura_id, p.clienteAVisitar_id, p.fechaRecepcion, u.nombreApellido, u.userName,
+       p.usuarioRegistra, p.tipoPedido_ids, t.valorTexto AS tipoPedido, p.asignarHojaDeRuta, p.hojaDeRuta_id, p.reparto_id,
+       p.fechaPlanificadaAtencion, p.estadoPedido_ids, e.valorTexto AS estadoPedido, p.fechaRealAtencion, r.nombreReparto AS repartoPlanifiicado,
+       p.repartoIdRealAtencion, rr.nombreReparto AS repartoRealAtencion, p.enviadoAMovil
+FROM Pedidos p
+JOIN VIEW_Clientes c ON c.cliente_id = p.clienteAVisitar_id
+LEFT JOIN Usuarios u ON u.id = p.usuarioRegistra
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 320 AND t.valor_ids = p.tipoPedido_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 330 AND e.valor_ids = p.estadoPedido_ids
+LEFT JOIN Repartos r ON r.id = p.reparto_id
+LEFT JOIN Repartos rr ON rr.id = p.repartoIdRealAtencion;
+
+-- An incident: type, state, severity, subtype and owner group are values of tables 500, 510, 520, 530 and 900; an order incident
+-- has its order (pedido_id), a technical-service one its service order (servicioTecnico_id); deleting one sets eliminado
+CREATE TABLE Incidentes (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    fechaHoraRegistro DATETIME NOT NULL,
+    usuarioRegistra INTEGER NOT NULL,
+    cliente_id INTEGER NULL REFERENCES Clientes(id),
+    titulo TEXT,
+    descripcion TEXT,
+    tipoIncidente_ids INTEGER NOT NULL,
+    severidad_ids INTEGER NOT NULL DEFAULT 0,
+    pedido_id INTEGER NULL REFERENCES Pedidos(id),
+    usuarioResponsable_id INTEGER NULL REFERENCES Usuarios(id),
+    fechaCierreEstimado DATETIME NULL,
+    fechaCierreReal DATETIME NULL,
+    estadoIncidente_ids INTEGER NOT NULL,
+    eliminado BIT NOT NULL DEFAULT 0,
+    subTipoIncidente_ids INTEGER NOT NULL DEFAULT 0,
+    clientePadre_id INTEGER NULL,
+    servicioTecnico_id INTEGER NULL,
+    incidenteRelacionado INTEGER NULL REFERENCES Incidentes(id),
+    grupoResponsable_ids INTEGER NULL,
+    fechaCierreEstimadoReplanificada DATETIME NULL
+);
+
+-- A request to take a client's coordinates on the route (incident subtype 100); latitud and longitud stay empty until taken
+CREATE TABLE SolicitudesDeTomaDeCoordenadas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NULL REFERENCES Clientes(id),
+    latitud TEXT,
+    longitud TEXT,
+    incidente_id INTEGER NULL REFERENCES Incidentes(id),
+    fechaSolicitud DATETIME NOT NULL
+);
+
+-- esParaAprobacion: the incident waits for approval (state 6)
+CREATE VIEW VIEW_Incidente AS
+SELECT i.id, i.fechaHoraRegistro, i.usuarioRegistra AS usuarioRegistraId, i.cliente_id, i.titulo, i.descripcion, i.tipoIncidente_ids,
+       i.severidad_ids, i.pedido_id, IFNULL(i.usuarioResponsable_id, 0) AS usuarioResponsable_id, i.fechaCierreEstimado, i.fechaCierreReal,
+       i.estadoIncidente_ids, i.eliminado, ur.nombreApellido AS usuarioRegistra, us.nombreApellido AS usuarioResponsable, p.repartoRealAtencion,
+       p.fechaRealAtencion, p.estadoPedido, p.fechaPlanificadaAtencion, p.repartoPlanifiicado, c.nombreCliente AS cliente,
+       sv.valorTexto AS severidad, ti.valorTexto AS tipoIncidente, es.valorTexto AS estadoIncidente, i.servicioTecnico_id,
+       i.subTipoIncidente_ids, i.clientePadre_id, st.valorTexto AS subtipoIncidente, i.estadoIncidente_ids = 6 AS esParaAprobacion,
+       (SELECT MAX(s.id) FROM SolicitudesDeTomaDeCoordenadas s WHERE s.incidente_id = i.id) AS solTomaCoordenadas_id, i.incidenteRelacionado,
+       c.domicilioCompleto AS domicilioResumen, c.fechaUltimaEnvases, c.fechaUltimaDevoluciones, c.fechaUltimoCobroConsumos,
+       c.fechaUltimoCobroFactura, c.fechaUtlimaEntrega, g.valorTexto AS grupoResponsable, i.grupoResponsable_ids,
+       i.fechaCierreEstimadoReplanificada
+FROM Incidentes i
+LEFT JOIN VIEW_Clientes c ON c.cliente_id = i.cliente_id
+LEFT JOIN Usuarios ur ON ur.id = i.usuarioRegistra
+LEFT JOIN Usuarios us ON us.id = i.usuarioResponsable_id
+LEFT JOIN VIEW_Pedido p ON p.id = i.pedido_id
+LEFT JOIN ValoresTablasSatelites ti ON ti.tablaSatelites_id = 500 AND ti.valor_ids = i.tipoIncidente_ids
+LEFT JOIN ValoresTablasSatelites es ON es.tablaSatelites_id = 510 AND es.valor_ids = i.estadoIncidente_ids
+LEFT JOIN ValoresTablasSatelites sv ON sv.tablaSatelites_id = 520 AND sv.valor_ids = i.severidad_ids
+LEFT JOIN ValoresTablasSatelites st ON st.tablaSatelites_id = 530 AND st.valor_ids = i.subTipoIncidente_ids
+LEFT JOIN ValoresTablasSatelites g ON g.tablaSatelites_id = 900 AND g.valor_ids = i.grupoResponsable_ids;
+
+-- Of a loan, the units given back against it, oldest loan first: ActualizarPrestamos recomputes it from the returns
+ALTER TABLE PrestamosDevoluciones ADD COLUMN cantidadDevuelta INTEGER NOT NULL DEFAULT 0;
+
+-- Loans (tipoAccion_ids 1) with what is still owed of each, and returns (0)
+CREATE VIEW VIEW_PrestamosDevolucionesEnvases AS
+SELECT p.id, CASE p.tipoAccion_ids WHEN 1 THEN 'Préstamo' ELSE 'Devolución' END AS evento, p.tipoAccion_ids, p.articulo_id, p.cantidad,
+       CASE p.tipoAccion_ids WHEN 1 THEN p.cantidadDevuelta ELSE p.cantidad END AS cantidadDevueltos,
+       CASE p.tipoAccion_ids WHEN 1 THEN p.cantidad - p.cantidadDevuelta END AS cantidadAdeudada, p.cliente_id, p.hojaDeRuta_id, p.fechaHora,
+       p.usuario_id, u.nombreApellido AS usuarioEvento, c.nombreCliente AS cliente, a.nombreArticulo, a.codigoInterno AS codigoInternoArt,
+       p.clienteFactura_id, IFNULL(h.reparto_id, c.reparto_id) AS reparto_id, p.visita_id, p.liquidada, p.prestamo_id, p.fechaVencimiento,
+       0 AS esAjusteEnComodato
+FROM PrestamosDevoluciones p
+JOIN Clientes c ON c.id = p.cliente_id
+JOIN Articulos a ON a.id = p.articulo_id
+LEFT JOIN Usuarios u ON u.id = p.usuario_id
+LEFT JOIN HojasDeRuta h ON h.id = p.hojaDeRuta_id
+WHERE p.eliminado = 0;
+
+-- Stock requests: type, state and reason are values of tables 760, 770 and 790; prestamo_id is the loan a request offsets
+CREATE TABLE SolicitudesDeStock (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    tipoSolicitud_ids INTEGER NOT NULL,
+    cantidad INTEGER NOT NULL,
+    esRelevamiento BIT NOT NULL DEFAULT 0,
+    usuario_id INTEGER NOT NULL,
+    fecha DATETIME NOT NULL,
+    estadoSolicitud_ids INTEGER NOT NULL,
+    usuarioAprueba_id INTEGER NULL REFERENCES Usuarios(id),
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id),
+    motivoDeSolicitud_ids INTEGER NOT NULL DEFAULT 0,
+    prestamo_id INTEGER NULL REFERENCES PrestamosDevoluciones(id)
+);
+
+CREATE VIEW VIEW_SolicitudDeStock AS
+SELECT s.id, s.cliente_id, s.tipoSolicitud_ids, s.cantidad, s.esRelevamiento, s.usuario_id, s.fecha, s.estadoSolicitud_ids, s.usuarioAprueba_id,
+       s.hojaDeRuta_id, c.nombreCliente, t.valorTexto AS tipoSolicitud, e.valorTexto AS estadoSolicitud, u.nombreApellido AS usuarioRegistra,
+       ua.nombreApellido AS usuarioAprueba, s.articulo_id, a.codigoInterno, a.nombreArticulo, s.motivoDeSolicitud_ids,
+       m.valorTexto AS motivoDeSolicitud, IFNULL(h.reparto_id, c.reparto_id) AS reparto_id, r.nombreReparto
+FROM SolicitudesDeStock s
+JOIN Clientes c ON c.id = s.cliente_id
+JOIN Articulos a ON a.id = s.articulo_id
+LEFT JOIN Usuarios u ON u.id = s.usuario_id
+LEFT JOIN Usuarios ua ON ua.id = s.usuarioAprueba_id
+LEFT JOIN HojasDeRuta h ON h.id = s.hojaDeRuta_id
+LEFT JOIN Repartos r ON r.id = IFNULL(h.reparto_id, c.reparto_id)
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 760 AND t.valor_ids = s.tipoSolicitud_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 770 AND e.valor_ids = s.estadoSolicitud_ids
+LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 790 AND m.valor_ids = s.motivoDeSolicitud_ids;
