@@ -99,8 +99,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     "grupoResponsable_ids = NULLIF(@grupoResponsable_ids, 0), fechaCierreEstimado = @fechaCierreEstimado, " +
                     "estadoIncidente_ids = IFNULL(NULLIF(@estadoIncidente_ids, 0), estadoIncidente_ids), incidenteRelacionado = @incidenteRelacionado WHERE id = @id",
                     incidente, transaccion);
-                if (actual.pedido_id.HasValue && pedido != null && pedido.tipoPedido_ids > 0)
-                    conexion.Execute("UPDATE Pedidos SET tipoPedido_ids = @tipoPedido_ids, comentarios = @comentarios WHERE id = @pedido_id",
+                if (actual.pedido_id.HasValue && pedido != null)
+                    conexion.Execute("UPDATE Pedidos SET tipoPedido_ids = IFNULL(NULLIF(@tipoPedido_ids, 0), tipoPedido_ids), comentarios = IFNULL(@comentarios, comentarios) WHERE id = @pedido_id",
                         new { pedido.tipoPedido_ids, pedido.comentarios, actual.pedido_id }, transaccion);
                 transaccion.Commit();
             }
@@ -174,6 +174,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         public int PlanificarPedido(long incidenteId, int nuevoRepartoId, DateTime nuevaFecha, CurrentSession_DTO currentSession)
         {
             Incidentes_DTO incidente;
+            long? hojaAnterior;
             using (var conexion = BaseDeDatos.AbrirConexion())
             using (var transaccion = conexion.BeginTransaction())
             {
@@ -191,6 +192,10 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                         usuarioRegistra = currentSession.User.usuario_id, comentarios = incidente.titulo
                     }).id;
                 }
+                // The open sheet it was put on before for this incident lets the client go
+                hojaAnterior = conexion.ExecuteScalar<long?>(
+                    "SELECT x.hojaDeRuta_id FROM Pedidos p JOIN ClientesXHojasDeRuta x ON x.hojaDeRuta_id = p.hojaDeRuta_id AND x.incidente_id = @id " +
+                    "JOIN HojasDeRuta h ON h.id = x.hojaDeRuta_id AND h.cerrada = 0 WHERE p.id = @pedido_id", new { incidente.id, incidente.pedido_id }, transaccion);
                 conexion.Execute(
                     "UPDATE Pedidos SET asignarHojaDeRuta = 1, reparto_id = @nuevoRepartoId, fechaPlanificadaAtencion = @fecha, hojaDeRuta_id = NULL WHERE id = @pedido_id",
                     new { nuevoRepartoId, fecha = nuevaFecha.Date, incidente.pedido_id }, transaccion);
@@ -200,6 +205,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
 
             var hoja = new Repository_HojasDeRuta().ObtenerHojaDeRuta(nuevaFecha, nuevoRepartoId);
+            if (hojaAnterior.HasValue && (hoja == null || hoja.id != hojaAnterior))
+                new Repository_HojasDeRuta().EliminarClienteDeHojaDeRuta(incidente.cliente_id.Value, hojaAnterior.Value);
             if (hoja == null || hoja.cerrada)
             {
                 new Repository_Repartos().PlanificarClientes(new List<int> { incidente.cliente_id.Value }, nuevaFecha, nuevoRepartoId, 0, "Pedido " + incidente.pedido_id, currentSession);
