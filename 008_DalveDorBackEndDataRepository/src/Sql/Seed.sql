@@ -533,3 +533,12 @@ INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VA
     (200, 1, 'Producto en mal estado'),
     (200, 2, 'Error de entrega'),
     (200, 3, 'Cambio directo');
+
+-- Issue 19: technical service
+-- The activity articles (type 4) that ServiciosTecnicosController and the closing of an order read by id: empty until
+-- the administrator creates the articles and sets their ids here (an empty key reads as the default 0, no article)
+INSERT INTO Configuraciones ("key", "value") VALUES
+    ('ART_ID_INSTALACION', ''),
+    ('ART_ID_DESINSTALACION', ''),
+    ('ART_ID_REUBICACION', ''),
+    ('ART_ID_SANITIZACION', '');
