@@ -85,6 +85,12 @@ namespace DalveDor.Tests
             Assert.Equal("Ana", (string)Pedir("GET", "Pedidos", "ObtenerPedidoView", "pedidoId=1")["Pedido"]["nombreCliente"]);
             Assert.Equal("El título del incidente es obligatorio", (string)Incidente("incidente.titulo=", "incidente.tipoIncidente_ids=1")["MensjeError"]);
             Assert.Equal("El pedido debe ser de un cliente", (string)Incidente("incidente.titulo=Sin cliente", "incidente.tipoIncidente_ids=1")["MensjeError"]);
+
+            // An order planned on creation goes onto its route and date as a replanning does
+            var planificado = new[] { "incidente.cliente_id=2", "incidente.titulo=Planificado", "incidente.tipoIncidente_ids=1", "pedido.asignarHojaDeRuta=true", "pedido.reparto_id=2" };
+            Assert.Equal("Si se planifica el pedido debe seleccionar una fecha y un reparto", (string)Incidente(planificado)["MensjeError"]);
+            Incidente(planificado.Concat(new[] { "pedido.fechaPlanificadaAtencion=2026-12-15" }).ToArray());
+            Assert.Equal("Sur", (string)Pedir("GET", "Pedidos", "ObtenerPedidoView", "pedidoId=2")["Pedido"]["repartoPlanifiicado"]);
         }
 
         [Fact]

@@ -67,9 +67,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         [TokenValidation("PEDIDOS_EDIT")]
         public ActionResult Edit(int id)
         {
-            // The selected option is REPARTOS_HDR although the navigation trail ends at
-            // PEDIDOS_EDIT, so the highlighted menu item differs from the trail.
-            this.CodigoOpcionSeleccionada = "REPARTOS_HDR";
+            this.CodigoOpcionSeleccionada = "PEDIDOS_EDIT";
             this.CodigosOpcionNavegacion = new string[] { "HOME", "CLIENTES", "PEDIDOS", "PEDIDOS_EDIT" };
 
             return View();

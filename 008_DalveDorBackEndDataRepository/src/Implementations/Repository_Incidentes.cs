@@ -22,6 +22,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             Validar(incidente);
             if (incidente.estadoIncidente_ids == 0)
                 incidente.estadoIncidente_ids = (int)EstadosDeIncidentes.Abierto;
+            int? repartoPlanificado = null;
+            DateTime? fechaPlanificada = null;
             var conexion = transaction != null ? transaction.Connection : BaseDeDatos.AbrirConexion();
             var transaccion = transaction ?? conexion.BeginTransaction();
             try
@@ -37,11 +39,19 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     pedido.clienteFactura_id = cliente.clientePadre ?? cliente.id;
                     pedido.usuarioRegistra = currentSession.User.usuario_id;
                     pedido.fechaRecepcion = Misc.DateNow();
-                    if (!pedido.asignarHojaDeRuta)
+                    if (pedido.asignarHojaDeRuta)
                     {
-                        pedido.reparto_id = null;
-                        pedido.fechaPlanificadaAtencion = null;
+                        if (pedido.fechaPlanificadaAtencion == null || pedido.reparto_id == null)
+                            throw new Exception("Si se planifica el pedido debe seleccionar una fecha y un reparto");
+                        if (conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM Repartos WHERE id = @reparto_id AND activo = 1", pedido, transaccion) == 0)
+                            throw new Exception("No existe el reparto " + pedido.reparto_id);
+                        repartoPlanificado = pedido.reparto_id;
+                        fechaPlanificada = pedido.fechaPlanificadaAtencion;
                     }
+                    // Planned below, as a replanning does it, once the incident is saved
+                    pedido.asignarHojaDeRuta = false;
+                    pedido.reparto_id = null;
+                    pedido.fechaPlanificadaAtencion = null;
                     incidente.pedido_id = Repository_Pedidos.Registrar(conexion, transaccion, pedido).id;
                 }
                 if (incidente.tipoIncidente_ids == (int)TiposDeIncidentes.ServicioTecnico && servicioTecnico != null)
@@ -77,6 +87,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     conexion.Dispose();
                 }
             }
+            if (transaction == null && repartoPlanificado.HasValue)
+                PlanificarPedido(incidente.id, repartoPlanificado.Value, fechaPlanificada.Value, currentSession);
             return incidente;
         }
 
