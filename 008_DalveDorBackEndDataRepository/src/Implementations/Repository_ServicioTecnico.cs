@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Dapper;
-
 using DalveDor.BackEnd.Common.Utilities;
 using DalveDor.Common.Entities.DTOs;
 using DalveDor.Common.Entities.BusinessEntities;
