@@ -156,7 +156,9 @@ namespace DalveDor.Tests
         {
             var dispenser = Insertar("INSERT INTO Dispensers (numeroInterno) VALUES ('D-7')");
             Assert.Equal(0, (int)sitio.Pedir("POST", "Clientes", "AsignarDispenserACliente", admin, "dispenser_id=" + dispenser, "cliente_id=" + cliente).Json["result"]);
-            Assert.Equal("D-7", Modelo<Cliente_EditDispensers>("Clientes", "EditDispensers", "id=" + cliente).DispensersCliente.Single().numeroInterno);
+            var asignado = Modelo<Cliente_EditDispensers>("Clientes", "EditDispensers", "id=" + cliente).DispensersCliente.Single();
+            Assert.Equal("D-7", asignado.numeroInterno);
+            Assert.Equal("Juan Pérez", asignado.nombreCliente);
             Assert.Equal(1, Valor<int>("SELECT COUNT(*) FROM Logs WHERE entidadId = @cliente AND mensaje LIKE '%DIS-" + dispenser + "%'", new { cliente }));
             Assert.Equal(1, (int)sitio.Pedir("POST", "Clientes", "AsignarDispenserACliente", admin, "dispenser_id=999", "cliente_id=" + cliente).Json["result"]);
         }

@@ -355,10 +355,9 @@ CREATE TABLE Dispensers (
     fechaUltimoCambioDeEstado DATETIME NULL
 );
 
--- nombreCliente stays empty until the clients' table exists (the clients issue joins it here)
 CREATE VIEW VIEW_Dispensers AS
 SELECT d.id, d.numeroSerie, d.numeroInterno, d.tipoDispenser_ids, t.valorTexto AS tipoDispenser, d.codigoCarcaDispenser_ids AS codigoMarca,
-       NULL AS nombreCliente, d.clienteActual_id, d.estadoDispenserActual_ids, es.valorTexto AS estadoDispenser,
+       (SELECT c.nombreCliente FROM Clientes c WHERE c.id = d.clienteActual_id) AS nombreCliente, d.clienteActual_id, d.estadoDispenserActual_ids, es.valorTexto AS estadoDispenser,
        d.tipoContratoActual_ids, tc.valorTexto AS tipoContrato, d.abono_id, d.clienteLocacion_id, d.clienteFactura_id,
        IFNULL(m.valorTexto, d.marcaDispenser) AS marcaDispenser, ub.valorTexto AS ubicacionActual, d.ubicacionActual_ids,
        co.valorTexto AS condicionActual, d.condicionActual_ids, d.fechaDeNuevo, d.fechaDeCompra, d.fechaUltimaReparacion,
