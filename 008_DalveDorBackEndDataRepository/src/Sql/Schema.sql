@@ -998,3 +998,32 @@ FROM ClientesPlanificados p
 JOIN VIEW_Clientes c ON c.cliente_id = p.cliente_id
 JOIN Repartos r ON r.id = p.reparto_id
 LEFT JOIN Usuarios u ON u.id = p.usuarioReplanifica_id;
+
+-- Issue 21: e-mail queue, scheduled jobs, balances
+-- The MongoDB collections kept here, one table each: lists as JSON text, the state by its id (EstadoDeEmail)
+CREATE TABLE EmailEnCola (
+    _id TEXT PRIMARY KEY,
+    Origen TEXT,
+    Destinatarios TEXT,
+    Copias TEXT,
+    ContenidoHTML TEXT,
+    PathsAdjuntos TEXT,
+    Asunto TEXT,
+    ImagenesIncluidas TEXT,
+    MensajeError TEXT,
+    Entidades TEXT,
+    FechaCreado DATETIME NOT NULL,
+    FechaEnviado DATETIME NULL,
+    Tags TEXT,
+    Estado_id INTEGER NOT NULL,
+    ClienteId INTEGER NULL
+);
+
+CREATE TABLE SaldoCapturadoDeCliente (
+    _id TEXT PRIMARY KEY,
+    clienteId INTEGER NOT NULL,
+    saldoActual DECIMAL NOT NULL,
+    fechaDeSaldo DATETIME NOT NULL,
+    fechaCaptura DATETIME NOT NULL,
+    fechaNumericaDeSaldo INTEGER NOT NULL
+);

@@ -30,7 +30,8 @@ namespace DalveDor.Common.Utilities.Providers.Email
             secretApiKey = configuration["MAILGUN_SECRETAPIKEY"];
 
             client = new RestClient();
-            client.BaseUrl = new Uri(apiUrl);
+            // MAILGUN_URL, when set, points at another server (a stand-in on this machine).
+            client.BaseUrl = new Uri(configuration.ContainsKey("MAILGUN_URL") && !String.IsNullOrEmpty(configuration["MAILGUN_URL"]) ? configuration["MAILGUN_URL"] : apiUrl);
             // The hosted mail API takes basic authentication with the fixed user name "api" and
             // the secret key as password.
             client.Authenticator = new HttpBasicAuthenticator("api", secretApiKey);

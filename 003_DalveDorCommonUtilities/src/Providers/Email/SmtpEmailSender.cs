@@ -17,16 +17,19 @@ namespace DalveDor.Common.Utilities.Providers.Email
         private string smtpServer;
         private string userName;
         private string password;
-        /// <summary>
-        /// The fields below are assigned nowhere in this class, so the client gets their default
-        /// values.
-        /// </summary>
+        private bool ssl;
         private string apiUrl = "https://api.mailgun.net/v3/{0}";
 
 
         public SmtpEmailSender(Dictionary<string, string> configuration)
         {
             this._configuration = configuration;
+            smtpServer = configuration["SMTP_SERVIDOR"];
+            port = Convert.ToInt32(configuration["SMTP_PUERTO"]);
+            userName = configuration["SMTP_USUARIO"];
+            password = configuration["SMTP_PASSWORD"];
+            // SSL unless the configuration says "false" (a local server without TLS).
+            ssl = !configuration.ContainsKey("SMTP_SSL") || configuration["SMTP_SSL"] != "false";
         }
         public void SendEmail( List<string> to, List<string> cc, string from, string subject,string htmlBodyContent,
                                 List<string> attachmentsPaths, List<Tuple<string, string>> inLineImagesPaths
@@ -37,7 +40,7 @@ namespace DalveDor.Common.Utilities.Providers.Email
             {
                 Host = smtpServer,
                 Port = this.port,
-                EnableSsl = true,
+                EnableSsl = ssl,
                 DeliveryMethod = SmtpDeliveryMethod.Network,
                 Credentials = new NetworkCredential(this.userName, this.password),
                 Timeout = 20000
