@@ -201,6 +201,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         }
 
         [System.Web.Mvc.HttpPost]
+        [ValidateInput(false)]
         public JsonResult AndroidHelper(string xml, string control, string root)
         {
             var doc = new XmlDocument();

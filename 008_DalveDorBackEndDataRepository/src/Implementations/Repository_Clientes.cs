@@ -6,6 +6,7 @@ using Dapper;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
+using DalveDor.Common.Utilities.Providers;
 
 namespace DalveDor.BackEnd.DataRepository.Implementations
 {
@@ -146,19 +147,150 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
+        /// <summary>
+        /// Each client's opening balance, found by its id or else by its number in the external system (IdExterno), as a
+        /// movement of its consumption account (a debit, or a credit when negative) dated on its invoice's date or today.
+        /// </summary>
         public List<SaldoInicialCliente_DTO> ConfigurarSaldoInicialMasivo(List<SaldoInicialCliente_DTO> clientes, IRepository_ProcesoDeFacturacion repProcesoFacturacion, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            foreach (var item in clientes)
+            {
+                try
+                {
+                    using (var conexion = BaseDeDatos.AbrirConexion())
+                    using (var transaccion = conexion.BeginTransaction())
+                    {
+                        if (item.Cliente_id <= 0)
+                            item.Cliente_id = conexion.ExecuteScalar<int?>(
+                                "SELECT id FROM Clientes WHERE clienteIdSistemaExterno = @IdExterno AND eliminado = 0", item, transaccion)
+                                ?? throw new Exception("No existe el cliente con número externo " + item.IdExterno);
+                        else if (conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM Clientes WHERE id = @Cliente_id AND eliminado = 0", item, transaccion) == 0)
+                            throw new Exception("No existe el cliente " + item.Cliente_id);
+
+                        var descripcion = "Saldo inicial" + (string.IsNullOrWhiteSpace(item.NroDeFactura) ? "" : " (factura " + item.NroDeFactura.Trim() + ")");
+                        Repository_Transacciones.RegistrarMovimientoConsumos(conexion, transaccion, item.Cliente_id, descripcion, TiposMovimientosConsumos.AjusteDebito,
+                            item.FechaFactura ?? DateTime.Now.Date, Math.Max(item.SaldoInicial, 0), Math.Max(-item.SaldoInicial, 0), null, null);
+                        transaccion.Commit();
+                    }
+                    item.Exitoso = true;
+                }
+                catch (Exception ex)
+                {
+                    item.Exitoso = false;
+                    item.Errores = ex.Message;
+                }
+            }
+            return clientes;
         }
 
+        /// <summary>
+        /// The opening balances of an Excel file: on its first sheet, a row per client with the columns IdExterno,
+        /// SaldoInicial and, optionally, NroDeFactura, FechaFactura, TotalFactura and SaldoFactura.
+        /// </summary>
         public List<SaldoInicialCliente_DTO> EjecutarProcesoDeSaldoInicial(string filePath, IRepository_ProcesoDeFacturacion repProcesoFacturacion, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            var clientes = new List<SaldoInicialCliente_DTO>();
+            foreach (DataRow fila in LeerPrimeraHoja(filePath).Rows)
+            {
+                var item = new SaldoInicialCliente_DTO();
+                try
+                {
+                    item.IdExterno = Gdr.ToInt(fila, "IdExterno");
+                    item.SaldoInicial = Gdr.ToDec(fila, "SaldoInicial");
+                    item.NroDeFactura = fila.Table.Columns.Contains("NroDeFactura") ? Gdr.ToStrg(fila, "NroDeFactura") : null;
+                    item.FechaFactura = fila.Table.Columns.Contains("FechaFactura") ? Gdr.ToDateN(fila, "FechaFactura") : null;
+                    item.TotalFactura = fila.Table.Columns.Contains("TotalFactura") ? Gdr.ToDecN(fila, "TotalFactura") : null;
+                    item.SaldoFactura = fila.Table.Columns.Contains("SaldoFactura") ? Gdr.ToDecN(fila, "SaldoFactura") : null;
+                    ConfigurarSaldoInicialMasivo(new List<SaldoInicialCliente_DTO> { item }, repProcesoFacturacion, currentSession);
+                }
+                catch (Exception ex)
+                {
+                    item.Errores = ex.Message;
+                }
+                clientes.Add(item);
+            }
+            return clientes;
         }
 
+        /// <summary>
+        /// The clients of an Excel file: on its first sheet, a row per client with the columns NumeroExterno,
+        /// NombreCliente, TipoCliente, DniCuit, CondicionIva, Domicilio, NumeroPuerta, Reparto, DiasDeVisita (day ids
+        /// separated by commas), Telefono and Email. Each client's tables are written in turn; a client already
+        /// migrated (same NumeroExterno) is not written again.
+        /// </summary>
         public List<ResultadoDeMigracionDeCliente> EjecutarProcesoDeMigracion(string filePath)
         {
-            throw new NotImplementedException();
+            var resultados = new List<ResultadoDeMigracionDeCliente>();
+            foreach (DataRow fila in LeerPrimeraHoja(filePath).Rows)
+            {
+                var r = new ResultadoDeMigracionDeCliente { NombreCliente = Gdr.ToStrg(fila, "NombreCliente", ""), NumeroExterno = Gdr.ToStrg(fila, "NumeroExterno", "") };
+                resultados.Add(r);
+                try
+                {
+                    var numeroExterno = Gdr.ToIntN(fila, "NumeroExterno");
+                    using (var conexion = BaseDeDatos.AbrirConexion())
+                    {
+                        if (numeroExterno != null && conexion.ExecuteScalar<long>(
+                                "SELECT COUNT(*) FROM Clientes WHERE clienteIdSistemaExterno = @numeroExterno AND eliminado = 0", new { numeroExterno }) > 0)
+                            throw new Exception("Ya existe un cliente con el número externo " + numeroExterno);
+                    }
+                    var cliente = Create_Cliente(new ClienteDTO
+                    {
+                        nombreCliente = r.NombreCliente, tipoCliente_ids = Gdr.ToInt(fila, "TipoCliente", 0), dniCliente = Gdr.ToStrg(fila, "DniCuit", ""),
+                        reparto_id = Gdr.ToInt(fila, "Reparto", 0), estadoCliente_ids = (int)EstadosDeCliente.Activo
+                    }, Gdr.ToInt(fila, "CondicionIva", 0), false);
+                    using (var conexion = BaseDeDatos.AbrirConexion())
+                        conexion.Execute("UPDATE Clientes SET clienteIdSistemaExterno = @numeroExterno WHERE id = @id", new { numeroExterno, cliente.id });
+                    r.IdGenerado = cliente.id;
+                    r.TablaClientes = true;
+                    r.TablaFacturacion = cliente.datosFacturacion_id != null ? true : (bool?)null;
+                }
+                catch (Exception ex)
+                {
+                    r.TablaClientes = false;
+                    r.MensajeError = ex.Message;
+                    continue;
+                }
+
+                var domicilio = Gdr.ToStrg(fila, "Domicilio", "");
+                r.TablaDomicilios = PasoDeMigracion(r, domicilio != "", () =>
+                    AsignarDomicilio(new DomicilioDTO { domicilioNoParametrizado = domicilio, numeroPuerta = Gdr.ToStrg(fila, "NumeroPuerta", "") }, r.IdGenerado));
+                var dias = Gdr.ToStrg(fila, "DiasDeVisita", "");
+                r.TablaVisitas = PasoDeMigracion(r, dias != "", () =>
+                    GuardarDiasDeVisitas(dias.Split(',').Select(d => new DiasDeVisitasXCliente_DTO { dia_ids = Convert.ToInt32(d.Trim()) }).ToList(), r.IdGenerado));
+                var telefono = Gdr.ToStrg(fila, "Telefono", "");
+                var email = Gdr.ToStrg(fila, "Email", "");
+                r.TablaContactos = PasoDeMigracion(r, telefono != "" || email != "", () =>
+                    AgregarContacto(new DatosDeContactosDeCliente_DTO { nombrePersona = r.NombreCliente, telefono = telefono, email = email, contactoPrincipal = true }, r.IdGenerado));
+            }
+            return resultados;
+        }
+
+        // null when the row has nothing for the step, else whether it was written (its error added to the result's)
+        private static bool? PasoDeMigracion(ResultadoDeMigracionDeCliente resultado, bool hayDatos, Action paso)
+        {
+            if (!hayDatos)
+                return null;
+            try
+            {
+                paso();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                resultado.MensajeError = (resultado.MensajeError == null ? "" : resultado.MensajeError + " ") + ex.Message;
+                return false;
+            }
+        }
+
+        private static DataTable LeerPrimeraHoja(string filePath)
+        {
+            if (string.IsNullOrWhiteSpace(filePath) || !System.IO.File.Exists(filePath))
+                throw new Exception("No se encuentra el archivo " + filePath);
+            var hojas = new ExcelProvider(filePath).ReadExcelFile(filePath);
+            if (hojas.Tables.Count == 0)
+                throw new Exception("El archivo no tiene hojas");
+            return hojas.Tables[0];
         }
 
         public DomicilioDTO AsignarDomicilio(DomicilioDTO domicilioDto, int cliente_id)

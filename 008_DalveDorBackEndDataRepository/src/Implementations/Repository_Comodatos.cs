@@ -69,9 +69,18 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
+        /// <summary>
+        /// Saves the loans of a survey: each one is modified when it has an id, created otherwise.
+        /// </summary>
         public void ProcesarFixComodatos(List<ComodatosXCliente_DTO> comodatos)
         {
-            throw new NotImplementedException();
+            foreach (var comodato in comodatos)
+            {
+                if (comodato.id > 0)
+                    ModificarComodato(comodato);
+                else
+                    GuardarComodato(comodato);
+            }
         }
 
         private static void ValidarComodato(ComodatosXCliente_DTO comodato)
