@@ -208,6 +208,7 @@ namespace DalveDor.Tests
             public override string ApplicationPath { get { return "/"; } }
             public override string PathInfo { get { return ""; } }
             public override NameValueCollection Form { get { return form; } }
+            public override NameValueCollection Params { get { return form; } }
             public override NameValueCollection QueryString { get { return metodo == "GET" ? form : new NameValueCollection(); } }
             public override NameValueCollection Headers { get { return headers; } }
             public override HttpCookieCollection Cookies { get { return cookies; } }
