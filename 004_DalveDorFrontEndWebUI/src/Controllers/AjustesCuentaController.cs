@@ -55,8 +55,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         [TokenValidation("AJUSTECUENTA_VER")]
         public ActionResult Index()
         {
-            CodigosOpcionNavegacion = new string[] { "HOME", "CTRLDEPLAYA_BUSCAR" };
-            CodigoOpcionSeleccionada = "CTRLDEPLAYA_BUSCAR";
+            CodigosOpcionNavegacion = new string[] { "HOME", "AJUSTECUENTA_VER" };
+            CodigoOpcionSeleccionada = "AJUSTECUENTA_VER";
             return View();
         }
 
@@ -64,8 +64,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         [TokenValidation("AJUSTECUENTA_CREAR")]
         public ActionResult Create()
         {
-            CodigosOpcionNavegacion = new string[] { "HOME", "CTRLDEPLAYA_BUSCAR", "CTRLDEPLAYA_CREATE" };
-            CodigoOpcionSeleccionada = "CTRLDEPLAYA_CREATE";
+            CodigosOpcionNavegacion = new string[] { "HOME", "AJUSTECUENTA_VER", "AJUSTECUENTA_CREAR" };
+            CodigoOpcionSeleccionada = "AJUSTECUENTA_CREAR";
             return View();
         }
         #endregion
@@ -73,7 +73,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         #region Data
 
         [HttpGet]
-        [TokenValidation("CTRLDEPLAYA_BUSCAR")]
+        [TokenValidation("AJUSTECUENTA_VER")]
         public JsonResult DataForIndex()
         {
             try
@@ -87,7 +87,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         }
 
         [HttpGet]
-        [TokenValidation("CTRLDEPLAYA_BUSCAR")]
+        [TokenValidation("AJUSTECUENTA_CREAR")]
         public JsonResult DataForCreate(int clienteId)
         {
             try

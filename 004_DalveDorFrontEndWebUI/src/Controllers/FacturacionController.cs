@@ -184,7 +184,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                     articulos = articulos,
                     tiposAjustes = satelites.Where(x => x.tablaSatelites_id == TABLA_TiposAjustes),
                     motivosAjustes = satelites.Where(x => x.tablaSatelites_id == TABLA_MotivosAjustes),
-                    facturaA = (cliente.condicionIva_ids == 2 || cliente.condicionIva_ids == 4)
+                    facturaA = cliente.condicionIva_ids == (int)CondicionesIva.ResponsableInscripto
                 }, JsonRequestBehavior.AllowGet);
             }
             catch (Exception ex)
@@ -318,7 +318,11 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
             try
             {
-                _srvFacturas.GenerarFacturaElectronica(facturaId, CurrentSession);
+                // 0 is an authorized invoice; AFIP's rejection answers false, as a failure does
+                if (_srvFacturas.GenerarFacturaElectronica(facturaId, CurrentSession) != 0)
+                {
+                    return Json(false, JsonRequestBehavior.AllowGet);
+                }
                 return Json(facturaId, JsonRequestBehavior.AllowGet);
             }
             catch (Exception)
@@ -335,14 +339,14 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
             try
             {
-                // The PDF is built only when the electronic invoice request reports true.
-                // errorCode 0 is returned either way, so a false result is not visible to the
-                // caller.
+                // The PDF is built only when the electronic invoice request reports true; a
+                // false result answers errorCode 1.
                 if (_repComprobantesFiscales.GenerarFacturaElectronicaDeAjuste(ajusteId, CurrentSession))
                 {
                     _repComprobantesFiscales.GenerarPdfDeAjuste(ajusteId, CurrentSession);
+                    return Json(new { errorCode = 0, id = ajusteId }, JsonRequestBehavior.AllowGet);
                 }
-                return Json(new { errorCode = 0, id = ajusteId }, JsonRequestBehavior.AllowGet);
+                return Json(new { errorCode = 1, id = ajusteId }, JsonRequestBehavior.AllowGet);
             }
             catch (Exception)
             {
@@ -825,9 +829,12 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
             try
             {
-                // The ajusteId goes through the same ProcesarFactura used for invoices, so the id
-                // is handled as an invoice id by that method.
-                _repComprobantesFiscales.ProcesarFactura(ajusteId, CurrentSession, true);
+                // The adjustment's own voucher: asked of AFIP when it has none yet, then its PDF.
+                if (!_repComprobantesFiscales.GenerarFacturaElectronicaDeAjuste(ajusteId, CurrentSession))
+                {
+                    throw new Exception("AFIP rechazó el ajuste " + ajusteId);
+                }
+                _repComprobantesFiscales.GenerarPdfDeAjuste(ajusteId, CurrentSession);
                 return Json(new { errorCode = 0 }, JsonRequestBehavior.AllowGet);
             }
             catch (Exception ex)
@@ -928,10 +935,9 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             }
             catch (Exception ex)
             {
-                // The catch returns errorCode 0 with a description, the same code used for
-                // success, so clients have to check for a description to spot a failure. The
-                // payment-network actions below follow the same pattern.
-                return Json(new { errorCode = 0, description = ex.Message }, JsonRequestBehavior.AllowGet);
+                // The catch returns errorCode 1 with a description, as the payment-network
+                // actions below do.
+                return Json(new { errorCode = 1, description = ex.Message }, JsonRequestBehavior.AllowGet);
             }
         }
 
@@ -981,8 +987,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             }
             catch (Exception ex)
             {
-                // errorCode is 0 on failure too; only the presence of description marks the error.
-                return Json(new { errorCode = 0, description = ex.Message }, JsonRequestBehavior.AllowGet);
+                return Json(new { errorCode = 1, description = ex.Message }, JsonRequestBehavior.AllowGet);
             }
 
         }
@@ -998,7 +1003,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             }
             catch (Exception ex)
             {
-                return Json(new { errorCode = 0, description = ex.Message }, JsonRequestBehavior.AllowGet);
+                return Json(new { errorCode = 1, description = ex.Message }, JsonRequestBehavior.AllowGet);
             }
         }
 
@@ -1013,7 +1018,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             }
             catch (Exception ex)
             {
-                return Json(new { errorCode = 0, description = ex.Message }, JsonRequestBehavior.AllowGet);
+                return Json(new { errorCode = 1, description = ex.Message }, JsonRequestBehavior.AllowGet);
             }
 
         }
@@ -1029,7 +1034,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             }
             catch (Exception ex)
             {
-                return Json(new { errorCode = 0, description = ex.Message }, JsonRequestBehavior.AllowGet);
+                return Json(new { errorCode = 1, description = ex.Message }, JsonRequestBehavior.AllowGet);
             }
         }
 
@@ -1044,7 +1049,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             }
             catch (Exception ex)
             {
-                return Json(new { errorCode = 0, description = ex.Message }, JsonRequestBehavior.AllowGet);
+                return Json(new { errorCode = 1, description = ex.Message }, JsonRequestBehavior.AllowGet);
             }
         }
 

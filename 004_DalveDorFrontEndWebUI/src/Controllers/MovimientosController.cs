@@ -187,7 +187,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
             var dataToReturn = new
             {
-                 Error = "0",
+                 error = "0",
                  data = lstArticulos
             };
 
@@ -224,7 +224,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 return Json(new
                 {
                     data = lstVisitas,
-                    Error = 0
+                    error = 0
                 }, JsonRequestBehavior.AllowGet);
 
 
@@ -310,7 +310,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 return Json(new
                 {
                     data = operacionesCliente,
-                    Error = 0
+                    error = 0
                 }, JsonRequestBehavior.AllowGet);
             }
             catch (Exception e)
@@ -338,7 +338,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 return Json(new
                 {
                     data = operacionesCliente,
-                    Error = 0
+                    error = 0
                 }, JsonRequestBehavior.AllowGet);
             }
             catch (Exception e)

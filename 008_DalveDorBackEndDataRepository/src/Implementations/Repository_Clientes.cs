@@ -393,14 +393,16 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public ObtenerSaldosDelCliente_DTO ObtenerSaldosDeCliente(int cliente_id)
         {
-            // The consumption balance is the sum of the client's consumption-account movements (what it owes); the
-            // invoice balance comes with the billing issue's invoices: zero until then.
+            // Each balance is the sum of the movements of its account (what the client owes): consumption and invoices
             var cliente = BuscarCliente(cliente_id);
             using (var conexion = BaseDeDatos.AbrirConexion())
             {
                 var saldo = conexion.ExecuteScalar<decimal?>(
                     "SELECT SUM(IFNULL(debitoCuenta, 0) - IFNULL(creditoCuenta, 0)) FROM MovimientosCuentasConsumos WHERE cliente_id = @cliente_id", new { cliente_id }) ?? 0;
-                return new ObtenerSaldosDelCliente_DTO { cliente_id = cliente.cliente_id, nombreCliente = cliente.nombreCliente, saldoCuentaConsumo = saldo };
+                var saldoFacturacion = conexion.ExecuteScalar<decimal?>(
+                    "SELECT SUM(IFNULL(debitoCuenta, 0) - IFNULL(creditoCuenta, 0)) FROM MovimientosCuentasFacturacion WHERE cliente_id = @cliente_id", new { cliente_id }) ?? 0;
+                return new ObtenerSaldosDelCliente_DTO { cliente_id = cliente.cliente_id, nombreCliente = cliente.nombreCliente, saldoCuentaConsumo = saldo,
+                                                         saldoCuentaFacturacion = saldoFacturacion };
             }
         }
 

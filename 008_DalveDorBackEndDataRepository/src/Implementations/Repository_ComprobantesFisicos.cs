@@ -9,9 +9,37 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 {
     public class Repository_ComprobantesFisicos : IRepository_ComprobantesFisicos
     {
+        /// <summary>
+        /// Numbers paper vouchers (id, number, date): a number is used once per centre and voucher type, the centre's counter
+        /// follows it, and the invoice's PDF is written again with its number.
+        /// </summary>
         public void AsignarNumeracionAComprobantes(List<Tuple<long, long, DateTime>> comprobantes)
         {
-            throw new NotImplementedException();
+            var facturas = new List<long>();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                foreach (var comprobante in comprobantes ?? new List<Tuple<long, long, DateTime>>())
+                {
+                    var fiscal = conexion.QueryFirstOrDefault<View_ComprobantesFiscales_DTO>("SELECT * FROM VIEW_ComprobantesFiscales WHERE id = @Item1 AND esPapel = 1", comprobante, transaccion);
+                    if (fiscal == null)
+                        throw new Exception("No existe el comprobante en papel " + comprobante.Item1);
+                    if (comprobante.Item2 <= 0 || conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM ComprobantesFiscales WHERE centroDeFacturacion_id = @centroDeFacturacion_id " +
+                        "AND tipoComprobanteAfip_ids = @tipoComprobanteAfip_ids AND numeroDeComprobanteAfip = @numero AND id <> @id AND eliminado = 0",
+                        new { fiscal.centroDeFacturacion_id, fiscal.tipoComprobanteAfip_ids, numero = comprobante.Item2, fiscal.id }, transaccion) > 0)
+                        throw new Exception("El número " + comprobante.Item2 + " no es válido o ya fue asignado");
+                    var puntoDeVenta = conexion.ExecuteScalar<int>("SELECT IFNULL(CAST(puntoDeVenta AS INTEGER), 0) FROM CentrosDeFacturacion WHERE id = @centroDeFacturacion_id", fiscal, transaccion);
+                    conexion.Execute("UPDATE ComprobantesFiscales SET numeroDeComprobanteAfip = @Item2, fechaFactura = @Item3, puntoDeVenta = @puntoDeVenta WHERE id = @Item1; " +
+                        "UPDATE Facturas SET nroFactura = @nro WHERE facturaElectronica_id = @Item1",
+                        new { comprobante.Item1, comprobante.Item2, comprobante.Item3, puntoDeVenta, nro = puntoDeVenta.ToString("0000") + "-" + comprobante.Item2.ToString("00000000") }, transaccion);
+                    Repository_ComprobantesFiscales.ActualizarUltimoNumero(conexion, fiscal.centroDeFacturacion_id.Value, fiscal.tipoComprobanteAfip_ids, comprobante.Item2);
+                    if (fiscal.factura_id.HasValue)
+                        facturas.Add(fiscal.factura_id.Value);
+                }
+                transaccion.Commit();
+            }
+            foreach (var factura_id in facturas)
+                new Repository_ComprobantesFiscales().GenerarPdfDeFactura(factura_id, null);
         }
 
         public void AsignarNumeracionInicialDeComprobantes(int centroDeFacturacionId)
@@ -74,12 +102,49 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<View_ComprobantesFiscales_DTO> ObtenerComprobantesFiscales(DateTime fechaDesde, DateTime fechaHasta, int? centroDeFacturacionId, int? tipoComprobanteId, bool soloPendientes)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<View_ComprobantesFiscales_DTO>("SELECT * FROM VIEW_ComprobantesFiscales WHERE esPapel = 1 AND eliminado = 0 AND fechaFactura BETWEEN @fechaDesde " +
+                    "AND @fechaHasta" + (centroDeFacturacionId > 0 ? " AND centroDeFacturacion_id = @centroDeFacturacionId" : "") +
+                    (tipoComprobanteId > 0 ? " AND tipoComprobanteAfip_ids = @tipoComprobanteId" : "") + (soloPendientes ? " AND numeroDeComprobanteAfip IS NULL" : "") +
+                    " ORDER BY fechaFactura, id", new { fechaDesde, fechaHasta, centroDeFacturacionId, tipoComprobanteId }).ToList();
+            }
         }
 
+        /// <summary>
+        /// One PDF of the paper invoices of the centre and type numbered from desde to hasta, in number order.
+        /// </summary>
         public byte[] ObtenerPdfsPorIntervalo(long desde, long hasta, int centroDeFacturacionId, int tipoComprobanteId)
         {
-            throw new NotImplementedException();
+            List<View_ComprobantesFiscales_DTO> comprobantes;
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                comprobantes = conexion.Query<View_ComprobantesFiscales_DTO>("SELECT f.id, f.factura_id, fa.pathFactura AS archivoPdf FROM ComprobantesFiscales f JOIN Facturas fa ON " +
+                    "fa.id = f.factura_id WHERE f.esPapel = 1 AND f.eliminado = 0 AND f.centroDeFacturacion_id = @centroDeFacturacionId AND f.tipoComprobanteAfip_ids = @tipoComprobanteId " +
+                    "AND f.numeroDeComprobanteAfip BETWEEN @desde AND @hasta ORDER BY f.numeroDeComprobanteAfip", new { desde, hasta, centroDeFacturacionId, tipoComprobanteId }).ToList();
+            }
+            if (comprobantes.Count == 0)
+                throw new Exception("No hay comprobantes numerados en el intervalo");
+            using (var salida = new System.IO.MemoryStream())
+            {
+                var documento = new iTextSharp.text.Document();
+                var copia = new iTextSharp.text.pdf.PdfCopy(documento, salida);
+                documento.Open();
+                foreach (var comprobante in comprobantes)
+                {
+                    if (string.IsNullOrEmpty(comprobante.archivoPdf) || !System.IO.File.Exists(comprobante.archivoPdf))
+                    {
+                        new Repository_ComprobantesFiscales().GenerarPdfDeFactura(comprobante.factura_id.Value, null);
+                        comprobante.archivoPdf = System.IO.Path.Combine(DocumentosPdf.Carpeta("Facturas"), "Factura_" + comprobante.factura_id + ".pdf");
+                    }
+                    var lector = new iTextSharp.text.pdf.PdfReader(comprobante.archivoPdf);
+                    for (var pagina = 1; pagina <= lector.NumberOfPages; pagina++)
+                        copia.AddPage(copia.GetImportedPage(lector, pagina));
+                    lector.Close();
+                }
+                documento.Close();
+                return salida.ToArray();
+            }
         }
 
         public List<VIEW_RangosDeComprobantesFisicos_DTO> ObtenerRangos(DateTime fechaDesde, DateTime fechaHasta, int? repartoId, long? prefijo, long? nroComprobante, bool activo)

@@ -1,16 +1,38 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Dapper;
+using DalveDor.BackEnd.Common.Utilities;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.Afip;
+using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
 
 namespace DalveDor.BackEnd.DataRepository.Implementations
 {
     public class Repository_Facturas : IRepository_Facturas
     {
+        /// <summary>
+        /// Recomputes the running balance of the client's billing account in the order of its movements.
+        /// </summary>
         public void ActualizarMovimientosFacturacion(int clienteId)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                decimal saldo = 0;
+                var orden = 0;
+                foreach (var movimiento in conexion.Query<MovimientosFacturacion_DTO>(
+                    "SELECT * FROM MovimientosCuentasFacturacion WHERE cliente_id = @clienteId ORDER BY fechaMovimiento, id", new { clienteId }, transaccion).ToList())
+                {
+                    var saldoActual = saldo + (movimiento.debitoCuenta ?? 0) - (movimiento.creditoCuenta ?? 0);
+                    conexion.Execute("UPDATE MovimientosCuentasFacturacion SET saldoAnterior = @saldo, saldoActual = @saldoActual, ordenTransaccion = @orden WHERE id = @id",
+                        new { saldo, saldoActual, orden = ++orden, movimiento.id }, transaccion);
+                    saldo = saldoActual;
+                }
+                transaccion.Commit();
+            }
         }
 
         public CobrosFactura_DTO AgregarCobroFactura(CobrosFactura_DTO cobro)
@@ -20,7 +42,14 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public ConsultarComprobanteResponse ConsultarComprobanteElectronicoPorIdFactra(long facturaId)
         {
-            throw new NotImplementedException();
+            var factura = ObtenerFacturaDetalles(facturaId, null);
+            if (factura.numeroComprobante == null)
+                throw new Exception("La factura " + facturaId + " no fue autorizada por AFIP");
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var centro_id = conexion.ExecuteScalar<int>("SELECT centroFacturacion_id FROM Facturas WHERE id = @facturaId", new { facturaId });
+                return new RepositoryAfipComprobantesElectronicos().ConsultarComprobante(centro_id, (AfipTiposDeComprobantes)factura.tipoComprobanteAfip, factura.numeroComprobante.Value);
+            }
         }
 
         public void EnviarMailDeFactura(long facturaId, bool reenviar)
@@ -28,24 +57,100 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Bills each sale alone: a process of the sale (tipoAccionProceso_ids 2) and its invoice.
+        /// </summary>
         public void FacturarVentas(List<long> ventasIds, int clienteId, CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            if (ventasIds == null || ventasIds.Count == 0)
+                throw new Exception("No hay ventas para facturar");
+            var repProcesos = new Repository_ProcesoDeFacturacion();
+            foreach (var venta_id in ventasIds)
+            {
+                long proceso_id;
+                using (var conexion = BaseDeDatos.AbrirConexion())
+                {
+                    var venta = conexion.QueryFirstOrDefault("SELECT fechaVenta FROM VentasEntregas WHERE id = @venta_id AND cliente_id = @clienteId AND eliminada = 0", new { venta_id, clienteId });
+                    if (venta == null)
+                        throw new Exception("La venta " + venta_id + " no es del cliente " + clienteId);
+                    var hoy = Misc.DateNow().Date;
+                    proceso_id = conexion.ExecuteScalar<long>(
+                        "INSERT INTO ProcesosFacturacion (cliente_id, fechaProceso, fechaInicioConsumos, fechaFinConsumos, tipoAccionProceso_ids, ventaInvidividual_id) " +
+                        "VALUES (@clienteId, @hoy, @fechaVenta, @hoy, 2, @venta_id); SELECT last_insert_rowid();", new { clienteId, hoy, fechaVenta = venta.fechaVenta, venta_id });
+                }
+                repProcesos.FacturarProceso(proceso_id, null, session);
+            }
         }
 
         public void GenerarFacturasElectronicasPendientes(CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            List<long> pendientes;
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                pendientes = conexion.Query<long>("SELECT f.id FROM Facturas f LEFT JOIN ComprobantesFiscales cf ON cf.id = f.facturaElectronica_id " +
+                    "WHERE f.facturarAfip = 1 AND f.eliminada = 0 AND cf.caeAfip IS NULL ORDER BY f.fechaFactura, f.id").ToList();
+            }
+            var comprobantes = new Repository_ComprobantesFiscales();
+            foreach (var factura_id in pendientes)
+                if (comprobantes.GenerarFacturaElectronicaDeFactura(factura_id, true, session))
+                    comprobantes.GenerarPdfDeFactura(factura_id, session);
         }
 
+        /// <summary>
+        /// The PDFs of the monthly settlements (invoices not sent to AFIP) of the period that have none.
+        /// </summary>
         public void GenerarPDFLiquidacionesMensualPendientes(DateTime desde, DateTime hasta)
         {
-            throw new NotImplementedException();
+            List<long> pendientes;
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                pendientes = conexion.Query<long>("SELECT id FROM Facturas WHERE facturarAfip = 0 AND eliminada = 0 AND pathFactura IS NULL AND fechaFactura BETWEEN @desde AND @hasta",
+                    new { desde, hasta }).ToList();
+            }
+            foreach (var factura_id in pendientes)
+                new Repository_ComprobantesFiscales().GenerarPdfDeFactura(factura_id, null);
         }
 
+        /// <summary>
+        /// A credit (tipoAjuste_ids 1) or debit note (2) on an invoice, of the items given (prices with VAT); it moves the billing account.
+        /// </summary>
         public AjustesFacturacion_DTO GuardarAjusteFacturacion(AjustesFacturacion_DTO ajuste, CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            var items = (ajuste.ItemsFacturacion ?? new List<ItemsAjusteFacturacion_DTO>()).Where(i => i.cantidad != 0).ToList();
+            if (items.Count == 0)
+                throw new Exception("El ajuste no tiene ítems");
+            if (ajuste.tipoAjuste_ids != 1 && ajuste.tipoAjuste_ids != 2)
+                throw new Exception("El tipo de ajuste es obligatorio");
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                var cliente_id = conexion.ExecuteScalar<int?>("SELECT cliente_id FROM Facturas WHERE id = @factura_id AND eliminada = 0", ajuste, transaccion);
+                if (cliente_id == null)
+                    throw new Exception("No existe la factura " + ajuste.factura_id);
+                ajuste.fechaCreacion = Misc.DateNow();
+                ajuste.creadoPor = session?.User?.usuario_id ?? 0;
+                ajuste.id = conexion.ExecuteScalar<long>(
+                    "INSERT INTO AjustesFacturacion (factura_id, cliente_id, textoEnMovimiento, comentarios, tipoAjuste_ids, motivoAjuste_ids, comprobanteAfip, fechaCreacion, creadoPor, " +
+                    "anulacionDeFactura, liberarVentasParaFacturar) VALUES (@factura_id, @cliente_id, @textoEnMovimiento, @comentarios, @tipoAjuste_ids, @motivoAjuste_ids, @comprobanteAfip, " +
+                    "@fechaCreacion, @creadoPor, @anulacionDeFactura, @liberarVentasParaFacturar); SELECT last_insert_rowid();",
+                    new { ajuste.factura_id, cliente_id, ajuste.textoEnMovimiento, ajuste.comentarios, ajuste.tipoAjuste_ids, ajuste.motivoAjuste_ids, ajuste.comprobanteAfip,
+                          ajuste.fechaCreacion, ajuste.creadoPor, ajuste.anulacionDeFactura, ajuste.liberarVentasParaFacturar }, transaccion);
+                foreach (var item in items)
+                {
+                    item.ajusteFacturacion_id = ajuste.id;
+                    item.id = conexion.ExecuteScalar<long>(
+                        "INSERT INTO ItemsAjusteFacturacion (ajusteFacturacion_id, itemFactura_id, articulo_id, precioUnitario, cantidad, factorIVA, descriptionItem, codigoInterno) " +
+                        "SELECT @ajusteFacturacion_id, @itemFactura_id, @articulo_id, @precioUnitario, @cantidad, @factorIVA, IFNULL(@descriptionItem, a.nombreArticulo), " +
+                        "IFNULL(@codigoInterno, a.codigoInterno) FROM (SELECT 1) LEFT JOIN Articulos a ON a.id = @articulo_id; SELECT last_insert_rowid();", item, transaccion);
+                }
+                var total = items.Sum(i => Math.Round(i.precioUnitario * i.cantidad, 2));
+                Repository_ProcesoDeFacturacion.RegistrarMovimientoFacturacion(conexion, transaccion, cliente_id.Value, (ajuste.tipoAjuste_ids == 1 ? "Nota de crédito " : "Nota de débito ")
+                    + ajuste.id + " " + ajuste.textoEnMovimiento, eTiposMovimientosFacturacion.Ajustes, ajuste.fechaCreacion, ajuste.tipoAjuste_ids == 2 ? total : 0,
+                    ajuste.tipoAjuste_ids == 1 ? total : 0, ajuste.factura_id, null);
+                transaccion.Commit();
+            }
+            ajuste.ItemsFacturacion = items;
+            return ajuste;
         }
 
         public Factura_DTO GuardarNuevaFactura(Factura_DTO factura)
@@ -53,66 +158,80 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// The family of a client for billing: itself and the clients it is the parent of (clientePadre).
+        /// </summary>
         public object IniciarClientesFamilia(int? clienteId, CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_Clientes_DTO>("SELECT * FROM VIEW_Clientes WHERE eliminado = 0 AND (cliente_id = @clienteId OR clientePadre = @clienteId OR @clienteId IS NULL " +
+                    "AND clientePadre IS NOT NULL) ORDER BY clientePadre IS NOT NULL, nombreCliente", new { clienteId }).ToList();
+            }
         }
 
         public List<VIEW_AjustesFacturacion_DTO> ObtenerAjustesFacturacion(DateTime fechaDesde, DateTime fechaHasta, bool soloConErrores, CurrentSession_DTO session, object currentDb)
         {
-            throw new NotImplementedException();
+            return Consultar<VIEW_AjustesFacturacion_DTO>("SELECT * FROM VIEW_AjustesFacturacion WHERE fechaCreacion BETWEEN @fechaDesde AND @fechaHasta" +
+                (soloConErrores ? " AND resultadoSolicitudAfip = 0" : "") + " ORDER BY fechaCreacion, id", new { fechaDesde, fechaHasta });
         }
 
         public List<VIEW_AjustesFacturacion_DTO> ObtenerAjustesFacturacionDeCliente(int clienteId, DateTime fechaDesde, DateTime fechaHasta, CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            return Consultar<VIEW_AjustesFacturacion_DTO>("SELECT * FROM VIEW_AjustesFacturacion WHERE cliente_id = @clienteId AND date(fechaCreacion) BETWEEN date(@fechaDesde) AND date(@fechaHasta) " +
+                "ORDER BY fechaCreacion, id", new { clienteId, fechaDesde, fechaHasta });
         }
 
         public List<VIEW_CobrosFacturas_DTO> ObtenerCobrosPorFactura(long facturaId, CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            return Consultar<VIEW_CobrosFacturas_DTO>("SELECT * FROM VIEW_CobrosFacturas WHERE factura_id = @facturaId ORDER BY fechaCobro, id", new { facturaId });
         }
 
         public TokenAcceso_DTO ObtenerConfiguracionFacturaElectronica(CurrentSession_DTO session, int centroDeFacturacionId)
         {
-            throw new NotImplementedException();
+            return new RepositoryAfipComprobantesElectronicos().ObtenerTokenDeAcceso(centroDeFacturacionId);
         }
 
         public VIEW_Facturas_DTO ObtenerFacturaDetalles(long facturaId, CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            var factura = Consultar<VIEW_Facturas_DTO>("SELECT * FROM VIEW_Facturas WHERE id = @facturaId", new { facturaId }).FirstOrDefault();
+            if (factura == null)
+                throw new Exception("No existe la factura " + facturaId);
+            factura.ItemsFactura = ObtenerItemsFactura(facturaId);
+            return factura;
         }
 
         public List<VIEW_Facturas_DTO> ObtenerFacturas(bool soloConErrores, DateTime desde, DateTime hasta)
         {
-            throw new NotImplementedException();
+            return Consultar<VIEW_Facturas_DTO>("SELECT * FROM VIEW_Facturas WHERE eliminada = 0 AND fechaFactura BETWEEN @desde AND @hasta" +
+                (soloConErrores ? " AND facturarAfip = 1 AND cae IS NULL" : "") + " ORDER BY fechaFactura, id", new { desde, hasta });
         }
 
         public List<VIEW_Facturas_DTO> ObtenerFacturasDelCliente(int cliente_id, DateTime desde, DateTime hasta)
         {
-            throw new NotImplementedException();
+            return Consultar<VIEW_Facturas_DTO>("SELECT * FROM VIEW_Facturas WHERE cliente_id = @cliente_id AND eliminada = 0 AND date(fechaFactura) BETWEEN date(@desde) AND date(@hasta) " +
+                "ORDER BY fechaFactura, id", new { cliente_id, desde, hasta });
         }
 
         public List<VIEW_Facturas_DTO> ObtenerImpagasFacturasDelCliente(int cliente_id)
         {
-            // Invoices come with the billing issue: a client has no unpaid one until then
-            return new List<VIEW_Facturas_DTO>();
+            return Consultar<VIEW_Facturas_DTO>("SELECT * FROM VIEW_Facturas WHERE cliente_id = @cliente_id AND eliminada = 0 AND saldoPendiente > 0 ORDER BY fechaFactura, id",
+                new { cliente_id });
         }
 
         public List<VIEW_Facturas_DTO> ObtenerImpagasFacturasDelClienteParaVentaTemporal(int cliente_id, long hojaDeRutaId)
         {
-            // Invoices come with the billing issue: a client has no unpaid one until then
-            return new List<VIEW_Facturas_DTO>();
+            return ObtenerImpagasFacturasDelCliente(cliente_id);
         }
 
         public List<VIEW_ItemsFacturas_DTO> ObtenerItemsFactura(long factura_id)
         {
-            throw new NotImplementedException();
+            return Consultar<VIEW_ItemsFacturas_DTO>("SELECT * FROM VIEW_ItemsFacturas WHERE factura_id = @factura_id ORDER BY id", new { factura_id });
         }
 
         public List<VIEW_NotasDeCredito_DTO> ObtenerNotasDeCreditoDeCliente(int cliente_id, DateTime desde, DateTime hasta)
         {
-            throw new NotImplementedException();
+            return new Repository_NotasDeCredito().BuscarNotasDeCredito(desde, hasta, cliente_id, false);
         }
 
         public List<VIEW_Remitos_DTO> ObtenerRemitosDelCliente(int cliente_id, DateTime desde, DateTime hasta, CurrentSession_DTO session)
@@ -120,9 +239,15 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Invoices are dated in order: a date before the last invoice's cannot be billed.
+        /// </summary>
         public bool VerificarFechaDeFacturacion(DateTime fecha, CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM Facturas WHERE eliminada = 0 AND date(fechaFactura) > date(@fecha)", new { fecha }) == 0;
+            }
         }
 
         public string generarPDFDeFacturas(CurrentSession_DTO session, DateTime desde, DateTime hasta)
@@ -133,6 +258,14 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         public string generarPDFDeFacturasParaHojaDeRuta(long hojaDeRutaId, bool regenerar, bool incluirElectronicas, bool incluirManuales, CurrentSession_DTO session)
         {
             throw new NotImplementedException();
+        }
+
+        private static List<T> Consultar<T>(string sql, object parametros)
+        {
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<T>(sql, parametros).ToList();
+            }
         }
     }
 }

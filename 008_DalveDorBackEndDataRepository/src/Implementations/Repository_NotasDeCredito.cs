@@ -11,26 +11,44 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 {
     public class Repository_NotasDeCredito : IRepository_NotasDeCredito
     {
-        // A credit note's credit goes to the client's account when it is registered; imputing it marks it used against the
-        // client's unpaid invoices, which the billing issue makes: until then there are none and the notes stay available
+        // A credit note's credit goes to the client's consumption account when it is registered; imputing it pays the client's
+        // unpaid invoices, oldest first: a collection of each invoice (notaDeCredito_id) and its credit moves from the consumption
+        // account to the billing account
         public void ImputarNotasDeCredito(int cliente_id)
         {
             var facturas = new Repository_Facturas().ObtenerImpagasFacturasDelCliente(cliente_id);
             using (var conexion = BaseDeDatos.AbrirConexion())
             using (var transaccion = conexion.BeginTransaction())
             {
-                var notas = conexion.Query<NotaDeCredito_DTO>("SELECT * FROM NotasDeCredito WHERE cliente_id = @cliente_id AND imputada = 0 ORDER BY fechaNotaDeCredito, id",
+                var notas = conexion.Query<VIEW_NotasDeCredito_DTO>("SELECT * FROM VIEW_NotasDeCredito WHERE cliente_id = @cliente_id AND disponible > 0 ORDER BY fechaNotaDeCredito, id",
                     new { cliente_id }, transaccion).ToList();
-                var adeudado = facturas.Sum(f => f.saldoPendiente ?? 0);
-                foreach (var nota in notas)
+                if (notas.Count == 0)
+                    throw new Exception("El cliente no tiene notas de crédito disponibles");
+                if (facturas.Count == 0)
+                    throw new Exception("El cliente no tiene facturas impagas");
+                var fecha = DateTime.Now;
+                foreach (var factura in facturas)
                 {
-                    var utilizado = conexion.ExecuteScalar<decimal>("SELECT utilizado FROM NotasDeCredito WHERE id = @id", new { nota.id }, transaccion);
-                    var imputado = Math.Min(adeudado, nota.montoCredito - utilizado);
-                    if (imputado <= 0)
-                        break;
-                    conexion.Execute("UPDATE NotasDeCredito SET utilizado = utilizado + @imputado, imputada = (utilizado + @imputado >= montoCredito) WHERE id = @id",
-                        new { imputado, nota.id }, transaccion);
-                    adeudado -= imputado;
+                    var pendiente = factura.saldoPendiente ?? 0;
+                    foreach (var nota in notas.Where(n => n.disponible > 0))
+                    {
+                        var imputado = Math.Min(pendiente, nota.disponible.Value);
+                        if (imputado <= 0)
+                            break;
+                        conexion.Execute("UPDATE NotasDeCredito SET utilizado = utilizado + @imputado, imputada = (utilizado + @imputado >= montoCredito) WHERE id = @id",
+                            new { imputado, nota.id }, transaccion);
+                        var cobro_id = conexion.ExecuteScalar<long>(
+                            "INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, notaDeCredito_id) VALUES (@factura_id, @fecha, @fecha, @imputado, @id); " +
+                            "SELECT last_insert_rowid();", new { factura_id = factura.id, fecha, imputado, nota.id }, transaccion);
+                        var descripcion = "Nota de crédito " + nota.id + " imputada a la factura " + factura.id;
+                        Repository_Transacciones.RegistrarMovimientoConsumos(conexion, transaccion, cliente_id, descripcion, TiposMovimientosConsumos.AjusteDebito, fecha, imputado, 0, null, null);
+                        Repository_ProcesoDeFacturacion.RegistrarMovimientoFacturacion(conexion, transaccion, cliente_id, descripcion, eTiposMovimientosFacturacion.Ajustes, fecha, 0, imputado,
+                            factura.id, cobro_id);
+                        if (imputado == pendiente)
+                            conexion.Execute("UPDATE Facturas SET estadoFactura_ids = 3 WHERE id = @id", factura, transaccion);
+                        nota.disponible -= imputado;
+                        pendiente -= imputado;
+                    }
                 }
                 transaccion.Commit();
             }

@@ -35,9 +35,21 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 tipoDeCliente, precioFinal, rubro_id, producto, clientesIncluidos, clientesExcluidos, zona_ids);
         }
 
+        /// <summary>
+        /// The day's run for the clients of the route and visit day given (all when none): imputes the subscriptions of those whose
+        /// billing cycle starts on the date (cycles that impute them) and makes the billing processes of those whose cycle ends on
+        /// it. Answers how many processes it made. procesoId (999 from the scheduled job) names the run and is not kept.
+        /// </summary>
         public long EjecutarProcesoDiario(DateTime fechaDeProceso, long procesoId, int? repartoId, int? diaId, IDbTransaction transaction, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            Dictionary<int, List<CiclosDeFacturacionDTO>> clientes;
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                clientes = Repository_ProcesoDeFacturacion.ClientesConCiclo(conexion, null, repartoId, diaId);
+            }
+            foreach (var cliente in clientes.Where(c => c.Value.Any(k => k.imputarAbonos && Repository_ProcesoDeFacturacion.DiaDelMes(fechaDeProceso, k.diaInicio) == fechaDeProceso.Day)))
+                ImputarAbonosDeCliente(fechaDeProceso, cliente.Key, null, currentSession);
+            return Repository_ProcesoDeFacturacion.GenerarProcesos(fechaDeProceso, repartoId, diaId);
         }
 
         public void GenerarDisponiblidadDeArticulosDeAbonos(int articuloId, int clienteId, DateTime fechaDesde, DateTime fechaHasta, int cantidad, CurrentSession_DTO currentSession)
@@ -61,9 +73,20 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
+        /// <summary>
+        /// The PDFs of the invoices that have none: the electronic ones once AFIP authorized them.
+        /// </summary>
         public void GenerarFacturasPdfPendientes(IRepository_Facturas repFacturas, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            List<long> pendientes;
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                pendientes = conexion.Query<long>("SELECT f.id FROM Facturas f LEFT JOIN ComprobantesFiscales cf ON cf.id = f.facturaElectronica_id WHERE f.eliminada = 0 " +
+                    "AND f.pathFactura IS NULL AND (f.facturarAfip = 0 OR cf.caeAfip IS NOT NULL) ORDER BY f.id").ToList();
+            }
+            var comprobantes = new Repository_ComprobantesFiscales();
+            foreach (var factura_id in pendientes)
+                comprobantes.GenerarPdfDeFactura(factura_id, currentSession);
         }
 
         public void ImputarAbonosDeCliente(DateTime fecha, CurrentSession_DTO currentSession)

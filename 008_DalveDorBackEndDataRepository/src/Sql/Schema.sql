@@ -1178,3 +1178,277 @@ JOIN Repartos r ON r.id = h.reparto_id
 JOIN Clientes c ON c.id = v.cliente_id
 LEFT JOIN ValoresTablasSatelites f ON f.tablaSatelites_id = 380 AND f.valor_ids = v.formaDePago_ids
 WHERE v.montoCobroConsumos > 0 OR v.montoCobroACuenta > 0;
+
+-- Issue 17: billing processes, invoices, fiscal vouchers (AFIP), billing adjustments, the billing account, account adjustments
+-- A client's billing run for a period (tipoAccionProceso_ids 1 its cycle, 2 a sale billed alone); estadoProcesoFacturacion_ids:
+-- BusinessEntities.EstadosProcesoFacturacion
+CREATE TABLE ProcesosFacturacion (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    fechaProceso DATETIME NOT NULL,
+    fechaInicioConsumos DATETIME NOT NULL,
+    fechaFinConsumos DATETIME NOT NULL,
+    fechaInicio DATETIME NULL,
+    fechaFin DATETIME NULL,
+    facturarAbonos BIT NOT NULL DEFAULT 0,
+    estadoProcesoFacturacion_ids INTEGER NOT NULL DEFAULT 1,
+    facturarAfip BIT NOT NULL DEFAULT 0,
+    tipoAccionProceso_ids INTEGER NOT NULL DEFAULT 1,
+    ventaInvidividual_id INTEGER NULL,
+    ajusteFacturacion_id INTEGER NULL,
+    mensaje TEXT
+);
+
+CREATE VIEW VIEW_ProcesosFacturacion AS
+SELECT p.id, p.fechaProceso, p.fechaInicioConsumos, p.fechaFinConsumos, p.fechaInicio, p.fechaFin, p.facturarAbonos, p.cliente_id,
+       c.nombreCliente, CASE p.estadoProcesoFacturacion_ids WHEN 1 THEN 'No iniciado' WHEN 2 THEN 'Procesando' WHEN 3 THEN 'Finalizado'
+       ELSE 'Procesado con error' END || IFNULL(': ' || p.mensaje, '') AS estado, p.estadoProcesoFacturacion_ids, p.facturarAfip,
+       p.tipoAccionProceso_ids, p.ventaInvidividual_id, p.ajusteFacturacion_id, CASE p.tipoAccionProceso_ids WHEN 2 THEN 'Venta individual'
+       ELSE 'Ciclo de facturación' END AS tipoAccionProceso, c.tipoCliente_ids, c.reparto_id
+FROM ProcesosFacturacion p
+JOIN Clientes c ON c.id = p.cliente_id;
+
+-- A fiscal voucher (an invoice's or a billing adjustment's) of a billing centre: electronic (CAE from AFIP) or paper (numbered by hand)
+CREATE TABLE ComprobantesFiscales (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    factura_id INTEGER NULL,
+    ajusteFacturacion_id INTEGER NULL,
+    centroDeFacturacion_id INTEGER NULL REFERENCES CentrosDeFacturacion(id),
+    cliente_id INTEGER NULL REFERENCES Clientes(id),
+    fechaFactura DATETIME NOT NULL,
+    tipoComprobanteAfip_ids INTEGER NOT NULL,
+    puntoDeVenta INTEGER NULL,
+    numeroDeComprobanteAfip INTEGER NULL,
+    tipoDeDocumento_ids INTEGER NULL,
+    subTotalFacturaSinIVA DECIMAL NULL,
+    ivaDiscriminadoFactura DECIMAL NULL,
+    montoTotal DECIMAL NOT NULL DEFAULT 0,
+    resultado INTEGER NULL,
+    mensaje TEXT,
+    observaciones TEXT,
+    caeAfip TEXT,
+    vencimientoCae DATETIME NULL,
+    vencimientoComprobante DATETIME NULL,
+    codigoDeBarras TEXT,
+    esPapel BIT NOT NULL DEFAULT 0,
+    eliminado BIT NOT NULL DEFAULT 0,
+    archivoPdf TEXT,
+    archivoPdfDuplicado TEXT
+);
+
+CREATE VIEW VIEW_ComprobantesFiscales AS
+SELECT f.id, f.fechaFactura, cf.cuit AS cuitEmisor, f.tipoComprobanteAfip_ids, v.valorTexto AS tipoComprobanteAfip,
+       printf('%08d', f.numeroDeComprobanteAfip) AS numeroComprobante, printf('%04d', f.puntoDeVenta) AS puntoDeVenta, c.nombreCliente,
+       c.domicilioCompleto AS domicilioCliente, IFNULL(c.condicionIva_ids, 0) AS condicionIvaCliente_ids, iv.valorTexto AS condicionIvaCliente,
+       f.caeAfip, strftime('%d/%m/%Y', f.vencimientoCae) AS vencimientoCae, strftime('%d/%m/%Y', f.vencimientoComprobante) AS vencimientoComprobante,
+       f.codigoDeBarras, f.subTotalFacturaSinIVA, 0 AS descuentoFactura, f.subTotalFacturaSinIVA AS subtotalConDescuentoSinIva, f.ivaDiscriminadoFactura,
+       f.montoTotal, f.ajusteFacturacion_id, f.factura_id, f.eliminado, f.tipoDeDocumento_ids, f.numeroDeComprobanteAfip, f.centroDeFacturacion_id,
+       f.esPapel, f.cliente_id, f.archivoPdf, f.archivoPdfDuplicado
+FROM ComprobantesFiscales f
+LEFT JOIN CentrosDeFacturacion cf ON cf.id = f.centroDeFacturacion_id
+LEFT JOIN VIEW_Clientes c ON c.cliente_id = f.cliente_id
+LEFT JOIN ValoresTablasSatelites v ON v.tablaSatelites_id = 610 AND v.valor_ids = f.tipoComprobanteAfip_ids
+LEFT JOIN ValoresTablasSatelites iv ON iv.tablaSatelites_id = 60 AND iv.valor_ids = c.condicionIva_ids;
+
+-- An invoice: tipoFactura_ids (satellite 70) follows the client's IVA condition; estadoFactura_ids: satellite 220;
+-- codigoAfip is the payment barcode (007's GeneradorDeCodigoDeBarras); facturaElectronica_id the ComprobantesFiscales row
+CREATE TABLE Facturas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    nroFactura TEXT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    fechaFactura DATETIME NOT NULL,
+    procesoFacturacion_id INTEGER NULL REFERENCES ProcesosFacturacion(id),
+    tipoFactura_ids INTEGER NOT NULL,
+    centroFacturacion_id INTEGER NULL REFERENCES CentrosDeFacturacion(id),
+    montoFacturaTotal DECIMAL NOT NULL DEFAULT 0,
+    montoFacturaIVA DECIMAL NOT NULL DEFAULT 0,
+    montoTotalNeto DECIMAL NOT NULL DEFAULT 0,
+    montoExcento DECIMAL NOT NULL DEFAULT 0,
+    fechaVencimiento1 DATETIME NULL, fechaVencimiento2 DATETIME NULL, fechaVencimiento3 DATETIME NULL,
+    interesVencimiento2 DECIMAL NULL, interesVencimiento3 DECIMAL NULL,
+    estadoFactura_ids INTEGER NOT NULL DEFAULT 1,
+    leyenda1 TEXT, leyenda2 TEXT, leyenda3 TEXT, leyenda4 TEXT,
+    codigoAfip TEXT,
+    eliminada BIT NOT NULL DEFAULT 0,
+    pathFactura TEXT,
+    facturaElectronica_id INTEGER NULL REFERENCES ComprobantesFiscales(id),
+    facturarAfip BIT NOT NULL DEFAULT 0,
+    pathFacturaDuplicado TEXT,
+    entregadaPapel BIT NOT NULL DEFAULT 0, entregadaEmail BIT NOT NULL DEFAULT 0,
+    fechaEntregadaPapel DATETIME NULL, fechaEntregadaEmail DATETIME NULL,
+    impresa BIT NOT NULL DEFAULT 0
+);
+
+-- precioUnitario includes VAT at factorIVA; articuloVendido_id is the sold item it bills (an item is billed once)
+CREATE TABLE ItemsFacturas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    factura_id INTEGER NOT NULL REFERENCES Facturas(id),
+    ventaEntrega_id INTEGER NULL REFERENCES VentasEntregas(id),
+    articuloVendido_id INTEGER NULL REFERENCES ArticulosXVentasEntregas(id),
+    tipoItem_id INTEGER NOT NULL,
+    articuloComodato_id INTEGER NULL, articuloAbonoExcedente_id INTEGER NULL, articuloLista_id INTEGER NULL, abono_id INTEGER NULL,
+    factorIVA DECIMAL NOT NULL DEFAULT 0,
+    descriptionItem TEXT,
+    codigoInterno TEXT,
+    precioUnitario DECIMAL NOT NULL DEFAULT 0,
+    cantidad INTEGER NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_ItemsFacturas AS
+SELECT i.id, i.factura_id, i.tipoItem_id, i.articuloComodato_id, i.articuloAbonoExcedente_id, i.articuloLista_id, i.abono_id, i.factorIVA,
+       i.descriptionItem, i.codigoInterno, i.precioUnitario, i.cantidad, ROUND(i.precioUnitario / (1 + i.factorIVA), 2) AS precioUnitarioSinIva,
+       ROUND(i.precioUnitario * i.cantidad, 2) AS subtotal,
+       ROUND(i.precioUnitario * i.cantidad, 2) - ROUND(i.precioUnitario * i.cantidad / (1 + i.factorIVA), 2) AS subtotalIva,
+       ROUND(i.precioUnitario * i.cantidad / (1 + i.factorIVA), 2) AS subtotalSinIva
+FROM ItemsFacturas i;
+
+-- Collections of an invoice; a credit note imputed to it is one (notaDeCredito_id)
+CREATE TABLE CobrosFacturas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    factura_id INTEGER NOT NULL REFERENCES Facturas(id),
+    fechaCobro DATETIME NOT NULL,
+    fechaAlta DATETIME NOT NULL,
+    cobradorUsuario_id INTEGER NOT NULL DEFAULT 0,
+    montoCobro DECIMAL NOT NULL,
+    liquidado BIT NOT NULL DEFAULT 0,
+    recibo_id INTEGER NULL,
+    visita_id INTEGER NOT NULL DEFAULT 0,
+    notaDeCredito_id INTEGER NULL REFERENCES NotasDeCredito(id),
+    formaDeCobro_ids INTEGER NOT NULL DEFAULT 0,
+    hojaDeRuta_id INTEGER NULL
+);
+
+CREATE VIEW VIEW_Facturas AS
+SELECT f.id, f.nroFactura, f.fechaFactura, t.valorTexto AS tipoFactura, f.montoFacturaTotal, f.montoTotalNeto, f.montoFacturaIVA, f.montoExcento,
+       f.montoTotalNeto - f.montoExcento AS montoGravado, f.fechaVencimiento1, f.fechaVencimiento2, f.fechaVencimiento3,
+       IFNULL((SELECT SUM(montoCobro) FROM CobrosFacturas WHERE factura_id = f.id), 0) AS cobrado,
+       f.montoFacturaTotal - IFNULL((SELECT SUM(montoCobro) FROM CobrosFacturas WHERE factura_id = f.id), 0) AS saldoPendiente,
+       f.cliente_id, e.valorTexto AS estadoFactura, f.interesVencimiento2, f.interesVencimiento3, f.estadoFactura_ids, f.leyenda1, f.leyenda2, f.leyenda3,
+       f.leyenda4, f.codigoAfip, f.eliminada, f.pathFactura, f.facturaElectronica_id, cf.resultado, cf.mensaje, cf.caeAfip AS cae,
+       cf.numeroDeComprobanteAfip AS numeroComprobante, cf.vencimientoCae AS fechaVencimientoCae, cf.vencimientoComprobante AS fechaVencimientoComprobante,
+       cf.observaciones, f.facturarAfip, cf.puntoDeVenta, cf.tipoComprobanteAfip_ids AS tipoComprobanteAfip, f.pathFacturaDuplicado, f.entregadaPapel,
+       f.entregadaEmail, f.fechaEntregadaPapel, f.fechaEntregadaEmail, f.impresa,
+       (SELECT MAX(a.id) FROM AjustesFacturacion a WHERE a.factura_id = f.id AND a.tipoAjuste_ids = 2) AS notaDeDebitoAjusteId
+FROM Facturas f
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 70 AND t.valor_ids = f.tipoFactura_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 220 AND e.valor_ids = f.estadoFactura_ids
+LEFT JOIN ComprobantesFiscales cf ON cf.id = f.facturaElectronica_id;
+
+CREATE VIEW VIEW_CobrosFacturas AS
+SELECT c.nombreCliente, c.domicilioCompleto, k.id, k.factura_id, k.fechaCobro, k.fechaAlta, k.cobradorUsuario_id, k.montoCobro, k.liquidado, k.recibo_id,
+       k.visita_id, k.notaDeCredito_id, k.formaDeCobro_ids, IFNULL(fp.valorTexto, CASE WHEN k.notaDeCredito_id IS NULL THEN NULL ELSE 'Nota de crédito' END) AS formaDeCobro,
+       k.hojaDeRuta_id, f.cliente_id, f.nroFactura, f.fechaVencimiento1, f.fechaVencimiento2, f.fechaVencimiento3, f.tipoFactura, f.estadoFactura_ids AS tipoFactura_ids
+FROM CobrosFacturas k
+JOIN VIEW_Facturas f ON f.id = k.factura_id
+JOIN VIEW_Clientes c ON c.cliente_id = f.cliente_id
+LEFT JOIN ValoresTablasSatelites fp ON fp.tablaSatelites_id = 380 AND fp.valor_ids = k.formaDeCobro_ids;
+
+-- A billing adjustment of an invoice: tipoAjuste_ids 1 credit note, 2 debit note (satellite 590); its items carry their price with VAT
+CREATE TABLE AjustesFacturacion (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    factura_id INTEGER NULL REFERENCES Facturas(id),
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    textoEnMovimiento TEXT,
+    comentarios TEXT,
+    tipoAjuste_ids INTEGER NOT NULL,
+    motivoAjuste_ids INTEGER NOT NULL DEFAULT 0,
+    comprobanteAfip BIT NOT NULL DEFAULT 0,
+    fechaCreacion DATETIME NOT NULL,
+    creadoPor INTEGER NOT NULL DEFAULT 0,
+    facturaElectronica_id INTEGER NULL REFERENCES ComprobantesFiscales(id),
+    pathArchivo TEXT, pathArchivoDuplicado TEXT,
+    anulacionDeFactura BIT NOT NULL DEFAULT 0,
+    liberarVentasParaFacturar BIT NOT NULL DEFAULT 0,
+    fechaEntregadaPapel DATETIME NULL, fechaEntregadaEmail DATETIME NULL, fechaEntregadaConfirmadaEmail DATETIME NULL,
+    impresa BIT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE ItemsAjusteFacturacion (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ajusteFacturacion_id INTEGER NOT NULL REFERENCES AjustesFacturacion(id),
+    itemFactura_id INTEGER NULL,
+    articulo_id INTEGER NULL,
+    precioUnitario DECIMAL NOT NULL DEFAULT 0,
+    cantidad INTEGER NOT NULL DEFAULT 0,
+    factorIVA DECIMAL NOT NULL DEFAULT 0,
+    descriptionItem TEXT,
+    codigoInterno TEXT
+);
+
+CREATE VIEW VIEW_AjustesFacturacion AS
+SELECT ta.valorTexto AS tipoAjuste, ma.valorTexto AS motivoAjuste, u.nombreApellido, a.id, a.factura_id, a.textoEnMovimiento, a.comentarios, a.tipoAjuste_ids,
+       a.motivoAjuste_ids, a.comprobanteAfip, a.fechaCreacion, a.creadoPor, a.facturaElectronica_id, NULL AS saldoDisponible,
+       IFNULL(t.total, 0) AS totalAjuste, IFNULL(t.neto, 0) AS totalNeto, IFNULL(t.total, 0) - IFNULL(t.neto, 0) AS totalIva, 0 AS totalCobrado,
+       f.montoExcento, f.montoGravado, f.nroFactura, f.codigoAfip, f.cae, f.numeroComprobante, IFNULL(f.fechaFactura, a.fechaCreacion) AS fechaFactura,
+       f.tipoFactura, IFNULL(f.montoFacturaTotal, 0) AS montoFacturaTotal, a.cliente_id, cf.resultado AS resultadoSolicitudAfip,
+       cf.caeAfip AS caeComprobanteAjuste, cf.numeroDeComprobanteAfip AS numeroComprobanteAjusteAfip, cf.vencimientoCae AS fechaVencimientoCaeAjuste,
+       cf.vencimientoComprobante AS fechaVencimientoComprobanteAjuste, cf.observaciones AS observacionesAjuste, cf.mensaje AS mensajeAjuste,
+       cf.puntoDeVenta AS puntoDeVentaAjuste, cf.tipoComprobanteAfip_ids AS tipoComprobanteAfipAjuste, tc.valorTexto AS tipoComprobante, a.pathArchivo,
+       a.pathArchivoDuplicado, a.anulacionDeFactura, a.liberarVentasParaFacturar, a.fechaEntregadaEmail, a.fechaEntregadaPapel, a.impresa
+FROM AjustesFacturacion a
+LEFT JOIN (SELECT ajusteFacturacion_id, SUM(ROUND(precioUnitario * cantidad, 2)) AS total, SUM(ROUND(precioUnitario * cantidad / (1 + factorIVA), 2)) AS neto
+           FROM ItemsAjusteFacturacion GROUP BY ajusteFacturacion_id) t ON t.ajusteFacturacion_id = a.id
+LEFT JOIN VIEW_Facturas f ON f.id = a.factura_id
+LEFT JOIN ComprobantesFiscales cf ON cf.id = a.facturaElectronica_id
+LEFT JOIN ValoresTablasSatelites ta ON ta.tablaSatelites_id = 590 AND ta.valor_ids = a.tipoAjuste_ids
+LEFT JOIN ValoresTablasSatelites ma ON ma.tablaSatelites_id = 600 AND ma.valor_ids = a.motivoAjuste_ids
+LEFT JOIN ValoresTablasSatelites tc ON tc.tablaSatelites_id = 610 AND tc.valor_ids = cf.tipoComprobanteAfip_ids
+LEFT JOIN Usuarios u ON u.id = a.creadoPor;
+
+-- The client's billing account: tipoMovimientosFacturacion_ids is BusinessEntities.eTiposMovimientosFacturacion (1 an invoice,
+-- 3 an adjustment or a credit note imputed); saldoActual = what the client owes on its invoices after the movement
+CREATE TABLE MovimientosCuentasFacturacion (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    eventoDescripcion TEXT,
+    tipoMovimientosFacturacion_ids INTEGER NOT NULL,
+    fechaMovimiento DATETIME NOT NULL,
+    debitoCuenta DECIMAL NULL,
+    creditoCuenta DECIMAL NULL,
+    saldoAnterior DECIMAL NOT NULL DEFAULT 0,
+    saldoActual DECIMAL NOT NULL DEFAULT 0,
+    factura_id INTEGER NULL REFERENCES Facturas(id),
+    cobroFactura_id INTEGER NULL REFERENCES CobrosFacturas(id),
+    recibo_id INTEGER NULL,
+    ordenTransaccion INTEGER NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_MovimientosFacturas AS
+SELECT m.eventoDescripcion, m.fechaMovimiento, f.nroFactura, m.debitoCuenta, m.creditoCuenta, m.saldoActual, NULL AS nroRecibo, m.cliente_id, m.recibo_id,
+       m.tipoMovimientosFacturacion_ids, m.cobroFactura_id, m.factura_id, m.id
+FROM MovimientosCuentasFacturacion m
+LEFT JOIN Facturas f ON f.id = m.factura_id;
+
+-- An adjustment of the consumption account: tipoAjuste_ids 1 credit, 2 debit (satellite 590)
+CREATE TABLE AjustesCuenta (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    textoEnMovimiento TEXT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    montoAjuste DECIMAL NOT NULL,
+    tipoAjuste_ids INTEGER NOT NULL,
+    facturar BIT NOT NULL DEFAULT 0,
+    creadoPor INTEGER NOT NULL DEFAULT 0,
+    fechaCreacion DATETIME NOT NULL,
+    motivoAjuste_ids INTEGER NOT NULL DEFAULT 0,
+    comentarios TEXT,
+    fechaAjuste DATETIME NOT NULL
+);
+
+CREATE VIEW VIEW_AjustesCuenta AS
+SELECT a.id, a.textoEnMovimiento, a.cliente_id, a.montoAjuste, a.tipoAjuste_ids, a.facturar, a.creadoPor, a.fechaCreacion, a.motivoAjuste_ids,
+       ta.valorTexto AS tipoAjuste, ma.valorTexto AS motivoAjuste, a.comentarios, u.nombreApellido, a.fechaAjuste, c.nombreCliente
+FROM AjustesCuenta a
+JOIN Clientes c ON c.id = a.cliente_id
+LEFT JOIN ValoresTablasSatelites ta ON ta.tablaSatelites_id = 590 AND ta.valor_ids = a.tipoAjuste_ids
+LEFT JOIN ValoresTablasSatelites ma ON ma.tablaSatelites_id = 600 AND ma.valor_ids = a.motivoAjuste_ids
+LEFT JOIN Usuarios u ON u.id = a.creadoPor;
+
+-- The consumption account's movements name the account adjustment they come from
+ALTER TABLE MovimientosCuentasConsumos ADD COLUMN ajustesCuenta_id INTEGER NULL REFERENCES AjustesCuenta(id);
+
+CREATE VIEW VIEW_MovimientosConsumos AS
+SELECT m.id, m.eventoDescripcion, m.fechaMovimiento, m.debitoCuenta, m.creditoCuenta, m.saldoActual, c.nroRecibo, v.nroRemito, m.remito_id, m.recibo_id,
+       m.cliente_id, m.ordenTransaccion, m.ventaEntrega_id, m.cobroCuenta_id, NULL AS Expr1, NULL AS Expr2, m.tipoMovimientosCuentasConsumos_ids, m.ajustesCuenta_id
+FROM MovimientosCuentasConsumos m
+LEFT JOIN CobrosConsumos c ON c.id = m.cobroCuenta_id
+LEFT JOIN VentasEntregas v ON v.id = m.ventaEntrega_id;

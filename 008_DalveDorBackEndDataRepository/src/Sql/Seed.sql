@@ -533,3 +533,13 @@ INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VA
     (200, 1, 'Producto en mal estado'),
     (200, 2, 'Error de entrega'),
     (200, 3, 'Cambio directo');
+
+-- Issue 17: billing
+-- AFIP voucher types the invoices and adjustments are authorized as (Afip.AfipTiposDeComprobantes)
+INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VALUES
+    (610, 1, 'Factura A'),
+    (610, 2, 'Nota de débito A'),
+    (610, 3, 'Nota de crédito A'),
+    (610, 6, 'Factura B'),
+    (610, 7, 'Nota de débito B'),
+    (610, 8, 'Nota de crédito B');
