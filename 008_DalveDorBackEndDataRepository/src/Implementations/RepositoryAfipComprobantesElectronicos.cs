@@ -28,7 +28,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     UrlAutenticacion = ValoresDeContexto.ObtenerValorDeConfiguracion("AFIP_URL_WSAA", "http://127.0.0.1/afip/wsaa"),
                     UrlFacturaElectronica = ValoresDeContexto.ObtenerValorDeConfiguracion("AFIP_URL_WSFE", "http://127.0.0.1/afip/wsfev1")
                 };
-                var expiracion = centro.tokenSignExpiration == null ? (DateTime?)null : Convert.ToDateTime(centro.tokenSignExpiration, CultureInfo.InvariantCulture);
+                DateTime? expiracion = centro.tokenSignExpiration == null ? (DateTime?)null : (DateTime)Convert.ToDateTime(centro.tokenSignExpiration, CultureInfo.InvariantCulture);
                 if (expiracion > DateTime.Now && !string.IsNullOrEmpty(token.Token))
                 {
                     token.ExpirationTime = expiracion.Value;

@@ -217,7 +217,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 var documento = new Document(PageSize.A4);
                 var escritor = PdfWriter.GetInstance(documento, archivo);
                 documento.Open();
-                var logo = centro?.archivoLogo == null ? null : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, centro.archivoLogo.Replace('\\', '/'));
+                var logo = centro?.archivoLogo == null ? null : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Archivos", "CentrosDeFacturacion", centro.archivoLogo);
                 if (logo != null && File.Exists(logo))
                 {
                     var imagen = Image.GetInstance(logo);

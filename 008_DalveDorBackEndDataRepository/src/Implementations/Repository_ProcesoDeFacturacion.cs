@@ -64,11 +64,16 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 "SELECT c.id FROM Clientes c WHERE c.eliminado = 0 AND c.datosFacturacion_id IS NOT NULL" + (repartoId > 0 ? " AND c.reparto_id = @repartoId" : "") +
                 (diaId > 0 ? " AND EXISTS (SELECT 1 FROM DiasDeVisitasXCliente d WHERE d.cliente_id = c.id AND d.dia_ids = @diaId)" : ""),
                 new { repartoId, diaId }, transaccion).ToList();
-            var ciclos = conexion.Query<CiclosDeFacturacionDTO, int, Tuple<CiclosDeFacturacionDTO, int>>(
-                "SELECT k.*, c.id AS cliente_id FROM CiclosDeFacturacion k JOIN Clientes c ON c.datosFacturacion_id = k.datosFacturacion_id",
-                Tuple.Create, transaccion, splitOn: "cliente_id").ToLookup(t => t.Item2, t => t.Item1);
+            var ciclos = conexion.Query<CicloDeCliente>("SELECT k.id, k.diaInicio, k.diaFin, k.imputarAbonos, k.facturarAbonoEnInicio, k.facturarAbonoEnFin, " +
+                "c.id AS cliente_id FROM CiclosDeFacturacion k JOIN Clientes c ON c.datosFacturacion_id = k.datosFacturacion_id", null, transaccion)
+                .ToLookup(k => k.cliente_id, k => (CiclosDeFacturacionDTO)k);
             return clientes.ToDictionary(c => c, c => ciclos[c].Any() ? ciclos[c].ToList()
                 : new List<CiclosDeFacturacionDTO> { new CiclosDeFacturacionDTO { diaInicio = 1, diaFin = 31, imputarAbonos = true, facturarAbonoEnFin = true } });
+        }
+
+        private class CicloDeCliente : CiclosDeFacturacionDTO
+        {
+            public int cliente_id { get; set; }
         }
 
         // A cycle day beyond the month's end is its last day
@@ -136,13 +141,16 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
+        // Items with an article first: the view's articulo_id is an expression, typed by Dapper from the first row
+        private const string ORDEN = " ORDER BY i.articulo_id IS NULL, i.fechaVenta, i.id";
+
         // The client's charged items not billed yet, up to the end of the process's period (a single sale's items for a sale billed alone)
         private static List<VIEW_ArticulosXVentasEntregas_DTO> ItemsSinFacturar(IDbConnection conexion, IDbTransaction transaccion, VIEW_ProcesosFacturacion_DTO proceso)
         {
             return conexion.Query<VIEW_ArticulosXVentasEntregas_DTO>(
                 "SELECT * FROM VIEW_ArticulosXVentasEntregas i WHERE i.cliente_id = @cliente_id AND date(i.fechaVenta) <= date(@fechaFinConsumos) " +
                 "AND i.precioUnitario * i.cantidad <> 0 AND NOT EXISTS (SELECT 1 FROM ItemsFacturas x WHERE x.articuloVendido_id = i.id)" +
-                (proceso.ventaInvidividual_id.HasValue ? " AND i.ventaEntrega_id = @ventaInvidividual_id" : "") + " ORDER BY i.fechaVenta, i.id", proceso, transaccion).ToList();
+                (proceso.ventaInvidividual_id.HasValue ? " AND i.ventaEntrega_id = @ventaInvidividual_id" : "") + ORDEN, proceso, transaccion).ToList();
         }
 
         /// <summary>
@@ -274,7 +282,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             {
                 var items = conexion.Query<VIEW_ArticulosXVentasEntregas_DTO>(
                     "SELECT * FROM VIEW_ArticulosXVentasEntregas i WHERE i.id IN @articulosVendidosIds AND i.cliente_id = @clienteId AND i.precioUnitario * i.cantidad <> 0 " +
-                    "AND NOT EXISTS (SELECT 1 FROM ItemsFacturas x WHERE x.articuloVendido_id = i.id) ORDER BY i.fechaVenta, i.id", new { articulosVendidosIds, clienteId }, transaccion).ToList();
+                    "AND NOT EXISTS (SELECT 1 FROM ItemsFacturas x WHERE x.articuloVendido_id = i.id)" + ORDEN, new { articulosVendidosIds, clienteId }, transaccion).ToList();
                 if (items.Count == 0)
                     throw new Exception("Los artículos ya fueron facturados o no son del cliente");
                 var factura = CrearFactura(conexion, transaccion, clienteId, items, fecha ?? Misc.DateNow().Date, null);
