@@ -12,13 +12,13 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         public List<VIEW_MovimientosConsumos_DTO> ObtenerMovimientos_Consumos(int cliente_id, DateTime fechaDesde, DateTime fechaHasta)
         {
             return Consultar<VIEW_MovimientosConsumos_DTO>("SELECT * FROM VIEW_MovimientosConsumos WHERE cliente_id = @cliente_id AND fechaMovimiento BETWEEN @fechaDesde " +
-                "AND @fechaHasta ORDER BY fechaMovimiento, id", new { cliente_id, fechaDesde, fechaHasta });
+                "AND @fechaHasta ORDER BY date(fechaMovimiento), id", new { cliente_id, fechaDesde, fechaHasta });
         }
 
         public List<VIEW_MovimientosFacturas_DTO> ObtenerMovimientos_Facturas(int cliente_id, DateTime fechaDesde, DateTime fechaHasta)
         {
             return Consultar<VIEW_MovimientosFacturas_DTO>("SELECT * FROM VIEW_MovimientosFacturas WHERE cliente_id = @cliente_id AND fechaMovimiento BETWEEN @fechaDesde " +
-                "AND @fechaHasta ORDER BY fechaMovimiento, id", new { cliente_id, fechaDesde, fechaHasta });
+                "AND @fechaHasta ORDER BY date(fechaMovimiento), id", new { cliente_id, fechaDesde, fechaHasta });
         }
 
         public MovimientosCuentasConsumo_DTO ObtenerMovimientoConsumo(long movimiento_id)

@@ -183,8 +183,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 new { factura.cliente_id, factura.fechaFactura, proceso_id, factura.tipoFactura_ids, centro_id = (long)centro.id, factura.montoFacturaTotal, factura.montoFacturaIVA,
                       neto, excento = items.Where(i => i.factorIVA == 0).Sum(i => Math.Round(i.precioUnitario * i.cantidad, 2)), factura.fechaVencimiento1, factura.facturarAfip }, transaccion);
             factura.codigoAfip = new GeneradorDeCodigoDeBarras().ObtenerCodigoDeBarras(centro.codigoEmpresaRapipago.ToString(), cliente_id, factura.id, total, factura.fechaVencimiento1.Value).codigoDeBarras;
-            // A centre without AFIP numbers its invoices itself (paper ones by hand, later)
-            factura.nroFactura = factura.facturarAfip ? null : "X-" + factura.id.ToString("00000000");
+            // AFIP numbers the electronic invoices and paper ones are numbered by hand later; a monthly settlement numbers itself
+            factura.nroFactura = (long)centro.tipoFacturacion_ids == 3 ? "X-" + factura.id.ToString("00000000") : null;
             conexion.Execute("UPDATE Facturas SET codigoAfip = @codigoAfip, nroFactura = @nroFactura WHERE id = @id", factura, transaccion);
             foreach (var item in items)
                 conexion.Execute(

@@ -1238,13 +1238,15 @@ CREATE TABLE ComprobantesFiscales (
 
 CREATE VIEW VIEW_ComprobantesFiscales AS
 SELECT f.id, f.fechaFactura, cf.cuit AS cuitEmisor, f.tipoComprobanteAfip_ids, v.valorTexto AS tipoComprobanteAfip,
-       printf('%08d', f.numeroDeComprobanteAfip) AS numeroComprobante, printf('%04d', f.puntoDeVenta) AS puntoDeVenta, c.nombreCliente,
+       CASE WHEN f.numeroDeComprobanteAfip IS NOT NULL THEN printf('%08d', f.numeroDeComprobanteAfip) END AS numeroComprobante,
+       CASE WHEN f.puntoDeVenta IS NOT NULL THEN printf('%04d', f.puntoDeVenta) END AS puntoDeVenta, c.nombreCliente,
        c.domicilioCompleto AS domicilioCliente, IFNULL(c.condicionIva_ids, 0) AS condicionIvaCliente_ids, iv.valorTexto AS condicionIvaCliente,
        f.caeAfip, strftime('%d/%m/%Y', f.vencimientoCae) AS vencimientoCae, strftime('%d/%m/%Y', f.vencimientoComprobante) AS vencimientoComprobante,
-       f.codigoDeBarras, f.subTotalFacturaSinIVA, 0 AS descuentoFactura, f.subTotalFacturaSinIVA AS subtotalConDescuentoSinIva, f.ivaDiscriminadoFactura,
+       IFNULL(f.codigoDeBarras, fa.codigoAfip) AS codigoDeBarras, f.subTotalFacturaSinIVA, 0 AS descuentoFactura, f.subTotalFacturaSinIVA AS subtotalConDescuentoSinIva, f.ivaDiscriminadoFactura,
        f.montoTotal, f.ajusteFacturacion_id, f.factura_id, f.eliminado, f.tipoDeDocumento_ids, f.numeroDeComprobanteAfip, f.centroDeFacturacion_id,
        f.esPapel, f.cliente_id, f.archivoPdf, f.archivoPdfDuplicado
 FROM ComprobantesFiscales f
+LEFT JOIN Facturas fa ON fa.id = f.factura_id
 LEFT JOIN CentrosDeFacturacion cf ON cf.id = f.centroDeFacturacion_id
 LEFT JOIN VIEW_Clientes c ON c.cliente_id = f.cliente_id
 LEFT JOIN ValoresTablasSatelites v ON v.tablaSatelites_id = 610 AND v.valor_ids = f.tipoComprobanteAfip_ids
