@@ -8,6 +8,7 @@ using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.Afip;
 using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
+using DalveDor.Common.Entities.MongoEntities;
 
 namespace DalveDor.BackEnd.DataRepository.Implementations
 {
@@ -52,9 +53,35 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
+        /// <summary>
+        /// Queues the invoice's PDF (written first when it has none) for the client's contacts that take fiscal vouchers (any
+        /// contact with an e-mail when none is marked); the job of pending e-mails sends it.
+        /// </summary>
         public void EnviarMailDeFactura(long facturaId, bool reenviar)
         {
-            throw new NotImplementedException();
+            var factura = ObtenerFacturaDetalles(facturaId, null);
+            if (string.IsNullOrEmpty(factura.pathFactura) || !File.Exists(factura.pathFactura))
+            {
+                new Repository_ComprobantesFiscales().GenerarPdfDeFactura(facturaId, null);
+                factura = ObtenerFacturaDetalles(facturaId, null);
+            }
+            var destinatarios = Consultar<string>("SELECT email FROM DatosDeContactosDeCliente WHERE cliente_id = @cliente_id AND IFNULL(email, '') <> '' " +
+                "ORDER BY porComprobantesFiscales DESC", new { factura.cliente_id });
+            if (destinatarios.Count == 0)
+                throw new Exception("El cliente no tiene contactos con e-mail");
+            new MongoDb.Repositories.RepositoryEmails().Insertar(new EmailEnCola
+            {
+                Origen = ValoresDeContexto.ObtenerValorDeConfiguracion("EMAIL_ORIGEN", System.Configuration.ConfigurationManager.AppSettings["EMAIL_ORIGEN"]),
+                Destinatarios = destinatarios, Asunto = factura.tipoFactura + " " + factura.nroFactura, PathsAdjuntos = new List<string> { factura.pathFactura },
+                ContenidoHTML = "<p>Le enviamos su " + factura.tipoFactura + " " + factura.nroFactura + " por " + factura.montoFacturaTotal.ToString("N2") + ".</p>",
+                Entidades = new List<EntidadDeEmail> { new EntidadDeEmail
+                    { Entidad = EntidadesDeEmail.Factura, IdEntidad = facturaId } },
+                FechaCreado = Misc.DateNow(), ClienteId = factura.cliente_id
+            });
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                conexion.Execute("UPDATE Facturas SET entregadaEmail = 1, fechaEntregadaEmail = @ahora WHERE id = @facturaId", new { ahora = Misc.DateNow(), facturaId });
+            }
         }
 
         /// <summary>
