@@ -355,10 +355,9 @@ CREATE TABLE Dispensers (
     fechaUltimoCambioDeEstado DATETIME NULL
 );
 
--- nombreCliente stays empty until the clients' table exists (the clients issue joins it here)
 CREATE VIEW VIEW_Dispensers AS
 SELECT d.id, d.numeroSerie, d.numeroInterno, d.tipoDispenser_ids, t.valorTexto AS tipoDispenser, d.codigoCarcaDispenser_ids AS codigoMarca,
-       NULL AS nombreCliente, d.clienteActual_id, d.estadoDispenserActual_ids, es.valorTexto AS estadoDispenser,
+       (SELECT c.nombreCliente FROM Clientes c WHERE c.id = d.clienteActual_id) AS nombreCliente, d.clienteActual_id, d.estadoDispenserActual_ids, es.valorTexto AS estadoDispenser,
        d.tipoContratoActual_ids, tc.valorTexto AS tipoContrato, d.abono_id, d.clienteLocacion_id, d.clienteFactura_id,
        IFNULL(m.valorTexto, d.marcaDispenser) AS marcaDispenser, ub.valorTexto AS ubicacionActual, d.ubicacionActual_ids,
        co.valorTexto AS condicionActual, d.condicionActual_ids, d.fechaDeNuevo, d.fechaDeCompra, d.fechaUltimaReparacion,
@@ -471,7 +470,6 @@ SELECT g.id, g.tipoDeComprobanteFisico_ids, g.prefijo, g.desde, g.hasta, g.fecha
 FROM RangosDeComprobantesFisicos g
 LEFT JOIN Repartos r ON r.id = g.reparto_id
 LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 850 AND t.valor_ids = g.tipoDeComprobanteFisico_ids;
-
 
 -- Issue 11: clients, their address, visit days, contacts, billing data, billing cycles and billing days
 CREATE TABLE Domicilios (
@@ -1486,3 +1484,449 @@ FROM MovimientosCuentasConsumos m
 LEFT JOIN CobrosConsumos c ON c.id = m.cobroCuenta_id
 LEFT JOIN VentasEntregas v ON v.id = m.ventaEntrega_id;
 
+-- Issue 15: yard checks of trucks leaving and returning (W21, W22), route expenses (W23), load planning (W24)
+-- A yard check of a route sheet: tipoEvento_ids TiposDeControlDePlaya (1 Salida, 2 Entrada), estadoControlDePlaya_ids
+-- EstadosControlDePlaya (1 Aprobado, 2 Pendiente, 3 Rechazado); a return check points at the sheet's departure check
+CREATE TABLE ControlesDePlaya (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    fechaHora DATETIME NOT NULL,
+    usuarioControla_id INTEGER NULL REFERENCES Usuarios(id),
+    hojaDeRuta_id INTEGER NOT NULL REFERENCES HojasDeRuta(id),
+    tipoEvento_ids INTEGER NOT NULL,
+    controlDePlayaSalida_id INTEGER NULL REFERENCES ControlesDePlaya(id),
+    pathRemito TEXT,
+    kilometrosRodado INTEGER NOT NULL DEFAULT 0,
+    comentarios TEXT,
+    estadoControlDePlaya_ids INTEGER NOT NULL DEFAULT 2,
+    usuarioAprueba_id INTEGER NULL REFERENCES Usuarios(id),
+    fechaHoraAprobacion DATETIME NULL
+);
+
+-- The counted articles of a check
+CREATE TABLE ArticulosXControlDePlaya (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    controlDePlaya_id INTEGER NOT NULL REFERENCES ControlesDePlaya(id),
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidadVacios INTEGER NOT NULL DEFAULT 0,
+    cantidadLlenos INTEGER NOT NULL DEFAULT 0,
+    cantidadFallados INTEGER NOT NULL DEFAULT 0
+);
+
+-- The dispensers seen on the truck at a check
+CREATE TABLE DispensersXControlDePlaya (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    controlDePlaya_id INTEGER NOT NULL REFERENCES ControlesDePlaya(id),
+    dispenser_id INTEGER NOT NULL REFERENCES Dispensers(id)
+);
+
+CREATE VIEW VIEW_ControlesDePlaya AS
+SELECT c.id, c.fechaHora, c.usuarioControla_id, h.reparto_id, c.hojaDeRuta_id, c.tipoEvento_ids, c.controlDePlayaSalida_id,
+       r.nombreReparto, u.nombreApellido AS usuarioControlla,
+       CASE c.tipoEvento_ids WHEN 1 THEN 'Salida' WHEN 2 THEN 'Entrada' END AS evento,
+       s.fechaHora AS fechaHoraSalida, us.nombreApellido AS usuarioControlaSalida,
+       CASE s.tipoEvento_ids WHEN 1 THEN 'Salida' WHEN 2 THEN 'Entrada' END AS eventoSalida,
+       c.pathRemito, h.fechaRuta, c.kilometrosRodado, c.comentarios, c.estadoControlDePlaya_ids, c.usuarioAprueba_id,
+       c.fechaHoraAprobacion, ua.nombreApellido AS usuarioAprueba,
+       CASE c.estadoControlDePlaya_ids WHEN 1 THEN 'Aprobado' WHEN 2 THEN 'Pendiente' WHEN 3 THEN 'Rechazado' END AS estadoControlDePlaya
+FROM ControlesDePlaya c
+JOIN HojasDeRuta h ON h.id = c.hojaDeRuta_id
+JOIN Repartos r ON r.id = h.reparto_id
+LEFT JOIN Usuarios u ON u.id = c.usuarioControla_id
+LEFT JOIN ControlesDePlaya s ON s.id = c.controlDePlayaSalida_id
+LEFT JOIN Usuarios us ON us.id = s.usuarioControla_id
+LEFT JOIN Usuarios ua ON ua.id = c.usuarioAprueba_id;
+
+CREATE VIEW VIEW_ArticulosXControlDePlaya AS
+SELECT x.id, x.controlDePlaya_id, x.articulo_id, x.cantidadVacios, x.cantidadLlenos, x.cantidadFallados, a.codigoInterno,
+       a.nombreArticulo, a.tipoEnvase, a.tipoEnvase_ids, a.cantidadXPack, a.rubroArticulo, a.medidaUnidad, a.unidadArticulo,
+       c.hojaDeRuta_id, c.tipoEvento_ids, a.pesoKilos, a.tipoArticulo, a.tipoArticulo_ids
+FROM ArticulosXControlDePlaya x
+JOIN ControlesDePlaya c ON c.id = x.controlDePlaya_id
+JOIN VIEW_Articulos a ON a.id = x.articulo_id;
+
+-- An expense of a route sheet; tipoGasto_ids: value of satellite table 390 (Tipos de gastos)
+CREATE TABLE GastosReparto (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    tipoGasto_ids INTEGER NOT NULL,
+    monto DECIMAL NOT NULL,
+    hojaDeRuta_id INTEGER NOT NULL REFERENCES HojasDeRuta(id),
+    descripcionGasto TEXT
+);
+
+CREATE VIEW VIEW_GastosReparto AS
+SELECT g.id, g.monto, g.hojaDeRuta_id, h.reparto_id, r.nombreReparto, d.valorTexto AS dia, h.fechaRuta, t.valorTexto AS tipoGasto,
+       g.descripcionGasto, g.tipoGasto_ids
+FROM GastosReparto g
+JOIN HojasDeRuta h ON h.id = g.hojaDeRuta_id
+JOIN Repartos r ON r.id = h.reparto_id
+LEFT JOIN ValoresTablasSatelites d ON d.tablaSatelites_id = 90 AND d.valor_ids = h.dia_ids
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 390 AND t.valor_ids = g.tipoGasto_ids;
+
+-- A load plan per date, the reference dates it was calculated from, and its quantities per route and article
+CREATE TABLE PlanificacionesDeCarga (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    fechaDeCarga DATETIME NOT NULL,
+    factor DECIMAL NOT NULL,
+    fechaDeGeneracion DATETIME NOT NULL,
+    usuarioGenera_id INTEGER NOT NULL REFERENCES Usuarios(id)
+);
+
+CREATE TABLE FechasXPlanificacionDeCarga (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    planificacion_id INTEGER NOT NULL REFERENCES PlanificacionesDeCarga(id),
+    fecha DATETIME NOT NULL
+);
+
+CREATE TABLE ArticulosXPlanificacionDeCarga (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    planificacion_id INTEGER NOT NULL REFERENCES PlanificacionesDeCarga(id),
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    reparto_id INTEGER NOT NULL REFERENCES Repartos(id),
+    cantidadCalculada INTEGER NOT NULL,
+    cantidadFinal INTEGER NOT NULL
+);
+
+CREATE VIEW VIEW_PlanificacionDeCarga AS
+SELECT p.id, p.fechaDeCarga, p.factor, p.fechaDeGeneracion, p.usuarioGenera_id, u.nombreApellido AS usuario
+FROM PlanificacionesDeCarga p
+LEFT JOIN Usuarios u ON u.id = p.usuarioGenera_id;
+
+CREATE VIEW VIEW_ArticulosXPlanificacionDeCarga AS
+SELECT x.id, x.planificacion_id, x.articulo_id, x.reparto_id, x.cantidadCalculada, x.cantidadFinal, a.codigoInterno, a.nombreArticulo,
+       a.pesoKilos, a.cantidadXPack, a.tipoEnvase_ids, a.tipoEnvase, a.unidadArticulo, a.medidaUnidad, r.nombreReparto
+FROM ArticulosXPlanificacionDeCarga x
+JOIN VIEW_Articulos a ON a.id = x.articulo_id
+JOIN Repartos r ON r.id = x.reparto_id;
+
+-- Issue 20: incidents with their orders and coordinates requests, container loans and returns, stock requests
+-- Orders: tipoPedido_ids is a value of table 320, estadoPedido_ids of table 330; reparto_id and fechaPlanificadaAtencion plan the
+-- visit and hojaDeRuta_id is the route sheet that took it in
+CREATE TABLE Pedidos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    clienteFactura_id INTEGER NOT NULL REFERENCES Clientes(id),
+    clienteAVisitar_id INTEGER NOT NULL REFERENCES Clientes(id),
+    fechaRecepcion DATETIME NOT NULL,
+    usuarioRegistra INTEGER NOT NULL,
+    tipoPedido_ids INTEGER NOT NULL DEFAULT 0,
+    comentarios TEXT,
+    asignarHojaDeRuta BIT NOT NULL DEFAULT 0,
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id),
+    reparto_id INTEGER NULL REFERENCES Repartos(id),
+    fechaPlanificadaAtencion DATETIME NULL,
+    estadoPedido_ids INTEGER NOT NULL DEFAULT 0,
+    fechaRealAtencion DATETIME NULL,
+    repartoIdRealAtencion INTEGER NULL REFERENCES Repartos(id),
+    comentariosAtencion TEXT,
+    enviadoAMovil BIT NOT NULL DEFAULT 0
+);
+
+CREATE VIEW VIEW_Pedido AS
+SELECT p.id, c.nombreCliente, c.domicilioCompleto, p.clienteFactura_id, p.clienteAVisitar_id, p.fechaRecepcion, u.nombreApellido, u.userName,
+       p.usuarioRegistra, p.tipoPedido_ids, t.valorTexto AS tipoPedido, p.asignarHojaDeRuta, p.hojaDeRuta_id, p.reparto_id,
+       p.fechaPlanificadaAtencion, p.estadoPedido_ids, e.valorTexto AS estadoPedido, p.fechaRealAtencion, r.nombreReparto AS repartoPlanifiicado,
+       p.repartoIdRealAtencion, rr.nombreReparto AS repartoRealAtencion, p.enviadoAMovil
+FROM Pedidos p
+JOIN VIEW_Clientes c ON c.cliente_id = p.clienteAVisitar_id
+LEFT JOIN Usuarios u ON u.id = p.usuarioRegistra
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 320 AND t.valor_ids = p.tipoPedido_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 330 AND e.valor_ids = p.estadoPedido_ids
+LEFT JOIN Repartos r ON r.id = p.reparto_id
+LEFT JOIN Repartos rr ON rr.id = p.repartoIdRealAtencion;
+
+-- An incident: type, state, severity, subtype and owner group are values of tables 500, 510, 520, 530 and 900; an order incident
+-- has its order (pedido_id), a technical-service one its service order (servicioTecnico_id); deleting one sets eliminado
+CREATE TABLE Incidentes (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    fechaHoraRegistro DATETIME NOT NULL,
+    usuarioRegistra INTEGER NOT NULL,
+    cliente_id INTEGER NULL REFERENCES Clientes(id),
+    titulo TEXT,
+    descripcion TEXT,
+    tipoIncidente_ids INTEGER NOT NULL,
+    severidad_ids INTEGER NOT NULL DEFAULT 0,
+    pedido_id INTEGER NULL REFERENCES Pedidos(id),
+    usuarioResponsable_id INTEGER NULL REFERENCES Usuarios(id),
+    fechaCierreEstimado DATETIME NULL,
+    fechaCierreReal DATETIME NULL,
+    estadoIncidente_ids INTEGER NOT NULL,
+    eliminado BIT NOT NULL DEFAULT 0,
+    subTipoIncidente_ids INTEGER NOT NULL DEFAULT 0,
+    clientePadre_id INTEGER NULL,
+    servicioTecnico_id INTEGER NULL,
+    incidenteRelacionado INTEGER NULL REFERENCES Incidentes(id),
+    grupoResponsable_ids INTEGER NULL,
+    fechaCierreEstimadoReplanificada DATETIME NULL
+);
+
+-- A request to take a client's coordinates on the route (incident subtype 100); latitud and longitud stay empty until taken
+CREATE TABLE SolicitudesDeTomaDeCoordenadas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NULL REFERENCES Clientes(id),
+    latitud TEXT,
+    longitud TEXT,
+    incidente_id INTEGER NULL REFERENCES Incidentes(id),
+    fechaSolicitud DATETIME NOT NULL
+);
+
+-- esParaAprobacion: the incident waits for approval (state 6)
+CREATE VIEW VIEW_Incidente AS
+SELECT i.id, i.fechaHoraRegistro, i.usuarioRegistra AS usuarioRegistraId, i.cliente_id, i.titulo, i.descripcion, i.tipoIncidente_ids,
+       i.severidad_ids, i.pedido_id, IFNULL(i.usuarioResponsable_id, 0) AS usuarioResponsable_id, i.fechaCierreEstimado, i.fechaCierreReal,
+       i.estadoIncidente_ids, i.eliminado, ur.nombreApellido AS usuarioRegistra, us.nombreApellido AS usuarioResponsable, p.repartoRealAtencion,
+       p.fechaRealAtencion, p.estadoPedido, p.fechaPlanificadaAtencion, p.repartoPlanifiicado, c.nombreCliente AS cliente,
+       sv.valorTexto AS severidad, ti.valorTexto AS tipoIncidente, es.valorTexto AS estadoIncidente, i.servicioTecnico_id,
+       i.subTipoIncidente_ids, i.clientePadre_id, st.valorTexto AS subtipoIncidente, i.estadoIncidente_ids = 6 AS esParaAprobacion,
+       (SELECT MAX(s.id) FROM SolicitudesDeTomaDeCoordenadas s WHERE s.incidente_id = i.id) AS solTomaCoordenadas_id, i.incidenteRelacionado,
+       c.domicilioCompleto AS domicilioResumen, c.fechaUltimaEnvases, c.fechaUltimaDevoluciones, c.fechaUltimoCobroConsumos,
+       c.fechaUltimoCobroFactura, c.fechaUtlimaEntrega, g.valorTexto AS grupoResponsable, i.grupoResponsable_ids,
+       i.fechaCierreEstimadoReplanificada
+FROM Incidentes i
+LEFT JOIN VIEW_Clientes c ON c.cliente_id = i.cliente_id
+LEFT JOIN Usuarios ur ON ur.id = i.usuarioRegistra
+LEFT JOIN Usuarios us ON us.id = i.usuarioResponsable_id
+LEFT JOIN VIEW_Pedido p ON p.id = i.pedido_id
+LEFT JOIN ValoresTablasSatelites ti ON ti.tablaSatelites_id = 500 AND ti.valor_ids = i.tipoIncidente_ids
+LEFT JOIN ValoresTablasSatelites es ON es.tablaSatelites_id = 510 AND es.valor_ids = i.estadoIncidente_ids
+LEFT JOIN ValoresTablasSatelites sv ON sv.tablaSatelites_id = 520 AND sv.valor_ids = i.severidad_ids
+LEFT JOIN ValoresTablasSatelites st ON st.tablaSatelites_id = 530 AND st.valor_ids = i.subTipoIncidente_ids
+LEFT JOIN ValoresTablasSatelites g ON g.tablaSatelites_id = 900 AND g.valor_ids = i.grupoResponsable_ids;
+
+-- Of a loan, the units given back against it, oldest loan first: ActualizarPrestamos recomputes it from the returns
+ALTER TABLE PrestamosDevoluciones ADD COLUMN cantidadDevuelta INTEGER NOT NULL DEFAULT 0;
+
+-- Loans (tipoAccion_ids 1) with what is still owed of each, and returns (0)
+CREATE VIEW VIEW_PrestamosDevolucionesEnvases AS
+SELECT p.id, CASE p.tipoAccion_ids WHEN 1 THEN 'Préstamo' ELSE 'Devolución' END AS evento, p.tipoAccion_ids, p.articulo_id, p.cantidad,
+       CASE p.tipoAccion_ids WHEN 1 THEN p.cantidadDevuelta ELSE p.cantidad END AS cantidadDevueltos,
+       CASE p.tipoAccion_ids WHEN 1 THEN p.cantidad - p.cantidadDevuelta END AS cantidadAdeudada, p.cliente_id, p.hojaDeRuta_id, p.fechaHora,
+       p.usuario_id, u.nombreApellido AS usuarioEvento, c.nombreCliente AS cliente, a.nombreArticulo, a.codigoInterno AS codigoInternoArt,
+       p.clienteFactura_id, IFNULL(h.reparto_id, c.reparto_id) AS reparto_id, p.visita_id, p.liquidada, p.prestamo_id, p.fechaVencimiento,
+       0 AS esAjusteEnComodato
+FROM PrestamosDevoluciones p
+JOIN Clientes c ON c.id = p.cliente_id
+JOIN Articulos a ON a.id = p.articulo_id
+LEFT JOIN Usuarios u ON u.id = p.usuario_id
+LEFT JOIN HojasDeRuta h ON h.id = p.hojaDeRuta_id
+WHERE p.eliminado = 0;
+
+-- Stock requests: type, state and reason are values of tables 760, 770 and 790; prestamo_id is the loan a request offsets
+CREATE TABLE SolicitudesDeStock (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    tipoSolicitud_ids INTEGER NOT NULL,
+    cantidad INTEGER NOT NULL,
+    esRelevamiento BIT NOT NULL DEFAULT 0,
+    usuario_id INTEGER NOT NULL,
+    fecha DATETIME NOT NULL,
+    estadoSolicitud_ids INTEGER NOT NULL,
+    usuarioAprueba_id INTEGER NULL REFERENCES Usuarios(id),
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id),
+    motivoDeSolicitud_ids INTEGER NOT NULL DEFAULT 0,
+    prestamo_id INTEGER NULL REFERENCES PrestamosDevoluciones(id)
+);
+
+CREATE VIEW VIEW_SolicitudDeStock AS
+SELECT s.id, s.cliente_id, s.tipoSolicitud_ids, s.cantidad, s.esRelevamiento, s.usuario_id, s.fecha, s.estadoSolicitud_ids, s.usuarioAprueba_id,
+       s.hojaDeRuta_id, c.nombreCliente, t.valorTexto AS tipoSolicitud, e.valorTexto AS estadoSolicitud, u.nombreApellido AS usuarioRegistra,
+       ua.nombreApellido AS usuarioAprueba, s.articulo_id, a.codigoInterno, a.nombreArticulo, s.motivoDeSolicitud_ids,
+       m.valorTexto AS motivoDeSolicitud, IFNULL(h.reparto_id, c.reparto_id) AS reparto_id, r.nombreReparto
+FROM SolicitudesDeStock s
+JOIN Clientes c ON c.id = s.cliente_id
+JOIN Articulos a ON a.id = s.articulo_id
+LEFT JOIN Usuarios u ON u.id = s.usuario_id
+LEFT JOIN Usuarios ua ON ua.id = s.usuarioAprueba_id
+LEFT JOIN HojasDeRuta h ON h.id = s.hojaDeRuta_id
+LEFT JOIN Repartos r ON r.id = IFNULL(h.reparto_id, c.reparto_id)
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 760 AND t.valor_ids = s.tipoSolicitud_ids
+LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 770 AND e.valor_ids = s.estadoSolicitud_ids
+LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 790 AND m.valor_ids = s.motivoDeSolicitud_ids;
+
+-- Issue 19: technical service orders, their dispensers and solutions, dispenser maintenances with their activities,
+-- spare parts and measurements
+-- An order: estadoServicioTecnico_ids is EstadosDeServicioTecnico (table 710); reparto_id and fechaVisitaPlanificada plan it;
+-- archivoFirmaComprobanteDeServicio is the file of the signature posted by the technician's handheld
+CREATE TABLE ServiciosTecnicos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NULL REFERENCES Clientes(id),
+    dispenser_id INTEGER NULL REFERENCES Dispensers(id),
+    sintoma_ids INTEGER NOT NULL DEFAULT 0,
+    fechaCreacion DATETIME NOT NULL,
+    prioridad_ids INTEGER NOT NULL DEFAULT 0,
+    estadoServicioTecnico_ids INTEGER NOT NULL,
+    comentarios TEXT,
+    franjaHoraria_ids INTEGER NULL,
+    cantidadDispensers INTEGER NOT NULL DEFAULT 0,
+    sectorUbicacion TEXT,
+    responsableEnCliente TEXT,
+    telefonoResponsable TEXT,
+    comentariosDeCierre TEXT,
+    usuarioTecnicoId INTEGER NULL REFERENCES Usuarios(id),
+    fechaVisitaPlanificada DATETIME NULL,
+    cumplido BIT NOT NULL DEFAULT 0,
+    fechaRealVisita DATETIME NULL,
+    esSanitizacionPlanificada BIT NOT NULL DEFAULT 0,
+    precio DECIMAL NULL,
+    RazonesDeCierre_ids INTEGER NULL,
+    orden INTEGER NULL,
+    incidente_id INTEGER NULL,
+    reparto_id INTEGER NULL REFERENCES Repartos(id),
+    usuarioTelefonista_id INTEGER NULL,
+    archivoFirmaComprobanteDeServicio TEXT,
+    firmante TEXT,
+    firmaRemito_id INTEGER NULL,
+    nroRemitoFisicoPrefijo INTEGER NULL,
+    nroRemitoFisicoComprobante INTEGER NULL
+);
+
+-- The solutions (table 540) recorded when an order is closed
+CREATE TABLE SolucionesXServicioTecnico (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    servicioTecnico_id INTEGER NOT NULL REFERENCES ServiciosTecnicos(id),
+    solucion_ids INTEGER NOT NULL
+);
+
+-- The dispensers of an order: tipoDeAccion_ids is TiposDeAccionesSobreDispensers (table 860)
+CREATE TABLE DispensersAsociadosAServiciosTecnicos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    servicioTecnico_id INTEGER NOT NULL REFERENCES ServiciosTecnicos(id),
+    dispenser_id INTEGER NOT NULL REFERENCES Dispensers(id),
+    tipoDeAccion_ids INTEGER NOT NULL,
+    deCliente BIT NOT NULL DEFAULT 0
+);
+
+-- A maintenance keeps the dispenser's state and condition before and after it; ventaEntrega_id is the sale (charge on
+-- the client's account) its cost was transferred to, when it was
+CREATE TABLE MantenimientosDispensers (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    dispenser_id INTEGER NOT NULL REFERENCES Dispensers(id),
+    dispenserAsociadoAServicioTecnico_id INTEGER NULL REFERENCES DispensersAsociadosAServiciosTecnicos(id),
+    estadoDispenserActual_ids INTEGER NOT NULL DEFAULT 0,
+    condicionActual_ids INTEGER NOT NULL DEFAULT 0,
+    ubicacionActual_ids INTEGER NOT NULL DEFAULT 0,
+    estadoDispenserAnterior_ids INTEGER NULL,
+    condicionAnterior_ids INTEGER NULL,
+    comentarios TEXT,
+    tecnico_id INTEGER NOT NULL DEFAULT 0,
+    fechaHora DATETIME NOT NULL,
+    eliminado BIT NOT NULL DEFAULT 0,
+    cliente_id INTEGER NULL,
+    clienteInstalado_id INTEGER NULL,
+    clienteFacturado_id INTEGER NULL,
+    esCobrable BIT NOT NULL DEFAULT 0,
+    liquidado BIT NOT NULL DEFAULT 0,
+    accionPrincipal_ids INTEGER NOT NULL DEFAULT 0,
+    sintomaReal_ids INTEGER NOT NULL DEFAULT 0,
+    esRecambio BIT NOT NULL DEFAULT 0,
+    leyendaParaFactura TEXT,
+    totalPrecioEnFactura DECIMAL NULL,
+    cobrarAlCliente BIT NULL,
+    mostrarSoloLeyendaEnFactura BIT NULL,
+    inicio DATETIME NULL,
+    final DATETIME NULL,
+    ventaEntrega_id INTEGER NULL REFERENCES VentasEntregas(id)
+);
+
+-- Activities (articles of type 4) and spare parts (type 3) of a maintenance
+CREATE TABLE DetallesDeMantenimientos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    mantenimiento_id INTEGER NOT NULL REFERENCES MantenimientosDispensers(id),
+    articulo_id INTEGER NOT NULL REFERENCES Articulos(id),
+    cantidad INTEGER NOT NULL DEFAULT 0,
+    costo DECIMAL NOT NULL DEFAULT 0,
+    precioAlCliente DECIMAL NOT NULL DEFAULT 0,
+    cobrarAlCliente BIT NOT NULL DEFAULT 0
+);
+
+-- Measurements taken in the workshop (the parameters are values of table 870)
+CREATE TABLE MedicionesDeMantenimiento (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    mantenimiento_id INTEGER NOT NULL REFERENCES MantenimientosDispensers(id),
+    descripcionMedicion TEXT,
+    valorMedicion TEXT,
+    observaciones TEXT
+);
+
+CREATE VIEW VIEW_ServiciosTecnicos AS
+SELECT st.id, st.cantidadDispensers, st.sectorUbicacion, st.responsableEnCliente, st.telefonoResponsable, st.comentariosDeCierre,
+       st.usuarioTecnicoId, st.fechaVisitaPlanificada, st.cumplido, st.fechaRealVisita, st.esSanitizacionPlanificada, st.precio,
+       st.RazonesDeCierre_ids, st.orden, u.nombreApellido AS usuarioTecnico, st.incidente_id, st.cliente_id, c.nombreCliente,
+       c.domicilioCompleto, c.altitud, c.longitud, c.clientePadre, si.valorTexto AS sintoma, d.numeroInterno AS dispenserNumeroInterno,
+       d.numeroSerie AS dispenserNumeroSerie, d.marcaDispenser, st.dispenser_id, st.sintoma_ids, st.fechaCreacion, st.prioridad_ids,
+       st.estadoServicioTecnico_ids, st.comentarios, es.valorTexto AS estadoServicioTecnico, st.franjaHoraria_ids,
+       fr.valorTexto AS franjaHoraria, pr.valorTexto AS prioridad, st.reparto_id, r.nombreReparto, st.archivoFirmaComprobanteDeServicio,
+       st.firmaRemito_id, st.nroRemitoFisicoPrefijo, st.nroRemitoFisicoComprobante
+FROM ServiciosTecnicos st
+LEFT JOIN VIEW_Clientes c ON c.cliente_id = st.cliente_id
+LEFT JOIN VIEW_Dispensers d ON d.id = st.dispenser_id
+LEFT JOIN Usuarios u ON u.id = st.usuarioTecnicoId
+LEFT JOIN Repartos r ON r.id = st.reparto_id
+LEFT JOIN ValoresTablasSatelites si ON si.tablaSatelites_id = 550 AND si.valor_ids = st.sintoma_ids
+LEFT JOIN ValoresTablasSatelites es ON es.tablaSatelites_id = 710 AND es.valor_ids = st.estadoServicioTecnico_ids
+LEFT JOIN ValoresTablasSatelites fr ON fr.tablaSatelites_id = 750 AND fr.valor_ids = st.franjaHoraria_ids
+LEFT JOIN ValoresTablasSatelites pr ON pr.tablaSatelites_id = 660 AND pr.valor_ids = st.prioridad_ids;
+
+-- The clients a technician visits on a day (open or planned orders); the visit order is set on every order of the
+-- client that day, so any of them gives it
+CREATE VIEW VIEW_ServiciosTecnicosClientes AS
+SELECT st.fechaVisitaPlanificada, u.nombreApellido AS usuarioTecnico, st.usuarioTecnicoId, st.orden, st.cliente_id, c.nombreCliente, c.domicilioCompleto, c.altitud, c.longitud
+FROM ServiciosTecnicos st
+JOIN VIEW_Clientes c ON c.cliente_id = st.cliente_id
+LEFT JOIN Usuarios u ON u.id = st.usuarioTecnicoId
+WHERE st.estadoServicioTecnico_ids IN (1, 2) AND st.fechaVisitaPlanificada IS NOT NULL
+GROUP BY date(st.fechaVisitaPlanificada), st.usuarioTecnicoId, st.cliente_id;
+
+-- motivoDeAsociacion: the value of table 670 of the same number as the action
+CREATE VIEW VIEW_DispensersAsociadosAServiciosTecnicos AS
+SELECT d.id, a.tipoDeAccion_ids, m.valorTexto AS motivoDeAsociacion, a.servicioTecnico_id, d.numeroSerie, d.numeroInterno,
+       d.tipoDispenser_ids, d.tipoDispenser, d.codigoMarca, d.nombreCliente, d.clienteActual_id, d.estadoDispenserActual_ids,
+       d.estadoDispenser, d.tipoContratoActual_ids, d.tipoContrato, d.abono_id, d.clienteLocacion_id, d.clienteFactura_id,
+       d.marcaDispenser, d.ubicacionActual, d.ubicacionActual_ids, d.condicionActual, d.condicionActual_ids, d.fechaDeNuevo,
+       d.fechaDeCompra, d.fechaUltimaReparacion, d.fechaUltimaRestauracion, d.fechaInstalacionCliente, d.fechaUltimaSanitización,
+       d.mesesEntreSanitizaciones, d.sanitizacionPorCliente, d.diasEntreSanitizacionesPorCliente, d.fechaProximaSanitizacion,
+       a.id AS dispensersAsociadosAServicioTecnico_id, a.deCliente
+FROM DispensersAsociadosAServiciosTecnicos a
+JOIN VIEW_Dispensers d ON d.id = a.dispenser_id
+LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 670 AND m.valor_ids = a.tipoDeAccion_ids;
+
+CREATE VIEW VIEW_DetallesDeMantenimientos AS
+SELECT dm.id, dm.mantenimiento_id, dm.articulo_id, dm.cantidad, dm.costo, dm.precioAlCliente, dm.cobrarAlCliente, a.codigoInterno,
+       a.nombreArticulo, a.modelo, a.tipoArticulo, a.tipoArticulo_ids, IFNULL(da.servicioTecnico_id, 0) AS servicioTecnico_id,
+       m.dispenser_id, d.numeroSerie, d.numeroInterno, d.marcaDispenser, d.tipoDispenser
+FROM DetallesDeMantenimientos dm
+JOIN MantenimientosDispensers m ON m.id = dm.mantenimiento_id
+JOIN VIEW_Articulos a ON a.id = dm.articulo_id
+JOIN VIEW_Dispensers d ON d.id = m.dispenser_id
+LEFT JOIN DispensersAsociadosAServiciosTecnicos da ON da.id = m.dispenserAsociadoAServicioTecnico_id;
+
+-- trabajos: the activities and parts done; costoActividad/costoRepuestos: cantidad x costo of the type 4 / type 3 lines (REAL and
+-- never NULL, so that every row reads as the same type)
+CREATE VIEW VIEW_MantenimientosDispensers AS
+SELECT m.id, m.dispenser_id, m.dispenserAsociadoAServicioTecnico_id, m.estadoDispenserActual_ids, m.condicionActual_ids,
+       m.ubicacionActual_ids, m.comentarios, m.tecnico_id, m.fechaHora, m.eliminado, ea.valorTexto AS estadoDispenserActual,
+       ca.valorTexto AS condicionActual, ub.valorTexto AS ubicacionActual,
+       (SELECT group_concat(x.nombreArticulo, ', ') FROM VIEW_DetallesDeMantenimientos x WHERE x.mantenimiento_id = m.id) AS trabajos,
+       m.condicionAnterior_ids, m.estadoDispenserAnterior_ids, m.clienteInstalado_id, m.clienteFacturado_id, m.esCobrable, m.cliente_id,
+       m.liquidado, cn.valorTexto AS condicionAnterior, en.valorTexto AS estadoAnterior, u.nombreApellido AS tecnico,
+       ci.nombreCliente AS clienteInstalado, m.accionPrincipal_ids, m.leyendaParaFactura, m.totalPrecioEnFactura, m.cobrarAlCliente,
+       m.mostrarSoloLeyendaEnFactura, m.sintomaReal_ids, ac.valorTexto AS accionPrincipal, si.valorTexto AS sintomaReal, m.esRecambio,
+       m.final, m.inicio,
+       (SELECT c2.nombreCliente FROM MantenimientosDispensers m2 JOIN Clientes c2 ON c2.id = m2.clienteInstalado_id
+        WHERE m2.dispenser_id = m.dispenser_id AND m2.id <= m.id ORDER BY m2.id DESC LIMIT 1) AS ultimoClienteInstalado,
+       d.numeroInterno,
+       IFNULL((SELECT CAST(SUM(x.cantidad * x.costo) AS REAL) FROM DetallesDeMantenimientos x JOIN Articulos a ON a.id = x.articulo_id
+               WHERE x.mantenimiento_id = m.id AND a.tipoArticulo_ids = 4), 0.0) AS costoActividad,
+       IFNULL((SELECT CAST(SUM(x.cantidad * x.costo) AS REAL) FROM DetallesDeMantenimientos x JOIN Articulos a ON a.id = x.articulo_id
+               WHERE x.mantenimiento_id = m.id AND a.tipoArticulo_ids = 3), 0.0) AS costoRepuestos,
+       IFNULL((SELECT CAST(SUM(x.cantidad * x.costo) AS REAL) FROM DetallesDeMantenimientos x WHERE x.mantenimiento_id = m.id), 0.0) AS costoTotal
+FROM MantenimientosDispensers m
+JOIN Dispensers d ON d.id = m.dispenser_id
+LEFT JOIN Usuarios u ON u.id = m.tecnico_id
+LEFT JOIN Clientes ci ON ci.id = m.clienteInstalado_id
+LEFT JOIN ValoresTablasSatelites ea ON ea.tablaSatelites_id = 170 AND ea.valor_ids = m.estadoDispenserActual_ids
+LEFT JOIN ValoresTablasSatelites en ON en.tablaSatelites_id = 170 AND en.valor_ids = m.estadoDispenserAnterior_ids
+LEFT JOIN ValoresTablasSatelites ca ON ca.tablaSatelites_id = 570 AND ca.valor_ids = m.condicionActual_ids
+LEFT JOIN ValoresTablasSatelites cn ON cn.tablaSatelites_id = 570 AND cn.valor_ids = m.condicionAnterior_ids
+LEFT JOIN ValoresTablasSatelites ub ON ub.tablaSatelites_id = 560 AND ub.valor_ids = m.ubicacionActual_ids
+LEFT JOIN ValoresTablasSatelites ac ON ac.tablaSatelites_id = 860 AND ac.valor_ids = m.accionPrincipal_ids
+LEFT JOIN ValoresTablasSatelites si ON si.tablaSatelites_id = 550 AND si.valor_ids = m.sintomaReal_ids;

@@ -543,3 +543,12 @@ INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VA
     (610, 6, 'Factura B'),
     (610, 7, 'Nota de débito B'),
     (610, 8, 'Nota de crédito B');
+
+-- Issue 19: technical service
+-- The activity articles (type 4) that ServiciosTecnicosController and the closing of an order read by id: empty until
+-- the administrator creates the articles and sets their ids here (an empty key reads as the default 0, no article)
+INSERT INTO Configuraciones ("key", "value") VALUES
+    ('ART_ID_INSTALACION', ''),
+    ('ART_ID_DESINSTALACION', ''),
+    ('ART_ID_REUBICACION', ''),
+    ('ART_ID_SANITIZACION', '');
