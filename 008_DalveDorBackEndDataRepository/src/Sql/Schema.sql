@@ -1930,3 +1930,117 @@ LEFT JOIN ValoresTablasSatelites cn ON cn.tablaSatelites_id = 570 AND cn.valor_i
 LEFT JOIN ValoresTablasSatelites ub ON ub.tablaSatelites_id = 560 AND ub.valor_ids = m.ubicacionActual_ids
 LEFT JOIN ValoresTablasSatelites ac ON ac.tablaSatelites_id = 860 AND ac.valor_ids = m.accionPrincipal_ids
 LEFT JOIN ValoresTablasSatelites si ON si.tablaSatelites_id = 550 AND si.valor_ids = m.sintomaReal_ids;
+
+-- Issue 18: collections through the payment agencies (PagoMisCuentas and Rapipago files) and their imputation to invoices
+-- A PagoMisCuentas collection file uploaded to Archivos/Cobranza/PagoMisCuentas (nombreArchivoEnServer)
+CREATE TABLE CobranzasPagoMisCuentas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    fechaDeArchivo DATETIME NOT NULL,
+    cantidadRegistros INTEGER NOT NULL DEFAULT 0,
+    importeTotal DECIMAL NOT NULL DEFAULT 0,
+    fechaSubido DATETIME NOT NULL,
+    usuarioSube_id INTEGER NOT NULL DEFAULT 0,
+    fechaImputaCobros DATETIME NULL,
+    usuarioImputaCobros_id INTEGER NULL,
+    nombreArchivoEnServer TEXT,
+    eliminado BIT NOT NULL DEFAULT 0,
+    cobrosImputados BIT NOT NULL DEFAULT 0
+);
+
+-- A payment of the file (idFactura is the invoice's id); cobroFactura_id is the invoice collection its imputation made
+CREATE TABLE DetallesCobranzasPagoMisCuentas (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cobranzasPagoMisCuentas INTEGER NOT NULL REFERENCES CobranzasPagoMisCuentas(id),
+    nroReferencia TEXT,
+    idFactura INTEGER NOT NULL,
+    fechaVencimientoFactura DATETIME NOT NULL,
+    fechaAplicacion DATETIME NOT NULL,
+    importe DECIMAL NOT NULL DEFAULT 0,
+    codigoMovimiento INTEGER NOT NULL DEFAULT 0,
+    fechaAcreditacion DATETIME NOT NULL,
+    canalDePago TEXT,
+    nroControl TEXT,
+    codigoProvincia TEXT,
+    cobrosImputados BIT NOT NULL DEFAULT 0,
+    fechaImputaCobros DATETIME NULL,
+    cobroFactura_id INTEGER NULL REFERENCES CobrosFacturas(id),
+    mensajeError TEXT
+);
+
+CREATE VIEW VIEW_CobranzasPagoMisCuentas AS
+SELECT c.id, c.fechaDeArchivo, c.cantidadRegistros, c.importeTotal, c.fechaSubido, c.usuarioSube_id, c.fechaImputaCobros, c.usuarioImputaCobros_id,
+       c.nombreArchivoEnServer, c.eliminado, c.cobrosImputados, us.nombreApellido AS usuarioSube, ui.nombreApellido AS usuarioImputa
+FROM CobranzasPagoMisCuentas c
+LEFT JOIN Usuarios us ON us.id = c.usuarioSube_id
+LEFT JOIN Usuarios ui ON ui.id = c.usuarioImputaCobros_id;
+
+CREATE VIEW VIEW_DetalleCobranzaPagoMisCuentas AS
+SELECT d.id, d.nroReferencia, d.idFactura, d.fechaVencimientoFactura, d.fechaAplicacion, d.importe, d.codigoMovimiento, d.fechaAcreditacion, d.canalDePago,
+       d.nroControl, d.codigoProvincia, d.cobranzasPagoMisCuentas, d.cobrosImputados, d.fechaImputaCobros, f.cliente_id, f.numeroComprobante, f.saldoPendiente,
+       f.fechaFactura, IFNULL(k.montoCobro, 0) AS totalImputado, d.mensajeError, c.nombreCliente
+FROM DetallesCobranzasPagoMisCuentas d
+LEFT JOIN VIEW_Facturas f ON f.id = d.idFactura
+LEFT JOIN Clientes c ON c.id = f.cliente_id
+LEFT JOIN CobrosFacturas k ON k.id = d.cobroFactura_id;
+
+-- A Rapipago rendition file uploaded to Archivos/Cobranza/Rapipago, with its trailer's totals
+CREATE TABLE CobranzasRapipago (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    fechaDeRendicion DATETIME NOT NULL,
+    nroRendicion INTEGER NOT NULL DEFAULT 0,
+    fechaSubido DATETIME NOT NULL,
+    usuarioSube_id INTEGER NOT NULL DEFAULT 0,
+    fechaImputaCobros DATETIME NULL,
+    usuarioImputaCobros_id INTEGER NULL,
+    nombreArchivoEnServer TEXT,
+    cantidadRegistros INTEGER NOT NULL DEFAULT 0,
+    totalImporteRendido DECIMAL NOT NULL DEFAULT 0,
+    acumuladoDeComisionesADevengar DECIMAL NOT NULL DEFAULT 0,
+    totalImporteComisionesCobradas DECIMAL NOT NULL DEFAULT 0,
+    totalComisionesADevengarAEmpresa DECIMAL NOT NULL DEFAULT 0,
+    cobrosImputados BIT NOT NULL DEFAULT 0,
+    eliminado BIT NOT NULL DEFAULT 0
+);
+
+-- A payment of the rendition, matched to its invoice (factura_id) through the barcode captured at the till (capturaEnCaja)
+CREATE TABLE DetallesCobranzasRapipago (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cobranzaRapipago_id INTEGER NOT NULL REFERENCES CobranzasRapipago(id),
+    identificacionDelRegistro TEXT,
+    nroCliente TEXT,
+    fechaDePago DATETIME NOT NULL,
+    totalDePago DECIMAL NOT NULL DEFAULT 0,
+    capturaEnCaja TEXT,
+    comisionEmpresa DECIMAL NOT NULL DEFAULT 0,
+    comisionDepositante DECIMAL NOT NULL DEFAULT 0,
+    descripcionFormaDePago TEXT,
+    nroInstrumento TEXT,
+    importeInstrumento DECIMAL NULL,
+    fechaAcreditacion DATETIME NOT NULL,
+    tipoDeComprobanteAbonado TEXT,
+    nroDeComprobanteAbonado TEXT,
+    importeDelPago DECIMAL NOT NULL DEFAULT 0,
+    mensajeError TEXT,
+    factura_id INTEGER NULL REFERENCES Facturas(id),
+    cobrosImputados BIT NOT NULL DEFAULT 0,
+    fechaImputaCobros DATETIME NULL,
+    cobroFactura_id INTEGER NULL REFERENCES CobrosFacturas(id)
+);
+
+CREATE VIEW VIEW_CobranzasRapipago AS
+SELECT c.id, c.fechaDeRendicion, c.nroRendicion, c.fechaSubido, c.usuarioSube_id, c.fechaImputaCobros, c.usuarioImputaCobros_id, c.nombreArchivoEnServer,
+       c.cantidadRegistros, c.totalImporteRendido, c.acumuladoDeComisionesADevengar, c.totalImporteComisionesCobradas, c.totalComisionesADevengarAEmpresa,
+       c.cobrosImputados, c.eliminado, us.nombreApellido AS usuarioSube, ui.nombreApellido AS usuarioImputa
+FROM CobranzasRapipago c
+LEFT JOIN Usuarios us ON us.id = c.usuarioSube_id
+LEFT JOIN Usuarios ui ON ui.id = c.usuarioImputaCobros_id;
+
+CREATE VIEW VIEW_DetalleCobranzaRapipago AS
+SELECT d.id, d.cobranzaRapipago_id, d.identificacionDelRegistro, d.nroCliente, d.fechaDePago, d.totalDePago, d.capturaEnCaja, d.comisionEmpresa,
+       d.comisionDepositante, d.descripcionFormaDePago, d.nroInstrumento, d.importeInstrumento, d.fechaAcreditacion, d.tipoDeComprobanteAbonado,
+       d.nroDeComprobanteAbonado, d.importeDelPago, d.mensajeError, d.factura_id, d.cobrosImputados, d.fechaImputaCobros, f.cliente_id, c.nombreCliente,
+       f.numeroComprobante, f.saldoPendiente, f.fechaFactura, k.montoCobro AS totalImputado
+FROM DetallesCobranzasRapipago d
+LEFT JOIN VIEW_Facturas f ON f.id = d.factura_id
+LEFT JOIN Clientes c ON c.id = f.cliente_id
+LEFT JOIN CobrosFacturas k ON k.id = d.cobroFactura_id;
