@@ -183,6 +183,7 @@ namespace DalveDor.Tests
             public ArchivosSubidos(Dictionary<string, Archivo> archivos) { this.archivos = archivos; }
 
             public override HttpPostedFileBase this[string name] { get { return archivos.TryGetValue(name, out var a) ? a : null; } }
+            public override HttpPostedFileBase this[int index] { get { return new List<Archivo>(archivos.Values)[index]; } }
             public override System.Collections.IEnumerator GetEnumerator() { return archivos.Keys.GetEnumerator(); }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using Dapper;
@@ -38,7 +39,34 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public CobrosFactura_DTO AgregarCobroFactura(CobrosFactura_DTO cobro)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                AgregarCobroFactura(conexion, transaccion, cobro);
+                transaccion.Commit();
+                return cobro;
+            }
+        }
+
+        /// <summary>
+        /// A collection of the invoice: it credits the client's billing account, and the invoice is paid when nothing is left owing.
+        /// </summary>
+        internal static CobrosFactura_DTO AgregarCobroFactura(IDbConnection conexion, IDbTransaction transaccion, CobrosFactura_DTO cobro)
+        {
+            if (cobro.montoCobro <= 0)
+                throw new Exception("El monto del cobro debe ser mayor a cero");
+            var factura = conexion.Query<VIEW_Facturas_DTO>("SELECT * FROM VIEW_Facturas WHERE id = @factura_id AND eliminada = 0", cobro, transaccion).FirstOrDefault();
+            if (factura == null)
+                throw new Exception("No existe la factura " + cobro.factura_id);
+            cobro.id = conexion.ExecuteScalar<long>(
+                "INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, cobradorUsuario_id, montoCobro, recibo_id, visita_id, formaDeCobro_ids, hojaDeRuta_id) " +
+                "VALUES (@factura_id, @fechaCobro, @fechaAlta, @cobradorUsuario_id, @montoCobro, @recibo_id, @visita_id, @formaDeCobro_ids, @hojaDeRuta_id); SELECT last_insert_rowid();",
+                cobro, transaccion);
+            Repository_ProcesoDeFacturacion.RegistrarMovimientoFacturacion(conexion, transaccion, factura.cliente_id, "Cobro de la factura " + factura.id,
+                eTiposMovimientosFacturacion.AbonoCompra, cobro.fechaCobro, 0, cobro.montoCobro, factura.id, cobro.id);
+            if (cobro.montoCobro >= (factura.saldoPendiente ?? 0))
+                conexion.Execute("UPDATE Facturas SET estadoFactura_ids = 3 WHERE id = @id", factura, transaccion);
+            return cobro;
         }
 
         public ConsultarComprobanteResponse ConsultarComprobanteElectronicoPorIdFactra(long facturaId)
