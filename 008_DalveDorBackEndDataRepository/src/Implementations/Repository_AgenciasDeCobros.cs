@@ -103,17 +103,15 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             using (var transaccion = conexion.BeginTransaction())
             {
                 if (conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM " + tabla + " WHERE id = @idCobranza AND eliminado = 0", new { idCobranza }, transaccion) == 0)
-                    throw new Exception("No existe la cobranza " + idCobranza);
+                    throw new Exception(unDetalle ? "No existe el detalle de la cobranza" : "No existe la cobranza " + idCobranza);
                 var detalles = conexion.Query("SELECT id, " + (pmc ? "idFactura AS factura_id, importe AS monto, fechaAplicacion AS fechaCobro" :
-                    "factura_id, totalDePago AS monto, fechaDePago AS fechaCobro") + ", cobrosImputados FROM Detalles" + tabla + " WHERE " + condicion, parametros, transaccion).ToList();
-                if (unDetalle && detalles.Count == 0)
-                    throw new Exception("No existe el detalle de la cobranza");
+                    "factura_id, totalDePago AS monto, fechaDePago AS fechaCobro") + ", cobrosImputados, mensajeError FROM Detalles" + tabla + " WHERE " + condicion, parametros, transaccion).ToList();
                 foreach (var detalle in detalles.Where(d => Convert.ToInt64(d.cobrosImputados) == 0))
                 {
                     string error = null;
                     long? cobro_id = null;
                     if (detalle.factura_id == null)
-                        error = "El pago no corresponde a ninguna factura";
+                        error = (string)detalle.mensajeError ?? "El pago no corresponde a ninguna factura";
                     else
                     {
                         try
