@@ -542,3 +542,13 @@ INSERT INTO Configuraciones ("key", "value") VALUES
     ('ART_ID_DESINSTALACION', ''),
     ('ART_ID_REUBICACION', ''),
     ('ART_ID_SANITIZACION', '');
+
+-- Issue 17: billing
+-- AFIP voucher types the invoices and adjustments are authorized as (Afip.AfipTiposDeComprobantes)
+INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VALUES
+    (610, 1, 'Factura A'),
+    (610, 2, 'Nota de débito A'),
+    (610, 3, 'Nota de crédito A'),
+    (610, 6, 'Factura B'),
+    (610, 7, 'Nota de débito B'),
+    (610, 8, 'Nota de crédito B');
