@@ -119,7 +119,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         {
             try
             {
-                foreach (var archivo in archivos)
+                foreach (var archivo in archivos ?? new List<ArchivoXpublicacionDto>())
                 {
                     var pathParaEliminarArchivo = ObtenerRutaEnCarpetaDePublicaciones(archivo.nombreArchivo);
                     if (System.IO.File.Exists(pathParaEliminarArchivo))

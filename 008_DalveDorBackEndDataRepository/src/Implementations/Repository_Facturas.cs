@@ -263,7 +263,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_Remitos_DTO> ObtenerRemitosDelCliente(int cliente_id, DateTime desde, DateTime hasta, CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            return Consultar<VIEW_Remitos_DTO>("SELECT * FROM VIEW_Remitos WHERE cliente_id = @cliente_id AND date(fechaEmision) BETWEEN date(@desde) AND date(@hasta) " +
+                "ORDER BY fechaEmision DESC, id DESC", new { cliente_id, desde, hasta });
         }
 
         /// <summary>

@@ -55,7 +55,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_VisitasDeHojasDeRutas_DTO> ObtenerVisitasDeHojasDeRutas(DateTime desde, DateTime hasta, int clienteId, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            return Consultar<VIEW_VisitasDeHojasDeRutas_DTO>("SELECT * FROM VIEW_VisitasDeHojasDeRutas WHERE cliente_id = @clienteId " +
+                "AND date(fechaHora) BETWEEN date(@desde) AND date(@hasta) ORDER BY fechaHora DESC, id DESC", new { clienteId, desde, hasta });
         }
 
         // A visit's (or a period's) sold items, collections and returns; the condition names the date column as {0}

@@ -1932,3 +1932,83 @@ FROM MovimientosCuentasConsumos m
 LEFT JOIN CobrosConsumos c ON c.id = m.cobroCuenta_id
 LEFT JOIN VentasEntregas v ON v.id = m.ventaEntrega_id;
 
+
+-- Issue 23: the client portal (visits, delivery notes), publications for clients and attachments
+-- A visit as the client's history shows it: resultadoVisita 1 visited / 2 absent; tipoVisita 1 on a route sheet / 2 outside one
+CREATE VIEW VIEW_VisitasAClientes AS
+SELECT v.id, v.cliente_id, v.fechaHora, CASE v.esAusente WHEN 1 THEN 'Ausente' ELSE 'Visitado' END AS resultadoVisita,
+       CASE v.esAusente WHEN 1 THEN 2 ELSE 1 END AS resultadoVisita_ids, CASE WHEN v.hojaDeRuta_id IS NULL THEN 2 ELSE 1 END AS tipoVisita_ids,
+       CASE WHEN v.hojaDeRuta_id IS NULL THEN 'Fuera de hoja de ruta' ELSE 'Hoja de ruta' END AS tipoVisita, v.latitud AS altitud, v.longitud,
+       h.reparto_id, CAST(IFNULL((SELECT SUM(montoVentaEntrega) FROM VentasEntregas WHERE visita_id = v.id AND eliminada = 0), 0) AS REAL) AS montoTotalVenta,
+       CAST(IFNULL((SELECT SUM(montoCobro) FROM CobrosFacturas WHERE visita_id = v.id), 0) AS REAL) AS totalCobradoFactura,
+       CAST(IFNULL((SELECT SUM(montoCobrado) FROM CobrosConsumos WHERE visita_id = v.id), 0) AS REAL) AS totalCobrado,
+       v.hojaDeRuta_id, r.nombreReparto AS nombreRepartoHojaDeRuta
+FROM VisitasAClientes v
+LEFT JOIN HojasDeRuta h ON h.id = v.hojaDeRuta_id
+LEFT JOIN Repartos r ON r.id = h.reparto_id;
+
+-- A client's visits with what was done in each and the route sheet they were made on (hojaDeRuta_id 0: none); liquidada: the sheet is
+-- Cerrada (EnumEstadosHojasDeRutas.Liquidada)
+CREATE VIEW VIEW_VisitasDeHojasDeRutas AS
+SELECT IFNULL(v.hojaDeRuta_id, 0) AS hojaDeRuta_id, v.cliente_id, v.esAusente = 0 AS esVisitado,
+       EXISTS (SELECT 1 FROM VentasEntregas WHERE visita_id = v.id AND eliminada = 0) AS esVentaEntrega,
+       EXISTS (SELECT 1 FROM CobrosConsumos WHERE visita_id = v.id) AS esCobroConsumos,
+       EXISTS (SELECT 1 FROM CobrosFacturas WHERE visita_id = v.id) AS esCobroFacturas,
+       EXISTS (SELECT 1 FROM PrestamosDevoluciones WHERE visita_id = v.id AND eliminado = 0 AND tipoAccion_ids = 1) AS esEnvases,
+       EXISTS (SELECT 1 FROM PrestamosDevoluciones WHERE visita_id = v.id AND eliminado = 0 AND tipoAccion_ids = 0) AS esDevoluciones,
+       v.esAusente, IFNULL(x.orden, 0) AS orden, IFNULL(x.esVentaExtra, 0) AS esVentaExtra, h.reparto_id, h.nombreReparto, h.dia, h.dia_ids,
+       h.fechaRuta, h.cerrada, h.nombreRepartidor, h.estadoHojaDeRuta, h.estadoHojaDeRuta_ids, v.id, c.nombreCliente, v.fechaHora,
+       v.latitud AS altitud, v.longitud, c.domicilioCompleto, h.estadoHojaDeRuta_ids = 50 AS liquidada
+FROM VisitasAClientes v
+JOIN VIEW_Clientes c ON c.cliente_id = v.cliente_id
+LEFT JOIN VIEW_HojasDeRutas h ON h.id = v.hojaDeRuta_id
+LEFT JOIN ClientesXHojasDeRuta x ON x.hojaDeRuta_id = v.hojaDeRuta_id AND x.cliente_id = v.cliente_id;
+
+-- A delivery note is its sale's (remito): its number, date and amount; its PDF is made on request (archivoRemitoPdf NULL)
+CREATE VIEW VIEW_Remitos AS
+SELECT v.id, v.cliente_id, v.fechaVenta AS fechaEmision, 'Remito' AS leyendaPrincipal,
+       (SELECT GROUP_CONCAT(cantidad || ' ' || nombreArticulo, ', ') FROM VIEW_ArticulosXVentasEntregas WHERE ventaEntrega_id = v.id) AS contenido,
+       v.montoVentaEntrega AS monto, IFNULL(v.nroRemito, CAST(v.id AS TEXT)) AS nroRemito, NULL AS firmaRemito_id, NULL AS archivoRemitoPdf,
+       IFNULL(v.hojaRuta_id, 0) AS hojaDeRuta_id, NULL AS nombreFirmante, v.id AS ventaEntrega_id, NULL AS pathImagenFirma, NULL AS ventaTemporal_id
+FROM VentasEntregas v
+WHERE v.eliminada = 0;
+
+-- Publications for clients (cliente_id NULL: for every client); tipoPublicacion_ids: satellite table 930. Deleting one sets eliminado
+CREATE TABLE PublicacionesAClientes (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NULL REFERENCES Clientes(id),
+    titulo TEXT NOT NULL,
+    descripcion TEXT,
+    usuario_id INTEGER NOT NULL,
+    fechaAlta DATETIME NOT NULL,
+    eliminado BIT NOT NULL DEFAULT 0,
+    tipoPublicacion_ids INTEGER NOT NULL
+);
+
+-- A publication's files: nombreArchivo is the name under ~/Archivos/Publicaciones, tituloArchivo the name it was uploaded with
+CREATE TABLE ArchivosXPublicacion (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    publicacion_id INTEGER NOT NULL REFERENCES PublicacionesAClientes(id),
+    nombreArchivo TEXT NOT NULL,
+    tituloArchivo TEXT
+);
+
+CREATE VIEW VIEW_PublicacionesAClientes AS
+SELECT p.id, p.cliente_id, p.titulo, p.descripcion, p.usuario_id, p.fechaAlta, p.eliminado, p.tipoPublicacion_ids, t.valorTexto AS tipoPublicacion,
+       u.nombreApellido AS usuario
+FROM PublicacionesAClientes p
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 930 AND t.valor_ids = p.tipoPublicacion_ids
+LEFT JOIN Usuarios u ON u.id = p.usuario_id;
+
+-- Files attached to any entity (entidad, idEntidad), saved under ~/ArchivosAdjuntos (pathArchivoServer: its path on the server)
+CREATE TABLE ArchivosAdjuntos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    nombreArchivo TEXT NOT NULL,
+    pathArchivo TEXT NOT NULL,
+    idEntidad INTEGER NULL,
+    entidad TEXT,
+    tags TEXT,
+    usuarioSubio TEXT,
+    fecha DATETIME NOT NULL,
+    pathArchivoServer TEXT
+);

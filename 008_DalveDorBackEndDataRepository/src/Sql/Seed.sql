@@ -552,3 +552,9 @@ INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VA
     (610, 6, 'Factura B'),
     (610, 7, 'Nota de débito B'),
     (610, 8, 'Nota de crédito B');
+
+-- Issue 23: the client portal
+-- The role of the clients' web users (Usuarios.cliente_id); like every other role it starts with Inicio (HOME), and the
+-- administrator grants it the portal's options (CLI_*)
+INSERT INTO Roles (id, nombreRol, descripcion, activo) VALUES (300, 'Cliente', 'Usuario web de un cliente (portal del cliente)', 1);
+INSERT INTO OpcionesMenuXRol (opcion_id, rol_id) SELECT id, 300 FROM OpcionesMenu WHERE codigoOpcion = 'HOME';
