@@ -116,7 +116,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 var parametros = new { clienteId, desde, hasta };
                 var comprobantes = conexion.Query<Comprobante>(
                     "SELECT id AS idComprobante, 1 AS esFactura, facturarAfip AS esAfip, fechaFactura AS fecha, 'Factura' AS tipo, tipoFactura || ' ' || IFNULL(nroFactura, id) AS descripcion, " +
-                    "estadoFactura AS estado, (SELECT GROUP_CONCAT(IFNULL(nroRemito, id), ', ') FROM VentasEntregas WHERE factura_id = f.id AND eliminada = 0) AS remitosAsociados, " +
+                    "estadoFactura AS estado, (SELECT GROUP_CONCAT(nroRemito, ', ') FROM VIEW_Remitos WHERE id IN (SELECT id FROM VentasEntregas WHERE factura_id = f.id)) AS remitosAsociados, " +
                     "montoFacturaTotal AS importe, fechaVencimiento1 AS vencimiento, saldoPendiente AS saldo FROM VIEW_Facturas f " +
                     "WHERE cliente_id = @clienteId AND eliminada = 0 AND date(fechaFactura) BETWEEN date(@desde) AND date(@hasta) " +
                     "UNION ALL SELECT id, 0, comprobanteAfip, fechaCreacion, 'Ajuste', IFNULL(tipoAjuste, 'Ajuste') || ' ' || IFNULL(textoEnMovimiento, ''), NULL, NULL, totalAjuste, NULL, NULL " +

@@ -1964,14 +1964,15 @@ JOIN VIEW_Clientes c ON c.cliente_id = v.cliente_id
 LEFT JOIN VIEW_HojasDeRutas h ON h.id = v.hojaDeRuta_id
 LEFT JOIN ClientesXHojasDeRuta x ON x.hojaDeRuta_id = v.hojaDeRuta_id AND x.cliente_id = v.cliente_id;
 
--- A delivery note is its sale's (remito): its number, date and amount; its PDF is made on request (archivoRemitoPdf NULL)
+-- A delivery note is its sale's (remito): its number, date and amount; its PDF is made on request (archivoRemitoPdf NULL). A
+-- sale that only charges a subscription (item type 4) or a transferred maintenance cost (8) delivers nothing: no remito
 CREATE VIEW VIEW_Remitos AS
 SELECT v.id, v.cliente_id, v.fechaVenta AS fechaEmision, 'Remito' AS leyendaPrincipal,
        (SELECT GROUP_CONCAT(cantidad || ' ' || nombreArticulo, ', ') FROM VIEW_ArticulosXVentasEntregas WHERE ventaEntrega_id = v.id) AS contenido,
        v.montoVentaEntrega AS monto, IFNULL(v.nroRemito, CAST(v.id AS TEXT)) AS nroRemito, NULL AS firmaRemito_id, NULL AS archivoRemitoPdf,
        IFNULL(v.hojaRuta_id, 0) AS hojaDeRuta_id, NULL AS nombreFirmante, v.id AS ventaEntrega_id, NULL AS pathImagenFirma, NULL AS ventaTemporal_id
 FROM VentasEntregas v
-WHERE v.eliminada = 0;
+WHERE v.eliminada = 0 AND EXISTS (SELECT 1 FROM ArticulosXVentasEntregas WHERE ventaEntrega_id = v.id AND tipoItem_id NOT IN (4, 8));
 
 -- Publications for clients (cliente_id NULL: for every client); tipoPublicacion_ids: satellite table 930. Deleting one sets eliminado
 CREATE TABLE PublicacionesAClientes (
