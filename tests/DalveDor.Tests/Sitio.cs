@@ -174,6 +174,7 @@ namespace DalveDor.Tests
             public override string FileName { get { return nombre; } }
             public override int ContentLength { get { return contenido.Length; } }
             public override Stream InputStream { get { return new MemoryStream(contenido); } }
+            public override void SaveAs(string filename) { File.WriteAllBytes(filename, contenido); }
         }
 
         private class ArchivosSubidos : HttpFileCollectionBase
