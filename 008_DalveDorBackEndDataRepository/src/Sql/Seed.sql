@@ -534,15 +534,6 @@ INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VA
     (200, 2, 'Error de entrega'),
     (200, 3, 'Cambio directo');
 
--- Issue 19: technical service
--- The activity articles (type 4) that ServiciosTecnicosController and the closing of an order read by id: empty until
--- the administrator creates the articles and sets their ids here (an empty key reads as the default 0, no article)
-INSERT INTO Configuraciones ("key", "value") VALUES
-    ('ART_ID_INSTALACION', ''),
-    ('ART_ID_DESINSTALACION', ''),
-    ('ART_ID_REUBICACION', ''),
-    ('ART_ID_SANITIZACION', '');
-
 -- Issue 17: billing
 -- AFIP voucher types the invoices and adjustments are authorized as (Afip.AfipTiposDeComprobantes)
 INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VALUES
@@ -552,6 +543,15 @@ INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VA
     (610, 6, 'Factura B'),
     (610, 7, 'Nota de débito B'),
     (610, 8, 'Nota de crédito B');
+
+-- Issue 19: technical service
+-- The activity articles (type 4) that ServiciosTecnicosController and the closing of an order read by id: empty until
+-- the administrator creates the articles and sets their ids here (an empty key reads as the default 0, no article)
+INSERT INTO Configuraciones ("key", "value") VALUES
+    ('ART_ID_INSTALACION', ''),
+    ('ART_ID_DESINSTALACION', ''),
+    ('ART_ID_REUBICACION', ''),
+    ('ART_ID_SANITIZACION', '');
 
 -- Issue 23: the client portal
 -- The role of the clients' web users (Usuarios.cliente_id); like every other role it starts with Inicio (HOME), and the
