@@ -92,6 +92,24 @@ namespace DalveDor.BackEnd.DataRepository
             }
         }
 
+        /// <summary>
+        /// Creates the handheld's template database (the embedded script Sql/Movil.sql) at ruta when it does not exist.
+        /// </summary>
+        public static void CrearBaseDeDatosMovilSiNoExiste(string ruta)
+        {
+            if (File.Exists(ruta))
+                return;
+            Directory.CreateDirectory(Path.GetDirectoryName(ruta));
+            using (var conexion = new SQLiteConnection("Data Source=" + ruta + ";Version=3;"))
+            {
+                conexion.Open();
+                using (var comando = new SQLiteCommand(LeerScript("Movil.sql"), conexion))
+                {
+                    comando.ExecuteNonQuery();
+                }
+            }
+        }
+
         private static string LeerScript(string nombre)
         {
             using (var stream = typeof(BaseDeDatos).Assembly.GetManifestResourceStream(nombre))

@@ -469,7 +469,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             }
             catch (Exception err)
             {
-                return Json(new { codigo = 0, mensaje = err.Message }, JsonRequestBehavior.AllowGet);
+                return Json(new { codigo = 1, mensaje = err.Message }, JsonRequestBehavior.AllowGet);
             }
 
 

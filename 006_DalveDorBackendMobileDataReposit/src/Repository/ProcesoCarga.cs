@@ -592,10 +592,9 @@ namespace DalveDor.Backend.MobileDataRepository.Repository
             parametros.Add(new SQLiteParameter("@fechaVencimiento1", ajuste.fechaCreacion));
             parametros.Add(new SQLiteParameter("@fechaVencimiento2", ajuste.fechaCreacion));
             parametros.Add(new SQLiteParameter("@fechaVencimiento3", ajuste.fechaCreacion));
-            // Both columns receive the same argument value; the balance fields of an adjustment
-            // are not taken from the adjustment itself.
-            parametros.Add(new SQLiteParameter("@cobradoActual", DbType.AnsiString));
-            parametros.Add(new SQLiteParameter("@saldoActual", DbType.AnsiString));
+            // The adjustment's own balances: what was collected of it and what is left
+            parametros.Add(new SQLiteParameter("@cobradoActual", ajuste.totalCobrado));
+            parametros.Add(new SQLiteParameter("@saldoActual", ajuste.saldoDisponible));
             parametros.Add(new SQLiteParameter("@entregada", ajuste.fechaEntregadaEmail.HasValue || ajuste.fechaEntregadaPapel.HasValue));
 
             _sqlHelper.ExecuteNonQuery(query, parametros);

@@ -139,7 +139,7 @@ namespace DalveDor.Backend.MobileDataRepository.Repository
                     clientevisitado.prestamoEnvases = Convert.ToBoolean(datareader["prestamoEnvases"]);
                     clientevisitado.ventaEntrega = Convert.ToBoolean(datareader["ventaEntrega"]);
                     clientevisitado.visita_altitud = Convert.ToString(datareader["visita_altitud"]);
-                    clientevisitado.visita_longitud = Convert.ToString(datareader["visita_altitud"]);
+                    clientevisitado.visita_longitud = Convert.ToString(datareader["visita_longitud"]);
                     clientevisitado.latitud = Convert.ToString(datareader["altitud"]);
                     clientevisitado.longitud = Convert.ToString(datareader["longitud"]);
                     clientevisitado.descargado = Convert.ToBoolean(datareader["descargado"]);
@@ -317,7 +317,7 @@ namespace DalveDor.Backend.MobileDataRepository.Repository
                             fechaVencimiento = Convert.ToDateTime(datareader["fechaVencimiento"]),
                             librador = Convert.ToString(datareader["librador"]),
                             nroCheque = Convert.ToString(datareader["nroCheque"]),
-                            nroSucursal = Convert.ToString(datareader["nroSucursal"]),
+                            nroSucursal = Convert.ToString(datareader["nroSucursalBanco"]),
                             banco_id = Convert.ToInt32(datareader["banco_id"]),
                             importe = Convert.ToDecimal(datareader["importe"])
                         };

@@ -173,7 +173,10 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<Billete_DTO> ObtenerBilletes()
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<Billete_DTO>("SELECT * FROM Billetes WHERE activo = 1 ORDER BY valorNominal DESC").ToList();
+            }
         }
 
         public List<CalleDTO> ObtenerCalles(int? ciudad_id)

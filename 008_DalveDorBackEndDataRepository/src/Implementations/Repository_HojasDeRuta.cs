@@ -100,7 +100,15 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public HojaDeRuta_DTO ObtenerHojaDeRuta(string codigoIdentificacionMovil, DateTime fechaDeHojaDeRuta)
         {
-            throw new NotImplementedException();
+            // The sheet of the date worked by the device that identifies itself by the code
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var hojaDeRuta = conexion.QueryFirstOrDefault<HojaDeRuta_DTO>(SELECT_HOJA + " WHERE movil_id IN (SELECT id FROM Moviles WHERE codigoIdentificacionDeMovil = @codigoIdentificacionMovil) " +
+                    "AND date(fechaRuta) = date(@fecha) AND eliminada = 0", new { codigoIdentificacionMovil, fecha = fechaDeHojaDeRuta.Date });
+                if (hojaDeRuta == null)
+                    throw new Exception("No hay hoja de ruta del móvil " + codigoIdentificacionMovil + " para el " + fechaDeHojaDeRuta.ToString("dd/MM/yyyy"));
+                return hojaDeRuta;
+            }
         }
 
         public VIEW_HojasDeRutas_DTO ObtenerDetallesHojaDeRuta(long hojaDeRutaId)
@@ -159,22 +167,86 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public void RegistrarDineroDeclarado(decimal montoEfectivoDeclarado, int repartidor_id, long hojaDeRuta_id)
         {
-            throw new NotImplementedException();
+            // Declaring an amount replaces a declaration by banknotes
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                ValidarHojaAbierta(conexion, transaccion, hojaDeRuta_id);
+                if (montoEfectivoDeclarado < 0)
+                    throw new Exception("El monto declarado no puede ser negativo");
+                conexion.Execute("DELETE FROM DeclaracionesEfectivo WHERE hojaDeRuta_id = @hojaDeRuta_id", new { hojaDeRuta_id }, transaccion);
+                conexion.Execute("UPDATE HojasDeRuta SET repartidor_id = IFNULL(NULLIF(@repartidor_id, 0), repartidor_id) WHERE id = @hojaDeRuta_id",
+                    new { repartidor_id, hojaDeRuta_id }, transaccion);
+                Declarar(conexion, transaccion, hojaDeRuta_id, montoEfectivoDeclarado);
+                transaccion.Commit();
+            }
         }
 
         public void RegistrarDineroDeclarado(List<DeclaracionesEfectivo_DTO> declaraciones, long hojaDeRuta_id)
         {
-            throw new NotImplementedException();
+            // The banknotes counted replace what was declared before; the amount declared is their total
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                ValidarHojaAbierta(conexion, transaccion, hojaDeRuta_id);
+                conexion.Execute("DELETE FROM DeclaracionesEfectivo WHERE hojaDeRuta_id = @hojaDeRuta_id", new { hojaDeRuta_id }, transaccion);
+                decimal monto = 0;
+                foreach (var declaracion in (declaraciones ?? new List<DeclaracionesEfectivo_DTO>()).Where(d => d.cantidad != 0))
+                {
+                    if (declaracion.cantidad < 0)
+                        throw new Exception("La cantidad de billetes no puede ser negativa");
+                    var valor = conexion.ExecuteScalar<decimal?>("SELECT valorNominal FROM Billetes WHERE id = @billete_id", declaracion, transaccion);
+                    if (valor == null)
+                        throw new Exception("No existe el billete " + declaracion.billete_id);
+                    conexion.Execute("INSERT INTO DeclaracionesEfectivo (billete_id, cantidad, hojaDeRuta_id) VALUES (@billete_id, @cantidad, @hojaDeRuta_id)",
+                        new { declaracion.billete_id, declaracion.cantidad, hojaDeRuta_id }, transaccion);
+                    monto += valor.Value * declaracion.cantidad;
+                }
+                Declarar(conexion, transaccion, hojaDeRuta_id, monto);
+                transaccion.Commit();
+            }
         }
 
         public OperacionesConCliente_DTO ObtenerOperacionesConCliente_HojaDeRuta(int cliente_id, long hojaDeRuta_id)
         {
-            throw new NotImplementedException();
+            // Invoice collections come with the billing issue: none until then
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var filtro = new { cliente_id, hojaDeRuta_id };
+                return new OperacionesConCliente_DTO
+                {
+                    Articulos = conexion.Query<VIEW_ArticulosXVentasEntregas_DTO>(
+                        "SELECT * FROM VIEW_ArticulosXVentasEntregas WHERE cliente_id = @cliente_id AND hojaRuta_id = @hojaDeRuta_id ORDER BY id", filtro).ToList(),
+                    CobrosConsumos = conexion.Query<VIEW_CobrosConsumos_DTO>(
+                        "SELECT * FROM VIEW_CobrosConsumos WHERE cliente_id = @cliente_id AND hojaDeRuta_id = @hojaDeRuta_id ORDER BY id", filtro).ToList(),
+                    CobrosFacturas = new List<VIEW_CobrosFacturas_DTO>(),
+                    Devoluciones = conexion.Query<VIEW_Devoluciones_DTO>(
+                        "SELECT * FROM VIEW_Devoluciones WHERE cliente_id = @cliente_id AND hojaDeRuta_id = @hojaDeRuta_id ORDER BY id", filtro).ToList(),
+                    PrestamosDevolucionesEnvases = conexion.Query<VIEW_PrestamosDevolucionesEnvases_DTO>(
+                        "SELECT * FROM VIEW_PrestamosDevolucionesEnvases WHERE cliente_id = @cliente_id AND hojaDeRuta_id = @hojaDeRuta_id ORDER BY id", filtro).ToList()
+                };
+            }
         }
 
         public OperacionesTempConCliente_DTO ObtenerOperacionesTemporalesConCliente_HojaDeRuta(int cliente_id, long hojaDeRuta_id)
         {
-            throw new NotImplementedException();
+            // The visit sale captured for the client on the sheet (TransaccionesTemporales) and its articles; the captured
+            // invoice collections, returns and containers are not kept apart from the visit: none
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var venta = conexion.QueryFirstOrDefault<VIEW_TEMP_VisitasVentasEntregas_DTO>(
+                    "SELECT * FROM TEMP_VisitasVentasEntregas WHERE cliente_id = @cliente_id AND hojaDeRuta_id = @hojaDeRuta_id ORDER BY id DESC", new { cliente_id, hojaDeRuta_id });
+                return new OperacionesTempConCliente_DTO
+                {
+                    VentaVisita = venta,
+                    Articulos = venta == null ? new List<VIEW_TEMP_ArticulosXVentasEntregas_DTO>() : conexion.Query<VIEW_TEMP_ArticulosXVentasEntregas_DTO>(
+                        "SELECT * FROM VIEW_TEMP_ArticulosXVentasEntregas WHERE venta_id = @id ORDER BY id", new { venta.id }).ToList(),
+                    CobrosFacturas = new List<VIEW_TEMP_CobrosFacturas_DTO>(),
+                    Devoluciones = new List<VIEW_TEMP_Devoluciones_DTO>(),
+                    Envases = new List<VIEW_TEMP_Envases_DTO>(),
+                    CobrosConsumos = new List<ViewTempCobrosConsumosDto>()
+                };
+            }
         }
 
         public void AgregarClienteAHojaDeRuta(int clienteId, long hojaDeRuta_id, bool esPedido, bool esVentaExtra, long? servicioTecnicoId, long? incidenteId, string notas)
@@ -206,27 +278,50 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public void CambiarDeEstadoHojaDeRuta(long hojaDeRuta_id, int estadoIds)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                if (conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM EstadosHojasDeRuta WHERE id = @estadoIds", new { estadoIds }) == 0)
+                    throw new Exception("No existe el estado de hoja de ruta " + estadoIds);
+                if (conexion.Execute("UPDATE HojasDeRuta SET estadoHojaDeRuta_ids = @estadoIds WHERE id = @hojaDeRuta_id AND eliminada = 0", new { estadoIds, hojaDeRuta_id }) == 0)
+                    throw new Exception("No existe la hoja de ruta " + hojaDeRuta_id);
+            }
         }
 
         public void ConfirmarCierreHojaDeRuta(long hojaDeRuta_id)
         {
-            throw new NotImplementedException();
+            // The settlement is confirmed once the handheld has been unloaded: the driver's route is finished
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                ValidarHojaAbierta(conexion, transaccion, hojaDeRuta_id);
+                var estado = conexion.ExecuteScalar<int>("SELECT estadoHojaDeRuta_ids FROM HojasDeRuta WHERE id = @hojaDeRuta_id", new { hojaDeRuta_id }, transaccion);
+                if (estado != Estados_HojasDeRuta.DESCARGADA && estado != Estados_HojasDeRuta.REP_FINALIZADO)
+                    throw new Exception("La hoja de ruta " + hojaDeRuta_id + " no fue descargada del móvil");
+                Declarar(conexion, transaccion, hojaDeRuta_id, conexion.ExecuteScalar<decimal>("SELECT montoEfectivoDeclarado FROM HojasDeRuta WHERE id = @hojaDeRuta_id",
+                    new { hojaDeRuta_id }, transaccion));
+                conexion.Execute("UPDATE HojasDeRuta SET estadoHojaDeRuta_ids = @estado WHERE id = @hojaDeRuta_id",
+                    new { estado = Estados_HojasDeRuta.REP_FINALIZADO, hojaDeRuta_id }, transaccion);
+                transaccion.Commit();
+            }
         }
 
         public void CargarHojaDeRutaMobile(long hojaDeRuta_id)
         {
-            throw new NotImplementedException();
+            new CargaMovil().Cargar(ObtenerDetallesHojaDeRuta(hojaDeRuta_id));
         }
 
         public void DescargarHojaDeRutaMobile(long hojaDeRuta_id, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            new DescargaMovil().Descargar(ObtenerDetallesHojaDeRuta(hojaDeRuta_id), currentSession);
         }
 
         public List<VIEW_DeclaracionesEfectivo_DTO> ObtenerRendicionDeEfectivo(long hojaDeRuta_id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_DeclaracionesEfectivo_DTO>(
+                    "SELECT * FROM VIEW_DeclaracionesEfectivo WHERE hojaDeRuta_id = @hojaDeRuta_id ORDER BY valorNominal DESC", new { hojaDeRuta_id }).ToList();
+            }
         }
 
         public HojaDeRutaExportableDto ObtenerHojaDeRutaExportable(long hojaDeRutaId, CurrentSession_DTO currentSession)
@@ -315,7 +410,25 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public void CerrarHojasDeRutas(DateTime desde, DateTime hasta, CurrentSession_DTO currentSession)
         {
-            throw new NotImplementedException();
+            // The sheets of the period whose closing was confirmed are closed
+            if (desde > hasta)
+                throw new Exception("La fecha desde no puede ser mayor a la fecha hasta");
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                conexion.Execute("UPDATE HojasDeRuta SET cerrada = 1, estadoHojaDeRuta_ids = @cerrada WHERE eliminada = 0 AND cerrada = 0 AND estadoHojaDeRuta_ids = @finalizada " +
+                    "AND date(fechaRuta) BETWEEN date(@desde) AND date(@hasta)", new { cerrada = Estados_HojasDeRuta.CERRADA, finalizada = Estados_HojasDeRuta.REP_FINALIZADO, desde, hasta });
+            }
+        }
+
+        /// <summary>
+        /// Sets the cash declared and its difference with the cash to hand in: the cash collected on the sheet less its expenses.
+        /// </summary>
+        private static void Declarar(IDbConnection conexion, IDbTransaction transaccion, long hojaDeRuta_id, decimal monto)
+        {
+            conexion.Execute(
+                "UPDATE HojasDeRuta SET montoEfectivoDeclarado = @monto, diferenciaActual = @monto - (SELECT IFNULL(SUM(montoCobrado), 0) FROM CobrosConsumos " +
+                "WHERE hojaDeRuta_id = @hojaDeRuta_id AND formaDePago_ids = @efectivo) + (SELECT IFNULL(SUM(monto), 0) FROM GastosReparto WHERE hojaDeRuta_id = @hojaDeRuta_id) " +
+                "WHERE id = @hojaDeRuta_id", new { monto, hojaDeRuta_id, efectivo = (int)FormasDePago.Efectivo }, transaccion);
         }
 
         private static HojaDeRuta_DTO ConClientes(IDbConnection conexion, HojaDeRuta_DTO hojaDeRuta)

@@ -164,9 +164,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 long? hoja = d.esHojaDeRuta && d.hojaDeRutaId > 0 ? d.hojaDeRutaId : (long?)null;
                 long? visita_id = null;
                 if (hoja.HasValue)
-                    visita_id = conexion.ExecuteScalar<long>(
-                        "INSERT INTO VisitasAClientes (cliente_id, hojaDeRuta_id, fechaHora, esAusente, latitud, longitud, usuario_id) VALUES (@Cliente_id, @hoja, @ahora, 0, " +
-                        "@latitud, @longitud, @usuarioRegistradorId); SELECT last_insert_rowid();", new { d.Cliente_id, hoja, ahora = DateTime.Now, d.latitud, d.longitud, d.usuarioRegistradorId }, transaccion);
+                    visita_id = RegistrarVisita(conexion, transaccion, d.Cliente_id, hoja.Value, false, d.latitud, d.longitud, d.usuarioRegistradorId);
                 long? venta_id = null;
                 if (articulos.Count > 0)
                 {
@@ -220,9 +218,10 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 if (d.MontoCobradoCuenta > 0)
                 {
                     var cobro_id = conexion.ExecuteScalar<long>(
-                        "INSERT INTO CobrosConsumos (cliente_id, fechaCobro, montoCobrado, nroRecibo, ventaEntrega_id, visita_id, hojaDeRuta_id, usuario_id) " +
-                        "VALUES (@Cliente_id, @fecha, @MontoCobradoCuenta, @NroRecibo, @venta_id, @visita_id, @hoja, @usuarioRegistradorId); SELECT last_insert_rowid();",
-                        new { d.Cliente_id, fecha, d.MontoCobradoCuenta, d.NroRecibo, venta_id, visita_id, hoja, d.usuarioRegistradorId }, transaccion);
+                        "INSERT INTO CobrosConsumos (cliente_id, fechaCobro, montoCobrado, nroRecibo, ventaEntrega_id, visita_id, hojaDeRuta_id, usuario_id, formaDePago_ids, " +
+                        "cheque_id, deposito_id) VALUES (@Cliente_id, @fecha, @MontoCobradoCuenta, @NroRecibo, @venta_id, @visita_id, @hoja, @usuarioRegistradorId, " +
+                        "IFNULL(NULLIF(@FormaDePago_ids, 0), 1), @Cheque_id, @Deposito_id); SELECT last_insert_rowid();",
+                        new { d.Cliente_id, fecha, d.MontoCobradoCuenta, d.NroRecibo, venta_id, visita_id, hoja, d.usuarioRegistradorId, d.FormaDePago_ids, d.Cheque_id, d.Deposito_id }, transaccion);
                     RegistrarMovimientoConsumos(conexion, transaccion, d.Cliente_id, "Cobro " + (string.IsNullOrEmpty(d.NroRecibo) ? cobro_id.ToString() : d.NroRecibo),
                         TiposMovimientosConsumos.CobroCuenta, fecha, 0, d.MontoCobradoCuenta, venta_id, cobro_id);
                 }
@@ -234,6 +233,18 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                         new { envase.eventoId, envase.articulo_id, envase.cantidad, cliente_id = d.Cliente_id, hoja, fecha, usuario_id = d.usuarioRegistradorId, envase.comentarios, visita_id }, transaccion);
                 transaccion.Commit();
             }
+        }
+
+        /// <summary>
+        /// A visit to the client on a route sheet, absent or not.
+        /// </summary>
+        internal static long RegistrarVisita(IDbConnection conexion, IDbTransaction transaccion, int cliente_id, long hojaDeRuta_id, bool esAusente, string latitud,
+            string longitud, int usuario_id)
+        {
+            return conexion.ExecuteScalar<long>(
+                "INSERT INTO VisitasAClientes (cliente_id, hojaDeRuta_id, fechaHora, esAusente, latitud, longitud, usuario_id) VALUES (@cliente_id, @hojaDeRuta_id, @ahora, " +
+                "@esAusente, @latitud, @longitud, @usuario_id); SELECT last_insert_rowid();",
+                new { cliente_id, hojaDeRuta_id, ahora = DateTime.Now, esAusente, latitud, longitud, usuario_id }, transaccion);
         }
 
         /// <summary>

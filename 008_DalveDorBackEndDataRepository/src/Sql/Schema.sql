@@ -1624,3 +1624,126 @@ LEFT JOIN ValoresTablasSatelites cn ON cn.tablaSatelites_id = 570 AND cn.valor_i
 LEFT JOIN ValoresTablasSatelites ub ON ub.tablaSatelites_id = 560 AND ub.valor_ids = m.ubicacionActual_ids
 LEFT JOIN ValoresTablasSatelites ac ON ac.tablaSatelites_id = 860 AND ac.valor_ids = m.accionPrincipal_ids
 LEFT JOIN ValoresTablasSatelites si ON si.tablaSatelites_id = 550 AND si.valor_ids = m.sintomaReal_ids;
+
+-- Issue 16: route sheets on the handhelds (load, unload), cheques and deposits, cash declared, settlements
+-- Banknotes and coins the cash handed in is declared by
+CREATE TABLE Billetes (
+    id INTEGER PRIMARY KEY,
+    valorNominal DECIMAL NOT NULL,
+    esMoneda BIT NOT NULL DEFAULT 0,
+    valorDisplay TEXT NOT NULL,
+    activo BIT NOT NULL DEFAULT 1
+);
+
+-- The cash a sheet's driver hands in, counted by banknote
+CREATE TABLE DeclaracionesEfectivo (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    billete_id INTEGER NOT NULL REFERENCES Billetes(id),
+    cantidad INTEGER NOT NULL,
+    hojaDeRuta_id INTEGER NOT NULL REFERENCES HojasDeRuta(id)
+);
+
+CREATE VIEW VIEW_DeclaracionesEfectivo AS
+SELECT d.id, d.billete_id, d.cantidad, d.hojaDeRuta_id, b.valorNominal, b.esMoneda, b.valorDisplay, b.activo,
+       CAST(d.cantidad * b.valorNominal AS REAL) AS subtotal
+FROM DeclaracionesEfectivo d
+JOIN Billetes b ON b.id = d.billete_id;
+
+-- Cheques and deposits received from clients; banco_ids: value of satellite table 370 (Bancos); chequeMobile_id /
+-- depositoMobile_id: its id in the handheld's file
+CREATE TABLE Cheques (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    librador TEXT,
+    nroCheque TEXT,
+    banco_ids INTEGER NOT NULL DEFAULT 0,
+    importe DECIMAL NOT NULL,
+    fechaVencimiento DATETIME NOT NULL,
+    clienteEntrega_id INTEGER NULL REFERENCES Clientes(id),
+    cobrado BIT NOT NULL DEFAULT 0,
+    nroSucursalBanco TEXT,
+    chequeMobile_id INTEGER NULL,
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id),
+    fechaRecibido DATETIME NULL
+);
+
+CREATE TABLE Depositos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    nroDeComprobante TEXT,
+    banco_ids INTEGER NOT NULL DEFAULT 0,
+    importe DECIMAL NOT NULL,
+    fechaDeDeposito DATETIME NOT NULL,
+    clienteEntrega_id INTEGER NULL REFERENCES Clientes(id),
+    verificado BIT NOT NULL DEFAULT 0,
+    depositoMobile_id INTEGER NULL,
+    hojaDeRuta_id INTEGER NULL REFERENCES HojasDeRuta(id),
+    fechaRegistro DATETIME NULL
+);
+
+-- How a collection was paid (FormasDePago) and the cheque or deposit it was paid with
+ALTER TABLE CobrosConsumos ADD COLUMN formaDePago_ids INTEGER NOT NULL DEFAULT 1;
+ALTER TABLE CobrosConsumos ADD COLUMN cheque_id INTEGER NULL REFERENCES Cheques(id);
+ALTER TABLE CobrosConsumos ADD COLUMN deposito_id INTEGER NULL REFERENCES Depositos(id);
+
+-- totalUtilizado / montoUtilizado: what collections took of it (invoice collections come with the billing issue)
+CREATE VIEW VIEW_Cheques AS
+SELECT ch.id, ch.librador, ch.nroCheque, ch.banco_ids, ch.importe, ch.fechaVencimiento, ch.clienteEntrega_id, ch.cobrado, ch.nroSucursalBanco,
+       b.valorTexto AS banco, b.codigo AS codigoBanco, c.nombreCliente, ch.hojaDeRuta_id, ch.fechaRecibido, ch.chequeMobile_id,
+       IFNULL((SELECT CAST(SUM(cc.montoCobrado) AS REAL) FROM CobrosConsumos cc WHERE cc.cheque_id = ch.id), 0.0) AS totalUtilizado,
+       CAST(ch.importe - IFNULL((SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.cheque_id = ch.id), 0) AS REAL) AS saldoDisponible,
+       NULL AS recibo_id, 0.0 AS totalUtilizadoTemporal, 0.0 AS montoUtilizadoTemporal
+FROM Cheques ch
+LEFT JOIN Clientes c ON c.id = ch.clienteEntrega_id
+LEFT JOIN ValoresTablasSatelites b ON b.tablaSatelites_id = 370 AND b.valor_ids = ch.banco_ids;
+
+CREATE VIEW VIEW_Depositos AS
+SELECT d.id, d.nroDeComprobante, d.banco_ids, d.importe,
+       IFNULL((SELECT CAST(SUM(cc.montoCobrado) AS REAL) FROM CobrosConsumos cc WHERE cc.deposito_id = d.id), 0.0) AS montoUtilizado,
+       CAST(d.importe - IFNULL((SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.deposito_id = d.id), 0) AS REAL) AS saldoDisponible,
+       d.fechaDeDeposito, d.clienteEntrega_id, d.verificado, b.valorTexto AS banco, c.nombreCliente, d.hojaDeRuta_id, d.fechaRegistro,
+       d.depositoMobile_id, NULL AS recibo_id, 0.0 AS montoUtilizadoTemporal
+FROM Depositos d
+LEFT JOIN Clientes c ON c.id = d.clienteEntrega_id
+LEFT JOIN ValoresTablasSatelites b ON b.tablaSatelites_id = 370 AND b.valor_ids = d.banco_ids;
+
+-- The signature of a delivery note taken on the handheld
+CREATE TABLE FirmasRemitos (
+    id INTEGER PRIMARY KEY AUTOINCREMENT,
+    cliente_id INTEGER NOT NULL REFERENCES Clientes(id),
+    hojaDeRuta_id INTEGER NOT NULL REFERENCES HojasDeRuta(id),
+    firmante TEXT,
+    firmaRemito BLOB
+);
+
+-- A client's visits: resultadoVisita_ids 1 visited, 2 absent; tipoVisita_ids 1 on a route sheet, 0 not
+CREATE VIEW VIEW_VisitasAClientes AS
+SELECT v.id, v.cliente_id, v.fechaHora, CASE v.esAusente WHEN 1 THEN 'Ausente' ELSE 'Visitado' END AS resultadoVisita,
+       CASE v.esAusente WHEN 1 THEN 2 ELSE 1 END AS resultadoVisita_ids, CASE WHEN v.hojaDeRuta_id IS NULL THEN 0 ELSE 1 END AS tipoVisita_ids,
+       CASE WHEN v.hojaDeRuta_id IS NULL THEN 'Sin hoja de ruta' ELSE 'Hoja de ruta' END AS tipoVisita, v.latitud AS altitud, v.longitud,
+       h.reparto_id, IFNULL((SELECT CAST(SUM(ve.montoVentaEntrega) AS REAL) FROM VentasEntregas ve WHERE ve.visita_id = v.id AND ve.eliminada = 0), 0.0) AS montoTotalVenta,
+       0.0 AS totalCobradoFactura, IFNULL((SELECT CAST(SUM(cc.montoCobrado) AS REAL) FROM CobrosConsumos cc WHERE cc.visita_id = v.id), 0.0) AS totalCobrado,
+       v.hojaDeRuta_id, r.nombreReparto AS nombreRepartoHojaDeRuta
+FROM VisitasAClientes v
+LEFT JOIN HojasDeRuta h ON h.id = v.hojaDeRuta_id
+LEFT JOIN Repartos r ON r.id = h.reparto_id;
+
+-- A sheet's settlement captured for a period: what was sold and collected against the cash declared
+CREATE TABLE LiquidacionesHojasDeRuta (
+    hojaDeRuta_id INTEGER PRIMARY KEY REFERENCES HojasDeRuta(id),
+    fechaCaptura DATETIME NOT NULL,
+    totalVendido DECIMAL NOT NULL,
+    totalCobrado DECIMAL NOT NULL,
+    totalEfectivo DECIMAL NOT NULL,
+    totalGastos DECIMAL NOT NULL,
+    montoDeclarado DECIMAL NOT NULL,
+    diferencia DECIMAL NOT NULL
+);
+
+-- A client's collections into the consumption account (montoCobro: the amount; cobradorUsuario_id: who collected it)
+CREATE VIEW VIEW_CobrosConsumos AS
+SELECT cc.id, cc.cliente_id, cc.fechaCobro, cc.fechaCobro AS fechaAlta, IFNULL(cc.usuario_id, 0) AS cobradorUsuario_id, CAST(cc.montoCobrado AS REAL) AS montoCobro,
+       0 AS liquidado, NULL AS recibo_id, 0 AS eliminado, IFNULL(cc.visita_id, 0) AS visita_id, cc.hojaDeRuta_id, u.nombreApellido AS cobrador,
+       r.nombreReparto, cc.cliente_id AS clienteFacturable_id, cc.formaDePago_ids, cc.cheque_id, cc.deposito_id
+FROM CobrosConsumos cc
+LEFT JOIN Usuarios u ON u.id = cc.usuario_id
+LEFT JOIN HojasDeRuta h ON h.id = cc.hojaDeRuta_id
+LEFT JOIN Repartos r ON r.id = h.reparto_id;

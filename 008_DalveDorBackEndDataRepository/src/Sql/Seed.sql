@@ -542,3 +542,16 @@ INSERT INTO Configuraciones ("key", "value") VALUES
     ('ART_ID_DESINSTALACION', ''),
     ('ART_ID_REUBICACION', ''),
     ('ART_ID_SANITIZACION', '');
+
+-- Issue 16: the banknotes and coins the cash handed in is declared by
+INSERT INTO Billetes (id, valorNominal, esMoneda, valorDisplay) VALUES
+    (1, 1000, 0, '$ 1000'),
+    (2, 500, 0, '$ 500'),
+    (3, 200, 0, '$ 200'),
+    (4, 100, 0, '$ 100'),
+    (5, 50, 0, '$ 50'),
+    (6, 20, 0, '$ 20'),
+    (7, 10, 0, '$ 10'),
+    (8, 5, 1, '$ 5'),
+    (9, 2, 1, '$ 2'),
+    (10, 1, 1, '$ 1');
