@@ -45,6 +45,9 @@ namespace DalveDor.Tests
             }
         }
 
+        /// <summary>The raw body of the next requests (a device's upload).</summary>
+        public byte[] Cuerpo;
+
         /// <summary>Runs Controller/accion with the session of token (or none) and form fields "name=value".</summary>
         public Respuesta Pedir(string metodo, string controlador, string accion, string token, params string[] campos)
         {
@@ -60,6 +63,7 @@ namespace DalveDor.Tests
 
             var contexto = new Contexto(metodo, "/" + controlador + "/" + accion, form, token);
             ((Solicitud)contexto.Request).Archivos = archivos;
+            ((Solicitud)contexto.Request).Cuerpo = Cuerpo;
             var rutas = new RouteData();
             rutas.Values["controller"] = controlador;
             rutas.Values["action"] = accion;
@@ -188,6 +192,8 @@ namespace DalveDor.Tests
 
         public class Solicitud : HttpRequestBase
         {
+            public byte[] Cuerpo;
+            public override Stream InputStream { get { return new MemoryStream(Cuerpo ?? new byte[0]); } }
             private readonly string metodo;
             private readonly string url;
             private readonly NameValueCollection form;
