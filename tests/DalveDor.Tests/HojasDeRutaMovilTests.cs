@@ -35,6 +35,7 @@ namespace DalveDor.Tests
                 "INSERT INTO MovimientosCuentasConsumos (cliente_id, eventoDescripcion, tipoMovimientosCuentasConsumos_ids, fechaMovimiento, debitoCuenta, saldoAnterior, saldoActual) " +
                 "VALUES (2, 'Venta', 1, '2026-12-01', 1000, 0, 1000); " +
                 "INSERT INTO PrestamosDevoluciones (tipoAccion_ids, articulo_id, cantidad, cliente_id, fechaHora, usuario_id, clienteFactura_id) VALUES (1, 1, 2, 3, '2026-12-01', 1, 3); " +
+                "INSERT INTO RangosDeComprobantesFisicos (tipoDeComprobanteFisico_ids, prefijo, desde, hasta, fechaDeAlta, reparto_id) VALUES (1, 1, 100, 104, '2026-12-01', 1); " +
                 "INSERT INTO HojasDeRuta (reparto_id, dia_ids, fechaRuta, estadoHojaDeRuta_ids, repartidor_id, movil_id) VALUES (1, 7, '2026-12-13', 10, 1, 1);");
             foreach (var cliente in new[] { 1, 2, 3 })
                 sitio.Pedir("POST", "HojasDeRuta", "AgregarClienteAHojaDeRuta", admin, "cliente_id=" + cliente, "hojaDeRuta_id=1");
@@ -73,6 +74,7 @@ namespace DalveDor.Tests
             Ejecutar("UPDATE Clientes SET visitado = 1, visita_altitud = '-34.6', visita_longitud = '-58.4'; UPDATE Clientes SET ausente = 1 WHERE cliente_id = 3; " +
                 "INSERT INTO VentasEntregas (cliente_id, articulo_id, cantidad) VALUES (1, 1, 6); INSERT INTO CobrosConsumos (cliente_id, montoCobrado, formaDePago_id) VALUES (1, 1500, 1); " +
                 "INSERT INTO OperacionesDeEnvases (cliente_id, articulo_id, cantidad, tipoOperacion_id) VALUES (1, 1, 1, 1); " +
+                "INSERT INTO ComprobantesFisicosUtilizados (cliente_id, tipoDeComprobanteFisico_ids, nroPrefijo, nroComprobante) VALUES (1, 1, 1, 100); " +
                 "INSERT INTO Cheques (cheque_id, cliente_id, librador, nroCheque, nroSucursalBanco, banco_id, importe, fechaVencimiento) VALUES (7, 2, 'Beto SA', '123', '045', 1, 1000, '2026-12-30'); " +
                 "INSERT INTO CobrosConsumos (cliente_id, montoCobrado, formaDePago_id, cheque_id) VALUES (2, 1000, 2, 7); " +
                 "INSERT INTO GastosDeReparto (tipoGasto_id, montoGasto, descripcion) VALUES (1, 200, 'Nafta'); UPDATE HojasDeRuta SET montoDeclarado = 1500;", archivo);
@@ -95,11 +97,13 @@ namespace DalveDor.Tests
                 Assert.Equal(4, movil.ExecuteScalar<int>("SELECT cantidad FROM ArticulosDeAbonos WHERE cliente_id = 1"));
                 Assert.Equal(2, movil.ExecuteScalar<int>("SELECT cantidadAdeudada FROM PrestamosPendientes WHERE cliente_id = 3"));
                 Assert.Equal("Administrador", movil.ExecuteScalar<string>("SELECT nombreApellido FROM UsuariosApp"));
+                Assert.Equal(5, movil.ExecuteScalar<int>("SELECT COUNT(*) FROM NumerosDeComprobantesDisponibles"));
             }
             Assert.Equal(0, Codigo("POST", "DescargarHojaDeRutaMobile", "hojaDeRuta_id=1"));
 
             // 6 bottles: 4 free, 2 at 1000, 1500 paid; Beto's cheque paid his 1000; Carla absent; the loan and the expense
-            Assert.Equal(2000m, Valor<decimal>("SELECT montoVentaEntrega FROM VentasEntregas WHERE hojaRuta_id = 1"));
+            Assert.Equal("1-100 2000", Valor<string>("SELECT nroRemito || ' ' || montoVentaEntrega FROM VentasEntregas WHERE hojaRuta_id = 1"));
+            Assert.Equal(100, Valor<int>("SELECT numero FROM SecuenciaDeComprobantesFisicos"));
             Assert.Equal(500m, Valor<decimal>("SELECT saldoActual FROM MovimientosCuentasConsumos WHERE cliente_id = 1 ORDER BY id DESC LIMIT 1"));
             Assert.Equal(0m, Valor<decimal>("SELECT saldoActual FROM MovimientosCuentasConsumos WHERE cliente_id = 2 ORDER BY id DESC LIMIT 1"));
             var cheque = Bootstrapper._UnityConteiner.Resolve<IService_ChequesDepositos>().GetAllCheques(2, new DateTime(2026, 12, 1), new DateTime(2026, 12, 31)).Single();

@@ -172,6 +172,22 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             if (cliente.CobrosFactura.Any())
                 throw new Exception("los cobros de facturas no pueden registrarse sin las facturas del cliente");
 
+            // The ranges of the route the paper vouchers used belong to, checked before anything is registered
+            var rangos = new Dictionary<int, long>();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                foreach (var comprobante in cliente.ComprobantesFisicosUtilizados)
+                {
+                    var rango_id = conexion.ExecuteScalar<long?>(
+                        "SELECT id FROM RangosDeComprobantesFisicos WHERE reparto_id = @reparto_id AND tipoDeComprobanteFisico_ids = @tipoDeComprobanteFisico_ids " +
+                        "AND prefijo = @nroPrefijo AND @nroComprobante BETWEEN desde AND hasta AND activo = 1",
+                        new { hoja.reparto_id, comprobante.tipoDeComprobanteFisico_ids, comprobante.nroPrefijo, comprobante.nroComprobante });
+                    if (rango_id == null)
+                        throw new Exception("el comprobante " + comprobante.nroPrefijo + "-" + comprobante.nroComprobante + " no está en un rango del reparto");
+                    rangos[comprobante.id] = rango_id.Value;
+                }
+            }
+
             // Cheques and deposits first: the collections name them by their id on the device
             var repCheques = new Repository_ChequesDepositos();
             var cheques = cliente.Cheques.ToDictionary(c => c.cheque_id, c => repCheques.Create_Cheque(new Cheque_DTO
@@ -189,6 +205,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             var repTransacciones = new Repository_Transacciones();
             var cobros = cliente.CobrosConsumos.Select(c => (CobroConsumosMobile_DTO)c).ToList();
             var articulos = cliente.ArticulosVendidos.Select(a => new ArticuloVentaEntrega { Articulo_id = a.articulo_id, Cantidad = a.cantidad }).ToList();
+            // The paper delivery note the driver filled in, if any
+            var remito = cliente.ComprobantesFisicosUtilizados.Select(c => c.nroPrefijo + "-" + c.nroComprobante).FirstOrDefault();
             var primera = true;
             while (primera || cobros.Count > 0)
             {
@@ -208,7 +226,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     latitud = cliente.visita_altitud,
                     longitud = cliente.visita_longitud,
                     usuarioRegistradorId = usuario_id,
-                    EsVentaMovil = true
+                    EsVentaMovil = true,
+                    NroRemito = primera ? remito : null
                 };
                 if (cobro != null)
                     cobros.RemoveAt(0);
@@ -230,6 +249,14 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             {
                 visita_id = conexion.ExecuteScalar<long?>("SELECT MAX(id) FROM VisitasAClientes WHERE cliente_id = @cliente_id AND hojaDeRuta_id = @id",
                     new { cliente.cliente_id, hoja.id });
+                // A paper voucher number used is no longer free in its range of the route
+                foreach (var comprobante in cliente.ComprobantesFisicosUtilizados)
+                {
+                    var rango_id = rangos[comprobante.id];
+                    conexion.Execute("INSERT INTO SecuenciaDeComprobantesFisicos (rango_id, numero, idEntidad, tipoEntidadId) VALUES (@rango_id, @nroComprobante, " +
+                        "(SELECT MAX(id) FROM VentasEntregas WHERE visita_id = @visita_id), @tipoDeComprobanteFisico_ids)",
+                        new { rango_id, comprobante.nroComprobante, visita_id, comprobante.tipoDeComprobanteFisico_ids });
+                }
                 foreach (var firma in cliente.FirmasRemito)
                     conexion.Execute("INSERT INTO FirmasRemitos (cliente_id, hojaDeRuta_id, firmante, firmaRemito) VALUES (@cliente_id, @hojaDeRuta_id, @firmante, @firmaRemito)",
                         new { cliente.cliente_id, hojaDeRuta_id = hoja.id, firma.firmante, firma.firmaRemito });
