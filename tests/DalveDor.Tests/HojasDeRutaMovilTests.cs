@@ -22,7 +22,7 @@ namespace DalveDor.Tests
         private readonly string admin;
 
         /// <summary>
-        /// Route NORTE worked by device MOV1 on 13/12/2026: Ana (4 bottles a month free), Beto (owes 1000), Carla (owes 2 bottles lent).
+        /// Route NORTE worked by device MOV1 on 13/12/2026: Ana (4 bottles a month free), Beto (owes 1000 and an invoice of 1500), Carla (owes 2 bottles lent).
         /// </summary>
         public HojasDeRutaMovilTests()
         {
@@ -35,6 +35,7 @@ namespace DalveDor.Tests
                 "INSERT INTO MovimientosCuentasConsumos (cliente_id, eventoDescripcion, tipoMovimientosCuentasConsumos_ids, fechaMovimiento, debitoCuenta, saldoAnterior, saldoActual) " +
                 "VALUES (2, 'Venta', 1, '2026-12-01', 1000, 0, 1000); " +
                 "INSERT INTO PrestamosDevoluciones (tipoAccion_ids, articulo_id, cantidad, cliente_id, fechaHora, usuario_id, clienteFactura_id) VALUES (1, 1, 2, 3, '2026-12-01', 1, 3); " +
+                "INSERT INTO Facturas (nroFactura, cliente_id, fechaFactura, tipoFactura_ids, montoFacturaTotal) VALUES ('0001-00000001', 2, '2026-12-01', 1, 1500); " +
                 "INSERT INTO RangosDeComprobantesFisicos (tipoDeComprobanteFisico_ids, prefijo, desde, hasta, fechaDeAlta, reparto_id) VALUES (1, 1, 100, 104, '2026-12-01', 1); " +
                 "INSERT INTO HojasDeRuta (reparto_id, dia_ids, fechaRuta, estadoHojaDeRuta_ids, repartidor_id, movil_id) VALUES (1, 7, '2026-12-13', 10, 1, 1);");
             foreach (var cliente in new[] { 1, 2, 3 })
@@ -98,6 +99,7 @@ namespace DalveDor.Tests
                 Assert.Equal(2, movil.ExecuteScalar<int>("SELECT cantidadAdeudada FROM PrestamosPendientes WHERE cliente_id = 3"));
                 Assert.Equal("Administrador", movil.ExecuteScalar<string>("SELECT nombreApellido FROM UsuariosApp"));
                 Assert.Equal(5, movil.ExecuteScalar<int>("SELECT COUNT(*) FROM NumerosDeComprobantesDisponibles"));
+                Assert.Equal(1500m, movil.ExecuteScalar<decimal>("SELECT saldoActual FROM Facturas WHERE cliente_id = 2"));
             }
             Assert.Equal(0, Codigo("POST", "DescargarHojaDeRutaMobile", "hojaDeRuta_id=1"));
 

@@ -48,8 +48,9 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                         "AND date(vigenciaHasta) >= date(@fechaRuta) ORDER BY cliente_id, id", filtro).ToList());
                     proceso.CargarComodatosDeClientes(conexion.Query<VIEW_ComodatosXCliente_DTO>(
                         "SELECT * FROM VIEW_ComodatosXCliente WHERE cliente_id IN @clientes AND activo = 1 ORDER BY cliente_id, id", filtro).ToList());
-                    // The clients' unpaid invoices and billing adjustments come with the billing issue: none until then
-                    proceso.CargarFacturasDeClientes(new List<VIEW_Facturas_DTO>());
+                    // The clients' unpaid invoices; billing adjustments keep no balance to collect: none
+                    var repFacturas = new Repository_Facturas();
+                    proceso.CargarFacturasDeClientes(clientes.SelectMany(c => repFacturas.ObtenerImpagasFacturasDelCliente(c)).ToList());
                     proceso.CargarAjustesDeFacturacionDeClientes(new List<VIEW_AjustesFacturacion_DTO>());
                     proceso.CargarPrestamosPendientes(conexion.Query<VIEW_PrestamosDevolucionesEnvases_DTO>(
                         "SELECT * FROM VIEW_PrestamosDevolucionesEnvases WHERE cliente_id IN @clientes AND tipoAccion_ids = 1 AND cantidadAdeudada > 0 ORDER BY cliente_id, id",
