@@ -169,9 +169,10 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 }
                 return;
             }
-            // Invoice collections need the client's invoices, which the billing issue makes
+            // Invoice collections: the sale's confirmation (TransaccionVentaEntregaCobro) does not register them yet, so the
+            // client is left to unload again once it does
             if (cliente.CobrosFactura.Any())
-                throw new Exception("los cobros de facturas no pueden registrarse sin las facturas del cliente");
+                throw new Exception("los cobros de facturas no se registran todavía en la venta/entrega");
 
             // The ranges of the route the paper vouchers used belong to, checked before anything is registered
             var rangos = new Dictionary<int, long>();
