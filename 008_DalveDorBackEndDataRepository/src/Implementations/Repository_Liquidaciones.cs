@@ -173,7 +173,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 "IFNULL((SELECT SUM(p.cantidad) FROM PrestamosDevoluciones p WHERE p.hojaDeRuta_id = @h AND p.tipoAccion_ids = 0 AND p.eliminado = 0 AND p.articulo_id = a.id), 0) AS envases_devueltos " +
                 "FROM Articulos a WHERE a.id IN (SELECT x.articulo_id FROM ArticulosXControlDePlaya x JOIN ControlesDePlaya c ON c.id = x.controlDePlaya_id WHERE c.hojaDeRuta_id = @h " +
                 "UNION SELECT articulo_id FROM VIEW_ArticulosXVentasEntregas WHERE hojaRuta_id = @h AND tipoItem_id <> 4 " +
-                "UNION SELECT articulo_id FROM PrestamosDevoluciones WHERE hojaDeRuta_id = @h AND eliminado = 0) ORDER BY a.nombreArticulo",
+                "UNION SELECT articulo_id FROM PrestamosDevoluciones WHERE hojaDeRuta_id = @h AND eliminado = 0 " +
+                "UNION SELECT articulo_id FROM Devoluciones WHERE hojaDeRuta_id = @h) ORDER BY a.nombreArticulo",
                 new { h = hojaDeRuta_id }).Select(a =>
                 {
                     // Full: what left less what was sold (a direct exchange also takes a full one); empty: what was sold less
