@@ -202,6 +202,16 @@ namespace DalveDor.Tests
         }
 
         [Fact]
+        public void CobroDeFacturaEnLaVenta_SeRegistraComoCobroDeLaFactura()
+        {
+            var factura = Facturar(consumidor);
+            Assert.Equal("0", (string)Pedir("POST", "VentasEntregas", "ConfirmarVentaEntrega", "Cliente_id=" + consumidor, "FechaVentaEntrega=" + HOY,
+                "CobrosFactuas[0].Factura_id=" + factura, "CobrosFactuas[0].MontoCobrado=500", "CobrosFactuas[0].formaDeCobro=1")["Codigo"]);
+            Assert.Equal(500m, (decimal)Pedir("GET", "Facturacion", "ObtenerCobrosDeFacturas", "facturaId=" + factura)["cobros"].Single()["montoCobro"]);
+            Assert.Equal(7970m, Vista<Movimientos_Buscar>("GET", "Movimientos", "BuscarMovimientos", "cliente_id=" + consumidor).SaldoFacturacion);
+        }
+
+        [Fact]
         public void NotaDeCredito_SeImputaALaFacturaYElSaldoLaSigue()
         {
             var factura = Facturar(consumidor);

@@ -67,7 +67,7 @@ namespace DalveDor.Tests
         /// Loads the sheet, plays the device (downloads its file, records Ana's sale of 6 with 1500 in cash and a loan, Beto's
         /// cheque of 1000, Carla absent, an expense of 200, 1500 declared), uploads it and unloads the sheet.
         /// </summary>
-        private string Repartir()
+        private string Repartir(string otros = "")
         {
             Assert.Equal(0, Codigo("POST", "CargarHojaDeRutaMobile", "hojaDeRuta_id=1"));
             var archivo = Path.GetTempFileName();
@@ -78,7 +78,7 @@ namespace DalveDor.Tests
                 "INSERT INTO ComprobantesFisicosUtilizados (cliente_id, tipoDeComprobanteFisico_ids, nroPrefijo, nroComprobante) VALUES (1, 1, 1, 100); " +
                 "INSERT INTO Cheques (cheque_id, cliente_id, librador, nroCheque, nroSucursalBanco, banco_id, importe, fechaVencimiento) VALUES (7, 2, 'Beto SA', '123', '045', 1, 1000, '2026-12-30'); " +
                 "INSERT INTO CobrosConsumos (cliente_id, montoCobrado, formaDePago_id, cheque_id) VALUES (2, 1000, 2, 7); " +
-                "INSERT INTO GastosDeReparto (tipoGasto_id, montoGasto, descripcion) VALUES (1, 200, 'Nafta'); UPDATE HojasDeRuta SET montoDeclarado = 1500;", archivo);
+                "INSERT INTO GastosDeReparto (tipoGasto_id, montoGasto, descripcion) VALUES (1, 200, 'Nafta'); UPDATE HojasDeRuta SET montoDeclarado = 1500;" + otros, archivo);
             sitio.Cuerpo = File.ReadAllBytes(archivo);
             Assert.Equal(0, (int)sitio.Pedir("POST", "HojasDeRuta", "SubirBaseDeDatos", null, "hojaDeRutaId=1").Json["codigo"]);
             sitio.Cuerpo = null;
@@ -90,7 +90,7 @@ namespace DalveDor.Tests
         {
             // Jobs 31, 32, N1, N2: unloading a sheet never loaded is refused
             Assert.Equal(1, Codigo("POST", "DescargarHojaDeRutaMobile", "hojaDeRuta_id=1"));
-            var archivo = Repartir();
+            var archivo = Repartir("INSERT INTO CobrosFacturas (cliente_id, factura_id, montoCobrado, formaDePago_id) VALUES (2, 1, 600, 1);");
             using (var movil = new SQLiteConnection("Data Source=" + archivo + ";Version=3;"))
             {
                 Assert.Equal(new[] { "Ana", "Beto", "Carla" }, movil.Query<string>("SELECT nombreCliente FROM Clientes ORDER BY orden"));
@@ -108,6 +108,7 @@ namespace DalveDor.Tests
             Assert.Equal(100, Valor<int>("SELECT numero FROM SecuenciaDeComprobantesFisicos"));
             Assert.Equal(500m, Valor<decimal>("SELECT saldoActual FROM MovimientosCuentasConsumos WHERE cliente_id = 1 ORDER BY id DESC LIMIT 1"));
             Assert.Equal(0m, Valor<decimal>("SELECT saldoActual FROM MovimientosCuentasConsumos WHERE cliente_id = 2 ORDER BY id DESC LIMIT 1"));
+            Assert.Equal("600 1", Valor<string>("SELECT montoCobro || ' ' || hojaDeRuta_id FROM CobrosFacturas WHERE factura_id = 1"));
             var cheque = Bootstrapper._UnityConteiner.Resolve<IService_ChequesDepositos>().GetAllCheques(2, new DateTime(2026, 12, 1), new DateTime(2026, 12, 31)).Single();
             Assert.Equal(new object[] { "123", "045", 1000m, 1000m }, new object[] { cheque.nroCheque, cheque.nroSucursalBanco, cheque.importe, cheque.totalUtilizado });
             Assert.Equal("Ausente", (string)sitio.Pedir("POST", "Movimientos", "ObtenerVisitasJson", admin, "cliente_id=3", "fechaDesde=01/12/2026", "fechaHasta=31/12/2026").Json["data"][0]["resultadoVisita"]);

@@ -169,11 +169,6 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 }
                 return;
             }
-            // Invoice collections: the sale's confirmation (TransaccionVentaEntregaCobro) does not register them yet, so the
-            // client is left to unload again once it does
-            if (cliente.CobrosFactura.Any())
-                throw new Exception("los cobros de facturas no se registran todavía en la venta/entrega");
-
             // The ranges of the route the paper vouchers used belong to, checked before anything is registered
             var rangos = new Dictionary<int, long>();
             using (var conexion = BaseDeDatos.AbrirConexion())
@@ -216,6 +211,13 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 var confirmacion = new Confirmacion_VentaEntrega
                 {
                     ArticulosVendidos = primera ? articulos : new List<ArticuloVentaEntrega>(),
+                    // The invoices collected go with the first confirmation
+                    CobrosFactuas = primera ? cliente.CobrosFactura.Select(c => new CobroFactura
+                    {
+                        Factura_id = c.factura_id, MontoCobrado = c.montoCobrado, formaDeCobro = (int)c.formaPago, retencionIVA = c.retencionIVA,
+                        retencionIngresosBrutos = c.retencionIngresosBrutos, retencionSUSS = c.retencionSUSS, retencionGanancias = c.retencionGanancias,
+                        retencionComInd = c.retencionComIndu, retencionOtras = c.retencionOtras
+                    }).ToList() : new List<CobroFactura>(),
                     MontoCobradoCuenta = cobro == null ? 0 : cobro.montoCobrado,
                     FormaDePago_ids = cobro == null ? (int)FormasDePago.Efectivo : (int)cobro.formaPago,
                     Cheque_id = cobro != null && cobro.cheque_id.HasValue ? cheques[cobro.cheque_id.Value] : (long?)null,
@@ -233,7 +235,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 };
                 if (cobro != null)
                     cobros.RemoveAt(0);
-                if (confirmacion.ArticulosVendidos.Count > 0 || confirmacion.MontoCobradoCuenta > 0)
+                if (confirmacion.ArticulosVendidos.Count > 0 || confirmacion.MontoCobradoCuenta > 0 || confirmacion.CobrosFactuas.Count > 0)
                     repTransacciones.TransaccionVentaEntregaCobro(confirmacion);
                 else if (primera)
                     using (var conexion = BaseDeDatos.AbrirConexion())

@@ -173,9 +173,6 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 throw new Exception("La cantidad vendida debe ser mayor a cero");
             if (articulos.Count == 0 && d.MontoCobradoCuenta <= 0 && (d.CobrosFactuas == null || !d.CobrosFactuas.Any()))
                 throw new Exception("No hay artículos ni cobros para registrar");
-            // Invoice collections need the client's unpaid invoices, which the billing issue makes: none until then
-            if (d.CobrosFactuas != null && d.CobrosFactuas.Any(c => c.ObtenerMontoCobradoTotal() > 0))
-                throw new Exception("El cliente no tiene facturas impagas");
             var fecha = Misc.ConverToDateTime(d.FechaVentaEntrega);
             // Whatever the allowances do not cover is charged at the client's price
             var precios = new Repository_ListaDePrecios().ObtenerPreciosParaArticulosPorCliente(d.Cliente_id, articulos.Select(a => a.Articulo_id).Distinct().ToList());
@@ -248,6 +245,13 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     RegistrarMovimientoConsumos(conexion, transaccion, d.Cliente_id, "Cobro " + (string.IsNullOrEmpty(d.NroRecibo) ? cobro_id.ToString() : d.NroRecibo),
                         TiposMovimientosConsumos.CobroCuenta, fecha, 0, d.MontoCobradoCuenta, venta_id, cobro_id);
                 }
+                // Each invoice collected: a collection of the invoice, as the billing screens register it
+                foreach (var cobro in (d.CobrosFactuas ?? new List<CobroFactura>()).Where(c => c.ObtenerMontoCobradoTotal() > 0))
+                    Repository_Facturas.AgregarCobroFactura(conexion, transaccion, new CobrosFactura_DTO
+                    {
+                        factura_id = cobro.Factura_id, fechaCobro = fecha, fechaAlta = DateTime.Now, cobradorUsuario_id = d.usuarioRegistradorId,
+                        montoCobro = cobro.ObtenerMontoCobradoTotal(), visita_id = visita_id ?? 0, formaDeCobro_ids = cobro.formaDeCobro, hojaDeRuta_id = hoja
+                    });
                 // Containers lent (eventoId 1) or given back (0)
                 foreach (var envase in d.PrestamosDevoluciones ?? new List<PrestamoDevolucionEnvases>())
                     conexion.Execute(
