@@ -276,8 +276,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         [TokenValidation(Vista = VistasNavegacion.REPORTES_COMISIONES)]
         public ActionResult Comisiones()
         {
-            // The selected menu option here is the account-status entry, not a commissions option.
-            CodigoOpcionSeleccionada = VistasNavegacion.REPORTES_ESTADO_CC;
+            CodigoOpcionSeleccionada = VistasNavegacion.REPORTES_COMISIONES;
             CodigosOpcionNavegacion = new string[]
             {
                 VistasNavegacion.HOME,
@@ -306,13 +305,12 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         [TokenValidation(Vista = VistasNavegacion.REPORTES_VC_REP)]
         public ActionResult VentasCobrosPorRepartos()
         {
-            // The menu highlight and the trail point to the settlements entry for this view.
-            CodigoOpcionSeleccionada = VistasNavegacion.REPORTES_LIQUIDA;
+            CodigoOpcionSeleccionada = VistasNavegacion.REPORTES_VC_REP;
             CodigosOpcionNavegacion = new string[]
             {
                 VistasNavegacion.HOME,
                 VistasNavegacion.REPORTES,
-                VistasNavegacion.REPORTES_LIQUIDA
+                VistasNavegacion.REPORTES_VC_REP
             };
             return View();
         }
@@ -321,12 +319,12 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         [TokenValidation(Vista = VistasNavegacion.REPORTES_ANT_DEU)]
         public ActionResult AntiguedadDeDeuda()
         {
-            CodigoOpcionSeleccionada = VistasNavegacion.REPORTES_LIQUIDA;
+            CodigoOpcionSeleccionada = VistasNavegacion.REPORTES_ANT_DEU;
             CodigosOpcionNavegacion = new string[]
             {
                 VistasNavegacion.HOME,
                 VistasNavegacion.REPORTES,
-                VistasNavegacion.REPORTES_LIQUIDA
+                VistasNavegacion.REPORTES_ANT_DEU
             };
             return View();
         }
@@ -802,9 +800,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             GenerarLayout = false;
 
             var excel = this._repReportes.ObtenerLibroIvaExcel(periodo, centroDeFacturacionId);
-            // The VAT ledger spreadsheet is downloaded under the same file name as the
-            // account-status export.
-            return File(excel, "application/octet-stream", "ObtenerEstadosDeCuentasClientes.xlsx");
+            return File(excel, "application/octet-stream", "LibroIva_" + periodo.Replace("/", "-") + ".xlsx");
         }
 
         [HttpGet]
@@ -911,10 +907,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         {
             GenerarLayout = false;
 
-            // This calls the commission Excel builder and names the file Comisiones.xlsx, even
-            // though the action handles the settlements view.
-            var excel = this._repReportes.ObtenerComisionesExcel(desde.GetStartDate(), hasta.GetEndtDate(), idsRepartos, idsRepartidores, porcentajeDeduccion);
-            return File(excel, "application/octet-stream", "Comisiones.xlsx");
+            var excel = this._repReportes.ObtenerLiquidacionDeArticulosEnvasesExcel(desde.GetStartDate(), hasta.GetEndtDate(), idsRepartidores);
+            return File(excel, "application/octet-stream", "LiquidacionesArticulosEnvases.xlsx");
         }
 
 
@@ -977,11 +971,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         }
 
 
-        /// <summary>
-        /// Access is checked against the debt-ageing view, not a separate clients view.
-        /// </summary>
         [HttpPost]
-        [TokenValidation(Vista = VistasNavegacion.REPORTES_ANT_DEU)]
+        [TokenValidation(Vista = VistasNavegacion.REPORTES)]
         public JsonResult ObtenerClientesDashboard(List<int> idsRepartos, List<int> idsPromotores, List<int> idsDiasDeVisitas, List<int> idsTipos, List<int> idsEstados, List<int> idsZonas, List<int> idsCiudades, List<int> idsCondicionesIva, DateTime? fechaAltaDesde, DateTime? fechaAltaHasta, DateTime? fechaBajaDesde, DateTime? fechaBajaHasta, bool incluirLista)
         {
             GenerarLayout = false;
@@ -1000,7 +991,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
 
         [HttpPost]
-        [TokenValidation(Vista = VistasNavegacion.REPORTES_ANT_DEU)]
+        [TokenValidation(Vista = VistasNavegacion.REPORTES)]
         public FileResult ObtenerClientesExcel(List<int> idsRepartos, List<int> idsPromotores, List<int> idsDiasDeVisitas, List<int> idsTipos, List<int> idsEstados, List<int> idsZonas, List<int> idsCiudades, List<int> idsCondicionesIva, DateTime? fechaAltaDesde, DateTime? fechaAltaHasta, DateTime? fechaBajaDesde, DateTime? fechaBajaHasta)
         {
             GenerarLayout = false;

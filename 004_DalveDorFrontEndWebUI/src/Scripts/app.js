@@ -78,3 +78,40 @@ var app = {
         elemento.className = esError ? 'error' : '';
     }
 };
+
+// A form's filled fields as an object; a field named ids... takes a list of ids separated by commas.
+app.campos = function (formulario) {
+    var datos = {};
+    new FormData(formulario).forEach(function (valor, nombre) {
+        if (valor === '') {
+            return;
+        }
+        datos[nombre] = nombre.indexOf('ids') === 0 ? valor.split(',').map(function (x) { return x.trim(); }) : valor;
+    });
+    return datos;
+};
+
+// Posts the data to an action that answers a file, so the browser downloads it.
+app.descargar = function (url, datos) {
+    var formulario = document.createElement('form');
+    formulario.method = 'post';
+    formulario.action = url;
+    var campos = new URLSearchParams();
+    app.aplanar(datos || {}, '', campos);
+    campos.forEach(function (valor, nombre) {
+        var campo = document.createElement('input');
+        campo.type = 'hidden';
+        campo.name = nombre;
+        campo.value = valor;
+        formulario.appendChild(campo);
+    });
+    document.body.appendChild(formulario);
+    formulario.submit();
+    formulario.remove();
+};
+
+// A date that comes as /Date(ms)/ as yyyy-mm-dd, as the actions take it back.
+app.fecha = function (valor) {
+    var fecha = /^\/Date\((-?\d+)\)\/$/.exec(valor || '');
+    return fecha ? new Date(parseInt(fecha[1], 10)).toISOString().slice(0, 10) : valor;
+};

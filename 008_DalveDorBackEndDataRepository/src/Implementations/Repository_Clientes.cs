@@ -569,9 +569,17 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
+        /// <summary>
+        /// For each client asked, whether its billing data generates account statements (generarResumenDeCuenta).
+        /// </summary>
         public Dictionary<int, bool> ObtenerClientesConGeneracionDeResumenDeCuentaActivada(List<int> clientesIds)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var activados = conexion.Query<int>("SELECT c.id FROM Clientes c JOIN DatosFacturacion df ON df.id = c.datosFacturacion_id WHERE df.generarResumenDeCuenta = 1 AND c.id IN @clientesIds",
+                    new { clientesIds = clientesIds ?? new List<int>() }).ToList();
+                return (clientesIds ?? new List<int>()).Distinct().ToDictionary(id => id, id => activados.Contains(id));
+            }
         }
 
         public DatosClienteForPopover ObtenerDatosDeClienteParaPopover(int clienteId, CurrentSession_DTO currentSession)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Dapper;
+using DalveDor.BackEnd.Common.Utilities;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.Afip;
 using DalveDor.Common.Entities.BusinessEntities;
@@ -100,14 +101,43 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
+        /// <summary>
+        /// The fiscal vouchers of a centre in a month as a zip: the VAT book's rows as CSV (comprobantes_yyyyMM.csv).
+        /// </summary>
         public byte[] ObtenerArchivosDeComprobantesFiscales(string periodo, int centroDeFacturacionId, CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            var desde = Repository_Reportes.Periodo(periodo);
+            var comprobantes = Repository_Reportes.LibroDelCentro(desde, centroDeFacturacionId);
+            if (comprobantes.Count == 0)
+                throw new Exception("No hay comprobantes del centro " + centroDeFacturacionId + " en el período " + periodo);
+            return DalveDor.Common.Utilities.FileFunctions.CompressFiles(new SortedList<string, byte[]> { { "comprobantes_" + desde.ToString("yyyyMM") + ".csv", comprobantes.SerializeAsCsv() } });
         }
 
+        /// <summary>
+        /// A zip under Archivos/Temp of the duplicate PDFs of the vouchers of a centre in a month (an invoice's or adjustment's PDF,
+        /// written first when it has none); its file name is answered.
+        /// </summary>
         public string ObtenerDuplicadoDeComprobantes(string periodo, int centroDeFacturacionId, CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            var desde = Repository_Reportes.Periodo(periodo);
+            var archivos = new Dictionary<string, string>();
+            foreach (var comprobante in Repository_Reportes.LibroDelCentro(desde, centroDeFacturacionId))
+            {
+                var esFactura = comprobante.entidad == "Factura";
+                var ruta = comprobante.pathOriginal;
+                if (string.IsNullOrEmpty(ruta) || !File.Exists(ruta))
+                {
+                    if (esFactura) GenerarPdfDeFactura(comprobante.idEntidad, session); else GenerarPdfDeAjuste(comprobante.idEntidad, session);
+                    using (var conexion = BaseDeDatos.AbrirConexion())
+                        ruta = conexion.ExecuteScalar<string>(esFactura ? "SELECT pathFactura FROM Facturas WHERE id = @idEntidad" : "SELECT pathArchivo FROM AjustesFacturacion WHERE id = @idEntidad", comprobante);
+                }
+                archivos.Add("Duplicado_" + comprobante.descripcionComprobante.Replace(' ', '_') + "_" + comprobante.puntoDeVenta + "-" + comprobante.numeroComprobante + ".pdf", ruta);
+            }
+            if (archivos.Count == 0)
+                throw new Exception("No hay comprobantes del centro " + centroDeFacturacionId + " en el período " + periodo);
+            var nombre = "Duplicados_" + centroDeFacturacionId + "_" + desde.ToString("yyyyMM") + "_" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".zip";
+            DalveDor.Common.Utilities.FileFunctions.CreateZipFile(archivos, Path.Combine(DocumentosPdf.Carpeta("Temp"), nombre));
+            return nombre;
         }
 
         public void ProcesarFactura(long facturaId, CurrentSession_DTO session, bool regenerar)

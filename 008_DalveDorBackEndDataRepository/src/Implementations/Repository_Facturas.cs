@@ -277,14 +277,48 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
+        /// <summary>
+        /// A zip under Archivos/Facturas of the PDFs of the invoices of the dates (written first when they have none).
+        /// </summary>
         public string generarPDFDeFacturas(CurrentSession_DTO session, DateTime desde, DateTime hasta)
         {
-            throw new NotImplementedException();
+            var ids = Consultar<long>("SELECT id FROM Facturas WHERE eliminada = 0 AND date(fechaFactura) BETWEEN date(@desde) AND date(@hasta) ORDER BY fechaFactura, id", new { desde, hasta });
+            return ComprimirPdfs(ids, false, "Facturas_" + desde.ToString("yyyyMMdd") + "_" + hasta.ToString("yyyyMMdd"), session);
         }
 
+        /// <summary>
+        /// A zip under Archivos/Facturas of the PDFs of the invoices to hand in on a route sheet: the unpaid invoices of its clients,
+        /// electronic (facturarAfip) and paper ones as asked; regenerar writes the PDFs again.
+        /// </summary>
         public string generarPDFDeFacturasParaHojaDeRuta(long hojaDeRutaId, bool regenerar, bool incluirElectronicas, bool incluirManuales, CurrentSession_DTO session)
         {
-            throw new NotImplementedException();
+            var ids = Consultar<long>("SELECT f.id FROM VIEW_Facturas f JOIN ClientesXHojasDeRuta x ON x.cliente_id = f.cliente_id WHERE x.hojaDeRuta_id = @hojaDeRutaId AND f.eliminada = 0 " +
+                "AND f.saldoPendiente > 0 AND ((f.facturarAfip = 1 AND @incluirElectronicas) OR (f.facturarAfip = 0 AND @incluirManuales)) ORDER BY x.orden, f.fechaFactura, f.id",
+                new { hojaDeRutaId, incluirElectronicas, incluirManuales });
+            return ComprimirPdfs(ids, regenerar, "HojaDeRuta_" + hojaDeRutaId, session);
+        }
+
+        private static string ComprimirPdfs(List<long> facturasIds, bool regenerar, string nombre, CurrentSession_DTO session)
+        {
+            if (facturasIds.Count == 0)
+                throw new Exception("No hay facturas para generar");
+            var comprobantes = new Repository_ComprobantesFiscales();
+            var archivos = new Dictionary<string, string>();
+            foreach (var id in facturasIds.Distinct())
+            {
+                var ruta = Consultar<string>("SELECT pathFactura FROM Facturas WHERE id = @id", new { id }).FirstOrDefault();
+                if (regenerar || string.IsNullOrEmpty(ruta) || !File.Exists(ruta))
+                {
+                    comprobantes.GenerarPdfDeFactura(id, session);
+                    ruta = Consultar<string>("SELECT pathFactura FROM Facturas WHERE id = @id", new { id }).First();
+                }
+                archivos.Add(Path.GetFileName(ruta), ruta);
+            }
+            var zip = Path.Combine(DocumentosPdf.Carpeta("Facturas"), nombre + "_" + Misc.DateNow().ToString("yyyyMMddHHmmss") + ".zip");
+            if (File.Exists(zip))
+                File.Delete(zip);
+            DalveDor.Common.Utilities.FileFunctions.CreateZipFile(archivos, zip);
+            return zip;
         }
 
         private static List<T> Consultar<T>(string sql, object parametros)

@@ -58,6 +58,8 @@ namespace DalveDor.BackEnd.DataRepository.Interfaces
 
         RepLiquidacionDashboard ObtenerLiquidacionDeArticulosEnvases(DateTime desde, DateTime hasta, List<int> idsRepartidores);
 
+        byte[] ObtenerLiquidacionDeArticulosEnvasesExcel(DateTime desde, DateTime hasta, List<int> idsRepartidores);
+
         string ObtenerPdfAlertasClientesHojaDeRuta(long hojaDeRutaId, CurrentSession_DTO currentSession);
 
         RepAntiguedadDeDeudaDashboard ObtenerRepAntiguedadDeDeudaDashboard(List<int> idsRepartos, List<int> idsDiasDeVisitas, List<int> idsTipos, List<int> idsEstados);

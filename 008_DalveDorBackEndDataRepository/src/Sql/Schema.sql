@@ -2053,3 +2053,59 @@ FROM CobrosConsumos cc
 LEFT JOIN Usuarios u ON u.id = cc.usuario_id
 LEFT JOIN HojasDeRuta h ON h.id = cc.hojaDeRuta_id
 LEFT JOIN Repartos r ON r.id = h.reparto_id;
+
+-- Issue 22: reports
+-- The reports of the reports menu: each of a company area (satellite table 640), seen by the roles that hold its menu option
+-- (permisoId: OpcionesMenu.id)
+CREATE TABLE Reportes (
+    id INTEGER PRIMARY KEY,
+    areaEmpresa_ids INTEGER NOT NULL,
+    nombreReporte TEXT NOT NULL,
+    permisoId INTEGER NOT NULL REFERENCES OpcionesMenu(id),
+    urlPath TEXT NOT NULL,
+    activo BIT NOT NULL DEFAULT 1
+);
+
+-- The VAT book: the fiscal vouchers numbered (by AFIP or by hand) of invoices (entidad Factura) and billing adjustments;
+-- comprobanteAFIPCodigo is the AFIP voucher code (001 Factura A, 006 Factura B, 003/008 credit notes...)
+CREATE VIEW VIEW_LibroAfip AS
+SELECT cf.id, CASE WHEN cf.factura_id IS NOT NULL THEN 'Factura' ELSE 'AjusteFacturacion' END AS entidad, IFNULL(cf.factura_id, cf.ajusteFacturacion_id) AS idEntidad,
+       cf.fechaFactura AS fecha, t.valorTexto || ' ' || printf('%04d-%08d', IFNULL(cf.puntoDeVenta, 0), cf.numeroDeComprobanteAfip) AS comprobante, t.valorTexto AS tipo,
+       cf.numeroDeComprobanteAfip AS numeroComprobante, cf.puntoDeVenta, c.nombreCliente AS cliente, CAST(cf.montoTotal AS REAL) AS montoTotal,
+       CAST(IFNULL(cf.subTotalFacturaSinIVA, 0) AS REAL) AS neto, CAST(IFNULL(cf.ivaDiscriminadoFactura, 0) AS REAL) AS iva, CAST(IFNULL(f.montoExcento, 0) AS REAL) AS montoExento,
+       CAST(IFNULL(cf.subTotalFacturaSinIVA, 0) - IFNULL(f.montoExcento, 0) AS REAL) AS montoGravado, cf.caeAfip AS cae, IFNULL(f.pathFactura, a.pathArchivo) AS pathOriginal,
+       IFNULL(f.pathFacturaDuplicado, a.pathArchivoDuplicado) AS pathDuplicado, cf.cliente_id, cf.tipoComprobanteAfip_ids AS tipoComprobanteAfip_id,
+       printf('%03d', cf.tipoComprobanteAfip_ids) AS comprobanteAFIPCodigo, NULL AS Expr1, NULL AS Expr2, c.nombreCliente, df.razonSocial, df.condicionIva_ids, df.domicioFiscal, df.cuit,
+       df.ingresosBrutos, df.dniPersona, df.compensa, df.facturacionAutomatica, df.conRemito, df.limiteFacturas, df.creditoPermitido, df.validaCredito, df.validarOrdenesDeCompra,
+       df.modificacionMasivaDePrecios, df.calificacionCrediticia_ids, cc.valorTexto AS calificacionCrediticia, CAST(df.condicionIva_ids AS TEXT) AS clienteIVACodigo,
+       iv.valorTexto AS condicionIVA, IFNULL(NULLIF(df.cuit, ''), df.dniPersona) AS documentoUnificado, t.valorTexto AS descripcionComprobante
+FROM ComprobantesFiscales cf
+JOIN Clientes c ON c.id = cf.cliente_id
+LEFT JOIN DatosFacturacion df ON df.id = c.datosFacturacion_id
+LEFT JOIN Facturas f ON f.id = cf.factura_id
+LEFT JOIN AjustesFacturacion a ON a.id = cf.ajusteFacturacion_id
+LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 610 AND t.valor_ids = cf.tipoComprobanteAfip_ids
+LEFT JOIN ValoresTablasSatelites iv ON iv.tablaSatelites_id = 60 AND iv.valor_ids = df.condicionIva_ids
+LEFT JOIN ValoresTablasSatelites cc ON cc.tablaSatelites_id = 130 AND cc.valor_ids = df.calificacionCrediticia_ids
+WHERE cf.eliminado = 0 AND cf.numeroDeComprobanteAfip IS NOT NULL;
+
+-- The daily cash of each route sheet: cash collected (consumption collections paid in cash, invoice collections that are not credit notes),
+-- the cheques and deposits received, the cash declared (by banknote, else the sheet's amount), the expenses, and the cash difference
+-- (declared less cash collected net of expenses). No withholdings or card payments are recorded: 0
+CREATE VIEW VIEW_CajasDiariasDeRepartos AS
+SELECT q.*, CAST(q.montoEfectivoDeclarado - (q.montoEnEfectivo - q.totalGastos) AS REAL) AS diferenciaEnEfectivo
+FROM (SELECT h.id, strftime('%Y-%m', h.fechaRuta) AS periodo, h.fechaRuta, h.reparto_id, h.repartidor_id, r.nombreReparto, u.nombreApellido AS repartidor,
+             CAST(IFNULL((SELECT SUM(montoCobrado) FROM CobrosConsumos WHERE hojaDeRuta_id = h.id AND formaDePago_ids = 1), 0)
+                  + IFNULL((SELECT SUM(montoCobro) FROM CobrosFacturas WHERE hojaDeRuta_id = h.id AND notaDeCredito_id IS NULL AND formaDeCobro_ids IN (0, 1)), 0) AS REAL) AS montoEnEfectivo,
+             CAST(IFNULL((SELECT SUM(importe) FROM Cheques WHERE hojaDeRuta_id = h.id), 0) AS REAL) AS montoEnCheques,
+             CAST(IFNULL((SELECT SUM(importe) FROM Depositos WHERE hojaDeRuta_id = h.id), 0) AS REAL) AS montoEnDepositos,
+             0.0 AS montoEnRetenciones,
+             CAST(IFNULL((SELECT SUM(subtotal) FROM VIEW_DeclaracionesEfectivo WHERE hojaDeRuta_id = h.id), h.montoEfectivoDeclarado) AS REAL) AS montoEfectivoDeclarado,
+             CAST(IFNULL((SELECT SUM(monto) FROM GastosReparto WHERE hojaDeRuta_id = h.id), 0) AS REAL) AS totalGastos,
+             CAST(IFNULL((SELECT SUM(montoCobrado) FROM CobrosConsumos WHERE hojaDeRuta_id = h.id), 0)
+                  + IFNULL((SELECT SUM(montoCobro) FROM CobrosFacturas WHERE hojaDeRuta_id = h.id AND notaDeCredito_id IS NULL), 0) AS REAL) AS totalCobros,
+             0.0 AS montoEnTarjeta
+      FROM HojasDeRuta h
+      JOIN Repartos r ON r.id = h.reparto_id
+      LEFT JOIN Usuarios u ON u.id = h.repartidor_id
+      WHERE h.eliminada = 0) q;

@@ -565,3 +565,34 @@ INSERT INTO Billetes (id, valorNominal, esMoneda, valorDisplay) VALUES
     (8, 5, 1, '$ 5'),
     (9, 2, 1, '$ 2'),
     (10, 1, 1, '$ 1');
+
+-- Issue 22: reports
+-- The company areas the reports menu groups the reports by (satellite table 640)
+INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VALUES
+    (640, 1, 'Administración y finanzas'),
+    (640, 2, 'Logística y reparto'),
+    (640, 3, 'Comercial'),
+    (640, 4, 'Servicio técnico');
+
+-- The reports of the menu, each with its area and the menu option (the one its page checks) that lets a role see it
+INSERT INTO Reportes (id, areaEmpresa_ids, nombreReporte, permisoId, urlPath)
+SELECT v.column1, v.column2, v.column3, o.id, v.column5
+FROM (VALUES
+    (1, 1, 'Libro IVA', 'REPORTES', '/Reportes/LibroIVA'),
+    (2, 1, 'Facturas', 'REPORTES', '/Reportes/Facturas'),
+    (3, 1, 'Cobros de facturación', 'REPORTES', '/Reportes/CobrosFacturacion'),
+    (4, 1, 'Cobros de cuenta corriente', 'REPORTES', '/Reportes/CobrosCuentaCorriente'),
+    (5, 1, 'Estados de cuenta de clientes', 'REPORTES_ESTADO_CC', '/Reportes/EstadosDeCuentasClientes'),
+    (6, 1, 'Antigüedad de deuda', 'REPORTES_ANT_DEU', '/Reportes/AntiguedadDeDeuda'),
+    (7, 1, 'E-mails con error', 'REPORTES_EMAILS', '/Reportes/EmailsConError'),
+    (8, 2, 'Caja diaria', 'REP_CAJADIARIA', '/Reportes/CajaDiaria'),
+    (9, 2, 'Artículos entregados por hoja de ruta', 'REP_CAJADIARIA', '/Reportes/ArticulosEntregadosPorHojaDeRuta'),
+    (10, 2, 'Envases por hoja de ruta', 'REP_CAJADIARIA', '/Reportes/EnvasesPorHojaDeRuta'),
+    (11, 2, 'Gestiones por hoja de ruta', 'REP_CAJADIARIA', '/Reportes/GestionesPorHojaDeRuta'),
+    (12, 2, 'Liquidaciones de artículos y envases', 'REPORTES_LIQUIDA', '/Reportes/LiquidacionesArticulosEnvases'),
+    (13, 3, 'Ventas por rubro y artículo, artículos entregados', 'REPORTES', '/Reportes/ArticulosEntregados'),
+    (14, 3, 'Clientes', 'REPORTES', '/Reportes/Clientes'),
+    (15, 3, 'Comisiones', 'REPORTES_COMISIONES', '/Reportes/Comisiones'),
+    (16, 3, 'Ventas y cobros por reparto', 'REPORTES_VC_REP', '/Reportes/VentasCobrosPorRepartos'),
+    (17, 4, 'Historial de mantenimiento de dispensers', 'REP_MAN_DISPEN', '/Reportes/HistorialMantenimiento')) v
+JOIN OpcionesMenu o ON o.codigoOpcion = v.column4;
