@@ -131,7 +131,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     using (var conexion = BaseDeDatos.AbrirConexion())
                         ruta = conexion.ExecuteScalar<string>(esFactura ? "SELECT pathFactura FROM Facturas WHERE id = @idEntidad" : "SELECT pathArchivo FROM AjustesFacturacion WHERE id = @idEntidad", comprobante);
                 }
-                archivos.Add("Duplicado_" + comprobante.descripcionComprobante.Replace(' ', '_') + "_" + comprobante.puntoDeVenta + "-" + comprobante.numeroComprobante + ".pdf", ruta);
+                archivos.Add("Duplicado_" + comprobante.comprobanteAFIPCodigo + "_" + (comprobante.puntoDeVenta ?? 0).ToString("0000") + "-" + (comprobante.numeroComprobante ?? 0).ToString("00000000") + ".pdf", ruta);
             }
             if (archivos.Count == 0)
                 throw new Exception("No hay comprobantes del centro " + centroDeFacturacionId + " en el período " + periodo);
