@@ -318,7 +318,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             if (File.Exists(zip))
                 File.Delete(zip);
             DalveDor.Common.Utilities.FileFunctions.CreateZipFile(archivos, zip);
-            return zip;
+            // The file name alone: the controller links it under Archivos/Facturas (it keeps what follows a Windows '\')
+            return Path.GetFileName(zip);
         }
 
         private static List<T> Consultar<T>(string sql, object parametros)

@@ -61,7 +61,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
             var zip = Path.Combine(carpeta, "Resumenes_" + Misc.DateNow().ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".zip");
             FileFunctions.CreateZipFile(archivos, zip);
-            return zip;
+            // The file name alone: the controller links it under Archivos/ResumenesDeCuenta (it keeps what follows a Windows '\')
+            return Path.GetFileName(zip);
         }
 
         public List<REP_ArticulosEntregados_DTO> ObtenerArticulosEntregados(DateTime? fechaDesde, DateTime? fechaHasta, int? repartidorId, int? repartoId, int rubroId, CurrentSession_DTO currentSession)

@@ -596,3 +596,9 @@ FROM (VALUES
     (16, 3, 'Ventas y cobros por reparto', 'REPORTES_VC_REP', '/Reportes/VentasCobrosPorRepartos'),
     (17, 4, 'Historial de mantenimiento de dispensers', 'REP_MAN_DISPEN', '/Reportes/HistorialMantenimiento')) v
 JOIN OpcionesMenu o ON o.codigoOpcion = v.column4;
+
+-- ReportesController.GenerarPDFDeComprobantes checks the option FACTURAS (Vista = "FACTURAS", Accion = "GENERAR_PDFS"), named by
+-- no MenuCodes constant: a hidden option of billing, held by the super administrator
+INSERT INTO OpcionesMenu (nivel, displayText, codigoOpcion, href, iconoCss, parent_menu_codigo, orden, visible) VALUES
+    (2, 'Facturas: generar PDFs', 'FACTURAS', NULL, NULL, 'FACTURACION', 20, 0);
+INSERT INTO OpcionesMenuXRol (opcion_id, rol_id) SELECT id, 10 FROM OpcionesMenu WHERE codigoOpcion = 'FACTURAS';
