@@ -21,10 +21,10 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
     /// </summary>
     public class Repository_Reportes : IRepository_Reportes
     {
-        // A sold item with its sale, client, route (the sheet's, else the client's), driver and article
+        // A sold item (not a subscription's imputation) with its sale, client and its type, route (the sheet's, else the client's), driver and article
         private const string VENTAS = "FROM VIEW_ArticulosXVentasEntregas i JOIN VentasEntregas v ON v.id = i.ventaEntrega_id JOIN Clientes c ON c.id = v.cliente_id " +
             "LEFT JOIN HojasDeRuta h ON h.id = v.hojaRuta_id LEFT JOIN Repartos r ON r.id = IFNULL(h.reparto_id, c.reparto_id) LEFT JOIN Usuarios u ON u.id = v.repartidor_id " +
-            "JOIN VIEW_Articulos a ON a.id = i.articulo_id WHERE i.tipoItem_id <> 4 AND (@fechaDesde IS NULL OR date(v.fechaVenta) >= date(@fechaDesde)) " +
+            "LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 20 AND t.valor_ids = c.tipoCliente_ids JOIN VIEW_Articulos a ON a.id = i.articulo_id WHERE i.tipoItem_id <> 4 AND (@fechaDesde IS NULL OR date(v.fechaVenta) >= date(@fechaDesde)) " +
             "AND (@fechaHasta IS NULL OR date(v.fechaVenta) <= date(@fechaHasta)) AND (@repartidorId IS NULL OR v.repartidor_id = @repartidorId) AND (@repartoId IS NULL OR r.id = @repartoId)";
 
         // A client with its route, type, state, IVA condition and zone, and the balances of its accounts
@@ -176,7 +176,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             var detalles = Consultar<DetalleComision>("SELECT u.nombreApellido AS repartidor, v.repartidor_id AS repartidorId, r.nombreReparto AS reparto, IFNULL(r.id, 0) AS repartoId, " +
                 "v.cliente_id AS clienteId, c.nombreCliente AS cliente, i.articulo_id AS articuloId, a.nombreArticulo AS articulo, v.fechaVenta AS fecha, i.cantidad, i.precioUnitario, " +
                 "CAST(ROUND(i.precioUnitario * i.cantidad, 2) AS REAL) AS subtotal, CASE c.tipoCliente_ids WHEN 1 THEN a.comisionFamilia ELSE a.comisionEmpresa END AS porcentajeComision, " +
-                "t.valorTexto AS tipoCliente " + VENTAS.Replace("JOIN VIEW_Articulos a", "LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 20 AND t.valor_ids = c.tipoCliente_ids JOIN VIEW_Articulos a") +
+                "t.valorTexto AS tipoCliente " + VENTAS +
                 En("r.id", idsRepartos, parametros) + En("v.repartidor_id", idsRepartidores, parametros) + " ORDER BY v.fechaVenta, i.id", parametros);
             var factor = 1 - porcentajeDeduccion / 100;
             foreach (var d in detalles)
