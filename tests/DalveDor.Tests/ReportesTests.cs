@@ -133,10 +133,10 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
             Assert.Equal(17, menu.Sum(x => x.Value.Count));
             Assert.Contains(menu, x => x.Key.valorTexto == "Logística y reparto" && x.Value.Any(r => r.urlPath == "/Reportes/CajaDiaria"));
 
-            // A collector's role granted the reports and the commissions only
-            Pedir("POST", "Usuarios", "Save", "usuario.nombreApellido=Carla", "usuario.userName=carla", "usuario.password=clave", "roles[0].rol_id=90");
+            // A salesman's role granted the reports and the commissions only
+            Pedir("POST", "Usuarios", "Save", "usuario.nombreApellido=Carla", "usuario.userName=carla", "usuario.password=clave", "roles[0].rol_id=180");
             foreach (var codigo in new[] { "REPORTES", "REPORTES_COMISIONES" })
-                Pedir("POST", "Security", "AsignarPermiso", "opcionId=" + BaseDeDatos.AbrirConexion().ExecuteScalar<int>("SELECT id FROM OpcionesMenu WHERE codigoOpcion = @codigo", new { codigo }), "rolId=90");
+                Pedir("POST", "Security", "AsignarPermiso", "opcionId=" + BaseDeDatos.AbrirConexion().ExecuteScalar<int>("SELECT id FROM OpcionesMenu WHERE codigoOpcion = @codigo", new { codigo }), "rolId=180");
             var carla = sitio.IniciarSesion("carla", "clave");
             var suyos = ((Dictionary<ValoresTablasSateliteDTO, List<Reporte_DTO>>)((ViewResult)sitio.Pedir("GET", "Reportes", "Index", carla).Resultado).Model).SelectMany(x => x.Value).ToList();
             Assert.Contains(suyos, r => r.nombreReporte == "Comisiones");

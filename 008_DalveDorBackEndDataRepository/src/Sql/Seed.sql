@@ -597,6 +597,13 @@ FROM (VALUES
     (17, 4, 'Historial de mantenimiento de dispensers', 'REP_MAN_DISPEN', '/Reportes/HistorialMantenimiento')) v
 JOIN OpcionesMenu o ON o.codigoOpcion = v.column4;
 
+-- Besides the super administrator, the director sees every report and the collector the clients' account states and debt ageing
+INSERT INTO OpcionesMenuXRol (opcion_id, rol_id)
+SELECT o.id, 20 FROM OpcionesMenu o WHERE o.codigoOpcion IN ('REPORTES', 'REP_CAJADIARIA', 'REP_MAN_DISPEN', 'REPORTES_EMAILS', 'REPORTES_ESTADO_CC',
+    'REPORTES_COMISIONES', 'REPORTES_LIQUIDA', 'REPORTES_VC_REP', 'REPORTES_ANT_DEU') ORDER BY o.id;
+INSERT INTO OpcionesMenuXRol (opcion_id, rol_id)
+SELECT o.id, 90 FROM OpcionesMenu o WHERE o.codigoOpcion IN ('REPORTES', 'REPORTES_ESTADO_CC', 'REPORTES_ANT_DEU') ORDER BY o.id;
+
 -- ReportesController.GenerarPDFDeComprobantes checks the option FACTURAS (Vista = "FACTURAS", Accion = "GENERAR_PDFS"), named by
 -- no MenuCodes constant: a hidden option of billing, held by the super administrator
 INSERT INTO OpcionesMenu (nivel, displayText, codigoOpcion, href, iconoCss, parent_menu_codigo, orden, visible) VALUES
