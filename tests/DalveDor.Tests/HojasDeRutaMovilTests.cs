@@ -121,13 +121,13 @@ namespace DalveDor.Tests
         [Fact]
         public void LaLiquidacionComparaLoCobradoConElEfectivoDeclarado()
         {
-            // Jobs 33 and 34: 1500 in cash less 200 of expenses is 1300 to hand in
-            Repartir();
+            // Jobs 33 and 34: 1500 in cash less 200 of expenses is 1300 to hand in; Beto's invoice paid by cheque is collected too
+            Repartir("INSERT INTO CobrosFacturas (cliente_id, factura_id, montoCobrado, formaDePago_id, cheque_id) VALUES (2, 1, 600, 2, 7);");
             Codigo("POST", "DescargarHojaDeRutaMobile", "hojaDeRuta_id=1");
             Assert.Equal(0, Codigo("POST", "RegistrarMontoDeclarado", "montoDeclarado=1250", "repartidor_id=1", "hojaDeRuta_id=1"));
             var liquidacion = sitio.Pedir("GET", "HojasDeRuta", "ObtenerLiquidacionDeHojaDeRuta", admin, "hojaDeRuta_id=1").Json["liquidacion"];
-            Assert.Equal(new[] { 2500m, 1000m, -50m }, new[] { (decimal)liquidacion["HojaDeRuta"]["totalCobrado"], (decimal)liquidacion["TotalesCobrosXMediosConsumos"]["montoCheques"],
-                (decimal)liquidacion["HojaDeRuta"]["diferencia"] });
+            Assert.Equal(new[] { 3100m, 1000m, 600m, -50m }, new[] { (decimal)liquidacion["HojaDeRuta"]["totalCobrado"], (decimal)liquidacion["TotalesCobrosXMediosConsumos"]["montoCheques"],
+                (decimal)liquidacion["TotalesCobrosXMediosFacturas"]["montoCheques"], (decimal)liquidacion["HojaDeRuta"]["diferencia"] });
             Assert.Equal("Carla", (string)liquidacion["ClientesAusentesNoVisitados"].Single()["nombreCliente"]);
 
             Assert.Equal(1, Codigo("POST", "RegistrarDeclaracionBilletes", "billetes[0].billete_id=99", "billetes[0].cantidad=1", "hojaDeRuta_id=1"));

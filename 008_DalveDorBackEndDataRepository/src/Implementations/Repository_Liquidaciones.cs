@@ -24,6 +24,9 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     throw new Exception("No existe la hoja de ruta " + hojaDeRuta_id);
                 var cobros = conexion.Query<Cobro>("SELECT montoCobrado, formaDePago_ids, ventaEntrega_id FROM CobrosConsumos WHERE hojaDeRuta_id = @hojaDeRuta_id",
                     new { hojaDeRuta_id }).ToList();
+                // The invoices collected on the sheet (a credit note's imputation is no money handed in)
+                var cobrosFacturas = conexion.Query<Cobro>("SELECT montoCobro AS montoCobrado, formaDeCobro_ids AS formaDePago_ids FROM CobrosFacturas " +
+                    "WHERE hojaDeRuta_id = @hojaDeRuta_id AND notaDeCredito_id IS NULL", new { hojaDeRuta_id }).ToList();
                 var gastos = conexion.Query<VIEW_GastosRepartoDto>("SELECT * FROM VIEW_GastosReparto WHERE hojaDeRuta_id = @hojaDeRuta_id ORDER BY id", new { hojaDeRuta_id }).ToList();
                 var clientes = conexion.Query<VIEW_ClientesXHojaDeRuta_DTO>(
                     "SELECT * FROM VIEW_ClientesXHojaDeRuta WHERE hojaDeRuta_id = @hojaDeRuta_id ORDER BY orden, id", new { hojaDeRuta_id }).ToList();
@@ -31,18 +34,20 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     "SELECT cliente_id FROM VisitasAClientes WHERE hojaDeRuta_id = @hojaDeRuta_id AND esAusente = 0", new { hojaDeRuta_id }));
 
                 hojaDeRuta.totalCobrosConsumos = cobros.Sum(c => c.montoCobrado);
+                hojaDeRuta.totalCobrosFacturas = cobrosFacturas.Sum(c => c.montoCobrado);
                 hojaDeRuta.totalCobrado = hojaDeRuta.totalCobrosConsumos + hojaDeRuta.totalCobrosFacturas;
                 hojaDeRuta.totalGastos = gastos.Sum(g => g.monto);
                 // The cash handed in against the cash collected less the expenses paid from it
-                hojaDeRuta.diferencia = hojaDeRuta.montoEfectivoDeclarado - (Total(cobros, FormasDePago.Efectivo, null) - hojaDeRuta.totalGastos);
+                hojaDeRuta.diferencia = hojaDeRuta.montoEfectivoDeclarado -
+                    (Total(cobros, FormasDePago.Efectivo, null) + Total(cobrosFacturas, FormasDePago.Efectivo, null) - hojaDeRuta.totalGastos);
                 return new CierreControlDePlaya_DTO
                 {
                     HojaDeRuta = hojaDeRuta,
                     Articulos = ObtenerArticulos(conexion, hojaDeRuta_id),
                     MontoCobrosConsumos = hojaDeRuta.totalCobrosConsumos,
-                    MontoCobrosFacturas = 0,
+                    MontoCobrosFacturas = hojaDeRuta.totalCobrosFacturas,
                     TotalesCobrosXMediosConsumos = Totales(hojaDeRuta_id, cobros, null),
-                    TotalesCobrosXMediosFacturas = new TotalCobro { hojaDeRuta_id = hojaDeRuta_id },
+                    TotalesCobrosXMediosFacturas = Totales(hojaDeRuta_id, cobrosFacturas, null),
                     // Collections on account: those not made with a sale
                     TotalesCobrosXMediosPagosACuenta = Totales(hojaDeRuta_id, cobros, false),
                     Retenciones = new TotalRetencionesHojaDeRuta { hojaDeRuta_id = hojaDeRuta_id, cobroReal = 0, retencionIVA = 0, retencionIngresosBrutos = 0,
