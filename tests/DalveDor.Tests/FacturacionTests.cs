@@ -197,6 +197,8 @@ namespace DalveDor.Tests
             Assert.Equal("3 1210 Bidón 20 l", ajustes[0]["tipoComprobanteAfipAjuste"] + " " + ajustes[0]["totalAjuste"] + " " +
                 Valor<string>("SELECT descriptionItem FROM ItemsAjusteFacturacion"));
             Assert.True(File.Exists((string)ajustes[0]["pathArchivo"]));
+            // The credit note lowers what the invoice owes, as it lowers the billing account
+            Assert.Equal(8470m - 1210m, Valor<decimal>("SELECT saldoPendiente FROM VIEW_Facturas WHERE id = @factura", new { factura }));
             Assert.Equal(0, (int)Pedir("POST", "Facturacion", "RegenerarComprobanteDeAjusteDeFacturacion", "ajusteId=" + ajuste)["errorCode"]);
             Assert.Equal(1, Valor<int>("SELECT COUNT(*) FROM ComprobantesFiscales WHERE ajusteFacturacion_id IS NOT NULL"));
         }

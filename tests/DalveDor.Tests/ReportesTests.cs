@@ -31,7 +31,8 @@ namespace DalveDor.Tests
         /// them cash; Panadería Trejo (company) 5 bottles at 1000 and 10 cups at 100, paid 3000 by cheque; 400 collected cash on
         /// María's old invoice; 500 of expenses; 2400 declared; a bottle lent; yard checks (10 bottles and 20 cups out, 3 + 5 empty
         /// bottles and 10 cups back). María owes two paper invoices (600 of one 64 days past due, 1210 of one 12 days past due);
-        /// the company's sale is billed (Factura A through the AFIP stand-in) and a bottle credited (Nota de crédito A).
+        /// the company's sale is billed (Factura A through the AFIP stand-in, 6000) and a bottle credited (Nota de crédito A, 1210), which
+        /// lowers what the invoice owes to 4790.
         /// </summary>
         public ReportesTests()
         {
@@ -245,7 +246,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         public void R10_EstadosDeCuenta_SaldosYFiltroDeDiasSinEntregas()
         {
             var items = Pedir("GET", "Reportes", "ObtenerEstadosDeCuentasClientes", "diasUltimaEntrega=0")["value"]["items"];
-            Assert.Equal("1:1810:0:1810 2:6000:-3000:3000", string.Join(" ", items.Select(x => x["clienteId"] + ":" + x["saldoFacturas"] + ":" + x["saldosConsumosPendientes"] + ":" + x["saldoTotal"])));
+            Assert.Equal("1:1810:0:1810 2:4790:-3000:1790", string.Join(" ", items.Select(x => x["clienteId"] + ":" + x["saldoFacturas"] + ":" + x["saldosConsumosPendientes"] + ":" + x["saldoTotal"])));
             Assert.Empty(Pedir("GET", "Reportes", "ObtenerEstadosDeCuentasClientes", "diasUltimaEntrega=5")["value"]["items"]);
             Assert.Equal(3, Excel(Archivo("POST", "ObtenerEstadosDeCuentasClientesExcel", "idsRepartos[0]=1")).Count);
         }
@@ -284,7 +285,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         public void R14_AntiguedadDeDeuda_TramosPorDiasDeVencida()
         {
             var r = Reporte("ObtenerAntiguedadDeDeudaDashboard");
-            Assert.Equal("7810 6000 1210 0 600", r["saldoFacturas"] + " " + r["saldoNoVencido"] + " " + r["saldo30Dias"] + " " + r["saldo60Dias"] + " " + r["saldo90Dias"]);
+            Assert.Equal("6600 4790 1210 0 600", r["saldoFacturas"] + " " + r["saldoNoVencido"] + " " + r["saldo30Dias"] + " " + r["saldo60Dias"] + " " + r["saldo90Dias"]);
             Assert.Equal("María Gómez", (string)Reporte("ObtenerAntiguedadDeDeudaDashboard", "idsTipos[0]=1")["items"].Single()["cliente"]);
             Assert.EndsWith("|1810|0|1210|0|600|0|0", Excel(Archivo("POST", "ObtenerAntiguedadDeDeudaExcel", "idsTipos[0]=1"))[1]);
         }
@@ -293,7 +294,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         public void R15_Clientes_ListaYCantidadesConFiltros()
         {
             var r = Reporte("ObtenerClientesDashboard", "incluirLista=true", "idsCondicionesIva[0]=1");
-            Assert.Equal("Panadería Trejo 3000", r["items"].Single()["nombreCliente"] + " " + r["items"][0]["saldoFinal"]);
+            Assert.Equal("Panadería Trejo 1790", r["items"].Single()["nombreCliente"] + " " + r["items"][0]["saldoFinal"]);
             Assert.Equal("Empresa:1", string.Join(" ", r["cantidadPorTiposDeClientes"].Select(x => x["descripcion"] + ":" + x["valor"])));
             Assert.Equal(3, Excel(Archivo("POST", "ObtenerClientesExcel")).Count);
         }

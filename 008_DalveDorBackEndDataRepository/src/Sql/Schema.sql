@@ -1353,7 +1353,9 @@ CREATE VIEW VIEW_Facturas AS
 SELECT f.id, f.nroFactura, f.fechaFactura, t.valorTexto AS tipoFactura, f.montoFacturaTotal, f.montoTotalNeto, f.montoFacturaIVA, f.montoExcento,
        f.montoTotalNeto - f.montoExcento AS montoGravado, f.fechaVencimiento1, f.fechaVencimiento2, f.fechaVencimiento3,
        IFNULL((SELECT SUM(montoCobro) FROM CobrosFacturas WHERE factura_id = f.id), 0) AS cobrado,
-       f.montoFacturaTotal - IFNULL((SELECT SUM(montoCobro) FROM CobrosFacturas WHERE factura_id = f.id), 0) AS saldoPendiente,
+       f.montoFacturaTotal - IFNULL((SELECT SUM(montoCobro) FROM CobrosFacturas WHERE factura_id = f.id), 0)
+       - IFNULL((SELECT SUM(CASE a.tipoAjuste_ids WHEN 2 THEN -1 ELSE 1 END * ROUND(i.precioUnitario * i.cantidad, 2)) FROM AjustesFacturacion a
+                 JOIN ItemsAjusteFacturacion i ON i.ajusteFacturacion_id = a.id WHERE a.factura_id = f.id), 0) AS saldoPendiente,
        f.cliente_id, e.valorTexto AS estadoFactura, f.interesVencimiento2, f.interesVencimiento3, f.estadoFactura_ids, f.leyenda1, f.leyenda2, f.leyenda3,
        f.leyenda4, f.codigoAfip, f.eliminada, f.pathFactura, f.facturaElectronica_id, cf.resultado, cf.mensaje, cf.caeAfip AS cae,
        cf.numeroDeComprobanteAfip AS numeroComprobante, cf.vencimientoCae AS fechaVencimientoCae, cf.vencimientoComprobante AS fechaVencimientoComprobante,
