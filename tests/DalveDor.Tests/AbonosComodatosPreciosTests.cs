@@ -9,6 +9,7 @@ using DalveDor.FrontEnd.WebUI;
 using DalveDor.FrontEnd.WebUI.Models.Pages;
 using Unity;
 using Xunit;
+using static DalveDor.Tests.Sitio;
 
 namespace DalveDor.Tests
 {
@@ -27,21 +28,6 @@ namespace DalveDor.Tests
         }
 
         /// <summary>A row as the screens of the other areas (clients, articles, dispensers, price lists) would add it.</summary>
-        private static int Insertar(string sql, object parametros = null)
-        {
-            using (var conexion = BaseDeDatos.AbrirConexion())
-            {
-                return conexion.ExecuteScalar<int>(sql + "; SELECT last_insert_rowid();", parametros);
-            }
-        }
-
-        private static T Valor<T>(string sql, object parametros = null)
-        {
-            using (var conexion = BaseDeDatos.AbrirConexion())
-            {
-                return conexion.ExecuteScalar<T>(sql, parametros);
-            }
-        }
 
         private T Modelo<T>(string controlador, string accion, params string[] campos)
         {

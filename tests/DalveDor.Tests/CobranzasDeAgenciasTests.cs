@@ -10,6 +10,7 @@ using DalveDor.BackEnd.DataRepository;
 using DalveDor.BackEnd.DataRepository.Implementations;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static DalveDor.Tests.Sitio;
 
 namespace DalveDor.Tests
 {
@@ -44,12 +45,6 @@ namespace DalveDor.Tests
             Insertar("UPDATE Facturas SET codigoAfip = @barras WHERE id = @id; INSERT INTO MovimientosCuentasFacturacion (cliente_id, tipoMovimientosFacturacion_ids, " +
                 "fechaMovimiento, debitoCuenta, factura_id) VALUES (@cliente, 1, '2026-01-05', @total, @id)", new { barras, id, cliente, total });
             return id;
-        }
-
-        private static long Insertar(string sql, object parametros = null)
-        {
-            using (var conexion = BaseDeDatos.AbrirConexion())
-                return conexion.ExecuteScalar<long>(sql + "; SELECT last_insert_rowid();", parametros);
         }
 
         private static decimal Saldo(long factura)

@@ -17,6 +17,7 @@ using DalveDor.FrontEnd.WebUI.Models.Pages;
 using iTextSharp.text.pdf;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static DalveDor.Tests.Sitio;
 
 namespace DalveDor.Tests
 {
@@ -52,22 +53,6 @@ namespace DalveDor.Tests
             Insertar("INSERT INTO AbonosClientes (cliente_id, leyendaFactura, fechaVigencia, precio, cantidadAbonos, ivaNoExcentos) VALUES (@id, 'Abono mensual', '2020-01-01', 6050, 1, 5)",
                 new { id });
             return id;
-        }
-
-        private static int Insertar(string sql, object parametros = null)
-        {
-            using (var conexion = BaseDeDatos.AbrirConexion())
-            {
-                return conexion.ExecuteScalar<int>(sql + "; SELECT last_insert_rowid();", parametros);
-            }
-        }
-
-        private static T Valor<T>(string sql, object parametros = null)
-        {
-            using (var conexion = BaseDeDatos.AbrirConexion())
-            {
-                return conexion.ExecuteScalar<T>(sql, parametros);
-            }
         }
 
         private JToken Pedir(string metodo, string controlador, string accion, params string[] campos)

@@ -7,6 +7,7 @@ using DalveDor.BackEnd.DataRepository;
 using DalveDor.FrontEnd.WebUI.Models.Pages;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static DalveDor.Tests.Sitio;
 
 namespace DalveDor.Tests
 {
@@ -57,19 +58,6 @@ namespace DalveDor.Tests
                 Assert.Equal(0, (int)sitio.Pedir("POST", "Security", "AsignarPermiso", admin, "rolId=300",
                     "opcionId=" + Valor<long>("SELECT id FROM OpcionesMenu WHERE codigoOpcion = @opcion", new { opcion })).Json["result"]);
             trejoWeb = sitio.IniciarSesion("web" + trejo, "pan");
-        }
-
-        private static int Insertar(string sql, object parametros = null)
-        {
-            return Valor<int>(sql + "; SELECT last_insert_rowid();", parametros);
-        }
-
-        private static T Valor<T>(string sql, object parametros = null)
-        {
-            using (var conexion = BaseDeDatos.AbrirConexion())
-            {
-                return conexion.ExecuteScalar<T>(sql, parametros);
-            }
         }
 
         private Sitio.Respuesta Portal(string metodo, string accion, params string[] campos)

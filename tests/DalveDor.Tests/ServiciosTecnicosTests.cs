@@ -5,6 +5,7 @@ using Dapper;
 using DalveDor.BackEnd.DataRepository;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static DalveDor.Tests.Sitio;
 
 namespace DalveDor.Tests
 {
@@ -31,22 +32,6 @@ namespace DalveDor.Tests
             reparacion = Insertar("INSERT INTO Articulos (nombreArticulo, tipoArticulo_ids) VALUES ('Reparación general', 4)");
             canilla = Insertar("INSERT INTO Articulos (nombreArticulo, tipoArticulo_ids) VALUES ('Canilla', 3)");
             Insertar("INSERT INTO Moviles (descripcion, codigoIdentificacionDeMovil) VALUES ('Handheld', 'IMEI-1')");
-        }
-
-        private static int Insertar(string sql, object parametros = null)
-        {
-            using (var conexion = BaseDeDatos.AbrirConexion())
-            {
-                return (int)conexion.ExecuteScalar<long>(sql + "; SELECT last_insert_rowid();", parametros);
-            }
-        }
-
-        private static T Valor<T>(string sql, object parametros = null)
-        {
-            using (var conexion = BaseDeDatos.AbrirConexion())
-            {
-                return conexion.ExecuteScalar<T>(sql, parametros);
-            }
         }
 
         private JObject Pedir(string metodo, string accion, params string[] campos)

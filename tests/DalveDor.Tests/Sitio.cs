@@ -88,6 +88,21 @@ namespace DalveDor.Tests
             return respuesta;
         }
 
+        /// <summary>Runs an INSERT (as another job's screen would have left its data) and returns the new row's id.</summary>
+        public static int Insertar(string sql, object parametros = null)
+        {
+            return Valor<int>(sql + "; SELECT last_insert_rowid();", parametros);
+        }
+
+        /// <summary>The first value the query answers.</summary>
+        public static T Valor<T>(string sql, object parametros = null)
+        {
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return Dapper.SqlMapper.ExecuteScalar<T>(conexion, sql, parametros);
+            }
+        }
+
         /// <summary>Signs in through Session/IniciarSesion and returns the token it sets.</summary>
         public string IniciarSesion(string usuario, string password)
         {

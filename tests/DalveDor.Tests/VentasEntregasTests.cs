@@ -13,6 +13,7 @@ using DalveDor.FrontEnd.WebUI.Models.Pages;
 using iTextSharp.text.pdf;
 using OfficeOpenXml;
 using Xunit;
+using static DalveDor.Tests.Sitio;
 
 namespace DalveDor.Tests
 {
@@ -46,21 +47,6 @@ namespace DalveDor.Tests
         }
 
         /// <summary>A row as the screens of the other areas (routes, clients, articles, subscriptions, route sheets) would add it.</summary>
-        private static int Insertar(string sql, object parametros = null)
-        {
-            using (var conexion = BaseDeDatos.AbrirConexion())
-            {
-                return conexion.ExecuteScalar<int>(sql + "; SELECT last_insert_rowid();", parametros);
-            }
-        }
-
-        private static T Valor<T>(string sql, object parametros = null)
-        {
-            using (var conexion = BaseDeDatos.AbrirConexion())
-            {
-                return conexion.ExecuteScalar<T>(sql, parametros);
-            }
-        }
 
         private decimal Saldo(int cliente)
         {

@@ -717,11 +717,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 c.Execute("INSERT INTO ArticulosXVentasEntregas (ventaEntrega_id, tipoItem_id, articulo_id, precioUnitario, cantidad, factorIVA) VALUES (@venta_id, @tipo, @articulo_id, " +
                     "@precio, @cantidad, IFNULL((SELECT iva.factor FROM Articulos a JOIN TiposDeIva iva ON iva.id = a.tipoDeIva_facturaA WHERE a.id = @articulo_id), 0))",
                     new { venta_id, tipo = (int)TiposDeArticuloVendido.ItemTransferenciaDeCostosDeMantenimientos, articulo_id = i.Item1, precio = i.Item2, cantidad = i.Item3 }, tx);
-            var saldoAnterior = c.ExecuteScalar<decimal?>("SELECT saldoActual FROM MovimientosCuentasConsumos WHERE cliente_id = @cliente_id ORDER BY fechaMovimiento DESC, id DESC LIMIT 1",
-                new { cliente_id }, tx) ?? 0;
-            c.Execute("INSERT INTO MovimientosCuentasConsumos (cliente_id, eventoDescripcion, tipoMovimientosCuentasConsumos_ids, fechaMovimiento, debitoCuenta, saldoAnterior, " +
-                "saldoActual, ventaEntrega_id, ordenTransaccion) VALUES (@cliente_id, @descripcion, @tipo, @fecha, @monto, @saldoAnterior, @saldoActual, @venta_id, 1)",
-                new { cliente_id, descripcion, tipo = (int)TiposMovimientosConsumos.VentaEntrega, fecha, monto, saldoAnterior, saldoActual = saldoAnterior + monto, venta_id }, tx);
+            Repository_Transacciones.RegistrarMovimientoConsumos(c, tx, cliente_id, descripcion, TiposMovimientosConsumos.VentaEntrega, fecha, monto, 0, venta_id, null);
             return venta_id;
         }
 

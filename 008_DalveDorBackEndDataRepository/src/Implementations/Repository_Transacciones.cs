@@ -125,15 +125,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                         "INSERT INTO ArticulosXVentasEntregas (ventaEntrega_id, tipoItem_id, precioUnitario, cantidad, factorIVA, abono_id) " +
                         "VALUES (@venta_id, @tipo, @precio, @cantidadAbonos, IFNULL((SELECT factor FROM TiposDeIva WHERE id = @ivaNoExcentos), 0), @id)",
                         new { venta_id, tipo = (int)TiposDeArticuloVendido.Abono, abono.precio, abono.cantidadAbonos, abono.ivaNoExcentos, abono.id }, transaccion);
-                    var saldoAnterior = conexion.ExecuteScalar<decimal?>(
-                        "SELECT saldoActual FROM MovimientosCuentasConsumos WHERE cliente_id = @cliente_id ORDER BY fechaMovimiento DESC, id DESC LIMIT 1",
-                        new { cliente_id }, transaccion) ?? 0;
-                    conexion.Execute(
-                        "INSERT INTO MovimientosCuentasConsumos (cliente_id, eventoDescripcion, tipoMovimientosCuentasConsumos_ids, fechaMovimiento, debitoCuenta, " +
-                        "saldoAnterior, saldoActual, ventaEntrega_id, ordenTransaccion) VALUES (@cliente_id, @descripcion, @tipo, @fecha, @monto, @saldoAnterior, " +
-                        "@saldoActual, @venta_id, 1)",
-                        new { cliente_id, descripcion = "Abono " + abono.leyendaFactura + " " + desde.ToString("MM/yyyy"), tipo = (int)TiposMovimientosConsumos.VentaEntrega,
-                              fecha = fecha.Date, monto, saldoAnterior, saldoActual = saldoAnterior + monto, venta_id }, transaccion);
+                    RegistrarMovimientoConsumos(conexion, transaccion, cliente_id, "Abono " + abono.leyendaFactura + " " + desde.ToString("MM/yyyy"),
+                        TiposMovimientosConsumos.VentaEntrega, fecha.Date, monto, 0, venta_id, null);
                     // The subscription's items become the client's allowances of the period
                     conexion.Execute(
                         "INSERT INTO ArticulosXAbonos_Disponibles (articuloAbono_id, abono_id, cliente_id, articulo_id, vigenciaDesde, vigenciaHasta, cantidad, precioExcendente) " +

@@ -45,9 +45,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 if (conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM ClientesXHojasDeRuta WHERE cliente_id = @clienteId AND hojaDeRuta_id = @hojaDeRutaId",
                     new { clienteId, hojaDeRutaId }) == 0)
                     throw new Exception("El cliente no está en la hoja de ruta " + hojaDeRutaId);
-                conexion.Execute(
-                    "INSERT INTO VisitasAClientes (cliente_id, hojaDeRuta_id, fechaHora, esAusente, latitud, longitud) VALUES (@clienteId, @hojaDeRutaId, @ahora, @esAusente, @latitud, @longitud)",
-                    new { clienteId, hojaDeRutaId, ahora = DateTime.Now, esAusente, latitud, longitud });
+                Repository_Transacciones.RegistrarVisita(conexion, null, clienteId, hojaDeRutaId, esAusente, latitud, longitud, 0);
             }
         }
 
