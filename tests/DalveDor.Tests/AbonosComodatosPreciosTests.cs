@@ -222,8 +222,10 @@ namespace DalveDor.Tests
             Assert.True((bool)tarjeta["tieneAbonos"]);
             Assert.Equal("5 Bidón 20 l", (string)tarjeta["disponibles"].Single());
 
-            // A sale of 7 of the article that day: 5 come from the allowance at no charge
+            // A sale of 7 of the article that day, charged to the client: 5 come from the allowance at no charge
             var venta = Insertar("INSERT INTO VentasEntregas (cliente_id, fechaVenta, fechaAlta, montoVentaEntrega) VALUES (@cliente, @hoy, @hoy, 700)", new { cliente, hoy });
+            Insertar("INSERT INTO MovimientosCuentasConsumos (cliente_id, tipoMovimientosCuentasConsumos_ids, fechaMovimiento, debitoCuenta, saldoAnterior, saldoActual, " +
+                "ventaEntrega_id) VALUES (@cliente, 1, @hoy, 700, 0, 700, @venta)", new { cliente, hoy, venta });
             Insertar("INSERT INTO ArticulosXVentasEntregas (ventaEntrega_id, tipoItem_id, articulo_id, precioUnitario, cantidad) VALUES (@venta, 1, @agua, 100, 7)", new { venta, agua });
             Assert.Equal("0", (string)sitio.Pedir("POST", "AbonosCliente", "ConsumirDisponibles", admin, "clienteId=" + cliente,
                 "fechaImputacionVenta=" + hoy.ToString("dd/MM/yyyy")).Json["Codigo"]);
@@ -231,6 +233,7 @@ namespace DalveDor.Tests
             Assert.Equal(5, (int)disponible["cantidadConsumida"]);
             Assert.Equal(0, (int)disponible["disponibles"]);
             Assert.Equal(200m, Valor<decimal>("SELECT montoVentaEntrega FROM VentasEntregas"));
+            Assert.Equal(200m, (decimal)sitio.Pedir("GET", "Clientes", "ObtenerDetallesDeCliente", admin, "clienteId=" + cliente).Json["data"]["saldoConsumos"]);
             Assert.Equal("2 5", string.Join(" ", Valor<string>("SELECT group_concat(cantidad, ' ') FROM (SELECT cantidad FROM ArticulosXVentasEntregas ORDER BY id)")));
 
             var menosQueLoConsumido = sitio.Pedir("POST", "AbonosCliente", "ModificarDisponible", admin, "disponibleId=" + disponible["id"], "cantidad=3").Json;

@@ -194,7 +194,12 @@ namespace DalveDor.Tests
             var factura = Facturar(consumidor);
             Assert.Equal("0", (string)Pedir("POST", "VentasEntregas", "ConfirmarVentaEntrega", "Cliente_id=" + consumidor, "FechaVentaEntrega=" + HOY,
                 "CobrosFactuas[0].Factura_id=" + factura, "CobrosFactuas[0].MontoCobrado=500", "CobrosFactuas[0].formaDeCobro=1")["Codigo"]);
-            Assert.Equal(500m, (decimal)Pedir("GET", "Facturacion", "ObtenerCobrosDeFacturas", "facturaId=" + factura)["cobros"].Single()["montoCobro"]);
+            var cobro = Pedir("GET", "Facturacion", "ObtenerCobrosDeFacturas", "facturaId=" + factura)["cobros"].Single();
+            Assert.Equal(500m, (decimal)cobro["montoCobro"]);
+            var recibo = (FileContentResult)sitio.Pedir("GET", "VentasEntregas", "ObtenerReciboDeCobroDeFactura", admin, "idCobroConsumo=" + cobro["id"]).Resultado;
+            Assert.Contains("Cliente: María Gómez", TextoDePdf(recibo.FileContents));
+            Assert.Contains("$ 500,00 a cuenta de la " + Valor<string>("SELECT tipoFactura || ' ' || IFNULL(nroFactura, id) FROM VIEW_Facturas"), TextoDePdf(recibo.FileContents));
+            Assert.Equal("No existe el cobro de factura 99", sitio.Pedir("GET", "VentasEntregas", "ObtenerReciboDeCobroDeFactura", admin, "idCobroConsumo=99").Error.Message);
             Assert.Equal(7970m, Vista<Movimientos_Buscar>("GET", "Movimientos", "BuscarMovimientos", "cliente_id=" + consumidor).SaldoFacturacion);
         }
 

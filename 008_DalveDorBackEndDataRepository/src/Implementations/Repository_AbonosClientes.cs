@@ -159,12 +159,13 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     id = g.First().id, articulo_id = g.Key, cliente_id = cliente_id, nombreArticulo = g.First().nombreArticulo,
                     vigenciaDesde = g.Min(d => d.vigenciaDesde), vigenciaHasta = g.Max(d => d.vigenciaHasta), cantidad = g.Sum(d => d.cantidad),
                     cantidadConsumida = g.Sum(d => d.cantidadConsumida), disponibles = g.Sum(d => d.disponibles ?? 0), articuloListaId = g.Key,
-                    codigoInternoArtLista = g.First().codigoInternoArtLista, nombreArticuloLista = g.First().nombreArticuloLista
+                    codigoInternoArtLista = g.First().codigoInternoArtLista, nombreArticuloLista = g.First().nombreArticuloLista,
+                    precioExcendente = g.First().precioExcendente
                 }).ToList();
         }
 
         // The client's sales of that day consume its allowances: the units of a plain article that an allowance in force
-        // covers become an item of type ArticuloDisponible at no charge, and the sale's amount drops by what they cost
+        // covers become an item of type ArticuloDisponible at no charge, and the sale's amount and the client's account drop by what they cost
         public void ImputarArticulosDisponiblesAVentas(int cliente_id, DateTime fecha, CurrentSession_DTO currentSession)
         {
             using (var conexion = BaseDeDatos.AbrirConexion())
@@ -193,8 +194,12 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                             "VALUES (@ventaEntrega_id, @tipo, @articuloAbono_id, @articulo_id, 0, @consumidos, @factorIVA, @abono_id)",
                             new { item.ventaEntrega_id, tipo = (int)TiposDeArticuloVendido.ArticuloDisponible, disponible.articuloAbono_id, item.articulo_id,
                                   consumidos, item.factorIVA, disponible.abono_id }, transaccion);
+                        var monto = consumidos * item.precioUnitario;
                         conexion.Execute("UPDATE VentasEntregas SET montoVentaEntrega = montoVentaEntrega - @monto WHERE id = @ventaEntrega_id",
-                            new { monto = consumidos * item.precioUnitario, item.ventaEntrega_id }, transaccion);
+                            new { monto, item.ventaEntrega_id }, transaccion);
+                        if (monto != 0)
+                            Repository_Transacciones.RegistrarMovimientoConsumos(conexion, transaccion, cliente_id, "Artículos de abono consumidos en la venta/entrega " + item.ventaEntrega_id,
+                                TiposMovimientosConsumos.AjusteCredito, DateTime.Now, 0, monto, item.ventaEntrega_id, null);
                         pendientes -= consumidos;
                     }
                     if (pendientes == 0)

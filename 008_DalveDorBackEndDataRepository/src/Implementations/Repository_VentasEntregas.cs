@@ -118,10 +118,23 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
-        // Invoice collections come with the billing issue's invoices: there is none to print until then
         public Dictionary<string, string> ObtenerPathDeReciboPorCobroFactura(long cobroFactura_id, CurrentSession_DTO currentSession)
         {
-            throw new Exception("No existe el cobro de factura " + cobroFactura_id);
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var cobro = conexion.QueryFirstOrDefault<VIEW_CobrosFacturas_DTO>("SELECT * FROM VIEW_CobrosFacturas WHERE id = @cobroFactura_id", new { cobroFactura_id });
+                if (cobro == null)
+                    throw new Exception("No existe el cobro de factura " + cobroFactura_id);
+                var nombre = "Recibo_Factura_" + cobroFactura_id + ".pdf";
+                var ruta = Path.Combine(DocumentosPdf.Carpeta("Recibos"), nombre);
+                DocumentosPdf.Escribir(ruta, "Recibo " + (cobro.recibo_id ?? cobroFactura_id), new string[]
+                {
+                    "Fecha: " + cobro.fechaCobro.ToString("dd/MM/yyyy"),
+                    "Cliente: " + cobro.nombreCliente, "Domicilio: " + cobro.domicilioCompleto,
+                    "Recibimos la suma de $ " + DocumentosPdf.Importe(cobro.montoCobro) + " a cuenta de la " + cobro.tipoFactura + " " + (cobro.nroFactura ?? cobro.factura_id.ToString()) + "."
+                }, null);
+                return new Dictionary<string, string> { { nombre, ruta } };
+            }
         }
 
         public Dictionary<string, string> ObtenerPathDeRemitoPorVenta(long ventaEntrega_id, CurrentSession_DTO currentSession)
