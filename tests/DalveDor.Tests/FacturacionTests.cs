@@ -178,6 +178,7 @@ namespace DalveDor.Tests
             var ajuste = (long)Pedir("POST", "Facturacion", "CrearNuevoAjusteFacturacion", "factura_id=" + factura, "tipoAjuste_ids=1", "textoEnMovimiento=Bidón devuelto",
                 "ItemsFacturacion[0].articulo_id=" + agua, "ItemsFacturacion[0].cantidad=1", "ItemsFacturacion[0].precioUnitario=1210", "ItemsFacturacion[0].factorIVA=0.21")["fila"]["id"];
             Assert.Equal(0, (int)Pedir("POST", "Facturacion", "SolicitarFacturaElectronicaAjuste", "ajusteId=" + ajuste)["errorCode"]);
+            Assert.Equal(ajuste, (long)Pedir("POST", "Facturacion", "BuscarFacturas", "soloConErrores=false", "fechaDesde=" + HOY, "fechaHasta=" + HOY)["ajustesFacturacion"].Single()["id"]);
             var ajustes = Pedir("POST", "Facturacion", "ObtenerHistorialDeFacturas", "cliente_id=" + inscripto, "fechaDesde=" + HOY, "fechaHasta=" + HOY)["ajustesFacturacion"];
             Assert.Equal("3 1210 Bidón 20 l", ajustes[0]["tipoComprobanteAfipAjuste"] + " " + ajustes[0]["totalAjuste"] + " " +
                 Valor<string>("SELECT descriptionItem FROM ItemsAjusteFacturacion"));

@@ -65,7 +65,7 @@ namespace DalveDor.Tests
 
         /// <summary>
         /// Loads the sheet, plays the device (downloads its file, records Ana's sale of 6 with 1500 in cash and a loan, Beto's
-        /// cheque of 1000, Carla absent, an expense of 200, 1500 declared), uploads it and unloads the sheet.
+        /// cheque of 1000, Carla absent, an expense of 200 noted "ida=&lt;vuelta", 1500 declared), uploads it and unloads the sheet.
         /// </summary>
         private string Repartir(string otros = "")
         {
@@ -78,7 +78,7 @@ namespace DalveDor.Tests
                 "INSERT INTO ComprobantesFisicosUtilizados (cliente_id, tipoDeComprobanteFisico_ids, nroPrefijo, nroComprobante) VALUES (1, 1, 1, 100); " +
                 "INSERT INTO Cheques (cheque_id, cliente_id, librador, nroCheque, nroSucursalBanco, banco_id, importe, fechaVencimiento) VALUES (7, 2, 'Beto SA', '123', '045', 1, 1000, '2026-12-30'); " +
                 "INSERT INTO CobrosConsumos (cliente_id, montoCobrado, formaDePago_id, cheque_id) VALUES (2, 1000, 2, 7); " +
-                "INSERT INTO GastosDeReparto (tipoGasto_id, montoGasto, descripcion) VALUES (1, 200, 'Nafta'); UPDATE HojasDeRuta SET montoDeclarado = 1500;" + otros, archivo);
+                "INSERT INTO GastosDeReparto (tipoGasto_id, montoGasto, descripcion) VALUES (1, 200, 'Nafta ida=<vuelta'); UPDATE HojasDeRuta SET montoDeclarado = 1500;" + otros, archivo);
             sitio.Cuerpo = File.ReadAllBytes(archivo);
             Assert.Equal(0, (int)sitio.Pedir("POST", "HojasDeRuta", "SubirBaseDeDatos", null, "hojaDeRutaId=1").Json["codigo"]);
             sitio.Cuerpo = null;

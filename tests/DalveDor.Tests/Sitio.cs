@@ -237,7 +237,15 @@ namespace DalveDor.Tests
             public override HttpCookieCollection Cookies { get { return cookies; } }
             public override HttpFileCollectionBase Files { get { return new ArchivosSubidos(Archivos); } }
             public Dictionary<string, Archivo> Archivos = new Dictionary<string, Archivo>();
-            public override void ValidateInput() { }
+            /// <summary>
+            /// ASP.NET's request validation (requestValidationMode 2.0) of a raw body, which curl posts as a form: markup
+            /// ("&lt;" and a letter, !, / or ?) or "&amp;#" is refused before the action runs, unless the action turns it off.
+            /// </summary>
+            public override void ValidateInput()
+            {
+                if (Cuerpo != null && System.Text.RegularExpressions.Regex.IsMatch(System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(Cuerpo), "<[a-zA-Z!/?]|&#"))
+                    throw new HttpRequestValidationException("A potentially dangerous Request.Form value was detected from the client");
+            }
         }
 
         public class Salida : HttpResponseBase

@@ -750,6 +750,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         }
 
         [HttpPost]
+        [ValidateInput(false)]
         public JsonResult SubirBaseDeDatos(long hojaDeRutaId)
         {
             string fileName = @"db_dalvedor.sqlite_{0}-{1}-{2}_{3}";

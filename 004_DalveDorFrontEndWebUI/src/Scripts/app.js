@@ -115,3 +115,12 @@ app.fecha = function (valor) {
     var fecha = /^\/Date\((-?\d+)\)\/$/.exec(valor || '');
     return fecha ? new Date(parseInt(fecha[1], 10)).toISOString().slice(0, 10) : valor;
 };
+
+// A form's fields to post with its files: each file of the input named nombre goes under a name of its own (nombre0,
+// nombre1, …), since the controllers read Request.Files by key and a key gives only its first file.
+app.conArchivos = function (formulario, nombre) {
+    var datos = new FormData(formulario);
+    datos.delete(nombre);
+    Array.prototype.forEach.call(formulario.elements[nombre].files, function (archivo, i) { datos.append(nombre + i, archivo); });
+    return datos;
+};

@@ -227,7 +227,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_AjustesFacturacion_DTO> ObtenerAjustesFacturacion(DateTime fechaDesde, DateTime fechaHasta, bool soloConErrores, CurrentSession_DTO session, object currentDb)
         {
-            return Consultar<VIEW_AjustesFacturacion_DTO>("SELECT * FROM VIEW_AjustesFacturacion WHERE fechaCreacion BETWEEN @fechaDesde AND @fechaHasta" +
+            return Consultar<VIEW_AjustesFacturacion_DTO>("SELECT * FROM VIEW_AjustesFacturacion WHERE date(fechaCreacion) BETWEEN date(@fechaDesde) AND date(@fechaHasta)" +
                 (soloConErrores ? " AND resultadoSolicitudAfip = 0" : "") + " ORDER BY fechaCreacion, id", new { fechaDesde, fechaHasta });
         }
 

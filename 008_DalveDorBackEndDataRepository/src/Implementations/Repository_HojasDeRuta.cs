@@ -209,7 +209,6 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public OperacionesConCliente_DTO ObtenerOperacionesConCliente_HojaDeRuta(int cliente_id, long hojaDeRuta_id)
         {
-            // Invoice collections come with the billing issue: none until then
             using (var conexion = BaseDeDatos.AbrirConexion())
             {
                 var filtro = new { cliente_id, hojaDeRuta_id };
@@ -219,7 +218,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                         "SELECT * FROM VIEW_ArticulosXVentasEntregas WHERE cliente_id = @cliente_id AND hojaRuta_id = @hojaDeRuta_id ORDER BY id", filtro).ToList(),
                     CobrosConsumos = conexion.Query<VIEW_CobrosConsumos_DTO>(
                         "SELECT * FROM VIEW_CobrosConsumos WHERE cliente_id = @cliente_id AND hojaDeRuta_id = @hojaDeRuta_id ORDER BY id", filtro).ToList(),
-                    CobrosFacturas = new List<VIEW_CobrosFacturas_DTO>(),
+                    CobrosFacturas = conexion.Query<VIEW_CobrosFacturas_DTO>(
+                        "SELECT * FROM VIEW_CobrosFacturas WHERE cliente_id = @cliente_id AND hojaDeRuta_id = @hojaDeRuta_id ORDER BY id", filtro).ToList(),
                     Devoluciones = conexion.Query<VIEW_Devoluciones_DTO>(
                         "SELECT * FROM VIEW_Devoluciones WHERE cliente_id = @cliente_id AND hojaDeRuta_id = @hojaDeRuta_id ORDER BY id", filtro).ToList(),
                     PrestamosDevolucionesEnvases = conexion.Query<VIEW_PrestamosDevolucionesEnvases_DTO>(
@@ -330,8 +330,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             var clientes = hojaDeRuta.Clientes.Select(x => x.cliente_id).ToList();
             using (var conexion = BaseDeDatos.AbrirConexion())
             {
-                // Pending invoices, containers on loan by comodato and technical service orders come with the billing,
-                // containers and technical service issues: empty until then.
+                var repFacturas = new Repository_Facturas();
                 return new HojaDeRutaExportableDto
                 {
                     HojaDeRuta = hojaDeRuta,
@@ -342,10 +341,13 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                         "SELECT * FROM VIEW_ArticulosXAbono WHERE cliente_id IN @clientes AND abono_id IN (SELECT id FROM AbonosClientes WHERE eliminado = 0) " +
                         "AND date(fechaVigencia) <= date(@fechaRuta) AND (fechaVigenciaHasta IS NULL OR date(fechaVigenciaHasta) >= date(@fechaRuta)) ORDER BY cliente_id, id",
                         new { clientes, hojaDeRuta.fechaRuta }).ToList(),
-                    FacturasPendientes = new List<VIEW_Facturas_DTO>(),
+                    // The clients' unpaid invoices, as the handheld's file holds them
+                    FacturasPendientes = clientes.SelectMany(c => repFacturas.ObtenerImpagasFacturasDelCliente(c)).ToList(),
                     ArticulosLista = conexion.Query<VIEW_Articulos_DTO>("SELECT * FROM VIEW_Articulos WHERE eliminado = 0 ORDER BY nombreArticulo").ToList(),
-                    Envases = new List<VIEW_EnvasesPorComodato_DTO>(),
-                    ServiciosTecnicos = new List<VIEW_ServiciosTecnicos_DTO>()
+                    Envases = conexion.Query<VIEW_EnvasesPorComodato_DTO>(
+                        "SELECT * FROM VIEW_EnvasesPorComodato WHERE cliente_id IN @clientes ORDER BY cliente_id, id", new { clientes }).ToList(),
+                    ServiciosTecnicos = conexion.Query<VIEW_ServiciosTecnicos_DTO>("SELECT * FROM VIEW_ServiciosTecnicos WHERE id IN " +
+                        "(SELECT servicioTecnico_id FROM ClientesXHojasDeRuta WHERE hojaDeRuta_id = @hojaDeRutaId) ORDER BY id", new { hojaDeRutaId }).ToList()
                 };
             }
         }

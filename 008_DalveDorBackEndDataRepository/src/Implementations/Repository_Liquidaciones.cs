@@ -11,7 +11,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 {
     /// <summary>
     /// The settlement of a route sheet: what it sold and collected against the cash declared and the yard checks.
-    /// Invoice collections and retentions come with the billing issue: 0 until then.
+    /// Invoice collections count with the consumption collections; a collection keeps no retentions: 0.
     /// </summary>
     public class Repository_Liquidaciones : IRepository_Liquidaciones
     {

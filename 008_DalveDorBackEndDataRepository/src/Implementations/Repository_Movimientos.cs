@@ -59,7 +59,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 "AND date(fechaHora) BETWEEN date(@desde) AND date(@hasta) ORDER BY fechaHora DESC, id DESC", new { clienteId, desde, hasta });
         }
 
-        // A visit's (or a period's) sold items, collections and returns; the condition names the date column as {0}
+        // A visit's (or a period's) sold items, collections, returns and container loans; the condition names the date column as {0}
         private static OperacionesConCliente_DTO Operaciones(string condicion, object parametros)
         {
             return new OperacionesConCliente_DTO
@@ -70,7 +70,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     string.Format(condicion, "fechaCobro"), parametros),
                 CobrosFacturas = Consultar<VIEW_CobrosFacturas_DTO>("SELECT * FROM VIEW_CobrosFacturas WHERE " + string.Format(condicion, "fechaCobro"), parametros),
                 Devoluciones = Consultar<VIEW_Devoluciones_DTO>("SELECT * FROM VIEW_Devoluciones WHERE " + string.Format(condicion, "fechaDevolucion"), parametros),
-                PrestamosDevolucionesEnvases = new List<VIEW_PrestamosDevolucionesEnvases_DTO>()
+                PrestamosDevolucionesEnvases = Consultar<VIEW_PrestamosDevolucionesEnvases_DTO>("SELECT * FROM VIEW_PrestamosDevolucionesEnvases WHERE " +
+                    string.Format(condicion, "fechaHora"), parametros)
             };
         }
 

@@ -1370,9 +1370,10 @@ LEFT JOIN ComprobantesFiscales cf ON cf.id = f.facturaElectronica_id;
 CREATE VIEW VIEW_CobrosFacturas AS
 SELECT c.nombreCliente, c.domicilioCompleto, k.id, k.factura_id, k.fechaCobro, k.fechaAlta, k.cobradorUsuario_id, k.montoCobro, k.liquidado, k.recibo_id,
        k.visita_id, k.notaDeCredito_id, k.formaDeCobro_ids, IFNULL(fp.valorTexto, CASE WHEN k.notaDeCredito_id IS NULL THEN NULL ELSE 'Nota de crédito' END) AS formaDeCobro,
-       k.hojaDeRuta_id, f.cliente_id, f.nroFactura, f.fechaVencimiento1, f.fechaVencimiento2, f.fechaVencimiento3, f.tipoFactura, f.estadoFactura_ids AS tipoFactura_ids
+       k.hojaDeRuta_id, f.cliente_id, f.nroFactura, f.fechaVencimiento1, f.fechaVencimiento2, f.fechaVencimiento3, f.tipoFactura, ff.tipoFactura_ids
 FROM CobrosFacturas k
 JOIN VIEW_Facturas f ON f.id = k.factura_id
+JOIN Facturas ff ON ff.id = k.factura_id
 JOIN VIEW_Clientes c ON c.cliente_id = f.cliente_id
 LEFT JOIN ValoresTablasSatelites fp ON fp.tablaSatelites_id = 380 AND fp.valor_ids = k.formaDeCobro_ids;
 
@@ -1710,6 +1711,15 @@ JOIN Articulos a ON a.id = p.articulo_id
 LEFT JOIN Usuarios u ON u.id = p.usuario_id
 LEFT JOIN HojasDeRuta h ON h.id = p.hojaDeRuta_id
 WHERE p.eliminado = 0;
+
+-- A client's comodato of a returnable container; cantidadEnCliente: what his stored loans of that article leave at the client (NULL without any)
+CREATE VIEW VIEW_EnvasesPorComodato AS
+SELECT c.id, c.cantidad AS cantidadComodato, c.fechaAlta, c.precio, p.cantidadAdeudada AS cantidadEnCliente, c.cliente_id, a.codigoInterno, c.articulo_id,
+       a.nombreArticulo
+FROM ComodatosXCliente c
+JOIN Articulos a ON a.id = c.articulo_id AND a.tipoEnvase_ids = 1
+LEFT JOIN VIEW_PrestamosDeEnvasesAcumulado p ON p.cliente_id = c.cliente_id AND p.articulo_id = c.articulo_id
+WHERE c.activo = 1;
 
 -- Stock requests: type, state and reason are values of tables 760, 770 and 790; prestamo_id is the loan a request offsets
 CREATE TABLE SolicitudesDeStock (
