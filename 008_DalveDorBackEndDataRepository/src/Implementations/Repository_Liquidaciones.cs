@@ -11,7 +11,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 {
     /// <summary>
     /// The settlement of a route sheet: what it sold and collected against the cash declared and the yard checks.
-    /// Invoice collections count with the consumption collections; a collection keeps no retentions: 0.
+    /// Consumption and invoice collections are both counted; no retentions are stored with a collection, so they are 0.
     /// </summary>
     public class Repository_Liquidaciones : IRepository_Liquidaciones
     {
