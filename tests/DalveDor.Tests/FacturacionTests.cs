@@ -231,6 +231,7 @@ namespace DalveDor.Tests
             Assert.Equal(1, (int)Pedir("POST", "Facturacion", "FacturarArticulosVendidos", "articulosVendidosIds[0]=" + item, "clienteId=" + consumidor, "fecha=" + HOY)["errorCode"]);
             Assert.Equal(new[] { 1210m, 2420m }, Pedir("POST", "Facturacion", "ObtenerHistorialDeFacturas", "cliente_id=" + consumidor, "fechaDesde=" + HOY, "fechaHasta=" + HOY)["facturas"]
                 .Select(f => (decimal)f["montoFacturaTotal"]).OrderBy(m => m));
+            Assert.Equal(2, Pedir("POST", "Facturacion", "BuscarFacturas", "soloConErrores=false", "fechaDesde=" + HOY, "fechaHasta=" + HOY)["facturas"].Count());
             Assert.Equal(1, (int)Pedir("POST", "Facturacion", "EnviarFacturaPorMail", "facturaId=1")["errorCode"]);
             Insertar("INSERT INTO DatosDeContactosDeCliente (nombrePersona, email, cliente_id, porComprobantesFiscales) VALUES ('María', 'maria@example.com', @consumidor, 1)", new { consumidor });
             Assert.Equal(0, (int)Pedir("POST", "Facturacion", "EnviarFacturaPorMail", "facturaId=1")["errorCode"]);

@@ -197,14 +197,14 @@ namespace DalveDor.Tests
         [Fact]
         public void DetallesDeClientes_EsLaHojaImprimibleConSusClientesYArticulos()
         {
+            // Ana: a service order planned onto the route for Monday, an unpaid invoice, and a comodato of 2 bottles of which the stored loans put 3 at her
+            Ejecutar("INSERT INTO ServiciosTecnicos (cliente_id, fechaCreacion, estadoServicioTecnico_ids) VALUES (1, '2026-12-01', 1)");
+            Assert.True((bool)sitio.Pedir("POST", "ServiciosTecnicos", "Planificar", admin, "serviciosTecnicosIds[0]=1", "repartoId=1", "fecha=" + LUNES).Json["success"]);
             var hoja = GenerarHojaDelLunes(1);
             Ejecutar("INSERT INTO Articulos (codigoInterno, nombreArticulo, tipoEnvase_ids) VALUES ('B20', 'Bidón 20 l', 1)");
-            // Ana: an unpaid invoice, a comodato of 2 bottles of which the stored loans put 3 at her, and a service order on the sheet
             Ejecutar("INSERT INTO Facturas (nroFactura, cliente_id, fechaFactura, tipoFactura_ids, montoFacturaTotal) VALUES ('0001-00000007', 1, '2026-12-01', 2, 1500); " +
                 "INSERT INTO ComodatosXCliente (articulo_id, cantidad, cliente_id, fechaAlta) VALUES (1, 2, 1, '2026-12-01'); " +
-                "INSERT INTO PrestamosDevoluciones (tipoAccion_ids, articulo_id, cantidad, cliente_id, fechaHora, usuario_id) VALUES (1, 1, 3, 1, '2026-12-01', 1); " +
-                "INSERT INTO ServiciosTecnicos (cliente_id, fechaCreacion, estadoServicioTecnico_ids) VALUES (1, '2026-12-01', 1); " +
-                "UPDATE ClientesXHojasDeRuta SET servicioTecnico_id = 1 WHERE cliente_id = 1");
+                "INSERT INTO PrestamosDevoluciones (tipoAccion_ids, articulo_id, cantidad, cliente_id, fechaHora, usuario_id) VALUES (1, 1, 3, 1, '2026-12-01', 1)");
             var abono = (long)sitio.Pedir("POST", "AbonosCliente", "Create", admin, "Cliente_id=2", "AbonoModelo.leyendaFactura=Abono familiar",
                 "AbonoModelo.precio=1000", "AbonoModelo.fechaVigencia=2026-01-01", "AbonoModelo.cantidadAbonos=1").Json["Id"];
             sitio.Pedir("POST", "AbonosCliente", "AgregarArticulo", admin, "Abono_id=" + abono, "ArticuloModelo.articulo_id=1", "ArticuloModelo.cantidad=4");

@@ -258,7 +258,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_Facturas_DTO> ObtenerFacturas(bool soloConErrores, DateTime desde, DateTime hasta)
         {
-            return Consultar<VIEW_Facturas_DTO>("SELECT * FROM VIEW_Facturas WHERE eliminada = 0 AND fechaFactura BETWEEN @desde AND @hasta" +
+            return Consultar<VIEW_Facturas_DTO>("SELECT * FROM VIEW_Facturas WHERE eliminada = 0 AND date(fechaFactura) BETWEEN date(@desde) AND date(@hasta)" +
                 (soloConErrores ? " AND facturarAfip = 1 AND cae IS NULL" : "") + " ORDER BY fechaFactura, id", new { desde, hasta });
         }
 

@@ -29,8 +29,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         public void GenerarHojaDeRuta(DateTime fecha, int reparto_id, bool crearSinClientes)
         {
             // The sheet of a route and date holds the route's clients visited on that weekday, in the route's order, and
-            // then the clients planned onto the route for the date. Generating again makes no second sheet: it only adds
-            // the clients planned since, unless the sheet is closed.
+            // then the clients planned onto the route for the date, and those of the technical service orders planned onto it,
+            // each with its order. Generating again makes no second sheet: it only adds what was planned since, unless the sheet is closed.
             fecha = fecha.Date;
             var dia_ids = Misc.ObtenerNumeroDiaDeLaSemana(fecha);
             using (var conexion = BaseDeDatos.AbrirConexion())
@@ -58,10 +58,14 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     "AND hojaDeRuta_id IS NULL AND EXISTS (SELECT 1 FROM Clientes c WHERE c.id = p.cliente_id AND c.eliminado = 0) ORDER BY id",
                     new { reparto_id, fecha }, transaccion).ToList();
                 clientes.AddRange(planificados.Select(x => x.cliente_id));
+                var servicios = conexion.Query<ServicioTecnico_DTO>(
+                    "SELECT id, cliente_id FROM ServiciosTecnicos WHERE reparto_id = @reparto_id AND date(fechaVisitaPlanificada) = date(@fecha) " +
+                    "AND estadoServicioTecnico_ids = @planificado AND cliente_id IS NOT NULL ORDER BY id",
+                    new { reparto_id, fecha, planificado = (int)EstadosDeServicioTecnico.Planificado }, transaccion).ToList();
 
                 if (hojaDeRuta_id == null)
                 {
-                    if (clientes.Count == 0 && !crearSinClientes)
+                    if (clientes.Count == 0 && servicios.Count == 0 && !crearSinClientes)
                         return;
                     hojaDeRuta_id = conexion.ExecuteScalar<long>(
                         "INSERT INTO HojasDeRuta (reparto_id, dia_ids, fechaRuta, estadoHojaDeRuta_ids, repartidor_id, movil_id, vehiculo_id) " +
@@ -74,6 +78,11 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 foreach (var planificado in planificados)
                     conexion.Execute("UPDATE ClientesPlanificados SET hojaDeRuta_id = @hojaDeRuta_id WHERE id = @id",
                         new { hojaDeRuta_id, planificado.id }, transaccion);
+                // A client already on the sheet takes the order on his row, when it has none
+                foreach (var servicio in servicios)
+                    if (!AgregarCliente(conexion, transaccion, servicio.cliente_id.Value, hojaDeRuta_id.Value, false, false, servicio.id, null, null))
+                        conexion.Execute("UPDATE ClientesXHojasDeRuta SET servicioTecnico_id = @id WHERE hojaDeRuta_id = @hojaDeRuta_id AND cliente_id = @cliente_id " +
+                            "AND servicioTecnico_id IS NULL", new { servicio.id, hojaDeRuta_id, servicio.cliente_id }, transaccion);
                 transaccion.Commit();
             }
         }
