@@ -138,6 +138,33 @@ namespace DalveDor.Tests
         }
 
         [Fact]
+        public void UnCobroDeFacturaGuardaSusRetencionesYElChequeQueLoPago()
+        {
+            // Beto pays his invoice with 1000 in cash keeping 105 of IVA and 30 of IIBB, and a second one of 600 with a cheque of 600
+            Ejecutar("INSERT INTO Facturas (nroFactura, cliente_id, fechaFactura, tipoFactura_ids, montoFacturaTotal) VALUES ('0001-00000002', 2, '2026-12-01', 1, 600);");
+            Repartir("INSERT INTO CobrosFacturas (cliente_id, factura_id, montoCobrado, formaDePago_id, retencionIVA, retencionIngresosBrutos) VALUES (2, 1, 1000, 1, 105, 30); " +
+                "INSERT INTO Cheques (cheque_id, cliente_id, librador, nroCheque, nroSucursalBanco, banco_id, importe, fechaVencimiento) VALUES (8, 2, 'Beto SA', '124', '045', 1, 600, '2026-12-30'); " +
+                "INSERT INTO CobrosFacturas (cliente_id, factura_id, montoCobrado, formaDePago_id, cheque_id) VALUES (2, 2, 600, 2, 8);");
+            Assert.Equal(0, Codigo("POST", "DescargarHojaDeRutaMobile", "hojaDeRuta_id=1"));
+            Assert.Equal(365m, Valor<decimal>("SELECT saldoPendiente FROM VIEW_Facturas WHERE id = 1"));
+            Assert.Equal(0m, Valor<decimal>("SELECT saldoPendiente FROM VIEW_Facturas WHERE id = 2"));
+
+            // Cash to hand in: Ana's 1500 and the invoice's 1000, less 200 of expenses
+            Assert.Equal(0, Codigo("POST", "RegistrarMontoDeclarado", "montoDeclarado=2300", "repartidor_id=1", "hojaDeRuta_id=1"));
+            var liquidacion = sitio.Pedir("GET", "HojasDeRuta", "ObtenerLiquidacionDeHojaDeRuta", admin, "hojaDeRuta_id=1").Json["liquidacion"];
+            var facturas = liquidacion["TotalesCobrosXMediosFacturas"];
+            var retenciones = liquidacion["Retenciones"];
+            Assert.Equal("1000 600 0 105 30 4100", facturas["montoEfectivo"] + " " + facturas["montoCheques"] + " " + liquidacion["HojaDeRuta"]["diferencia"] + " " +
+                retenciones["retencionIVA"] + " " + retenciones["retencionIngresosBrutos"] + " " + retenciones["cobroReal"]);
+            Assert.Equal(600m, (decimal)liquidacion["ChequesRegistrados"].Single(c => (string)c["nroCheque"] == "124")["totalUtilizado"]);
+
+            var caja = sitio.Pedir("POST", "Reportes", "ObtenerCajasDeRepartosPorDia", admin, "fechaDesde=2026-12-13", "fechaHasta=2026-12-13").Json["cajasDiarias"].Single();
+            Assert.Equal("2500 1600 135", caja["montoEnEfectivo"] + " " + caja["montoEnCheques"] + " " + caja["montoEnRetenciones"]);
+            retenciones = sitio.Pedir("GET", "Reportes", "ObtenerDetallesDeCaja", admin, "hojaDeRutaId=1").Json["detalle"]["retenciones"];
+            Assert.Equal("105 30 4100", retenciones["retencionIVA"] + " " + retenciones["retencionIngresosBrutos"] + " " + retenciones["cobroReal"]);
+        }
+
+        [Fact]
         public void ElCierreSeConfirmaDespuesDeLaDescargaYLasHojasDelPeriodoSeCierran()
         {
             // Jobs 35 and 36, and the states changed in bulk

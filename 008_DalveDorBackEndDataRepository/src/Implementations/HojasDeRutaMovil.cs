@@ -216,7 +216,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     {
                         Factura_id = c.factura_id, MontoCobrado = c.montoCobrado, formaDeCobro = (int)c.formaPago, retencionIVA = c.retencionIVA,
                         retencionIngresosBrutos = c.retencionIngresosBrutos, retencionSUSS = c.retencionSUSS, retencionGanancias = c.retencionGanancias,
-                        retencionComInd = c.retencionComIndu, retencionOtras = c.retencionOtras
+                        retencionComInd = c.retencionComIndu, retencionOtras = c.retencionOtras,
+                        cheque_id = c.cheque_id.HasValue ? cheques[c.cheque_id.Value] : (long?)null, deposito_id = c.deposito_id.HasValue ? depositos[c.deposito_id.Value] : (long?)null
                     }).ToList() : new List<CobroFactura>(),
                     MontoCobradoCuenta = cobro == null ? 0 : cobro.montoCobrado,
                     FormaDePago_ids = cobro == null ? (int)FormasDePago.Efectivo : (int)cobro.formaPago,

@@ -59,8 +59,9 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             if (factura == null)
                 throw new Exception("No existe la factura " + cobro.factura_id);
             cobro.id = conexion.ExecuteScalar<long>(
-                "INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, cobradorUsuario_id, montoCobro, recibo_id, visita_id, formaDeCobro_ids, hojaDeRuta_id) " +
-                "VALUES (@factura_id, @fechaCobro, @fechaAlta, @cobradorUsuario_id, @montoCobro, @recibo_id, @visita_id, @formaDeCobro_ids, @hojaDeRuta_id); SELECT last_insert_rowid();",
+                "INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, cobradorUsuario_id, montoCobro, recibo_id, visita_id, formaDeCobro_ids, hojaDeRuta_id, cheque_id, " +
+                "deposito_id) VALUES (@factura_id, @fechaCobro, @fechaAlta, @cobradorUsuario_id, @montoCobro, @recibo_id, @visita_id, @formaDeCobro_ids, @hojaDeRuta_id, @cheque_id, " +
+                "@deposito_id); SELECT last_insert_rowid();",
                 cobro, transaccion);
             Repository_ProcesoDeFacturacion.RegistrarMovimientoFacturacion(conexion, transaccion, factura.cliente_id, "Cobro de la factura " + factura.id,
                 eTiposMovimientosFacturacion.AbonoCompra, cobro.fechaCobro, 0, cobro.montoCobro, factura.id, cobro.id);

@@ -11,7 +11,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 {
     /// <summary>
     /// The settlement of a route sheet: what it sold and collected against the cash declared and the yard checks.
-    /// Consumption and invoice collections are both counted; no retentions are stored with a collection, so they are 0.
+    /// Consumption and invoice collections are both counted; the withholdings kept on an invoice collection are counted apart
+    /// from its form of payment.
     /// </summary>
     public class Repository_Liquidaciones : IRepository_Liquidaciones
     {
@@ -25,7 +26,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 var cobros = conexion.Query<Cobro>("SELECT montoCobrado, formaDePago_ids, ventaEntrega_id FROM CobrosConsumos WHERE hojaDeRuta_id = @hojaDeRuta_id",
                     new { hojaDeRuta_id }).ToList();
                 // The invoices collected on the sheet (a credit note's imputation is no money handed in)
-                var cobrosFacturas = conexion.Query<Cobro>("SELECT montoCobro AS montoCobrado, formaDeCobro_ids AS formaDePago_ids FROM CobrosFacturas " +
+                var cobrosFacturas = conexion.Query<Cobro>("SELECT montoCobro AS montoCobrado, totalRetenciones AS retenciones, formaDeCobro_ids AS formaDePago_ids FROM CobrosFacturas " +
                     "WHERE hojaDeRuta_id = @hojaDeRuta_id AND notaDeCredito_id IS NULL", new { hojaDeRuta_id }).ToList();
                 var gastos = conexion.Query<VIEW_GastosRepartoDto>("SELECT * FROM VIEW_GastosReparto WHERE hojaDeRuta_id = @hojaDeRuta_id ORDER BY id", new { hojaDeRuta_id }).ToList();
                 var clientes = conexion.Query<VIEW_ClientesXHojaDeRuta_DTO>(
@@ -50,8 +51,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     TotalesCobrosXMediosFacturas = Totales(hojaDeRuta_id, cobrosFacturas, null),
                     // Collections on account: those not made with a sale
                     TotalesCobrosXMediosPagosACuenta = Totales(hojaDeRuta_id, cobros, false),
-                    Retenciones = new TotalRetencionesHojaDeRuta { hojaDeRuta_id = hojaDeRuta_id, cobroReal = 0, retencionIVA = 0, retencionIngresosBrutos = 0,
-                        retencionSUSS = 0, retencionGanancias = 0, retencionComInd = 0, retencionOtras = 0 },
+                    Retenciones = ObtenerRetenciones(conexion, hojaDeRuta_id, hojaDeRuta.totalCobrado ?? 0),
                     ChequesRegistrados = conexion.Query<VIEW_Cheques_DTO>("SELECT * FROM VIEW_Cheques WHERE hojaDeRuta_id = @hojaDeRuta_id ORDER BY id", new { hojaDeRuta_id }).ToList(),
                     DepositosRegistrados = conexion.Query<VIEW_Depositos_DTO>("SELECT * FROM VIEW_Depositos WHERE hojaDeRuta_id = @hojaDeRuta_id ORDER BY id", new { hojaDeRuta_id }).ToList(),
                     DeclaracionesEfectivo = conexion.Query<VIEW_DeclaracionesEfectivo_DTO>(
@@ -194,6 +194,20 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 }).ToList();
         }
 
+        /// <summary>
+        /// The withholdings kept on the invoices collected on the sheet, by kind; cobroReal is what was collected less them.
+        /// </summary>
+        internal static TotalRetencionesHojaDeRuta ObtenerRetenciones(IDbConnection conexion, long hojaDeRuta_id, decimal cobrado)
+        {
+            var retenciones = conexion.QueryFirst<TotalRetencionesHojaDeRuta>(
+                "SELECT @hojaDeRuta_id AS hojaDeRuta_id, IFNULL(SUM(retencionIVA), 0) AS retencionIVA, IFNULL(SUM(retencionIngresosBrutos), 0) AS retencionIngresosBrutos, " +
+                "IFNULL(SUM(retencionSUSS), 0) AS retencionSUSS, IFNULL(SUM(retencionGanancias), 0) AS retencionGanancias, IFNULL(SUM(retencionComInd), 0) AS retencionComInd, " +
+                "IFNULL(SUM(retencionOtras), 0) AS retencionOtras FROM CobrosFacturas WHERE hojaDeRuta_id = @hojaDeRuta_id AND notaDeCredito_id IS NULL", new { hojaDeRuta_id });
+            retenciones.cobroReal = cobrado - retenciones.retencionIVA - retenciones.retencionIngresosBrutos - retenciones.retencionSUSS - retenciones.retencionGanancias
+                - retenciones.retencionComInd - retenciones.retencionOtras;
+            return retenciones;
+        }
+
         private static TotalCobro Totales(long hojaDeRuta_id, List<Cobro> cobros, bool? conVenta)
         {
             return new TotalCobro
@@ -207,7 +221,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         private static decimal Total(List<Cobro> cobros, FormasDePago forma, bool? conVenta)
         {
-            return cobros.Where(c => c.formaDePago_ids == (int)forma && (conVenta == null || conVenta == c.ventaEntrega_id.HasValue)).Sum(c => c.montoCobrado);
+            return cobros.Where(c => c.formaDePago_ids == (int)forma && (conVenta == null || conVenta == c.ventaEntrega_id.HasValue)).Sum(c => c.montoCobrado - c.retenciones);
         }
 
         private static decimal Porcentaje(int parte, int total)
@@ -218,6 +232,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         private class Cobro
         {
             public decimal montoCobrado { get; set; }
+            public decimal retenciones { get; set; }
             public int formaDePago_ids { get; set; }
             public long? ventaEntrega_id { get; set; }
         }

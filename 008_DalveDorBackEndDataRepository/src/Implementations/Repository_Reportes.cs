@@ -218,9 +218,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 {
                     cheques = conexion.Query<VIEW_Cheques_DTO>("SELECT * FROM VIEW_Cheques WHERE hojaDeRuta_id = @hojaDeRutaId ORDER BY id", new { hojaDeRutaId }).ToList(),
                     depositos = conexion.Query<VIEW_Depositos_DTO>("SELECT * FROM VIEW_Depositos WHERE hojaDeRuta_id = @hojaDeRutaId ORDER BY id", new { hojaDeRutaId }).ToList(),
-                    // No withholdings are recorded on collections: only the amount collected
-                    retenciones = new TotalRetencionesHojaDeRuta { hojaDeRuta_id = hojaDeRutaId, cobroReal = cobros, retencionIVA = 0, retencionIngresosBrutos = 0, retencionSUSS = 0,
-                        retencionGanancias = 0, retencionComInd = 0, retencionOtras = 0 },
+                    retenciones = Repository_Liquidaciones.ObtenerRetenciones(conexion, hojaDeRutaId, cobros.Value),
                     gastos = conexion.Query<VIEW_GastosRepartoDto>("SELECT * FROM VIEW_GastosReparto WHERE hojaDeRuta_id = @hojaDeRutaId ORDER BY id", new { hojaDeRutaId }).ToList(),
                     billetes = conexion.Query<VIEW_DeclaracionesEfectivo_DTO>("SELECT * FROM VIEW_DeclaracionesEfectivo WHERE hojaDeRuta_id = @hojaDeRutaId ORDER BY valorNominal DESC", new { hojaDeRutaId }).ToList()
                 };

@@ -240,11 +240,19 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 }
                 // Each invoice collected: a collection of the invoice, as the billing screens register it
                 foreach (var cobro in (d.CobrosFactuas ?? new List<CobroFactura>()).Where(c => c.ObtenerMontoCobradoTotal() > 0))
-                    Repository_Facturas.AgregarCobroFactura(conexion, transaccion, new CobrosFactura_DTO
+                {
+                    var cobroFactura = Repository_Facturas.AgregarCobroFactura(conexion, transaccion, new CobrosFactura_DTO
                     {
                         factura_id = cobro.Factura_id, fechaCobro = fecha, fechaAlta = DateTime.Now, cobradorUsuario_id = d.usuarioRegistradorId,
-                        montoCobro = cobro.ObtenerMontoCobradoTotal(), visita_id = visita_id ?? 0, formaDeCobro_ids = cobro.formaDeCobro, hojaDeRuta_id = hoja
+                        montoCobro = cobro.ObtenerMontoCobradoTotal(), visita_id = visita_id ?? 0, formaDeCobro_ids = cobro.formaDeCobro, hojaDeRuta_id = hoja,
+                        cheque_id = cobro.cheque_id, deposito_id = cobro.deposito_id
                     });
+                    // The withholdings kept with it, by kind
+                    conexion.Execute("UPDATE CobrosFacturas SET retencionIVA = @retencionIVA, retencionIngresosBrutos = @retencionIngresosBrutos, retencionSUSS = @retencionSUSS, " +
+                        "retencionGanancias = @retencionGanancias, retencionComInd = @retencionComInd, retencionOtras = @retencionOtras WHERE id = @id",
+                        new { cobroFactura.id, cobro.retencionIVA, cobro.retencionIngresosBrutos, cobro.retencionSUSS, cobro.retencionGanancias, cobro.retencionComInd,
+                              cobro.retencionOtras }, transaccion);
+                }
                 // Containers lent (eventoId 1) or given back (0)
                 foreach (var envase in d.PrestamosDevoluciones ?? new List<PrestamoDevolucionEnvases>())
                     conexion.Execute(

@@ -1346,7 +1346,13 @@ CREATE TABLE CobrosFacturas (
     visita_id INTEGER NOT NULL DEFAULT 0,
     notaDeCredito_id INTEGER NULL REFERENCES NotasDeCredito(id),
     formaDeCobro_ids INTEGER NOT NULL DEFAULT 0,
-    hojaDeRuta_id INTEGER NULL
+    hojaDeRuta_id INTEGER NULL,
+    cheque_id INTEGER NULL REFERENCES Cheques(id),
+    deposito_id INTEGER NULL REFERENCES Depositos(id),
+    -- The tax withholdings the client kept, part of montoCobro: the invoice goes down by them, but no money is handed in for them
+    retencionIVA DECIMAL NOT NULL DEFAULT 0, retencionIngresosBrutos DECIMAL NOT NULL DEFAULT 0, retencionSUSS DECIMAL NOT NULL DEFAULT 0,
+    retencionGanancias DECIMAL NOT NULL DEFAULT 0, retencionComInd DECIMAL NOT NULL DEFAULT 0, retencionOtras DECIMAL NOT NULL DEFAULT 0,
+    totalRetenciones DECIMAL GENERATED ALWAYS AS (retencionIVA + retencionIngresosBrutos + retencionSUSS + retencionGanancias + retencionComInd + retencionOtras) VIRTUAL
 );
 
 CREATE VIEW VIEW_Facturas AS
@@ -2201,8 +2207,10 @@ ALTER TABLE CobrosConsumos ADD COLUMN deposito_id INTEGER NULL REFERENCES Deposi
 CREATE VIEW VIEW_Cheques AS
 SELECT ch.id, ch.librador, ch.nroCheque, ch.banco_ids, ch.importe, ch.fechaVencimiento, ch.clienteEntrega_id, ch.cobrado, ch.nroSucursalBanco,
        b.valorTexto AS banco, b.codigo AS codigoBanco, c.nombreCliente, ch.hojaDeRuta_id, ch.fechaRecibido, ch.chequeMobile_id,
-       IFNULL((SELECT CAST(SUM(cc.montoCobrado) AS REAL) FROM CobrosConsumos cc WHERE cc.cheque_id = ch.id), 0.0) AS totalUtilizado,
-       CAST(ch.importe - IFNULL((SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.cheque_id = ch.id), 0) AS REAL) AS saldoDisponible,
+       CAST(IFNULL((SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.cheque_id = ch.id), 0)
+            + IFNULL((SELECT SUM(k.montoCobro - k.totalRetenciones) FROM CobrosFacturas k WHERE k.cheque_id = ch.id), 0) AS REAL) AS totalUtilizado,
+       CAST(ch.importe - IFNULL((SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.cheque_id = ch.id), 0)
+            - IFNULL((SELECT SUM(k.montoCobro - k.totalRetenciones) FROM CobrosFacturas k WHERE k.cheque_id = ch.id), 0) AS REAL) AS saldoDisponible,
        NULL AS recibo_id, 0.0 AS totalUtilizadoTemporal, 0.0 AS montoUtilizadoTemporal
 FROM Cheques ch
 LEFT JOIN Clientes c ON c.id = ch.clienteEntrega_id
@@ -2210,8 +2218,10 @@ LEFT JOIN ValoresTablasSatelites b ON b.tablaSatelites_id = 370 AND b.valor_ids 
 
 CREATE VIEW VIEW_Depositos AS
 SELECT d.id, d.nroDeComprobante, d.banco_ids, d.importe,
-       IFNULL((SELECT CAST(SUM(cc.montoCobrado) AS REAL) FROM CobrosConsumos cc WHERE cc.deposito_id = d.id), 0.0) AS montoUtilizado,
-       CAST(d.importe - IFNULL((SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.deposito_id = d.id), 0) AS REAL) AS saldoDisponible,
+       CAST(IFNULL((SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.deposito_id = d.id), 0)
+            + IFNULL((SELECT SUM(k.montoCobro - k.totalRetenciones) FROM CobrosFacturas k WHERE k.deposito_id = d.id), 0) AS REAL) AS montoUtilizado,
+       CAST(d.importe - IFNULL((SELECT SUM(cc.montoCobrado) FROM CobrosConsumos cc WHERE cc.deposito_id = d.id), 0)
+            - IFNULL((SELECT SUM(k.montoCobro - k.totalRetenciones) FROM CobrosFacturas k WHERE k.deposito_id = d.id), 0) AS REAL) AS saldoDisponible,
        d.fechaDeDeposito, d.clienteEntrega_id, d.verificado, b.valorTexto AS banco, c.nombreCliente, d.hojaDeRuta_id, d.fechaRegistro,
        d.depositoMobile_id, NULL AS recibo_id, 0.0 AS montoUtilizadoTemporal
 FROM Depositos d
@@ -2284,17 +2294,17 @@ LEFT JOIN ValoresTablasSatelites iv ON iv.tablaSatelites_id = 60 AND iv.valor_id
 LEFT JOIN ValoresTablasSatelites cc ON cc.tablaSatelites_id = 130 AND cc.valor_ids = df.calificacionCrediticia_ids
 WHERE cf.eliminado = 0 AND cf.numeroDeComprobanteAfip IS NOT NULL;
 
--- The daily cash of each route sheet: cash collected (consumption collections paid in cash, invoice collections that are not credit notes),
--- the cheques and deposits received, the cash declared (by banknote, else the sheet's amount), the expenses, and the cash difference
--- (declared less cash collected net of expenses). No withholdings or card payments are recorded: 0
+-- The daily cash of each route sheet: cash collected (consumption collections paid in cash, invoice collections that are not credit notes, less
+-- the withholdings kept), the cheques and deposits received, the withholdings, the cash declared (by banknote, else the sheet's amount), the
+-- expenses, and the cash difference (declared less cash collected net of expenses). No card payments are recorded: 0
 CREATE VIEW VIEW_CajasDiariasDeRepartos AS
 SELECT q.*, CAST(q.montoEfectivoDeclarado - (q.montoEnEfectivo - q.totalGastos) AS REAL) AS diferenciaEnEfectivo
 FROM (SELECT h.id, strftime('%Y-%m', h.fechaRuta) AS periodo, h.fechaRuta, h.reparto_id, h.repartidor_id, r.nombreReparto, u.nombreApellido AS repartidor,
              CAST(IFNULL((SELECT SUM(montoCobrado) FROM CobrosConsumos WHERE hojaDeRuta_id = h.id AND formaDePago_ids = 1), 0)
-                  + IFNULL((SELECT SUM(montoCobro) FROM CobrosFacturas WHERE hojaDeRuta_id = h.id AND notaDeCredito_id IS NULL AND formaDeCobro_ids IN (0, 1)), 0) AS REAL) AS montoEnEfectivo,
+                  + IFNULL((SELECT SUM(montoCobro - totalRetenciones) FROM CobrosFacturas WHERE hojaDeRuta_id = h.id AND notaDeCredito_id IS NULL AND formaDeCobro_ids IN (0, 1)), 0) AS REAL) AS montoEnEfectivo,
              CAST(IFNULL((SELECT SUM(importe) FROM Cheques WHERE hojaDeRuta_id = h.id), 0) AS REAL) AS montoEnCheques,
              CAST(IFNULL((SELECT SUM(importe) FROM Depositos WHERE hojaDeRuta_id = h.id), 0) AS REAL) AS montoEnDepositos,
-             0.0 AS montoEnRetenciones,
+             CAST(IFNULL((SELECT SUM(totalRetenciones) FROM CobrosFacturas WHERE hojaDeRuta_id = h.id AND notaDeCredito_id IS NULL), 0) AS REAL) AS montoEnRetenciones,
              CAST(IFNULL((SELECT SUM(subtotal) FROM VIEW_DeclaracionesEfectivo WHERE hojaDeRuta_id = h.id), h.montoEfectivoDeclarado) AS REAL) AS montoEfectivoDeclarado,
              CAST(IFNULL((SELECT SUM(monto) FROM GastosReparto WHERE hojaDeRuta_id = h.id), 0) AS REAL) AS totalGastos,
              CAST(IFNULL((SELECT SUM(montoCobrado) FROM CobrosConsumos WHERE hojaDeRuta_id = h.id), 0)
