@@ -19,12 +19,14 @@ namespace DalveDor.BackEnd.DataRepository
         static BaseDeDatos()
         {
             // A SQLite column computed in a view has no declared type: each row's value comes with its own (NULL, INTEGER
-            // or REAL), while Dapper reads every row as the first one came. Numbers are converted to the DTO's type.
+            // or REAL), while Dapper reads every row as the first one came. Numbers are converted to the DTO's type, and so are
+            // dates, which such a column gives as text.
             SqlMapper.AddTypeHandler(new Conversion<int>());
             SqlMapper.AddTypeHandler(new Conversion<long>());
             SqlMapper.AddTypeHandler(new Conversion<decimal>());
             SqlMapper.AddTypeHandler(new Conversion<double>());
             SqlMapper.AddTypeHandler(new Conversion<bool>());
+            SqlMapper.AddTypeHandler(new Conversion<DateTime>());
         }
 
         private class Conversion<T> : SqlMapper.TypeHandler<T>

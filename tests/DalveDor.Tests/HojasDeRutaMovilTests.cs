@@ -138,6 +138,31 @@ namespace DalveDor.Tests
         }
 
         [Fact]
+        public void LaHojaCargadaLlevaLasUltimasFechasElSaldoDeNotasDeCreditoYElRemitoDelCliente()
+        {
+            Ejecutar("INSERT INTO DatosFacturacion (condicionIva_ids, tipoFactura_ids, conRemito) VALUES (5, 2, 1); UPDATE Clientes SET datosFacturacion_id = 1 WHERE id = 2; " +
+                "INSERT INTO VentasEntregas (cliente_id, fechaVenta, fechaAlta) VALUES (2, '2026-12-11 10:00:00', '2026-12-11'), (2, '2026-12-12', '2026-12-12'); " +
+                "UPDATE VentasEntregas SET eliminada = 1 WHERE id = 2; " +
+                "INSERT INTO CobrosConsumos (cliente_id, fechaCobro, montoCobrado) VALUES (2, '2026-12-10', 100); " +
+                "INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro) VALUES (1, '2026-12-09', '2026-12-09', 100); " +
+                "INSERT INTO PrestamosDevoluciones (tipoAccion_ids, articulo_id, cantidad, cliente_id, fechaHora, usuario_id) VALUES (1, 1, 1, 2, '2026-12-08', 1); " +
+                "INSERT INTO Devoluciones (articulo_id, cantidadDevuelta, cliente_id, clienteFacturar_id, fechaDevolucion) VALUES (1, 1, 2, 2, '2026-12-07'); " +
+                "INSERT INTO NotasDeCredito (cliente_id, fechaNotaDeCredito, montoCredito, utilizado) VALUES (2, '2026-12-07', 250.75, 0), (2, '2026-12-07', 90, 90);");
+            Assert.Equal(0, Codigo("POST", "CargarHojaDeRutaMobile", "hojaDeRuta_id=1"));
+            var archivo = Path.GetTempFileName();
+            File.WriteAllBytes(archivo, ((FileContentResult)sitio.Pedir("GET", "HojasDeRuta", "DescargarBaseDeDatos", null, "fecha=20261213", "codigoIdentificacionMovil=MOV1").Resultado).FileContents);
+            using (var movil = new SQLiteConnection("Data Source=" + archivo + ";Version=3;"))
+            {
+                var beto = movil.QuerySingle("SELECT fechaUtlimaEntrega, fechaUltimoCobroConsumos, fechaUltimoCobroFactura, fechaUltimaEnvases, fechaUltimaDevoluciones, " +
+                    "saldoNotasDeCredito, requiereRemito FROM Clientes WHERE cliente_id = 2");
+                Assert.Equal("11 10 9 8 7 250,75 True", ((DateTime)beto.fechaUtlimaEntrega).Day + " " + ((DateTime)beto.fechaUltimoCobroConsumos).Day + " " +
+                    ((DateTime)beto.fechaUltimoCobroFactura).Day + " " + ((DateTime)beto.fechaUltimaEnvases).Day + " " + ((DateTime)beto.fechaUltimaDevoluciones).Day + " " +
+                    Convert.ToDecimal(beto.saldoNotasDeCredito).ToString(new System.Globalization.CultureInfo("es-AR")) + " " + Convert.ToBoolean(beto.requiereRemito));
+                Assert.Null(movil.ExecuteScalar("SELECT fechaUtlimaEntrega FROM Clientes WHERE cliente_id = 1"));
+            }
+        }
+
+        [Fact]
         public void UnCobroDeFacturaGuardaSusRetencionesYElChequeQueLoPago()
         {
             // Beto pays his invoice with 1000 in cash keeping 105 of IVA and 30 of IIBB, and a second one of 600 with a cheque of 600

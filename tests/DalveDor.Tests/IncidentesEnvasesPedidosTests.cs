@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
@@ -69,6 +70,9 @@ namespace DalveDor.Tests
             Assert.Equal(new[] { "Coordenadas Llamar al cliente" }, Incidentes("grupoId=2").Select(i => i["titulo"] + " " + i["grupoResponsable"]));
             Assert.Equal(new[] { "Pide bidones" }, Incidentes("cliente=1", "estadoIncidente=1").Select(i => (string)i["titulo"]));
             Assert.Single(Pedir("GET", "Incidentes", "ObtenerIncidentesAbiertosDelUsuario")["incidentes"]);
+            // An incident made today is found up to today
+            var hoy = DateTime.Today.ToString("dd/MM/yyyy");
+            Assert.Equal(2, ((JArray)Pedir("POST", "Incidentes", "ObtenerIncidentes", "fechaDesde=" + hoy, "fechaHasta=" + hoy)["incidentes"]).Count);
         }
 
         [Fact]

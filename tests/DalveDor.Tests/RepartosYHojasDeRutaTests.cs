@@ -88,6 +88,15 @@ namespace DalveDor.Tests
         }
 
         [Fact]
+        public void GetRepartosAll_CuentaLosClientesDeCadaDiaDeVisita()
+        {
+            CambiarRepartoYDias(new[] { 3 }, 1, 2, 4);
+            var repartos = sitio.Pedir("GET", "Repartos", "GetRepartosAll", admin).Json["Data"];
+            Assert.Equal(new[] { "Norte 2 1 0 1 0 0 0", "Sur 1 0 0 0 0 0 0" }, repartos.Select(r => r["nombreReparto"] + " " + r["cantidadLunes"] + " " + r["cantidadMartes"] + " " +
+                r["cantidadMiercoles"] + " " + r["cantidadJueves"] + " " + r["cantidadViernes"] + " " + r["cantidadSabado"] + " " + r["cantidadDomingo"]));
+        }
+
+        [Fact]
         public void ConfigurarRuta_GuardaElOrdenDeVisitaDelDia()
         {
             var ruta = Modelo<Repartos_ConfigurarRuta>(sitio.Pedir("GET", "Repartos", "ConfigurarRuta", admin, "reparto_id=1", "dia_id=1"));

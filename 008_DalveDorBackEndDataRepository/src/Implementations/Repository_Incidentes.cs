@@ -154,7 +154,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             using (var conexion = BaseDeDatos.AbrirConexion())
             {
                 return conexion.Query<VIEW_Incidente_DTO>(
-                    "SELECT * FROM VIEW_Incidente WHERE eliminado = 0 AND fechaHoraRegistro >= @fechaDesde AND fechaHoraRegistro <= @fechaHasta " +
+                    "SELECT * FROM VIEW_Incidente WHERE eliminado = 0 AND date(fechaHoraRegistro) BETWEEN date(@fechaDesde) AND date(@fechaHasta) " +
                     "AND (@cliente IS NULL OR cliente_id = @cliente) AND (@tipoIncidente IS NULL OR tipoIncidente_ids = @tipoIncidente) " +
                     "AND (@estadoIncidente IS NULL OR estadoIncidente_ids = @estadoIncidente) AND (@usuarioId IS NULL OR usuarioResponsable_id = @usuarioId) " +
                     "AND (@grupoId IS NULL OR grupoResponsable_ids = @grupoId) ORDER BY fechaHoraRegistro",

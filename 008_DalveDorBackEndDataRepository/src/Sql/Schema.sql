@@ -406,13 +406,16 @@ CREATE TABLE Repartos (
     activo BIT NOT NULL DEFAULT 1
 );
 
--- The daily client counts (cantidadLunes..cantidadDomingo) stay null here: the clients of a route come with issue 11
+-- cantidadLunes..cantidadDomingo: the route's clients visited on each weekday (dia_ids 1 = Monday … 7 = Sunday)
 CREATE VIEW VIEW_Repartos AS
 SELECT r.id, r.repartidor_id, r.nombreReparto, u.nombreApellido, u.userName,
-       NULL AS cantidadLunes, NULL AS cantidadMartes, NULL AS cantidadMiercoles, NULL AS cantidadJueves,
-       NULL AS cantidadViernes, NULL AS cantidadSabado, NULL AS cantidadDomingo,
+       IFNULL(k.lunes, 0) AS cantidadLunes, IFNULL(k.martes, 0) AS cantidadMartes, IFNULL(k.miercoles, 0) AS cantidadMiercoles, IFNULL(k.jueves, 0) AS cantidadJueves,
+       IFNULL(k.viernes, 0) AS cantidadViernes, IFNULL(k.sabado, 0) AS cantidadSabado, IFNULL(k.domingo, 0) AS cantidadDomingo,
        r.codigoReparto, r.movil_id, r.vehiculoPredeterminado_id, v.nombreVehiculo, m.numeroTelefono, m.descripcion AS descripcionMovil
 FROM Repartos r
+LEFT JOIN (SELECT c.reparto_id, SUM(d.dia_ids = 1) AS lunes, SUM(d.dia_ids = 2) AS martes, SUM(d.dia_ids = 3) AS miercoles, SUM(d.dia_ids = 4) AS jueves,
+                  SUM(d.dia_ids = 5) AS viernes, SUM(d.dia_ids = 6) AS sabado, SUM(d.dia_ids = 7) AS domingo
+           FROM DiasDeVisitasXCliente d JOIN Clientes c ON c.id = d.cliente_id AND c.eliminado = 0 GROUP BY c.reparto_id) k ON k.reparto_id = r.id
 LEFT JOIN Usuarios u ON u.id = r.repartidor_id
 LEFT JOIN Vehiculos v ON v.id = r.vehiculoPredeterminado_id
 LEFT JOIN Moviles m ON m.id = r.movil_id
@@ -581,7 +584,7 @@ FROM Barrios b
 LEFT JOIN Ciudades ci ON ci.id = b.ciudad_id
 LEFT JOIN ValoresTablasSatelites p ON p.tablaSatelites_id = 40 AND p.valor_ids = ci.provincia_ids;
 
--- The dates of last delivery, collection, containers and returns come with the movements (a later issue)
+-- The dates of the client's last sale, invoice collection, consumption collection, container loan or return, and returned article
 CREATE VIEW VIEW_Clientes AS
 SELECT c.id AS cliente_id, c.nombreCliente, r.nombreReparto, pr.nombreApellido AS nombrePromotor,
        c.actividad_ids, c.tipoCliente_ids, c.estadoCliente_ids, c.promotor_id, c.reparto_id, c.dniCliente,
@@ -592,8 +595,11 @@ SELECT c.id AS cliente_id, c.nombreCliente, r.nombreReparto, pr.nombreApellido A
        d.provincia_ids, d.ciudad_id, d.barrio_id, d.calle_id, d.torre, d.piso, d.depto, d.manzana, d.lote, d.numeroPuerta,
        ca.nombreCalle, ac.valorTexto AS actividadCliente, t.valorTexto AS tipoCliente, e.valorTexto AS estadoCliente,
        c.datosCompletos, c.clientePadre, c.fechaNacimiento, c.fechaIngreso, d.codigoPostal, d.altitud, d.longitud,
-       NULL AS fechaUtlimaEntrega, NULL AS fechaUltimoCobroFactura, NULL AS fechaUltimoCobroConsumos,
-       NULL AS fechaUltimaEnvases, NULL AS fechaUltimaDevoluciones,
+       (SELECT MAX(fechaVenta) FROM VentasEntregas WHERE cliente_id = c.id AND eliminada = 0) AS fechaUtlimaEntrega,
+       (SELECT MAX(k.fechaCobro) FROM CobrosFacturas k JOIN Facturas fa ON fa.id = k.factura_id WHERE fa.cliente_id = c.id AND k.notaDeCredito_id IS NULL) AS fechaUltimoCobroFactura,
+       (SELECT MAX(fechaCobro) FROM CobrosConsumos WHERE cliente_id = c.id) AS fechaUltimoCobroConsumos,
+       (SELECT MAX(fechaHora) FROM PrestamosDevoluciones WHERE cliente_id = c.id AND eliminado = 0) AS fechaUltimaEnvases,
+       (SELECT MAX(fechaDevolucion) FROM Devoluciones WHERE cliente_id = c.id) AS fechaUltimaDevoluciones,
        f.validarOrdenesDeCompra, f.validaCredito, f.creditoPermitido, f.limiteFacturas, f.facturacionAutomatica,
        c.datosFacturacion_id, f.condicionIva_ids, f.tipoFactura_ids, f.cuit, f.dniPersona, f.ingresosBrutos,
        f.domicioFiscal, f.razonSocial, 0 AS orden, c.eliminado
@@ -956,7 +962,8 @@ LEFT JOIN Usuarios u ON u.id = h.repartidor_id
 LEFT JOIN Vehiculos v ON v.id = h.vehiculo_id
 WHERE h.eliminada = 0;
 
--- The visit's outcome (visitado … liquidada) comes with the visits of the handheld issue: empty until then
+-- The visit's outcome (visitado … liquidada) comes with the visits of the handheld issue: empty until then. saldoNotasDeCredito is what the
+-- client's credit notes have not used; conRemito the flag of its billing data
 CREATE VIEW VIEW_ClientesXHojaDeRuta AS
 SELECT x.id, c.nombreCliente, r.nombreReparto, c.actividad_ids, c.tipoCliente_ids, c.estadoCliente_ids, c.promotor_id, h.reparto_id,
        c.dniCliente, c.nombreProvincia, c.nombreCiudad, c.nombreBarrio, c.domicilioCompleto, c.provincia_ids, c.ciudad_id, c.barrio_id,
@@ -970,13 +977,15 @@ SELECT x.id, c.nombreCliente, r.nombreReparto, c.actividad_ids, c.tipoCliente_id
        NULL AS ventaVisitaTemporal_id, NULL AS visita_altitud, NULL AS visita_longitud, NULL AS visita_fechaHora, NULL AS liquidada,
        NULL AS mensajeProcesoCierre, x.incidente_id,
        EXISTS (SELECT 1 FROM VIEW_PrestamosDeEnvasesAcumulado p WHERE p.cliente_id = x.cliente_id AND p.cantidadAdeudada > 0) AS tieneAlarmas,
-       0 AS saldoNotasDeCredito, NULL AS conRemito, x.servicioTecnico_id, NULL AS sintoma_ids, NULL AS sintomaServicioTecnico,
+       CAST(IFNULL((SELECT SUM(n.montoCredito - n.utilizado) FROM NotasDeCredito n WHERE n.cliente_id = x.cliente_id), 0) AS REAL) AS saldoNotasDeCredito,
+       df.conRemito, x.servicioTecnico_id, NULL AS sintoma_ids, NULL AS sintomaServicioTecnico,
        cl.listaDePrecios_id
 FROM ClientesXHojasDeRuta x
 JOIN HojasDeRuta h ON h.id = x.hojaDeRuta_id
 JOIN Repartos r ON r.id = h.reparto_id
 JOIN VIEW_Clientes c ON c.cliente_id = x.cliente_id
-JOIN Clientes cl ON cl.id = x.cliente_id;
+JOIN Clientes cl ON cl.id = x.cliente_id
+LEFT JOIN DatosFacturacion df ON df.id = cl.datosFacturacion_id;
 
 -- The sheets with their device's last position
 CREATE VIEW VIEW_HojasDeRutasConMoviles AS
