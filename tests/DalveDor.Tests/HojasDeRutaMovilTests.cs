@@ -182,6 +182,7 @@ namespace DalveDor.Tests
             Assert.Equal("1000 600 0 105 30 4100", facturas["montoEfectivo"] + " " + facturas["montoCheques"] + " " + liquidacion["HojaDeRuta"]["diferencia"] + " " +
                 retenciones["retencionIVA"] + " " + retenciones["retencionIngresosBrutos"] + " " + retenciones["cobroReal"]);
             Assert.Equal(600m, (decimal)liquidacion["ChequesRegistrados"].Single(c => (string)c["nroCheque"] == "124")["totalUtilizado"]);
+            Assert.Equal(0m, Valor<decimal>("SELECT diferenciaActual FROM HojasDeRuta WHERE id = 1"));
 
             var caja = sitio.Pedir("POST", "Reportes", "ObtenerCajasDeRepartosPorDia", admin, "fechaDesde=2026-12-13", "fechaHasta=2026-12-13").Json["cajasDiarias"].Single();
             Assert.Equal("2500 1600 135", caja["montoEnEfectivo"] + " " + caja["montoEnCheques"] + " " + caja["montoEnRetenciones"]);

@@ -432,13 +432,16 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         }
 
         /// <summary>
-        /// Sets the cash declared and its difference with the cash to hand in: the cash collected on the sheet less its expenses.
+        /// Sets the cash declared and its difference with the cash to hand in: the cash collected on the sheet (an invoice's less the
+        /// withholdings kept) less its expenses, as the settlement counts it.
         /// </summary>
         private static void Declarar(IDbConnection conexion, IDbTransaction transaccion, long hojaDeRuta_id, decimal monto)
         {
             conexion.Execute(
                 "UPDATE HojasDeRuta SET montoEfectivoDeclarado = @monto, diferenciaActual = @monto - (SELECT IFNULL(SUM(montoCobrado), 0) FROM CobrosConsumos " +
-                "WHERE hojaDeRuta_id = @hojaDeRuta_id AND formaDePago_ids = @efectivo) + (SELECT IFNULL(SUM(monto), 0) FROM GastosReparto WHERE hojaDeRuta_id = @hojaDeRuta_id) " +
+                "WHERE hojaDeRuta_id = @hojaDeRuta_id AND formaDePago_ids = @efectivo) - (SELECT IFNULL(SUM(montoCobro - totalRetenciones), 0) FROM CobrosFacturas " +
+                "WHERE hojaDeRuta_id = @hojaDeRuta_id AND notaDeCredito_id IS NULL AND formaDeCobro_ids = @efectivo) " +
+                "+ (SELECT IFNULL(SUM(monto), 0) FROM GastosReparto WHERE hojaDeRuta_id = @hojaDeRuta_id) " +
                 "WHERE id = @hojaDeRuta_id", new { monto, hojaDeRuta_id, efectivo = (int)FormasDePago.Efectivo }, transaccion);
         }
 
