@@ -195,7 +195,7 @@ namespace DalveDor.Tests
         {
             // Jobs 35 and 36, and the states changed in bulk
             Assert.Equal(1, Codigo("POST", "ConfirmarCierreDeHojaDeRuta", "hojaDeRuta_id=1"));
-            Repartir();
+            Repartir("INSERT INTO CobrosFacturas (cliente_id, factura_id, montoCobrado, formaDePago_id) VALUES (2, 1, 1000, 1);");
             var estados = sitio.Pedir("POST", "HojasDeRuta", "CambiarDeEstadoHojaDeRuta", admin, "hojasDeRutas_ids[0]=1", "hojasDeRutas_ids[1]=99", "nuevoEstado=30");
             Assert.Equal(new[] { 0, 1 }, Newtonsoft.Json.Linq.JArray.FromObject(((JsonResult)estados.Resultado).Data).Select(x => (int)x["codigo"]));
             Assert.Equal(0, Codigo("POST", "ConfirmarCierreDeHojaDeRuta", "hojaDeRuta_id=1"));
@@ -203,7 +203,9 @@ namespace DalveDor.Tests
             Assert.Equal(0, Codigo("GET", "CerrarHojasDeRutas", "desde=01/12/2026", "hasta=31/12/2026"));
             Assert.True(Valor<bool>("SELECT cerrada FROM HojasDeRuta WHERE id = 1"));
             Assert.Equal(0, Codigo("GET", "CapturarLiquidaciones", "desde=01/12/2026", "hasta=31/12/2026"));
-            Assert.Equal(2500m, Valor<decimal>("SELECT totalCobrado FROM LiquidacionesHojasDeRuta WHERE hojaDeRuta_id = 1"));
+            // The cash is Ana's 1500 and the invoice's 1000
+            Assert.Equal("3500 2500", Valor<decimal>("SELECT totalCobrado FROM LiquidacionesHojasDeRuta WHERE hojaDeRuta_id = 1") + " " +
+                Valor<decimal>("SELECT totalEfectivo FROM LiquidacionesHojasDeRuta WHERE hojaDeRuta_id = 1"));
         }
     }
 }

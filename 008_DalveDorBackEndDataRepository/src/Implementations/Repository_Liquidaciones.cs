@@ -152,8 +152,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                         "INSERT OR REPLACE INTO LiquidacionesHojasDeRuta (hojaDeRuta_id, fechaCaptura, totalVendido, totalCobrado, totalEfectivo, totalGastos, montoDeclarado, " +
                         "diferencia) VALUES (@hojaDeRuta_id, @ahora, (SELECT IFNULL(SUM(montoVentaEntrega), 0) FROM VentasEntregas WHERE hojaRuta_id = @hojaDeRuta_id " +
                         "AND eliminada = 0), @totalCobrado, @totalEfectivo, @totalGastos, @montoEfectivoDeclarado, @diferencia)",
-                        new { hojaDeRuta_id, ahora = DateTime.Now, totalCobrado = hoja.totalCobrado ?? 0, totalEfectivo = liquidacion.TotalesCobrosXMediosConsumos.montoEfectivo,
-                              hoja.totalGastos, hoja.montoEfectivoDeclarado, diferencia = hoja.diferencia ?? 0 });
+                        new { hojaDeRuta_id, ahora = DateTime.Now, totalCobrado = hoja.totalCobrado ?? 0, totalEfectivo = liquidacion.TotalesCobrosXMediosConsumos.montoEfectivo +
+                              liquidacion.TotalesCobrosXMediosFacturas.montoEfectivo, hoja.totalGastos, hoja.montoEfectivoDeclarado, diferencia = hoja.diferencia ?? 0 });
                 }
             }
         }
