@@ -472,7 +472,14 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_DiasFacturacionClientes_DTO> BuscarDiasDeFacturacionClientes(DateTime fecha)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_DiasFacturacionClientes_DTO>(
+                    "SELECT d.id, d.cliente_id, d.dia, d.imputarAbonos, d.facturarAbonos, d.fechaUltimoProceso, d.esDiaInicio, c.nombreCliente, " +
+                    "c.estadoCliente_ids, c.datosCompletos, IFNULL(f.facturacionAutomatica, 0) AS facturacionAutomatica, c.datosFacturacion_id " +
+                    "FROM DiasFacturacionCliente d JOIN Clientes c ON c.id = d.cliente_id LEFT JOIN DatosFacturacion f ON f.id = c.datosFacturacion_id " +
+                    "WHERE d.dia = @dia ORDER BY d.cliente_id, d.id", new { dia = fecha.Day }).ToList();
+            }
         }
 
         public List<VIEW_Clientes_DTO> BuscarClientes(int? id, string datosCliente, string domicilio, int? tipo_id, int? estado_id, int? promotor_id, int? reparto_id, bool soloIncompletos, string telefono, int[] diasVisitas)

@@ -100,9 +100,23 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
+        /// <summary>
+        /// The check's row with its counted articles and its dispensers.
+        /// </summary>
         public ControlesDePlaya_DTO ObtenerControlDePlaya(long id)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                var control = conexion.QuerySingleOrDefault<ControlesDePlaya_DTO>(
+                    "SELECT c.*, h.reparto_id FROM ControlesDePlaya c JOIN HojasDeRuta h ON h.id = c.hojaDeRuta_id WHERE c.id = @id", new { id });
+                if (control == null)
+                    throw new Exception("No existe el control de playa " + id);
+                control.articulosControlados = conexion.Query<ArticulosXControlDePlaya_DTO>(
+                    "SELECT * FROM ArticulosXControlDePlaya WHERE controlDePlaya_id = @id ORDER BY id", new { id }).ToList();
+                control.dispensersControlados = DispensersControlados(conexion, id);
+                control.idsDispensersControlados = control.dispensersControlados.Select(d => d.id).ToList();
+                return control;
+            }
         }
 
         /// <summary>
@@ -116,11 +130,16 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 if (control == null)
                     throw new Exception("No existe el control de playa " + controlDePlayaId);
                 control.articulos = BuscarArticulosXControlDePlaya(controlDePlayaId);
-                control.dispensers = conexion.Query<VIEW_Dispensers_DTO>(
-                    "SELECT d.* FROM VIEW_Dispensers d JOIN DispensersXControlDePlaya x ON x.dispenser_id = d.id WHERE x.controlDePlaya_id = @controlDePlayaId ORDER BY d.numeroInterno",
-                    new { controlDePlayaId }).ToList();
+                control.dispensers = DispensersControlados(conexion, controlDePlayaId);
                 return control;
             }
+        }
+
+        private static List<VIEW_Dispensers_DTO> DispensersControlados(IDbConnection conexion, long controlDePlayaId)
+        {
+            return conexion.Query<VIEW_Dispensers_DTO>(
+                "SELECT d.* FROM VIEW_Dispensers d JOIN DispensersXControlDePlaya x ON x.dispenser_id = d.id WHERE x.controlDePlaya_id = @controlDePlayaId ORDER BY d.numeroInterno",
+                new { controlDePlayaId }).ToList();
         }
 
         /// <summary>

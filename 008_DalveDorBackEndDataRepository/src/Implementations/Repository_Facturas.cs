@@ -211,7 +211,11 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public Factura_DTO GuardarNuevaFactura(Factura_DTO factura)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                factura.id = Repository_ProcesoDeFacturacion.InsertarFactura(conexion, null, factura, null, 0);
+                return factura;
+            }
         }
 
         /// <summary>

@@ -142,7 +142,11 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<HojaDeRuta_DTO> ObtenerHojasDeRutas(DateTime fecha, List<int> reparto_ids)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<HojaDeRuta_DTO>(SELECT_HOJA + " WHERE date(fechaRuta) = date(@fecha) AND reparto_id IN @reparto_ids AND eliminada = 0 ORDER BY reparto_id",
+                    new { fecha = fecha.Date, reparto_ids = reparto_ids ?? new List<int>() }).Select(h => ConClientes(conexion, h)).ToList();
+            }
         }
 
         public List<VIEW_HojasDeRutas_DTO> BuscarHojasDeRutas(DateTime fecha, int? reparto_id, bool cargarClientes, CurrentSession_DTO currentSession)
@@ -169,9 +173,23 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
+        /// <summary>
+        /// The sheet's clients become the given ones: those not given are taken off it, the new ones put last.
+        /// </summary>
         public void ModificarHojaDeRuta(List<ClientesXHojasDeRuta_DTO> clientes, long hojaDeRuta_id)
         {
-            throw new NotImplementedException();
+            clientes = clientes ?? new List<ClientesXHojasDeRuta_DTO>();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            using (var transaccion = conexion.BeginTransaction())
+            {
+                ValidarHojaAbierta(conexion, transaccion, hojaDeRuta_id);
+                var actuales = conexion.Query<int>("SELECT cliente_id FROM ClientesXHojasDeRuta WHERE hojaDeRuta_id = @hojaDeRuta_id", new { hojaDeRuta_id }, transaccion).ToList();
+                foreach (var cliente_id in actuales.Where(a => !clientes.Any(c => c.cliente_id == a)))
+                    QuitarCliente(conexion, transaccion, cliente_id, hojaDeRuta_id);
+                foreach (var cliente in clientes)
+                    AgregarCliente(conexion, transaccion, cliente.cliente_id, hojaDeRuta_id, cliente.esPedido, false, null, null, null);
+                transaccion.Commit();
+            }
         }
 
         public void RegistrarDineroDeclarado(decimal montoEfectivoDeclarado, int repartidor_id, long hojaDeRuta_id)
@@ -278,8 +296,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             using (var transaccion = conexion.BeginTransaction())
             {
                 ValidarHojaAbierta(conexion, transaccion, hojaRuta_id);
-                if (conexion.Execute("DELETE FROM ClientesXHojasDeRuta WHERE cliente_id = @clienteId AND hojaDeRuta_id = @hojaRuta_id",
-                    new { clienteId, hojaRuta_id }, transaccion) == 0)
+                if (!QuitarCliente(conexion, transaccion, clienteId, hojaRuta_id))
                     throw new Exception("El cliente no está en la hoja de ruta");
                 transaccion.Commit();
             }
@@ -468,6 +485,12 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 throw new Exception("No existe la hoja de ruta " + hojaDeRuta_id);
             if (cerrada.Value)
                 throw new Exception("La hoja de ruta " + hojaDeRuta_id + " está cerrada");
+        }
+
+        private static bool QuitarCliente(IDbConnection conexion, IDbTransaction transaccion, int clienteId, long hojaRuta_id)
+        {
+            return conexion.Execute("DELETE FROM ClientesXHojasDeRuta WHERE cliente_id = @clienteId AND hojaDeRuta_id = @hojaRuta_id",
+                new { clienteId, hojaRuta_id }, transaccion) > 0;
         }
 
         /// <summary>

@@ -24,7 +24,12 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public List<VIEW_Logs_DTO> ObtenerLogs(DateTime fechaDesde, DateTime fechaHasta, TiposDeLogs tipo)
         {
-            throw new NotImplementedException();
+            using (var conexion = BaseDeDatos.AbrirConexion())
+            {
+                return conexion.Query<VIEW_Logs_DTO>(
+                    "SELECT * FROM VIEW_Logs WHERE tipoLog_ids = @tipo AND date(fechaHora) BETWEEN date(@fechaDesde) AND date(@fechaHasta) ORDER BY fechaHora DESC, id DESC",
+                    new { tipo = (int)tipo, fechaDesde, fechaHasta }).ToList();
+            }
         }
 
         public List<VIEW_Logs_DTO> ObtenerLogs(string entidad, long entidadId)

@@ -176,12 +176,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 tipoFactura_ids = (int)(cliente.condicionIva_ids == (int)CondicionesIva.ResponsableInscripto ? TiposDeFacturas.FacturaA : TiposDeFacturas.FacturaB),
                 fechaVencimiento1 = fecha.AddDays(10), estadoFactura_ids = 1, facturarAfip = (long)centro.tipoFacturacion_ids == 1
             };
-            factura.id = conexion.ExecuteScalar<long>(
-                "INSERT INTO Facturas (cliente_id, fechaFactura, procesoFacturacion_id, tipoFactura_ids, centroFacturacion_id, montoFacturaTotal, montoFacturaIVA, montoTotalNeto, " +
-                "montoExcento, fechaVencimiento1, estadoFactura_ids, facturarAfip) VALUES (@cliente_id, @fechaFactura, @proceso_id, @tipoFactura_ids, @centro_id, @montoFacturaTotal, " +
-                "@montoFacturaIVA, @neto, @excento, @fechaVencimiento1, 1, @facturarAfip); SELECT last_insert_rowid();",
-                new { factura.cliente_id, factura.fechaFactura, proceso_id, factura.tipoFactura_ids, centro_id = (long)centro.id, factura.montoFacturaTotal, factura.montoFacturaIVA,
-                      neto, excento = items.Where(i => i.factorIVA == 0).Sum(i => Math.Round(i.precioUnitario * i.cantidad, 2)), factura.fechaVencimiento1, factura.facturarAfip }, transaccion);
+            factura.id = InsertarFactura(conexion, transaccion, factura, (long)centro.id, items.Where(i => i.factorIVA == 0).Sum(i => Math.Round(i.precioUnitario * i.cantidad, 2)));
             factura.codigoAfip = new GeneradorDeCodigoDeBarras().ObtenerCodigoDeBarras(centro.codigoEmpresaRapipago.ToString(), cliente_id, factura.id, total, factura.fechaVencimiento1.Value).codigoDeBarras;
             // AFIP numbers the electronic invoices and paper ones are numbered by hand later; a monthly settlement numbers itself
             factura.nroFactura = (long)centro.tipoFacturacion_ids == 3 ? "X-" + factura.id.ToString("00000000") : null;
@@ -205,6 +200,19 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 fecha, 0, total, null, null);
             RegistrarMovimientoFacturacion(conexion, transaccion, cliente_id, "Factura " + factura.id, eTiposMovimientosFacturacion.Factura, fecha, total, 0, factura.id, null);
             return factura;
+        }
+
+        /// <summary>
+        /// The invoice's row (its net amount is the total less the VAT); returns its id.
+        /// </summary>
+        internal static long InsertarFactura(IDbConnection conexion, IDbTransaction transaccion, Factura_DTO factura, long? centro_id, decimal excento)
+        {
+            return conexion.ExecuteScalar<long>(
+                "INSERT INTO Facturas (cliente_id, fechaFactura, procesoFacturacion_id, tipoFactura_ids, centroFacturacion_id, montoFacturaTotal, montoFacturaIVA, montoTotalNeto, " +
+                "montoExcento, fechaVencimiento1, estadoFactura_ids, facturarAfip) VALUES (@cliente_id, @fechaFactura, NULLIF(@procesoFacturacion_id, 0), @tipoFactura_ids, @centro_id, " +
+                "@montoFacturaTotal, @montoFacturaIVA, @neto, @excento, @fechaVencimiento1, 1, @facturarAfip); SELECT last_insert_rowid();",
+                new { factura.cliente_id, factura.fechaFactura, factura.procesoFacturacion_id, factura.tipoFactura_ids, centro_id, factura.montoFacturaTotal, factura.montoFacturaIVA,
+                      neto = factura.montoFacturaTotal - factura.montoFacturaIVA, excento, factura.fechaVencimiento1, factura.facturarAfip }, transaccion);
         }
 
         /// <summary>

@@ -180,7 +180,10 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
         public void Delete_ServicioTecnico(int servicioTecnico_id)
         {
-            throw new NotImplementedException();
+            EnTransaccion(null, (c, tx) => c.Execute(
+                "DELETE FROM DispensersAsociadosAServiciosTecnicos WHERE servicioTecnico_id = @servicioTecnico_id; " +
+                "DELETE FROM SolucionesXServicioTecnico WHERE servicioTecnico_id = @servicioTecnico_id; " +
+                "DELETE FROM ServiciosTecnicos WHERE id = @servicioTecnico_id", new { servicioTecnico_id }, tx));
         }
 
         public void EditarServicioTecnico(ServicioTecnico_DTO servicioTecnico, CurrentSession_DTO currentSession)
