@@ -85,9 +85,9 @@ namespace DalveDor.Common.Utilities
             {
                 Type ColType = null;
 
-                // Any generic property type uses its first type argument, so int? becomes an int
+                // A Nullable property type uses its underlying type, so int? becomes an int
                 // column, since DataColumn cannot hold Nullable types.
-                if (p.PropertyType.IsGenericType)
+                if (p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(Nullable<>))
                 {
                     ColType = p.PropertyType.GetGenericArguments()[0];
                 }
