@@ -104,7 +104,7 @@ namespace DalveDor.FrontEnd.WebUI.App_Start
             // job at 4:00. With no setting it runs at 4:00, one hour after the billing job's
             // default of 3:00. A non-numeric value throws from Convert.ToInt32 and stops startup
             // here.
-            int horaSet = (string.IsNullOrEmpty(hora) ? 4 : Convert.ToInt32(hora) + 3);
+            int horaSet = (string.IsNullOrEmpty(hora) ? 4 : (Convert.ToInt32(hora) + 3) % 24);
 
             string minutos = ValoresDeContexto.ObtenerValorDeConfiguracion("MINUTOS_IMPUTACION_ABONOS");
             int minutosSet = (string.IsNullOrEmpty(minutos) ? 0 : Convert.ToInt32(minutos));
@@ -116,7 +116,7 @@ namespace DalveDor.FrontEnd.WebUI.App_Start
             string hora = ValoresDeContexto.ObtenerValorDeConfiguracion("HORA_FACTURACION");
             // Same shift by 3 as the other configured jobs: a setting of 0 gives 3:00, which is
             // also the default when the value is empty.
-            int horaSet = (string.IsNullOrEmpty(hora)? 3: Convert.ToInt32(hora) + 3);
+            int horaSet = (string.IsNullOrEmpty(hora)? 3: (Convert.ToInt32(hora) + 3) % 24);
 
             string minutos = ValoresDeContexto.ObtenerValorDeConfiguracion("MINUTOS_FACTURACION");
             int minutosSet = (string.IsNullOrEmpty(minutos)? 0: Convert.ToInt32(minutos));
@@ -127,9 +127,9 @@ namespace DalveDor.FrontEnd.WebUI.App_Start
         {
             string hora = ValoresDeContexto.ObtenerValorDeConfiguracion("HORA_HOJAS_DE_RUTA");
             // The default of 8 is used as is, while a configured hour gets 3 added, so a setting
-            // of 5 gives 8:00. Hours above 20 give a value past 23 that Cron.Daily does not turn
-            // into a valid hour.
-            int horaSet = (string.IsNullOrEmpty(hora) ? 8 : Convert.ToInt32(hora) + 3);
+            // of 5 gives 8:00. Hours above 20 wrap past midnight, so a setting of 22 gives
+            // 1:00.
+            int horaSet = (string.IsNullOrEmpty(hora) ? 8 : (Convert.ToInt32(hora) + 3) % 24);
             RecurringJob.AddOrUpdate("JobGenerarHojasDeRutaDelDia", () => JobGenerarHojasDeRutaDelDia(), Cron.Daily(horaSet), queue: "default");
         }
 
