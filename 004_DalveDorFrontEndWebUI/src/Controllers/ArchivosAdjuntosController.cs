@@ -59,6 +59,11 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                     throw new HttpException(400, "Nombre de archivo no válido");
                 }
 
+                if (EsArchivoNoPermitido(fileName))
+                {
+                    throw new HttpException(400, "Tipo de archivo no permitido");
+                }
+
                 fileSave.SaveAs(pathFile);
 
                 ArchivosAdjunto_DTO aa = new ArchivosAdjunto_DTO()

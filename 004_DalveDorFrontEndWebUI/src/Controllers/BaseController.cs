@@ -116,6 +116,24 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         public const int SUCCESS = 0;
         public const int FAILURE = 1;
 
+        //Extensiones que el servidor web ejecuta al pedir el archivo
+        private static readonly string[] ExtensionesNoPermitidas = new string[]
+        {
+            ".aspx", ".asp", ".ascx", ".ashx", ".asmx", ".axd", ".asa", ".asax", ".cer", ".cdx",
+            ".cshtml", ".vbhtml", ".config", ".svc", ".soap", ".rem", ".xamlx", ".master",
+            ".shtml", ".shtm", ".stm", ".php", ".cgi", ".pl", ".exe", ".dll", ".bat", ".cmd", ".com"
+        };
+
+        /// <summary>
+        /// Whether a file uploaded under this name would be run by the web server when requested from
+        /// the web-served folder it is stored in.
+        /// </summary>
+        protected static bool EsArchivoNoPermitido(string nombreArchivo)
+        {
+            string extension = System.IO.Path.GetExtension(nombreArchivo.TrimEnd('.', ' ')).ToLowerInvariant();
+            return Array.IndexOf(ExtensionesNoPermitidas, extension) >= 0;
+        }
+
         public CurrentSession_DTO CurrentSession
         {
             get

@@ -91,6 +91,10 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                     HttpPostedFileBase hpf = Request.Files[file];
                     if (hpf != null && hpf.ContentLength > 0)
                     {
+                        if (EsArchivoNoPermitido(hpf.FileName))
+                        {
+                            throw new InvalidOperationException("Tipo de archivo no permitido");
+                        }
                         Stream fileStreamRead = hpf.InputStream;
 
                         //Guardado de archivos
