@@ -339,7 +339,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             }
         }
 
-        [TokenValidation("ARTICULOS_BUSCAR")]
+        [TokenValidation("ARTICULOS_EDITAR")]
         [HttpPost]
         public JsonResult GuardarMovimientoDeStock(MovimientosDeStockDeArticulo_DTO movimiento)
         {
@@ -347,7 +347,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 // This writes through the repository directly, using the session rather than the
-                // token. It needs only ARTICULOS_BUSCAR.
+                // token. It needs ARTICULOS_EDITAR.
                 this._repArticulos.AgregarMovimientoDeStock(movimiento, CurrentSession);
                 // Success returns no message and no id, only Resultado 0.
                 var resultado = new { Resultado = 0 };
