@@ -116,6 +116,9 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                     {
                         // get a stream
                         var stream = fileContent.InputStream;
+                        String extension = System.IO.Path.GetExtension(fileContent.FileName);
+                        if (!ExtensionesPermitidas.Contains(extension))
+                            throw new InvalidOperationException("Tipo de archivo no permitido: " + extension);
                         String nuevoNombre = Guid.NewGuid() + "_" + System.IO.Path.GetFileName(fileContent.FileName);
                         // and write the file to disk
                         using (var fileStream = System.IO.File.Create
@@ -182,6 +185,11 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
         #region Properties
         IRepository_CentrosDeFacturacion _repoCentros;
+        private static readonly HashSet<string> ExtensionesPermitidas = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            ".png", ".jpg", ".jpeg", ".gif", ".bmp",
+            ".pfx", ".p12", ".cer", ".crt", ".pem", ".key", ".der"
+        };
 
         #endregion
     }
