@@ -119,7 +119,7 @@ namespace DalveDor.Tests
             Assert.Equal("El cliente ha sido modificado exitósamente", (string)r["message"]);
             sitio.Pedir("POST", "Clientes", "CompletarCliente", admin, "cliente_id=" + hija);
             var edit = Pagina<Cliente_Edit>("EditCliente", hija);
-            Assert.Equal(new object[] { "Trejo Centro", 2, true, true, "trejo.web", "pan" },
+            Assert.Equal(new object[] { "Trejo Centro", 2, true, true, "trejo.web", null },
                 new object[] { edit.ClienteModelo.nombreCliente, edit.ClienteModelo.reparto_id, edit.visita_sabado, edit.ClienteModelo.datosCompletos, edit.NombreDeUsario, edit.Password });
             Assert.Equal("Se ha modifica el cliente", UltimoLog());
         }

@@ -621,7 +621,6 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             var usuario = _repUsuarios.Get_UsuarioClienteId(cliente_id);
 
             modelo.NombreDeUsario = usuario.userName;
-            modelo.Password = usuario.password;
 
             return View(modelo);
         }

@@ -62,8 +62,8 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         {
             using (var conexion = BaseDeDatos.AbrirConexion())
             {
-                // The client's web login, with its password as the client screen shows it; a client without one gets an empty user.
-                return conexion.QueryFirstOrDefault<Usuario_DTO>("SELECT id, nombreApellido, userName, password, email, activo FROM Usuarios WHERE cliente_id = @cliente_id AND activo = 1",
+                // The client's web login, without its password; a client without one gets an empty user.
+                return conexion.QueryFirstOrDefault<Usuario_DTO>("SELECT id, nombreApellido, userName, email, activo FROM Usuarios WHERE cliente_id = @cliente_id AND activo = 1",
                     new { cliente_id }) ?? new Usuario_DTO();
             }
         }
