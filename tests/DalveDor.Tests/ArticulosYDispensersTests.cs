@@ -139,7 +139,7 @@ namespace DalveDor.Tests
         {
             NuevoDispenser("10", "DispenserModelo.numeroSerie=SN-10");
             NuevoDispenser("11", "DispenserModelo.numeroSerie=SN-11", "DispenserModelo.estadoDispenserActual_ids=2");
-            Assert.Equal("SN-11", (string)sitio.Pedir("GET", "Dispensers", "ObtenerDispenserPorNumeroInterno", null, "numero=11").Json["dispensersResult"]["numeroSerie"]);
+            Assert.Equal("SN-11", (string)sitio.Pedir("GET", "Dispensers", "ObtenerDispenserPorNumeroInterno", admin, "numero=11").Json["dispensersResult"]["numeroSerie"]);
             Assert.Equal(2, sitio.Pedir("POST", "Dispensers", "BusquedaRapida", admin, "valorBuscado=SN-1").Json["ListaResultado"].Count());
             Assert.Equal("10", (string)sitio.Pedir("GET", "Dispensers", "ObtenerDispensers", admin).Json["dispensersResult"].Single()["numeroInterno"]);
             Assert.Empty(sitio.Pedir("GET", "Dispensers", "ObtenerDispensers", admin, "clienteId=1").Json["dispensersResult"]);

@@ -340,6 +340,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             }
         }
 
+        [TokenValidation("DISPENSERS_BUSCAR")]
         [HttpGet]
         public JsonResult ObtenerDispenserPorNumeroInterno(string numero)
         {
