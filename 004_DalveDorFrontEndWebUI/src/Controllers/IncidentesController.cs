@@ -251,7 +251,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             }
         }
 
-        [TokenValidation("HOME")]
+        [TokenValidation("ATENCION_INCIDENTE")]
         [HttpPost()]
         public JsonResult Delete(string id)
         {
