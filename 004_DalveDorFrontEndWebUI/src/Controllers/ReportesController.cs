@@ -839,7 +839,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         }
 
         [HttpGet]
-        [TokenValidation(Vista = VistasNavegacion.HOME)]
+        [TokenValidation(Vista = VistasNavegacion.REPORTES)]
         public JsonResult ObtenerLibroIva(string periodo, int centroDeFacturacionId)
         {
             GenerarLayout = false;
