@@ -22,8 +22,6 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         private const string TOKENCOOKIEKEY = "CURRENTTOKENVALUE";
         public const string REPO_USUARIOS = "REPO_USUARIOS";
 
-        private IRepository_Usuarios _repoUsuarios = null;
-        
         private string Option { get; set; }
 
         /// <summary>
@@ -58,7 +56,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 }
                 else
                 {
-                    token = actionContext.HttpContext.Request.Headers[TOKENCOOKIEKEY];
+                    token = actionContext.HttpContext.Request.Headers[HEADER_TOKEN];
                 
                     // With neither cookie nor header, this throws; the catch sees "sesión" in the
                     // message and redirects to sign-in.
@@ -76,10 +74,10 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 }
                 
                 //busco la sesion actual en el back
-                _repoUsuarios = actionContext.Controller.ControllerContext.RouteData.Values[REPO_USUARIOS] as IRepository_Usuarios;             
+                var repoUsuarios = actionContext.Controller.ControllerContext.RouteData.Values[REPO_USUARIOS] as IRepository_Usuarios;
                 // The repository is taken from route data under REPO_USUARIOS, so the controller
                 // must put it there before this filter runs.
-                var sesionActual = _repoUsuarios.Obtener_SesionActual(token);
+                var sesionActual = repoUsuarios.Obtener_SesionActual(token);
                 // Values.Add throws if the key already exists, so the filter must run only once
                 // per request.
                 actionContext.Controller.ControllerContext.RouteData.Values.Add(CURRENT_SESSION, sesionActual);
