@@ -26,6 +26,7 @@ namespace DalveDor.FrontEnd.WebUI.Models
     /// Its table, key and name columns are the ones named in InitializeDatabaseConnection, so
     /// renaming them breaks the link with membership.
     /// </summary>
+    [Table("UserProfile")]
     public class UserProfile
     {
         [Key]
