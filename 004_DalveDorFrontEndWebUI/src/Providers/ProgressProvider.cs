@@ -51,16 +51,18 @@ namespace DalveDor.FrontEnd.WebUI.Providers
             prog.CurrentProgress = avance;
 
 
-            // The message list is changed in place without locking. A read running at the same
-            // time can see a partial list.
-            prog.Messages.Add(new ProgressMessage()
+            // The message list is changed in place while holding the progress object's lock.
+            lock (prog)
             {
-                MessageText = mensaje,
-                ProcessId = processId,
-                Progress = avance,
-                Type = tipo,
-                Time = Misc.DateNow()
-            });
+                prog.Messages.Add(new ProgressMessage()
+                {
+                    MessageText = mensaje,
+                    ProcessId = processId,
+                    Progress = avance,
+                    Type = tipo,
+                    Time = Misc.DateNow()
+                });
+            }
 
         }
 
@@ -73,7 +75,10 @@ namespace DalveDor.FrontEnd.WebUI.Providers
             {
                 // Replaces the cached list with a copy sorted newest first. Later progress records
                 // are added to this new list.
-                progreso.Messages = progreso.Messages.OrderByDescending(x => x.Time).ToList();
+                lock (progreso)
+                {
+                    progreso.Messages = progreso.Messages.OrderByDescending(x => x.Time).ToList();
+                }
             }
 
             return progreso;
