@@ -1,5 +1,6 @@
 using DalveDor.Common.Entities.DTOs;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace DalveDor.Common.Entities.DTOs
 {
@@ -16,7 +17,7 @@ namespace DalveDor.Common.Entities.DTOs
 
         /// <summary>
         /// Merges every operation into one list tagged by TipoItem and skips null collections;
-        /// despite the name, items are returned in kind order, not sorted by FechaItem.
+        /// items are returned sorted by FechaItem, oldest first.
         /// </summary>
         public List<OperacionClienteGenerico_DTO> ObtenerListaOrdenadaPorFecha() {
             List<OperacionClienteGenerico_DTO> lista = new List<OperacionClienteGenerico_DTO>();
@@ -27,7 +28,7 @@ namespace DalveDor.Common.Entities.DTOs
             if (this.Devoluciones != null) foreach (VIEW_Devoluciones_DTO i in this.Devoluciones) { lista.Add(new OperacionClienteGenerico_DTO() { Devolucion = i, FechaItem = i.fechaDevolucion, TipoItem = "Devoluciones" }); }
             if (this.PrestamosDevolucionesEnvases != null) foreach (VIEW_PrestamosDevolucionesEnvases_DTO i in this.PrestamosDevolucionesEnvases) { lista.Add(new OperacionClienteGenerico_DTO() { PrestamoDevolucionEnvase = i, FechaItem = i.fechaHora, TipoItem = "PrestamosDevolucionesEnvases" }); }
             
-            return lista;
+            return lista.OrderBy(x => x.FechaItem).ToList();
         } 
     }
 
