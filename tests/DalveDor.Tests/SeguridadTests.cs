@@ -65,6 +65,16 @@ namespace DalveDor.Tests
             Assert.Equal("~/Home?meesage=No posee permisos para la acción solicitada", sinPermiso.Redireccion);
             Assert.NotNull(sinPermiso.Error);
 
+            // Searching articles alone lets him neither move stock nor delete incidents, read the VAT ledger or look up a dispenser
+            var opciones = sitio.Pedir("POST", "Security", "ObtenerRolesYOpciones", admin).Json["opciones"];
+            foreach (var codigo in new[] { "ARTICULOS", "ARTICULOS_BUSCAR" })
+                sitio.Pedir("POST", "Security", "AsignarPermiso", admin, "opcionId=" + opciones.Single(x => (string)x["codigoOpcion"] == codigo)["id"], "rolId=70");
+            Assert.IsType<ViewResult>(sitio.Pedir("GET", "Articulos", "Index", repartidor).Resultado);
+            Assert.All(new[] { sitio.Pedir("POST", "Articulos", "GuardarMovimientoDeStock", repartidor, "articulo_id=1", "cantidad=5", "motivoMovimiento_ids=1"),
+                sitio.Pedir("POST", "Incidentes", "Delete", repartidor, "id=1"), sitio.Pedir("GET", "Reportes", "ObtenerLibroIva", repartidor, "periodo=202612", "centroDeFacturacionId=1"),
+                sitio.Pedir("GET", "Dispensers", "ObtenerDispenserPorNumeroInterno", repartidor, "numero=11") },
+                r => Assert.Equal("~/Home?meesage=No posee permisos para la acción solicitada", r.Redireccion));
+
             var eliminado = sitio.Pedir("POST", "Usuarios", "Delete", admin, "id=" + (int)alta.Json["usuario"]["id"]);
             Assert.Equal(0, (int)eliminado.Json["status"]);
             Assert.Equal("~/Session/?url=/Home/Index", sitio.Pedir("GET", "Home", "Index", repartidor).Redireccion);
