@@ -188,7 +188,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             {
                 var disponibles = _repCompFisicos.ObtenerSecuenciaValidaParaReparto(repartoId);
 
-                var asd = disponibles.GroupBy(x => x.idTipoComprobante).Select(x => new
+                var comprobantesPorTipo = disponibles.GroupBy(x => x.idTipoComprobante).Select(x => new
                 {
                     idTipoComprobante = x.Key,
                     nombreTipoComprobante = x.FirstOrDefault().tipoDeComprobante,                 
@@ -201,7 +201,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
                 return Json(new
                 {
-                    comprobantes = asd,
+                    comprobantes = comprobantesPorTipo,
                     resultCode = 0
                 }, JsonRequestBehavior.AllowGet);
             }

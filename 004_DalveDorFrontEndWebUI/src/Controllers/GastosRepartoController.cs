@@ -76,8 +76,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 // int.Parse and DateTime.Parse throw on null or malformed input; the catch turns
                 // that into a FAILURE result carrying the exception message instead of an error
                 // page.
-                var ged = _srvGastosReparto.GetAllGastos(int.Parse(repartoId), DateTime.Parse(fecha));
-                return Json(new { Resultado = SUCCESS, Datos = ged }, JsonRequestBehavior.AllowGet);
+                var gastos = _srvGastosReparto.GetAllGastos(int.Parse(repartoId), DateTime.Parse(fecha));
+                return Json(new { Resultado = SUCCESS, Datos = gastos }, JsonRequestBehavior.AllowGet);
 
             }
             catch (Exception e)
@@ -147,8 +147,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                // As with Delete, a null id becomes 0 here rather than failing the conversion.
-               var pa =  _srvGastosReparto.GetGastoById(Convert.ToInt32(id));
-                    return Json(new { Resultado = SUCCESS, Datos = pa }, JsonRequestBehavior.AllowGet);
+               var gasto = _srvGastosReparto.GetGastoById(Convert.ToInt32(id));
+                    return Json(new { Resultado = SUCCESS, Datos = gasto }, JsonRequestBehavior.AllowGet);
 
             }
             catch (Exception e)

@@ -83,8 +83,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             "HOME",
             "REPORTES"
             };
-            var list2 = _srvReportes.ObtenerReportesDelUsuario(CurrentSession);
-            var list = _srvGeneral.ObtenerValoresSatelites(new List<int>
+            var reportesDelUsuario = _srvReportes.ObtenerReportesDelUsuario(CurrentSession);
+            var areas = _srvGeneral.ObtenerValoresSatelites(new List<int>
             {
                 TABLA_AreasEmpresa
             }, CurrentToken);
@@ -92,22 +92,20 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             // Groups the user's reports by company area, in the order the area list from the
             // satellite table returns them. An area whose id matches no report is left out, so the
             // view only gets areas that have at least one report.
-            using (var enumerator = list.GetEnumerator())
+            using (var enumerator = areas.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
-                    var valoresTablasSateliteDTO = enumerator.Current;
+                    var area = enumerator.Current;
                     // Reports whose areaEmpresa_ids matches no area value are never added, so they
                     // never show on the index page.
-                    var list3 = list2.Where(delegate (Reporte_DTO x)
+                    var reportesDelArea = reportesDelUsuario.Where(delegate (Reporte_DTO x)
                     {
-                        int areaEmpresa_ids = x.areaEmpresa_ids;
-                        ValoresTablasSateliteDTO valoresTablasSateliteDTO2 = valoresTablasSateliteDTO;
-                        return areaEmpresa_ids == valoresTablasSateliteDTO2.valor_ids;
+                        return x.areaEmpresa_ids == area.valor_ids;
                     }).ToList();
-                    if (list3.Any())
+                    if (reportesDelArea.Any())
                     {
-                        dictionary.Add(valoresTablasSateliteDTO, list3);
+                        dictionary.Add(area, reportesDelArea);
                     }
                 }
             }

@@ -72,11 +72,11 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                     {
                         foreach(var d in request.servicioTecnico.dispensers)
                         {
-                            var dlr = new DispenserAsociadoMobile();
-                            dlr.deCliente = d.deCliente;
-                            dlr.dispenser_id = d.dispenser_id;
-                            dlr.nroDispenser = d.nroDispenser;
-                            dlr.mantenimiento = new MantenimientosDispensersMobile()
+                            var dispenserAsociado = new DispenserAsociadoMobile();
+                            dispenserAsociado.deCliente = d.deCliente;
+                            dispenserAsociado.dispenser_id = d.dispenser_id;
+                            dispenserAsociado.nroDispenser = d.nroDispenser;
+                            dispenserAsociado.mantenimiento = new MantenimientosDispensersMobile()
                             {
                                 accionPrincipal_id = d.mantenimiento.accionPrincipal_id,
                                 comentarios = d.mantenimiento.comentarios,
@@ -88,23 +88,23 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                                 usuario_id = d.mantenimiento.usuario_id
                             };
 
-                            dlr.mantenimiento.actividadesRepuestos = new List<RepuestosActividadesMobile>();
+                            dispenserAsociado.mantenimiento.actividadesRepuestos = new List<RepuestosActividadesMobile>();
 
                             //Si el mantenimiento del dispenser tiene repuestos o actividades
                             if (d.mantenimiento.detalles != null)
                             {
                                 foreach (var r in d.mantenimiento.detalles)
                                 {
-                                    var rlr = new RepuestosActividadesMobile();
-                                    rlr.articulo_id = r.articulo_id;
-                                    rlr.cantidad = r.cantidad;
-                                    rlr.tipo_id = r.tipo_id;
+                                    var repuestoActividad = new RepuestosActividadesMobile();
+                                    repuestoActividad.articulo_id = r.articulo_id;
+                                    repuestoActividad.cantidad = r.cantidad;
+                                    repuestoActividad.tipo_id = r.tipo_id;
 
-                                    dlr.mantenimiento.actividadesRepuestos.Add(rlr);
+                                    dispenserAsociado.mantenimiento.actividadesRepuestos.Add(repuestoActividad);
                                 }
                             }
 
-                            st.dispensers.Add(dlr);
+                            st.dispensers.Add(dispenserAsociado);
                         }
                     }
 
