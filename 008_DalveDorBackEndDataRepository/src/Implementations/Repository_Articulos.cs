@@ -71,7 +71,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
-        // The items of the client's plans (ArticulosXAbono, the plans issue's table): id = the item's id.
+        // The items of the client's plans (ArticulosXAbono): id = the item's id.
         public List<ArticuloResumen_DTO> Obtener_ArticulosABONO(int cliente_id)
         {
             using (var conexion = BaseDeDatos.AbrirConexion())
@@ -96,7 +96,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             }
         }
 
-        // The client's loans (ComodatosXCliente, the loans issue's table): id = the loan's id.
+        // The client's loans (ComodatosXCliente): id = the loan's id.
         public List<ArticuloResumen_DTO> Obtener_ArticulosCOMODATO(int cliente_id)
         {
             using (var conexion = BaseDeDatos.AbrirConexion())

@@ -103,7 +103,7 @@ CREATE TABLE ValoresTablasSatelites (
     UNIQUE (tablaSatelites_id, valor_ids)
 );
 
--- W6 cities, W4 streets, W5 neighbourhoods, W7 lookup-table values, W8 vehicles, W10 configuration key/values
+-- Cities, streets, neighbourhoods, lookup-table values, vehicles, configuration key/values
 CREATE TABLE Ciudades (
     id INTEGER PRIMARY KEY AUTOINCREMENT,
     nombreCiudad TEXT NOT NULL,
@@ -168,7 +168,7 @@ FROM Barrios b
 LEFT JOIN Ciudades ci ON ci.id = b.ciudad_id
 LEFT JOIN ValoresTablasSatelites p ON p.tablaSatelites_id = 40 AND p.valor_ids = ci.provincia_ids;
 
--- W9 billing centres, W31 audit log
+-- Billing centres, audit log
 CREATE TABLE CentrosDeFacturacion (
     id INTEGER PRIMARY KEY AUTOINCREMENT,
     razonSocial TEXT,
@@ -236,7 +236,7 @@ SELECT l.id, l.fechaHora, l.username, l.mensaje, l.tipoLog_ids, l.funcionalidad,
 FROM Logs l
 LEFT JOIN Usuarios u ON u.userName = l.username;
 
--- Issue 9: articles, stock movements and dispensers
+-- Articles, stock movements and dispensers
 -- VAT rates of the article and subscription forms; id = the AFIP code of the rate (005 Afip/Enums/AfipTiposDeIva)
 CREATE TABLE TiposDeIva (
     id INTEGER PRIMARY KEY,
@@ -373,7 +373,7 @@ LEFT JOIN ValoresTablasSatelites ub ON ub.tablaSatelites_id = 560 AND ub.valor_i
 LEFT JOIN ValoresTablasSatelites co ON co.tablaSatelites_id = 570 AND co.valor_ids = d.condicionActual_ids
 LEFT JOIN ValoresTablasSatelites cl ON cl.tablaSatelites_id = 740 AND cl.valor_ids = d.color_ids;
 
--- Issue 10: routes (job 18), handheld devices and their positions (W11), paper voucher ranges (W25)
+-- Routes, handheld devices and their positions, paper voucher ranges
 -- Devices: the last position is copied onto the device by InformarUbicacion; states are values of table 680
 CREATE TABLE Moviles (
     id INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -474,7 +474,7 @@ FROM RangosDeComprobantesFisicos g
 LEFT JOIN Repartos r ON r.id = g.reparto_id
 LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 850 AND t.valor_ids = g.tipoDeComprobanteFisico_ids;
 
--- Issue 11: clients, their address, visit days, contacts, billing data, billing cycles and billing days
+-- Clients, their address, visit days, contacts, billing data, billing cycles and billing days
 CREATE TABLE Domicilios (
     id INTEGER PRIMARY KEY AUTOINCREMENT,
     provincia_ids INTEGER NULL,
@@ -631,7 +631,7 @@ FROM DiasDeVisitasXCliente v
 JOIN VIEW_Clientes c ON c.cliente_id = v.cliente_id AND c.eliminado = 0
 LEFT JOIN ValoresTablasSatelites d ON d.tablaSatelites_id = 90 AND d.valor_ids = v.dia_ids;
 
--- Issue 12: a client's subscriptions (abonos) with their items, dispensers and allowances, loans (comodatos),
+-- A client's subscriptions (abonos) with their items, dispensers and allowances, loans (comodatos),
 -- purchase orders, special prices and price lists, and the sale and account movement of an imputed subscription
 -- cicloActualInicio/Fin: the period last imputed (charged); cantidadAbonos multiplies the price and the items
 CREATE TABLE AbonosClientes (
@@ -851,7 +851,7 @@ CREATE TABLE MovimientosCuentasConsumos (
     ordenTransaccion INTEGER NOT NULL DEFAULT 0
 );
 
--- Issue 13: clients planned onto a route, route sheets and their clients, container loans (read here, written by the containers issue)
+-- Clients planned onto a route, route sheets and their clients, container loans (read here, written with the containers' loans and returns)
 -- States of a route sheet: the values of Estados_HojasDeRuta (005), seeded
 CREATE TABLE EstadosHojasDeRuta (
     id INTEGER PRIMARY KEY,
@@ -942,8 +942,8 @@ LEFT JOIN Articulos a ON a.id = p.articulo_id
 WHERE p.eliminado = 0
 GROUP BY p.cliente_id, p.articulo_id;
 
--- The totals collected, the route's expenses and the cash difference come with the sales, collections, expenses and
--- settlement issues: 0 or NULL until then
+-- The totals collected, the route's expenses and the cash difference are not computed here: 0 or NULL (the settlement
+-- computes its own)
 CREATE VIEW VIEW_HojasDeRutas AS
 SELECT h.id, h.reparto_id, r.nombreReparto, h.dia_ids, d.valorTexto AS dia, h.fechaRuta, h.montoEfectivoDeclarado, h.diferenciaActual,
        h.eliminada, h.cerrada, 0 AS totalCobrosFacturas, 0 AS totalCobrosConsumos, NULL AS totalCobrado, 0 AS totalGastos,
@@ -962,7 +962,7 @@ LEFT JOIN Usuarios u ON u.id = h.repartidor_id
 LEFT JOIN Vehiculos v ON v.id = h.vehiculo_id
 WHERE h.eliminada = 0;
 
--- The visit's outcome (visitado … liquidada) comes with the visits of the handheld issue: empty until then. saldoNotasDeCredito is what the
+-- The visit's outcome (visitado … liquidada) is not computed here: 0 or NULL. saldoNotasDeCredito is what the
 -- client's credit notes have not used; conRemito the flag of its billing data
 CREATE VIEW VIEW_ClientesXHojaDeRuta AS
 SELECT x.id, c.nombreCliente, r.nombreReparto, c.actividad_ids, c.tipoCliente_ids, c.estadoCliente_ids, c.promotor_id, h.reparto_id,
@@ -1008,7 +1008,7 @@ LEFT JOIN Usuarios u ON u.id = p.usuarioReplanifica_id;
 
 
 
--- Issue 21: e-mail queue, scheduled jobs, balances
+-- E-mail queue, scheduled jobs, balances
 -- The MongoDB collections kept here, one table each: lists as JSON text, the state by its id (EstadoDeEmail)
 CREATE TABLE EmailEnCola (
     _id TEXT PRIMARY KEY,
@@ -1037,7 +1037,7 @@ CREATE TABLE SaldoCapturadoDeCliente (
     fechaNumericaDeSaldo INTEGER NOT NULL
 );
 
--- Issue 14: sales and deliveries with collections, visits, captured visit sales, returns and credit notes
+-- Sales and deliveries with collections, visits, captured visit sales, returns and credit notes
 -- A sale's route sheet, visit, delivery-note number and whether it was an extra sale on the sheet
 ALTER TABLE VentasEntregas ADD COLUMN hojaRuta_id INTEGER NULL REFERENCES HojasDeRuta(id);
 ALTER TABLE VentasEntregas ADD COLUMN visita_id INTEGER NULL;
@@ -1217,7 +1217,7 @@ JOIN Clientes c ON c.id = v.cliente_id
 LEFT JOIN ValoresTablasSatelites f ON f.tablaSatelites_id = 380 AND f.valor_ids = v.formaDePago_ids
 WHERE v.montoCobroConsumos > 0 OR v.montoCobroACuenta > 0;
 
--- Issue 17: billing processes, invoices, fiscal vouchers (AFIP), billing adjustments, the billing account, account adjustments
+-- Billing processes, invoices, fiscal vouchers (AFIP), billing adjustments, the billing account, account adjustments
 -- A client's billing run for a period (tipoAccionProceso_ids 1 its cycle, 2 a sale billed alone); estadoProcesoFacturacion_ids:
 -- BusinessEntities.EstadosProcesoFacturacion
 CREATE TABLE ProcesosFacturacion (
@@ -1502,7 +1502,7 @@ FROM MovimientosCuentasConsumos m
 LEFT JOIN CobrosConsumos c ON c.id = m.cobroCuenta_id
 LEFT JOIN VentasEntregas v ON v.id = m.ventaEntrega_id;
 
--- Issue 15: yard checks of trucks leaving and returning (W21, W22), route expenses (W23), load planning (W24)
+-- Yard checks of trucks leaving and returning, route expenses, load planning
 -- A yard check of a route sheet: tipoEvento_ids TiposDeControlDePlaya (1 Salida, 2 Entrada), estadoControlDePlaya_ids
 -- EstadosControlDePlaya (1 Aprobado, 2 Pendiente, 3 Rechazado); a return check points at the sheet's departure check
 CREATE TABLE ControlesDePlaya (
@@ -1616,7 +1616,7 @@ FROM ArticulosXPlanificacionDeCarga x
 JOIN VIEW_Articulos a ON a.id = x.articulo_id
 JOIN Repartos r ON r.id = x.reparto_id;
 
--- Issue 20: incidents with their orders and coordinates requests, container loans and returns, stock requests
+-- Incidents with their orders and coordinates requests, container loans and returns, stock requests
 -- Orders: tipoPedido_ids is a value of table 320, estadoPedido_ids of table 330; reparto_id and fechaPlanificadaAtencion plan the
 -- visit and hojaDeRuta_id is the route sheet that took it in
 CREATE TABLE Pedidos (
@@ -1769,7 +1769,7 @@ LEFT JOIN ValoresTablasSatelites t ON t.tablaSatelites_id = 760 AND t.valor_ids 
 LEFT JOIN ValoresTablasSatelites e ON e.tablaSatelites_id = 770 AND e.valor_ids = s.estadoSolicitud_ids
 LEFT JOIN ValoresTablasSatelites m ON m.tablaSatelites_id = 790 AND m.valor_ids = s.motivoDeSolicitud_ids;
 
--- Issue 19: technical service orders, their dispensers and solutions, dispenser maintenances with their activities,
+-- Technical service orders, their dispensers and solutions, dispenser maintenances with their activities,
 -- spare parts and measurements
 -- An order: estadoServicioTecnico_ids is EstadosDeServicioTecnico (table 710); reparto_id and fechaVisitaPlanificada plan it;
 -- archivoFirmaComprobanteDeServicio is the file of the signature posted by the technician's handheld
@@ -1958,7 +1958,7 @@ LEFT JOIN ValoresTablasSatelites ub ON ub.tablaSatelites_id = 560 AND ub.valor_i
 LEFT JOIN ValoresTablasSatelites ac ON ac.tablaSatelites_id = 860 AND ac.valor_ids = m.accionPrincipal_ids
 LEFT JOIN ValoresTablasSatelites si ON si.tablaSatelites_id = 550 AND si.valor_ids = m.sintomaReal_ids;
 
--- Issue 18: collections through the payment agencies (PagoMisCuentas and Rapipago files) and their imputation to invoices
+-- Collections through the payment agencies (PagoMisCuentas and Rapipago files) and their imputation to invoices
 -- A PagoMisCuentas collection file uploaded to Archivos/Cobranza/PagoMisCuentas (nombreArchivoEnServer)
 CREATE TABLE CobranzasPagoMisCuentas (
     id INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -2072,7 +2072,7 @@ LEFT JOIN VIEW_Facturas f ON f.id = d.factura_id
 LEFT JOIN Clientes c ON c.id = f.cliente_id
 LEFT JOIN CobrosFacturas k ON k.id = d.cobroFactura_id;
 
--- Issue 23: the client portal (visits, delivery notes), publications for clients and attachments
+-- The client portal (visits, delivery notes), publications for clients and attachments
 -- A visit as the client's history shows it: resultadoVisita 1 visited / 2 absent; tipoVisita 1 on a route sheet / 2 outside one
 CREATE VIEW VIEW_VisitasAClientes AS
 SELECT v.id, v.cliente_id, v.fechaHora, CASE v.esAusente WHEN 1 THEN 'Ausente' ELSE 'Visitado' END AS resultadoVisita,
@@ -2153,7 +2153,7 @@ CREATE TABLE ArchivosAdjuntos (
     pathArchivoServer TEXT
 );
 
--- Issue 16: route sheets on the handhelds (load, unload), cheques and deposits, cash declared, settlements
+-- Route sheets on the handhelds (load, unload), cheques and deposits, cash declared, settlements
 -- Banknotes and coins the cash handed in is declared by
 CREATE TABLE Billetes (
     id INTEGER PRIMARY KEY,
@@ -2212,7 +2212,7 @@ ALTER TABLE CobrosConsumos ADD COLUMN formaDePago_ids INTEGER NOT NULL DEFAULT 1
 ALTER TABLE CobrosConsumos ADD COLUMN cheque_id INTEGER NULL REFERENCES Cheques(id);
 ALTER TABLE CobrosConsumos ADD COLUMN deposito_id INTEGER NULL REFERENCES Depositos(id);
 
--- totalUtilizado / montoUtilizado: what collections took of it (invoice collections come with the billing issue)
+-- totalUtilizado / montoUtilizado: what the consumption and invoice collections took of it
 CREATE VIEW VIEW_Cheques AS
 SELECT ch.id, ch.librador, ch.nroCheque, ch.banco_ids, ch.importe, ch.fechaVencimiento, ch.clienteEntrega_id, ch.cobrado, ch.nroSucursalBanco,
        b.valorTexto AS banco, b.codigo AS codigoBanco, c.nombreCliente, ch.hojaDeRuta_id, ch.fechaRecibido, ch.chequeMobile_id,
@@ -2268,7 +2268,7 @@ LEFT JOIN Usuarios u ON u.id = cc.usuario_id
 LEFT JOIN HojasDeRuta h ON h.id = cc.hojaDeRuta_id
 LEFT JOIN Repartos r ON r.id = h.reparto_id;
 
--- Issue 22: reports
+-- Reports
 -- The reports of the reports menu: each of a company area (satellite table 640), seen by the roles that hold its menu option
 -- (permisoId: OpcionesMenu.id)
 CREATE TABLE Reportes (

@@ -503,7 +503,7 @@ INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VA
     (940, 2, 'AFIP papel'),
     (940, 3, 'Resumen de cuenta');
 
--- Issue 9: articles, stock movements and dispensers
+-- Articles, stock movements and dispensers
 -- VAT rates (no screen creates them); id = the AFIP code of the rate (AfipTiposDeIva), factor = porcentaje / 100
 INSERT INTO TiposDeIva (id, tipoDeIva, porcentaje, factor) VALUES
     (3, 'IVA 0%', 0, 0),
@@ -511,7 +511,7 @@ INSERT INTO TiposDeIva (id, tipoDeIva, porcentaje, factor) VALUES
     (5, 'IVA 21%', 21, 0.21),
     (6, 'IVA 27%', 27, 0.27);
 
--- Issue 13: route sheets
+-- Route sheets
 -- States of a route sheet: Estados_HojasDeRuta (EnumEstadosHojasDeRutas names four of them)
 INSERT INTO EstadosHojasDeRuta (id, estadoHojaDeRuta) VALUES
     (10, 'Generada'),
@@ -526,7 +526,7 @@ INSERT INTO OpcionesMenu (nivel, displayText, codigoOpcion, href, iconoCss, pare
     (2, 'Ver todos los repartos', 'REPARTOS_VER_TODOS', NULL, NULL, 'REPARTOS', 15, 0);
 INSERT INTO OpcionesMenuXRol (opcion_id, rol_id) SELECT id, 10 FROM OpcionesMenu WHERE codigoOpcion = 'REPARTOS_VER_TODOS';
 
--- Issue 14: sales, returns and credit notes
+-- Sales, returns and credit notes
 -- Reasons for a return (Devoluciones.motivoDevolucion_ids, SAT_Motivos_Devolucion): no screen of the code creates them
 INSERT INTO TablasSatelites (id, nombreTabla) VALUES (200, 'Motivos de devolución');
 INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VALUES
@@ -534,7 +534,7 @@ INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VA
     (200, 2, 'Error de entrega'),
     (200, 3, 'Cambio directo');
 
--- Issue 17: billing
+-- Billing
 -- AFIP voucher types the invoices and adjustments are authorized as (Afip.AfipTiposDeComprobantes)
 INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VALUES
     (610, 1, 'Factura A'),
@@ -544,7 +544,7 @@ INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VA
     (610, 7, 'Nota de débito B'),
     (610, 8, 'Nota de crédito B');
 
--- Issue 19: technical service
+-- Technical service
 -- The activity articles (type 4) that ServiciosTecnicosController and the closing of an order read by id: empty until
 -- the administrator creates the articles and sets their ids here (an empty key reads as the default 0, no article)
 INSERT INTO Configuraciones ("key", "value") VALUES
@@ -553,13 +553,13 @@ INSERT INTO Configuraciones ("key", "value") VALUES
     ('ART_ID_REUBICACION', ''),
     ('ART_ID_SANITIZACION', '');
 
--- Issue 23: the client portal
+-- The client portal
 -- The role of the clients' web users (Usuarios.cliente_id); like every other role it starts with Inicio (HOME), and the
 -- administrator grants it the portal's options (CLI_*)
 INSERT INTO Roles (id, nombreRol, descripcion, activo) VALUES (300, 'Cliente', 'Usuario web de un cliente (portal del cliente)', 1);
 INSERT INTO OpcionesMenuXRol (opcion_id, rol_id) SELECT id, 300 FROM OpcionesMenu WHERE codigoOpcion = 'HOME';
 
--- Issue 16: the banknotes and coins the cash handed in is declared by
+-- The banknotes and coins the cash handed in is declared by
 INSERT INTO Billetes (id, valorNominal, esMoneda, valorDisplay) VALUES
     (1, 1000, 0, '$ 1000'),
     (2, 500, 0, '$ 500'),
@@ -572,7 +572,7 @@ INSERT INTO Billetes (id, valorNominal, esMoneda, valorDisplay) VALUES
     (9, 2, 1, '$ 2'),
     (10, 1, 1, '$ 1');
 
--- Issue 22: reports
+-- Reports
 -- The company areas the reports menu groups the reports by (satellite table 640)
 INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VALUES
     (640, 1, 'Administración y finanzas'),
