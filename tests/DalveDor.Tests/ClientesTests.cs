@@ -16,7 +16,7 @@ namespace DalveDor.Tests
         private readonly string admin;
 
         // A city with the neighbourhood 1 and the streets 1 and 2, and the routes 1 Norte and 2 Sur of driver 1:
-        // other jobs' screens create them, here they are put in directly.
+        // other screens create them, here they are put in directly.
         public ClientesTests()
         {
             admin = sitio.IniciarSesion("admin", "admin");

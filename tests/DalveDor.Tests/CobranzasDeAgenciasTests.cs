@@ -15,7 +15,7 @@ using static DalveDor.Tests.Sitio;
 namespace DalveDor.Tests
 {
     /// <summary>
-    /// F11 and R19: collection files of PagoMisCuentas and Rapipago, written here from the entities' layouts, paying two invoices
+    /// Collection files of PagoMisCuentas and Rapipago, written here from the entities' layouts, paying two invoices
     /// (1000 in full, 200 of 500) of two clients.
     /// </summary>
     public class CobranzasDeAgenciasTests

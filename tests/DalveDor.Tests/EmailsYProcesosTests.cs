@@ -68,7 +68,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void J4_NotificaInicioYFin_YJ1LosEnvia_UnFalloQuedaConSuError()
+        public void LaGeneracionDeHojasNotificaInicioYFin_ElEnvioDePendientesLosEnvia_UnFalloQuedaConSuError()
         {
             Configurar("EMAIL_NOTIFICACIONES_SISTEMA", "sistemas@localhost");
             Configurar("EMAIL_PROVEEDOR", "SMTP");
@@ -89,7 +89,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void W32_EmailDePruebaPorMailgun_ElWebhookLoDaPorEntregado_YUnComprobanteSeReenviaConSuAdjunto()
+        public void EmailDePruebaPorMailgun_ElWebhookLoDaPorEntregado_YUnComprobanteSeReenviaConSuAdjunto()
         {
             var recibidos = new List<string>();
             var servidor = Mailgun(recibidos);
@@ -144,7 +144,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void C23_MigraDosClientesDeTresYAsignaSaldosInicialesDesdeExcel()
+        public void MigraDosClientesDeTresYAsignaSaldosInicialesDesdeExcel()
         {
             var admin = sitio.IniciarSesion("admin", "admin");
             var clientes = Planilla("clientes.xlsx",
@@ -172,7 +172,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void J5_GuardaElSaldoDeHoyDeCadaCliente_UnaVezPorDia()
+        public void GuardaElSaldoDeHoyDeCadaCliente_UnaVezPorDia()
         {
             var admin = sitio.IniciarSesion("admin", "admin");
             var repClientes = new Repository_Clientes();
@@ -193,7 +193,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void W34_FixRelevamientosConOtroCodigoEsIncorrecto()
+        public void FixRelevamientosConOtroCodigoEsIncorrecto()
         {
             var admin = sitio.IniciarSesion("admin", "admin");
             Assert.Equal("incorrecto", ((JsonResult)sitio.Pedir("GET", "Misc", "FixRelevamientos", admin, "codigo=1234").Resultado).Data);

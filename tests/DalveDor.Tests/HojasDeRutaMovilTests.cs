@@ -13,7 +13,7 @@ using Xunit;
 namespace DalveDor.Tests
 {
     /// <summary>
-    /// Route sheets on the handhelds (jobs 31-36, N1, N2): loading the sheet, the device's download and upload, the unload,
+    /// Route sheets on the handhelds: loading the sheet, the device's download and upload, the unload,
     /// the settlement, the cash declared, the closing and the capture of the settlements.
     /// </summary>
     public class HojasDeRutaMovilTests
@@ -88,7 +88,7 @@ namespace DalveDor.Tests
         [Fact]
         public void LaCargaYLaDescargaDelMovilRegistranLoQueHizoElRepartidor()
         {
-            // Jobs 31, 32, N1, N2: unloading a sheet never loaded is refused
+            // Unloading a sheet never loaded is refused
             Assert.Equal(1, Codigo("POST", "DescargarHojaDeRutaMobile", "hojaDeRuta_id=1"));
             var archivo = Repartir("INSERT INTO CobrosFacturas (cliente_id, factura_id, montoCobrado, formaDePago_id) VALUES (2, 1, 600, 1);");
             using (var movil = new SQLiteConnection("Data Source=" + archivo + ";Version=3;"))
@@ -121,7 +121,7 @@ namespace DalveDor.Tests
         [Fact]
         public void LaLiquidacionComparaLoCobradoConElEfectivoDeclarado()
         {
-            // Jobs 33 and 34: 1500 in cash less 200 of expenses is 1300 to hand in; Beto's invoice paid by cheque is collected too
+            // 1500 in cash less 200 of expenses is 1300 to hand in; Beto's invoice paid by cheque is collected too
             Repartir("INSERT INTO CobrosFacturas (cliente_id, factura_id, montoCobrado, formaDePago_id, cheque_id) VALUES (2, 1, 600, 2, 7);");
             Codigo("POST", "DescargarHojaDeRutaMobile", "hojaDeRuta_id=1");
             Assert.Equal(0, Codigo("POST", "RegistrarMontoDeclarado", "montoDeclarado=1250", "repartidor_id=1", "hojaDeRuta_id=1"));
@@ -193,7 +193,7 @@ namespace DalveDor.Tests
         [Fact]
         public void ElCierreSeConfirmaDespuesDeLaDescargaYLasHojasDelPeriodoSeCierran()
         {
-            // Jobs 35 and 36, and the states changed in bulk
+            // The closing and the capture of the settlements, and the states changed in bulk
             Assert.Equal(1, Codigo("POST", "ConfirmarCierreDeHojaDeRuta", "hojaDeRuta_id=1"));
             Repartir("INSERT INTO CobrosFacturas (cliente_id, factura_id, montoCobrado, formaDePago_id) VALUES (2, 1, 1000, 1);");
             var estados = sitio.Pedir("POST", "HojasDeRuta", "CambiarDeEstadoHojaDeRuta", admin, "hojasDeRutas_ids[0]=1", "hojasDeRutas_ids[1]=99", "nuevoEstado=30");

@@ -12,7 +12,7 @@ using static DalveDor.Tests.Sitio;
 namespace DalveDor.Tests
 {
     /// <summary>
-    /// The client portal (jobs 58-62), the publications for clients (W28) and the attachments (W29).
+    /// The client portal, the publications for clients and the attachments.
     /// </summary>
     public class PortalClientesTests
     {

@@ -287,7 +287,7 @@ namespace DalveDor.Tests
         public void Alarmas_SonLosEnvasesPrestadosMenosLosDevueltos()
         {
             var hoja = GenerarHojaDelLunes(1);
-            // Loans and returns as the containers issue records them (tipoAccion_ids 1 loan, 0 return)
+            // Loans and returns as the containers' loans and returns record them (tipoAccion_ids 1 loan, 0 return)
             Ejecutar("INSERT INTO Articulos (nombreArticulo) VALUES ('Bidón 20 l'); INSERT INTO PrestamosDevoluciones " +
                 "(tipoAccion_ids, articulo_id, cantidad, cliente_id, fechaHora, usuario_id) VALUES (1, 1, 3, 2, '2026-12-01', 1), (0, 1, 1, 2, '2026-12-02', 1), " +
                 "(1, 1, 2, 4, '2026-12-01', 1)");
@@ -320,7 +320,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void J4_LaGeneracionProgramadaCreaLasHojasDeHoy()
+        public void LaGeneracionProgramadaCreaLasHojasDeHoy()
         {
             var hoy = Misc.DateNow().Date;
             var diaDeHoy = Misc.ObtenerNumeroDiaDeLaSemana(hoy);

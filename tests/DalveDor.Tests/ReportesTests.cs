@@ -128,7 +128,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R1_Menu_AgrupaPorAreaLosReportesDeLosRolesDelUsuario()
+        public void Menu_AgrupaPorAreaLosReportesDeLosRolesDelUsuario()
         {
             var menu = (Dictionary<ValoresTablasSateliteDTO, List<Reporte_DTO>>)((ViewResult)sitio.Pedir("GET", "Reportes", "Index", admin).Resultado).Model;
             Assert.Equal(17, menu.Sum(x => x.Value.Count));
@@ -146,7 +146,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R2_LibroIva_TotalesPorCodigoAfipYLibroDelPeriodoConLaNotaDeCreditoRestando()
+        public void LibroIva_TotalesPorCodigoAfipYLibroDelPeriodoConLaNotaDeCreditoRestando()
         {
             var r = Pedir("POST", "Reportes", "ObtenerComprobantesAfip", "fechaDesde=" + desde, "fechaHasta=" + hasta);
             Assert.Equal("001:6000 003:1210", string.Join(" ", r["total"]["totalPorComprobante"].Select(x => x["descripcion"] + ":" + x["cantidad"])));
@@ -162,7 +162,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R3_DuplicadosYExportacionDeComprobantes_SonZipsDelPeriodo()
+        public void DuplicadosYExportacionDeComprobantes_SonZipsDelPeriodo()
         {
             var periodo = "periodo=" + hoy.ToString("MM/yyyy");
             var ruta = (string)JToken.FromObject(((JsonResult)sitio.Pedir("GET", "Reportes", "ObtenerPathPdfsDuplicados", admin, periodo, "centroDeFacturacionId=1").Resultado).Data)["value"];
@@ -173,7 +173,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R4_VentasPorRubroYArticuloYArticulosEntregados()
+        public void VentasPorRubroYArticuloYArticulosEntregados()
         {
             var rubros = Pedir("POST", "Reportes", "ObtenerVentasPorRubro", "fechaDesde=" + desde, "fechaHasta=" + hasta)["ventasPorRubro"];
             Assert.Equal("Aguas 7 7420 Descartables 10 1000", string.Join(" ", rubros.Select(x => x["rubroArticulo"] + " " + x["cantidad"] + " " + x["ventas"])));
@@ -184,7 +184,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R5_Facturas_FiltraPorElectronicaYCliente()
+        public void Facturas_FiltraPorElectronicaYCliente()
         {
             var papel = Pedir("POST", "Reportes", "ObtenerFacturas", "esFacturaElectronica=false", "clienteId=1")["facturas"];
             Assert.Equal("600 1210", string.Join(" ", papel.Select(x => x["saldoPendiente"])));
@@ -193,7 +193,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R6_PaginasSinDatos_AbrenYSusAccionesContestanVacio()
+        public void PaginasSinDatos_AbrenYSusAccionesContestanVacio()
         {
             foreach (var pagina in new[] { "Clientes", "CobrosFacturacion", "CobrosCuentaCorriente", "HistorialMantenimiento" })
                 Assert.IsType<ViewResult>(sitio.Pedir("GET", "Reportes", pagina, admin).Resultado);
@@ -202,7 +202,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R7_CajaDiaria_EfectivoChequesDeclaradoGastosYDiferencia()
+        public void CajaDiaria_EfectivoChequesDeclaradoGastosYDiferencia()
         {
             var r = Pedir("POST", "Reportes", "ObtenerCajasDeRepartosPorDia", "fechaDesde=" + desde, "fechaHasta=" + hasta, "repartoId=1");
             var caja = r["cajasDiarias"].Single();
@@ -216,7 +216,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R8_ReportesDeHojasDeRuta_ArticulosEnvasesYGestiones()
+        public void ReportesDeHojasDeRuta_ArticulosEnvasesYGestiones()
         {
             var fechas = new[] { "fechaDesde=" + desde, "fechaHasta=" + hasta };
             var articulos = Reporte("ObtenerArticulosEntregadosPorHojaDeRuta", fechas);
@@ -231,7 +231,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R9_EmailsConError_UnaFilaPorComprobanteConSusIntentos()
+        public void EmailsConError_UnaFilaPorComprobanteConSusIntentos()
         {
             foreach (var estado in new[] { EstadoDeEmail.EnviadoConError, EstadoDeEmail.EnviadoConError, EstadoDeEmail.EnviadoExitoso })
                 new RepositoryEmails().Insertar(new EmailEnCola { Asunto = "Factura", Destinatarios = new List<string> { "compras@trejo.test" }, FechaCreado = Misc.DateNow(), ClienteId = 2,
@@ -243,7 +243,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R10_EstadosDeCuenta_SaldosYFiltroDeDiasSinEntregas()
+        public void EstadosDeCuenta_SaldosYFiltroDeDiasSinEntregas()
         {
             var items = Pedir("GET", "Reportes", "ObtenerEstadosDeCuentasClientes", "diasUltimaEntrega=0")["value"]["items"];
             Assert.Equal("1:1810:0:1810 2:4790:-3000:1790", string.Join(" ", items.Select(x => x["clienteId"] + ":" + x["saldoFacturas"] + ":" + x["saldosConsumosPendientes"] + ":" + x["saldoTotal"])));
@@ -252,7 +252,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R11_Comisiones_PorTipoDeClienteSobreLoEntregadoMenosLaDeduccion()
+        public void Comisiones_PorTipoDeClienteSobreLoEntregadoMenosLaDeduccion()
         {
             var campos = new[] { "desde=" + desde, "hasta=" + hasta, "porcentajeDeduccion=10" };
             var total = Reporte("ObtenerComisiones", campos)["totalPorRepartidor"];
@@ -261,7 +261,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R12_Liquidaciones_FaltantesYSobrantesDeArticulosYEnvases()
+        public void Liquidaciones_FaltantesYSobrantesDeArticulosYEnvases()
         {
             var r = Reporte("ObtenerLiquidacionesDeArticulosEnvases", "desde=" + desde, "hasta=" + hasta);
             var bidon = r["itemsEnvases"].Single();
@@ -273,7 +273,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R13_VentasYCobrosPorReparto_DeFamiliasYEmpresas()
+        public void VentasYCobrosPorReparto_DeFamiliasYEmpresas()
         {
             var norte = Reporte("ObtenerVentasYCobrosPorRepartos", "desde=" + desde, "hasta=" + hasta)["items"].Single();
             Assert.Equal("2420 6000 2820 3000 2600", norte["totalVendidoFamilia"] + " " + norte["totalVendidoEmpresa"] + " " + norte["totalCobradoFamilia"] + " " +
@@ -282,7 +282,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R14_AntiguedadDeDeuda_TramosPorDiasDeVencida()
+        public void AntiguedadDeDeuda_TramosPorDiasDeVencida()
         {
             var r = Reporte("ObtenerAntiguedadDeDeudaDashboard");
             Assert.Equal("6600 4790 1210 0 600", r["saldoFacturas"] + " " + r["saldoNoVencido"] + " " + r["saldo30Dias"] + " " + r["saldo60Dias"] + " " + r["saldo90Dias"]);
@@ -291,7 +291,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R15_Clientes_ListaYCantidadesConFiltros()
+        public void Clientes_ListaYCantidadesConFiltros()
         {
             var r = Reporte("ObtenerClientesDashboard", "incluirLista=true", "idsCondicionesIva[0]=1");
             Assert.Equal("Panadería Trejo 1790", r["items"].Single()["nombreCliente"] + " " + r["items"][0]["saldoFinal"]);
@@ -300,7 +300,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R16_PdfsDeCuentaCorriente()
+        public void PdfsDeCuentaCorriente()
         {
             Assert.Contains("Saldo total: 1.790,00", TextoDePdf(Archivo("GET", "Reporte", "fechaDesde=" + hoy.AddDays(-20).ToString("dd/MM/yyyy"), "fechaHasta=" + hoy.ToString("dd/MM/yyyy"), "clienteId=2")));
             Assert.Contains("Saldo final 2.420,00 2.420,00 0,00", TextoDePdf(Archivo("GET", "ReporteConsumosCobros", "clienteId=1", "desde=" + hoy.AddDays(-20).ToString("dd/MM/yyyy"),
@@ -310,7 +310,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R17_ResumenesDeCuentaEnLote()
+        public void ResumenesDeCuentaEnLote()
         {
             var activados = Pedir("POST", "Clientes", "ObtenerClientesConGeneracionDeResumenDeCuentaActivada", "clientesIds[0]=1", "clientesIds[1]=2")["data"];
             Assert.Equal("1:True 2:False", string.Join(" ", activados.Select(x => x["clienteId"] + ":" + x["generaResumenDeCuentas"])));
@@ -321,7 +321,7 @@ INSERT INTO CobrosFacturas (factura_id, fechaCobro, fechaAlta, montoCobro, forma
         }
 
         [Fact]
-        public void R18_PdfsDeFacturasDeLaHojaDeRutaYAlertasDeSusClientes()
+        public void PdfsDeFacturasDeLaHojaDeRutaYAlertasDeSusClientes()
         {
             var r = Pedir("POST", "Reportes", "GenerarPDFDeFacturasDeHojaDeRuta", "hojaDeRutaId=1");
             Assert.Equal(new[] { "Factura_101.pdf", "Factura_102.pdf", "Factura_103.pdf" }, Zip(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (string)r["fileName"])));

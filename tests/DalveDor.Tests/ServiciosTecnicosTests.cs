@@ -60,7 +60,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S3_CrearOrdenes_CuentaPorFranjaYSinCliente()
+        public void CrearOrdenes_CuentaPorFranjaYSinCliente()
         {
             NuevaOrden(trejo, 1, 1, "2026-03-10");
             NuevaOrden(gomez, 99, 2, "2026-03-10", "dispensersAsociados[0].dispenser_id=" + d101, "dispensersAsociados[0].tipoDeAccion_ids=3");
@@ -71,7 +71,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S1_BuscarPorSintomaYPorFechaPlanificada()
+        public void BuscarPorSintomaYPorFechaPlanificada()
         {
             var instalar = NuevaOrden(trejo, 1, 1, "2026-03-10");
             var revisar = NuevaOrden(gomez, 99, 2, "2026-03-12");
@@ -82,7 +82,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S2_PlanificarEnUnRepartoYQuitar()
+        public void PlanificarEnUnRepartoYQuitar()
         {
             var orden = NuevaOrden(trejo, 1, 1, "2026-03-10");
             Assert.True((bool)Pedir("POST", "Planificar", "serviciosTecnicosIds[0]=" + orden, "repartoId=" + reparto, "fecha=11/03/2026")["success"]);
@@ -93,7 +93,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S4_EditarYVer()
+        public void EditarYVer()
         {
             var orden = NuevaOrden(gomez, 99, 2, "2026-03-12", "dispensersAsociados[0].dispenser_id=" + d101, "dispensersAsociados[0].tipoDeAccion_ids=3");
             Assert.True((bool)Pedir("POST", "EditarServicioTecnico", "servicioTecnico.id=" + orden, "servicioTecnico.sintoma_ids=99", "servicioTecnico.comentarios=Pierde agua",
@@ -104,7 +104,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S5_ReplanificarYCancelar()
+        public void ReplanificarYCancelar()
         {
             var orden = NuevaOrden(gomez, 99, 2, "2026-03-12");
             var r = Pedir("POST", "ReplanificarServicioTecnico", "servicioTecnicoId=" + orden, "repartoId=" + reparto, "fecha=13/03/2026", "franjaHoraria_ids=1");
@@ -115,7 +115,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S6_CerrarConSolucionYDispenserInstalado_YCrearYCerrar()
+        public void CerrarConSolucionYDispenserInstalado_YCrearYCerrar()
         {
             var instalar = NuevaOrden(trejo, 1, 1, "2026-03-10");
             var r = Pedir("POST", "CerrarServicioTecnico", "servicioTecnicoId=" + instalar, "solucionesIds[0]=1", "tecnicoId=" + tecnico, "dispenserInstaladoId=" + d100,
@@ -131,7 +131,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S7_OrdenarLasVisitasDeUnTecnico()
+        public void OrdenarLasVisitasDeUnTecnico()
         {
             NuevaOrden(gomez, 99, 2, "2026-03-12");
             NuevaOrden(trejo, 99, 1, "2026-03-12");
@@ -144,7 +144,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S8_SanitizacionesDeDispensersYDeClientes()
+        public void SanitizacionesDeDispensersYDeClientes()
         {
             Insertar("UPDATE Dispensers SET clienteActual_id = @trejo WHERE id = @d100; UPDATE Dispensers SET clienteActual_id = @gomez, fechaProximaSanitizacion = '2026-03-15' WHERE id = @d101",
                 new { trejo, gomez, d100, d101 });
@@ -166,7 +166,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S9_MantenimientoEHistorialDelDispenser()
+        public void MantenimientoEHistorialDelDispenser()
         {
             Assert.Equal("Debe seleccionar el dispenser", Error(Pedir("POST", "CrearMantenimiento", "mantenimiento.accionPrincipal_ids=3")));
             Assert.True((bool)Pedir("POST", "CrearMantenimiento", "mantenimiento.dispenser_id=" + d101, "mantenimiento.accionPrincipal_ids=3", "mantenimiento.tecnico_id=" + tecnico,
@@ -179,7 +179,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S10_TallerNoFuncionalReparacionMedicionesYTransferencia()
+        public void TallerNoFuncionalReparacionMedicionesYTransferencia()
         {
             Assert.True((bool)Pedir("POST", "MoverANoFuncional", "dispenserId=" + d101)["success"]);
             Assert.Equal("El dispenser D-101 ya es no funcional", Error(Pedir("POST", "MoverANoFuncional", "dispenserId=" + d101)));
@@ -200,7 +200,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void S11_TransferirElCostoDeUnMantenimientoALaCuentaDelCliente()
+        public void TransferirElCostoDeUnMantenimientoALaCuentaDelCliente()
         {
             Insertar("UPDATE Dispensers SET clienteActual_id = @trejo, clienteFactura_id = @trejo, ubicacionActual_ids = 5 WHERE id = @d100", new { trejo, d100 });
             Pedir("POST", "CrearMantenimiento", "mantenimiento.dispenser_id=" + d100, "mantenimiento.accionPrincipal_ids=3", "mantenimiento.esCobrable=true",
@@ -222,7 +222,7 @@ namespace DalveDor.Tests
         }
 
         [Fact]
-        public void W27_ElHandheldCierraUnServicioConFirma()
+        public void ElHandheldCierraUnServicioConFirma()
         {
             var orden = NuevaOrden(trejo, 1, 1, "2026-03-10");
             var firma = Convert.ToBase64String(new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });

@@ -88,7 +88,7 @@ namespace DalveDor.Tests
             return respuesta;
         }
 
-        /// <summary>Runs an INSERT (as another job's screen would have left its data) and returns the new row's id.</summary>
+        /// <summary>Runs an INSERT (as another screen would have left its data) and returns the new row's id.</summary>
         public static int Insertar(string sql, object parametros = null)
         {
             return Valor<int>(sql + "; SELECT last_insert_rowid();", parametros);

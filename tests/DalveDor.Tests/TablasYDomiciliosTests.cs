@@ -17,7 +17,7 @@ namespace DalveDor.Tests
             admin = sitio.IniciarSesion("admin", "admin");
         }
 
-        // Cities are created by the cities screen (another job); here they are put in directly.
+        // Cities are created by the cities screen; here they are put in directly.
         private static int NuevaCiudad(string nombre, int provincia_ids)
         {
             using (var conexion = BaseDeDatos.AbrirConexion())
