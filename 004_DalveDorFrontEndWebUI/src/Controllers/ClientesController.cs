@@ -1694,9 +1694,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 "HOME", "CLIENTES", "CLIENTES_PRECIOS"
             };
 
-            var modelo = new ClienteDTO();
-
-            modelo = _srvCliente.ObtenerCliente(id, CurrentToken);
+            var modelo = _srvCliente.ObtenerCliente(id, CurrentToken);
 
             return View(modelo);
         }

@@ -200,7 +200,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
 
             // The sale with the first collection, then each other collection, as the sales screen confirms them
             var repTransacciones = new Repository_Transacciones();
-            var cobros = cliente.CobrosConsumos.Select(c => (CobroConsumosMobile_DTO)c).ToList();
+            var cobros = cliente.CobrosConsumos.ToList();
             var articulos = cliente.ArticulosVendidos.Select(a => new ArticuloVentaEntrega { Articulo_id = a.articulo_id, Cantidad = a.cantidad }).ToList();
             // The paper delivery note the driver filled in, if any
             var remito = cliente.ComprobantesFisicosUtilizados.Select(c => c.nroPrefijo + "-" + c.nroComprobante).FirstOrDefault();

@@ -21,7 +21,7 @@ namespace DalveDor.FrontEnd.WebCore.Services.Implementations
 
             if (myobj == null)
             {
-                return (T)((object)myobj);
+                return (T)myobj;
             }
 
             //Finding Properties of Source object
@@ -51,7 +51,7 @@ namespace DalveDor.FrontEnd.WebCore.Services.Implementations
                 }
             }
 
-            return (T)((object)myDestinationObj);
+            return (T)myDestinationObj;
         }
 
         /// <summary>

@@ -28,9 +28,7 @@ namespace DalveDor.FrontEnd.WebCore.Services.Implementations
         /// </summary>
         public ControlesDePlaya_DTO RegistrarNuevoControlDePlaya(ControlesDePlaya_DTO control, CurrentSession_DTO currentSession)
         {
-            var nuevoControlDePlayaDto = _repControlDePlaya.RegistrarNuevoControlDePlaya(control, currentSession);
-
-            return nuevoControlDePlayaDto;
+            return _repControlDePlaya.RegistrarNuevoControlDePlaya(control, currentSession);
         }
 
         public void ModificarControlDePlaya(ControlesDePlaya_DTO control, CurrentSession_DTO currentSession)

@@ -26,8 +26,7 @@ namespace DalveDor.FrontEnd.WebCore.Services.Implementations
         /// </summary>
         public Devolucion_DTO RegistrarDevolucion(Devolucion_DTO devolucion, CurrentSession_DTO currentSession)
         {
-            var newDevolucion = _repDevoluciones.RegistrarDevolucion(devolucion);
-            return newDevolucion;
+            return _repDevoluciones.RegistrarDevolucion(devolucion);
         }
 
         public NotaDeCredito_DTO RegistrarDevoluciones(List<Devolucion_DTO> devoluciones, CurrentSession_DTO currentSession)
@@ -37,8 +36,7 @@ namespace DalveDor.FrontEnd.WebCore.Services.Implementations
 
         public Devolucion_DTO ObtenerDevolucion(long id, CurrentSession_DTO currentSession)
         {
-            var devolucion = _repDevoluciones.ObtenerDevolucion(id);
-            return devolucion;
+            return _repDevoluciones.ObtenerDevolucion(id);
         }
 
         /// <summary>
@@ -46,14 +44,12 @@ namespace DalveDor.FrontEnd.WebCore.Services.Implementations
         /// </summary>
         public List<VIEW_ArticulosConsumidosRecientes_DTO> ObtenerArticulosPosiblesDevoluciones(int clienteEntregado_id, CurrentSession_DTO currentSession)
         {
-            var lista = _repDevoluciones.ObtenerArticulosPosiblesDevoluciones(clienteEntregado_id);
-            return lista;
+            return _repDevoluciones.ObtenerArticulosPosiblesDevoluciones(clienteEntregado_id);
         }
 
         public List<SAT_Motivos_Devolucion_DTO> ObtenerMotivosDeDevolucion(CurrentSession_DTO currentSession)
         {
-            var lista = _repDevoluciones.ObtenerMotivosDeDevolucion();
-            return lista;
+            return _repDevoluciones.ObtenerMotivosDeDevolucion();
         }
 
         /// <summary>
@@ -62,8 +58,7 @@ namespace DalveDor.FrontEnd.WebCore.Services.Implementations
         /// </summary>
         public List<VIEW_Devoluciones_DTO> ObtenerDevolucionesTodasSucursales(int clientePadre_id, CurrentSession_DTO currentSession)
         {
-            var lista = _repDevoluciones.ObtenerDevolucionesTodasSucursales(clientePadre_id);
-            return lista;
+            return _repDevoluciones.ObtenerDevolucionesTodasSucursales(clientePadre_id);
         }
 
         /// <summary>
@@ -71,14 +66,12 @@ namespace DalveDor.FrontEnd.WebCore.Services.Implementations
         /// </summary>
         public List<VIEW_Devoluciones_DTO> ObtenerDevolucionesTodasSucursales(int clientePadre_id, DateTime desde, DateTime hasta, CurrentSession_DTO currentSession)
         {
-            var lista = _repDevoluciones.ObtenerDevolucionesTodasSucursales(clientePadre_id, desde, hasta);
-            return lista;
+            return _repDevoluciones.ObtenerDevolucionesTodasSucursales(clientePadre_id, desde, hasta);
         }
 
         public List<VIEW_Devoluciones_DTO> ObtenerDevolucionesSucursal(int cliente_id, CurrentSession_DTO currentSession)
         {
-            var lista = _repDevoluciones.ObtenerDevolucionesSucursal(cliente_id);
-            return lista;
+            return _repDevoluciones.ObtenerDevolucionesSucursal(cliente_id);
         }
 
         /// <summary>
@@ -86,8 +79,7 @@ namespace DalveDor.FrontEnd.WebCore.Services.Implementations
         /// </summary>
         public List<VIEW_Devoluciones_DTO> ObtenerDevolucionesSucursal(int cliente_id, DateTime desde, DateTime hasta, CurrentSession_DTO currentSession)
         {
-            var lista = _repDevoluciones.ObtenerDevolucionesSucursal(cliente_id, desde, hasta);
-            return lista;
+            return _repDevoluciones.ObtenerDevolucionesSucursal(cliente_id, desde, hasta);
         }
 
         /// <summary>
@@ -96,9 +88,7 @@ namespace DalveDor.FrontEnd.WebCore.Services.Implementations
         /// </summary>
         public NotaDeCredito_DTO RegistrarDevoluciones(List<Devolucion_DTO> devoluciones, int clienteDevuelve_id, CurrentSession_DTO currentSession)
         {
-            var nuevaNotaDeCredito = _repDevoluciones.RegistrarDevoluciones(devoluciones, clienteDevuelve_id);
-
-            return nuevaNotaDeCredito;
+            return _repDevoluciones.RegistrarDevoluciones(devoluciones, clienteDevuelve_id);
         }
     }
 }

@@ -82,7 +82,7 @@ namespace DalveDor.FrontEnd.WebCore.Services.Implementations
             if (reslt)
                 _repComprobantesFiscales.GenerarPdfDeFactura(factura_id, session);
 
-            return reslt ? (Int32)0 : (Int32)1;
+            return reslt ? 0 : 1;
         }
 
         public void GenerarFacturasElectronicasPendientes(CurrentSession_DTO session)

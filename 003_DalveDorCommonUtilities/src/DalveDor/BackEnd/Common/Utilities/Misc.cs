@@ -340,8 +340,7 @@ namespace DalveDor.BackEnd.Common.Utilities
         public static string GetPropValueAsString(object src, string propName)
         {
             object prop = src.GetType().GetProperty(propName).GetValue(src, null);
-            var val = prop != null ? prop.ToString() : null;
-            return val;
+            return prop != null ? prop.ToString() : null;
         }
 
         /// <summary>
