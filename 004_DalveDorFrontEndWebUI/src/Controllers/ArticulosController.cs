@@ -51,17 +51,17 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             Articulo_Create modelo = new Articulo_Create();
             // A single call fetches every satellite table the form needs. The rows are then split
             // by tablaSatelites_id, so a table id left out of this list leaves its dropdown empty.
-            var Valores = this._srvGeneral.ObtenerValoresSatelites(new System.Collections.Generic.List<int> { 120,
-                                                                                                              100,
-                                                                                                              110,
+            var Valores = this._srvGeneral.ObtenerValoresSatelites(new System.Collections.Generic.List<int> { TABLA_Tipos_Envases,
+                                                                                                              TABLA_Rubros,
+                                                                                                              TABLA_Unidad,
                                                                                                               TABLA_TiposArticulos,
                                                                                                               TABLA_MarcasArticulos,
                                                                                                               TABLA_RubrosFiscales }, CurrentToken);
             // Each list keeps only the rows whose tablaSatelites_id matches the table id that
             // feeds that dropdown.
-            modelo.Tipos_Envases = Valores.Where(e => e.tablaSatelites_id == 120).ToList();
-            modelo.Rubros = Valores.Where(e => e.tablaSatelites_id == 100).ToList();
-            modelo.Unidades = Valores.Where(e => e.tablaSatelites_id == 110).ToList();
+            modelo.Tipos_Envases = Valores.Where(e => e.tablaSatelites_id == TABLA_Tipos_Envases).ToList();
+            modelo.Rubros = Valores.Where(e => e.tablaSatelites_id == TABLA_Rubros).ToList();
+            modelo.Unidades = Valores.Where(e => e.tablaSatelites_id == TABLA_Unidad).ToList();
             modelo.RubrosFiscales = Valores.Where(e => e.tablaSatelites_id == TABLA_RubrosFiscales).ToList();
             modelo.Marcas = Valores.Where(e => e.tablaSatelites_id == TABLA_MarcasArticulos).ToList();
             modelo.Tipos = Valores.Where(e => e.tablaSatelites_id == TABLA_TiposArticulos).ToList();
@@ -78,15 +78,15 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             Articulo_Edit modelo = new Articulo_Edit();
             // This builds the same satellite lists as Create, so the edit form offers the same
             // choices as the new-product form.
-            var Valores = this._srvGeneral.ObtenerValoresSatelites(new System.Collections.Generic.List<int> { 100,
-                                                                                                              110,
-                                                                                                              120,
+            var Valores = this._srvGeneral.ObtenerValoresSatelites(new System.Collections.Generic.List<int> { TABLA_Rubros,
+                                                                                                              TABLA_Unidad,
+                                                                                                              TABLA_Tipos_Envases,
                                                                                                               TABLA_TiposArticulos,
                                                                                                               TABLA_MarcasArticulos,
                                                                                                               TABLA_RubrosFiscales }, CurrentToken);
-            modelo.Rubros = Valores.Where(e => e.tablaSatelites_id == 100).ToList();
-            modelo.Unidades = Valores.Where(e => e.tablaSatelites_id == 110).ToList();
-            modelo.Tipos_Envases = Valores.Where(e => e.tablaSatelites_id == 120).ToList();
+            modelo.Rubros = Valores.Where(e => e.tablaSatelites_id == TABLA_Rubros).ToList();
+            modelo.Unidades = Valores.Where(e => e.tablaSatelites_id == TABLA_Unidad).ToList();
+            modelo.Tipos_Envases = Valores.Where(e => e.tablaSatelites_id == TABLA_Tipos_Envases).ToList();
             modelo.RubrosFiscales = Valores.Where(e => e.tablaSatelites_id == TABLA_RubrosFiscales).ToList();
             modelo.Marcas = Valores.Where(e => e.tablaSatelites_id == TABLA_MarcasArticulos).ToList();
             modelo.Tipos = Valores.Where(e => e.tablaSatelites_id == TABLA_TiposArticulos).ToList();
@@ -177,9 +177,9 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             CodigoOpcionSeleccionada = "ARTICULOS_BUSCAR";
             CodigosOpcionNavegacion = new string[] {"HOME", "ARTICULOS_BUSCAR"};
             Articulo_Index modelo = new Articulo_Index();
-            var Valores = this._srvGeneral.ObtenerValoresSatelites(new System.Collections.Generic.List<int> { 100,
+            var Valores = this._srvGeneral.ObtenerValoresSatelites(new System.Collections.Generic.List<int> { TABLA_Rubros,
                                                                                                               TABLA_TiposArticulos }, CurrentToken);
-            modelo.Rubros = Valores.Where(e => e.tablaSatelites_id == 100).ToList();
+            modelo.Rubros = Valores.Where(e => e.tablaSatelites_id == TABLA_Rubros).ToList();
             modelo.Tipos = Valores.Where(e => e.tablaSatelites_id == TABLA_TiposArticulos).ToList();
             modelo.Rubros.Insert(0, new ValoresTablasSateliteDTO { valor_ids = 0, valorTexto = "--Todos--" });
             return View(modelo);

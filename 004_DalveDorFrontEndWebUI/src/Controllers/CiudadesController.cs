@@ -56,8 +56,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 // Satellite values are requested for table 40 only. The result is filtered again
                 // to table 40, so only identification-type rows reach the client even if the
                 // service returns other tables.
-                List<ValoresTablasSateliteDTO> lstResult = _srvGeneral.ObtenerValoresSatelites(new List<int>() { 40 }, CurrentToken);
-                lstResult = lstResult.Where(x => x.tablaSatelites_id == 40).ToList();
+                List<ValoresTablasSateliteDTO> lstResult = _srvGeneral.ObtenerValoresSatelites(new List<int>() { TABLA_Provincias }, CurrentToken);
+                lstResult = lstResult.Where(x => x.tablaSatelites_id == TABLA_Provincias).ToList();
 
                 return Json(new
                 {
@@ -83,8 +83,8 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             {
                 // The same table-40 lookup as the index, without the city list, for use by the
                 // edit form.
-                List<ValoresTablasSateliteDTO> lstResult = _srvGeneral.ObtenerValoresSatelites(new List<int>() { 40 }, CurrentToken);
-                lstResult = lstResult.Where(x => x.tablaSatelites_id == 40).ToList();
+                List<ValoresTablasSateliteDTO> lstResult = _srvGeneral.ObtenerValoresSatelites(new List<int>() { TABLA_Provincias }, CurrentToken);
+                lstResult = lstResult.Where(x => x.tablaSatelites_id == TABLA_Provincias).ToList();
 
                 return Json(new
                 {

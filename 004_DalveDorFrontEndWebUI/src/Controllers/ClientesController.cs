@@ -94,16 +94,16 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             var modelo = new Cliente_Index();
 
             var datos_tabla = _srvGeneral.ObtenerValoresSatelites(
-                new List<int> {30, 20, 90},
+                new List<int> {TABLA_Estados_Clientes, TABLA_Tipos_Clientes, TABLA_Dias},
                 CurrentToken);
 
             modelo.EstadosClientes =
-                datos_tabla.Where(e => e.tablaSatelites_id == 30).ToList();
+                datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Estados_Clientes).ToList();
             modelo.TiposClientes =
-                datos_tabla.Where(e => e.tablaSatelites_id == 20).ToList();
-            modelo.Dias = datos_tabla.Where(e => e.tablaSatelites_id == 90).ToList();
+                datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Tipos_Clientes).ToList();
+            modelo.Dias = datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Dias).ToList();
 
-            modelo.Promotores = _srvUsuario.ObtenerUsuariosPorRol(180, CurrentToken);
+            modelo.Promotores = _srvUsuario.ObtenerUsuariosPorRol(ROL_Vendedor, CurrentToken);
 
             modelo.Repartos = _srvReparto.ObtenerRepartos(CurrentToken);
 
@@ -167,15 +167,15 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             var modelo = new Cliente_Index();
 
             var datos_tabla = _srvGeneral.ObtenerValoresSatelites(
-                new List<int> {30, 20},
+                new List<int> {TABLA_Estados_Clientes, TABLA_Tipos_Clientes},
                 CurrentToken);
 
             modelo.EstadosClientes =
-                datos_tabla.Where(e => e.tablaSatelites_id == 30).ToList();
+                datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Estados_Clientes).ToList();
             modelo.TiposClientes =
-                datos_tabla.Where(e => e.tablaSatelites_id == 20).ToList();
+                datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Tipos_Clientes).ToList();
 
-            modelo.Promotores = _srvUsuario.ObtenerUsuariosPorRol(180, CurrentToken);
+            modelo.Promotores = _srvUsuario.ObtenerUsuariosPorRol(ROL_Vendedor, CurrentToken);
 
             modelo.Repartos = _srvReparto.ObtenerRepartos(CurrentToken);
 
@@ -321,14 +321,14 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 var datos_tabla = _srvGeneral.ObtenerValoresSatelites(
-                    new List<int> {30, 20, 90},
+                    new List<int> {TABLA_Estados_Clientes, TABLA_Tipos_Clientes, TABLA_Dias},
                     CurrentToken);
 
-                var estadosClientes = datos_tabla.Where(e => e.tablaSatelites_id == 30).ToList();
-                var tiposClientes = datos_tabla.Where(e => e.tablaSatelites_id == 20).ToList();
-                var dias = datos_tabla.Where(e => e.tablaSatelites_id == 90).ToList();
+                var estadosClientes = datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Estados_Clientes).ToList();
+                var tiposClientes = datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Tipos_Clientes).ToList();
+                var dias = datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Dias).ToList();
 
-                var promotores = _srvUsuario.ObtenerUsuariosPorRol(180, CurrentToken);
+                var promotores = _srvUsuario.ObtenerUsuariosPorRol(ROL_Vendedor, CurrentToken);
 
                 var repartos = _srvReparto.ObtenerRepartos(CurrentToken);
 
@@ -400,24 +400,24 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             var datos_tabla = _srvGeneral.ObtenerValoresSatelites(
                 new List<int>
                 {
-                    10, 30,
-                    20, 60, TABLA_ZonasDeClientes
+                    TABLA_Actividades_Clientes, TABLA_Estados_Clientes,
+                    TABLA_Tipos_Clientes, TABLA_Condiciones_IVA, TABLA_ZonasDeClientes
                 },
                 CurrentToken);
 
             modelo.Actividades_Clientes =
-                datos_tabla.Where(e => e.tablaSatelites_id == 10).ToList();
+                datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Actividades_Clientes).ToList();
             modelo.Estados_Clientes =
-                datos_tabla.Where(e => e.tablaSatelites_id == 30).ToList();
-            modelo.Tipos_Clientes = datos_tabla.Where(e => e.tablaSatelites_id == 20).ToList();
+                datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Estados_Clientes).ToList();
+            modelo.Tipos_Clientes = datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Tipos_Clientes).ToList();
 
             modelo.CondicionesDeIva =
-                datos_tabla.Where(e => e.tablaSatelites_id == 60).ToList();
+                datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Condiciones_IVA).ToList();
 
             modelo.ZonasDeCliente =
                 datos_tabla.Where(e => e.tablaSatelites_id == TABLA_ZonasDeClientes).ToList();
 
-            modelo.Promotores = _srvUsuario.ObtenerUsuariosPorRol(180, CurrentToken);
+            modelo.Promotores = _srvUsuario.ObtenerUsuariosPorRol(ROL_Vendedor, CurrentToken);
 
             modelo.Repartos = _srvReparto.ObtenerRepartos(CurrentToken);
 
@@ -502,12 +502,12 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 var datos_tabla = _srvGeneral.ObtenerValoresSatelites(
-                    new List<int> {20, 60, 10},
+                    new List<int> {TABLA_Tipos_Clientes, TABLA_Condiciones_IVA, TABLA_Actividades_Clientes},
                     CurrentToken);
 
-                var tipoCliente = datos_tabla.Where(e => e.tablaSatelites_id == 20).ToList();
-                var tipo_IVA = datos_tabla.Where(e => e.tablaSatelites_id == 60).ToList();
-                var actividadCliente = datos_tabla.Where(e => e.tablaSatelites_id == 10).ToList();
+                var tipoCliente = datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Tipos_Clientes).ToList();
+                var tipo_IVA = datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Condiciones_IVA).ToList();
+                var actividadCliente = datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Actividades_Clientes).ToList();
 
                 var barrios = _srvGeneral.ObtenerBarrios(CurrentToken);
 
@@ -572,21 +572,21 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             var datos_tabla = _srvGeneral.ObtenerValoresSatelites(
                 new List<int>
                 {
-                    10, 30,
-                    20, TABLA_ZonasDeClientes
+                    TABLA_Actividades_Clientes, TABLA_Estados_Clientes,
+                    TABLA_Tipos_Clientes, TABLA_ZonasDeClientes
                 },
                 CurrentToken);
 
             modelo.Actividades_Clientes =
-                datos_tabla.Where(e => e.tablaSatelites_id == 10).ToList();
+                datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Actividades_Clientes).ToList();
             modelo.Estados_Clientes =
-                datos_tabla.Where(e => e.tablaSatelites_id == 30).ToList();
-            modelo.Tipos_Clientes = datos_tabla.Where(e => e.tablaSatelites_id == 20).ToList();
+                datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Estados_Clientes).ToList();
+            modelo.Tipos_Clientes = datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Tipos_Clientes).ToList();
 
             modelo.ZonasDeCliente =
                 datos_tabla.Where(e => e.tablaSatelites_id == TABLA_ZonasDeClientes).ToList();
 
-            modelo.Promotores = _srvUsuario.ObtenerUsuariosPorRol(180, CurrentToken);
+            modelo.Promotores = _srvUsuario.ObtenerUsuariosPorRol(ROL_Vendedor, CurrentToken);
 
             modelo.Repartos = _srvReparto.ObtenerRepartos(CurrentToken);
 
@@ -1057,27 +1057,27 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             var datos_tabla = _srvGeneral.ObtenerValoresSatelites(
                 new List<int>
                 {
-                    60, 80, 130,
-                    70,
+                    TABLA_Condiciones_IVA, TABLA_Tipos_Abonos, TABLA_Calificacion_Crediticia,
+                    TABLA_Tipos_Facturas,
                     TABLA_CondicionesDeVenta,
                 },
                 CurrentToken);
 
             modelo.CondicionesIVA =
-                datos_tabla.Where(e => e.tablaSatelites_id == 60).ToList();
+                datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Condiciones_IVA).ToList();
 
-            modelo.TiposAbonos = datos_tabla.Where(e => e.tablaSatelites_id == 80).ToList();
+            modelo.TiposAbonos = datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Tipos_Abonos).ToList();
             modelo.TiposFacturas =
-                datos_tabla.Where(e => e.tablaSatelites_id == 70).ToList();
+                datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Tipos_Facturas).ToList();
 
             modelo.CalificacionesCrediticias =
-                datos_tabla.Where(e => e.tablaSatelites_id == 130).ToList();
+                datos_tabla.Where(e => e.tablaSatelites_id == TABLA_Calificacion_Crediticia).ToList();
 
             modelo.CondicionesDeVenta = datos_tabla.Where(e =>
                 e.tablaSatelites_id == TABLA_CondicionesDeVenta).ToList();
 
             modelo.Cobradores =
-                _srvUsuario.ObtenerUsuariosPorRol(90, CurrentToken);
+                _srvUsuario.ObtenerUsuariosPorRol(ROL_Cobrador, CurrentToken);
 
             modelo.ClienteModelo = cliente;
             return View(modelo);
@@ -1297,9 +1297,9 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             modelo.ModeloContacto.cliente_id = cliente_id;
 
             var datos_tabla = _srvGeneral.ObtenerValoresSatelites(
-                new List<int> {50, TABLA_SectoresContactos}, CurrentToken);
+                new List<int> {TABLA_Tipos_ContactosClientes, TABLA_SectoresContactos}, CurrentToken);
 
-            modelo.TiposDeConctactos = datos_tabla.Where(x => x.tablaSatelites_id == 50).ToList();
+            modelo.TiposDeConctactos = datos_tabla.Where(x => x.tablaSatelites_id == TABLA_Tipos_ContactosClientes).ToList();
 
             modelo.Sectores = datos_tabla.Where(x => x.tablaSatelites_id == TABLA_SectoresContactos).ToList();
 
@@ -1346,9 +1346,9 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             modelo.ModeloContacto = _srvCliente.ObtenerDatoDeContacto(contacto_id, CurrentToken);
 
             var datos_tabla = _srvGeneral.ObtenerValoresSatelites(
-                new List<int> {50, TABLA_SectoresContactos}, CurrentToken);
+                new List<int> {TABLA_Tipos_ContactosClientes, TABLA_SectoresContactos}, CurrentToken);
 
-            modelo.TiposDeConctactos = datos_tabla.Where(x => x.tablaSatelites_id == 50).ToList();
+            modelo.TiposDeConctactos = datos_tabla.Where(x => x.tablaSatelites_id == TABLA_Tipos_ContactosClientes).ToList();
 
             modelo.Sectores = datos_tabla.Where(x => x.tablaSatelites_id == TABLA_SectoresContactos).ToList();
 

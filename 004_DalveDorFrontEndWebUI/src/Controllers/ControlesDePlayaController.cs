@@ -91,7 +91,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 // The drivers are the users with role 70, as passed to ObtenerUsuariosPorRol.
-                var choferes = _srvUsuario.ObtenerUsuariosPorRol(70, CurrentToken);
+                var choferes = _srvUsuario.ObtenerUsuariosPorRol(ROL_Repartidor, CurrentToken);
                 var hojasDeRutas = _srvHojasDeRutas.ObtenerHojasDeRutasActivas(CurrentSession);
                 // The event ids are fixed here: 1 is Salida and 2 is Entrada. tipoEventoId and
                 // tiposDeEventosIds in the other actions must use these same values.

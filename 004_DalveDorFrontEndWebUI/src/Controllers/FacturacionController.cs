@@ -203,12 +203,12 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             {
                 var allReparto = _srvReparto.ObtenerRepartosDetalles(CurrentSession);
                 // Satellite table 90 supplies the day options for the daily billing run filters.
-                var satelites = _srvGeneral.ObtenerValoresSatelites(new List<int>() { 90 }, CurrentToken);
+                var satelites = _srvGeneral.ObtenerValoresSatelites(new List<int>() { TABLA_Dias }, CurrentToken);
                 return Json(new
                 {
                     error = 0,
                     allReparto = allReparto,
-                    dias = satelites.Where(x => x.tablaSatelites_id == 90),
+                    dias = satelites.Where(x => x.tablaSatelites_id == TABLA_Dias),
                 }, JsonRequestBehavior.AllowGet);
             }
             catch (Exception ex)
@@ -772,7 +772,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 List<ValoresTablasSateliteDTO> result =
-                _srvGeneral.ObtenerValoresSatelites(new List<int>() { 220 }, CurrentToken).Where(x => x.tablaSatelites_id == 220).ToList();
+                _srvGeneral.ObtenerValoresSatelites(new List<int>() { TABLA_Estados_Factura }, CurrentToken).Where(x => x.tablaSatelites_id == TABLA_Estados_Factura).ToList();
                 result.Insert(0, new ValoresTablasSateliteDTO() { valor_ids = 0, valorTexto = "--Todos--" });
                 return Json(new { errorCode = 0, resultado = result }, JsonRequestBehavior.AllowGet);
             }

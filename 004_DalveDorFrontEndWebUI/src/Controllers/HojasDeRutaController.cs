@@ -304,7 +304,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 var liquidacion = _srvHojasDeRuta.ObtenerLiquidacionDeHojaDeRuta(hojaDeRuta_id, CurrentSession);
-                var repartidores = _srvUsuario.ObtenerUsuariosPorRol(70, CurrentToken);
+                var repartidores = _srvUsuario.ObtenerUsuariosPorRol(ROL_Repartidor, CurrentToken);
                 var lstBilletes = _srvGeneral.ObtenerBilletes();
 
                 return Json(new { codigo = 0, liquidacion, repartidores, lstBilletes }, JsonRequestBehavior.AllowGet);
@@ -699,7 +699,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             {
                 var lstMoviles = _repMoviles.ObtenerMoviles(CurrentSession);
                 var lstVehiculos = _repVehiculos.ObtenerVehiculosActivos();
-                var lstRepartidores = _srvUsuario.ObtenerUsuariosPorRol(70, CurrentToken);
+                var lstRepartidores = _srvUsuario.ObtenerUsuariosPorRol(ROL_Repartidor, CurrentToken);
                 return Json(new { codigo = 0, lstMoviles, lstVehiculos, lstRepartidores }, JsonRequestBehavior.AllowGet);
             }
             catch (Exception err)

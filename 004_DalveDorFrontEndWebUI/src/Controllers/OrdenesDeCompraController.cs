@@ -53,14 +53,14 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             OrdenesDeCompra_Cliente_Create orden = new OrdenesDeCompra_Cliente_Create();
 
             orden.Cliente_id = cliente_id;
-            // One lookup fetches both the item-type table and table 190; the results are then
+            // One lookup fetches both the item-type table and the order-state table; the results are then
             // split by tablaSatelites_id.
-            var Valores = _srvGeneral.ObtenerValoresSatelites(new List<int>() { TABLA_Tipos_Items_OrdenDeCompra, 190 }, CurrentToken);
+            var Valores = _srvGeneral.ObtenerValoresSatelites(new List<int>() { TABLA_Tipos_Items_OrdenDeCompra, TABLA_Estados_Orden_Compra }, CurrentToken);
             orden.TipoItemOrden = Valores.Where(f => f.tablaSatelites_id == TABLA_Tipos_Items_OrdenDeCompra).ToList();
             // The placeholder with valor_ids 0 goes first so the item type list starts unselected;
             // the edit form skips it because a type is already set.
             orden.TipoItemOrden.Insert(0, new ValoresTablasSateliteDTO() { valor_ids = 0,  valorTexto = "--Seleccione--" });
-            orden.Estados_Orden_Compra = Valores.Where(f => f.tablaSatelites_id == 190).ToList();
+            orden.Estados_Orden_Compra = Valores.Where(f => f.tablaSatelites_id == TABLA_Estados_Orden_Compra).ToList();
 
             // Abono and comodato article lists depend on the customer, while the general article
             // list does not.
@@ -133,9 +133,9 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             // The customer id for the article lists is taken from the stored order, not from the
             // request.
             orden.OrdenModel = _srvOrdenesDeCompra.Obtener_OrdenDeCompra(orden_id, CurrentToken);
-            var Valores = _srvGeneral.ObtenerValoresSatelites(new List<int>() { TABLA_Tipos_Items_OrdenDeCompra, 190 }, CurrentToken);
+            var Valores = _srvGeneral.ObtenerValoresSatelites(new List<int>() { TABLA_Tipos_Items_OrdenDeCompra, TABLA_Estados_Orden_Compra }, CurrentToken);
             orden.TipoItemOrden = Valores.Where(f => f.tablaSatelites_id == TABLA_Tipos_Items_OrdenDeCompra).ToList();
-            orden.Estados_Orden_Compra = Valores.Where(f => f.tablaSatelites_id == 190).ToList();
+            orden.Estados_Orden_Compra = Valores.Where(f => f.tablaSatelites_id == TABLA_Estados_Orden_Compra).ToList();
             orden.ArticulosABONO = _srvArticulos.Obtener_ArticulosABONO(orden.OrdenModel.cliente_id);
             orden.ArticulosCOMODATO = _srvArticulos.Obtener_ArticulosCOMODATO(orden.OrdenModel.cliente_id);
             orden.Articulos = _srvArticulos.Obtener_ArticulosResumen();

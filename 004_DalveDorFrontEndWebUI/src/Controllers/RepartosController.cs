@@ -320,12 +320,12 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             var vm = new Repartos_CambiosRepartos();
             // Satellite tables 30, 20 and 90 are fetched in a single call and then split by
             // tablaSatelites_id into client states, client types and days.
-            var valoresSatelites = this._srvGeneral.ObtenerValoresSatelites(new List<int>() { 30, 20, 90 }, this.CurrentToken);
+            var valoresSatelites = this._srvGeneral.ObtenerValoresSatelites(new List<int>() { TABLA_Estados_Clientes, TABLA_Tipos_Clientes, TABLA_Dias }, this.CurrentToken);
 
-            vm.EstadosClientes = valoresSatelites.Where(e => e.tablaSatelites_id == 30).ToList();
-            vm.TiposClientes = valoresSatelites.Where(e => e.tablaSatelites_id == 20).ToList();
-            vm.Dias = valoresSatelites.Where(e => e.tablaSatelites_id == 90).ToList();
-            vm.Promotores = this._srvUsuario.ObtenerUsuariosPorRol(180, this.CurrentToken);
+            vm.EstadosClientes = valoresSatelites.Where(e => e.tablaSatelites_id == TABLA_Estados_Clientes).ToList();
+            vm.TiposClientes = valoresSatelites.Where(e => e.tablaSatelites_id == TABLA_Tipos_Clientes).ToList();
+            vm.Dias = valoresSatelites.Where(e => e.tablaSatelites_id == TABLA_Dias).ToList();
+            vm.Promotores = this._srvUsuario.ObtenerUsuariosPorRol(ROL_Vendedor, this.CurrentToken);
             vm.Repartos = this._srvReparto.ObtenerRepartos(this.CurrentToken);
 
             vm.EstadosClientes.Insert(0, new ValoresTablasSateliteDTO() { valor_ids = 99, valorTexto = "--Solo incompletos--" });

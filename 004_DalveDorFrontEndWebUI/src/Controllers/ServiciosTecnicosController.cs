@@ -187,7 +187,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 // Role 110 is the role used for every technician list in this controller.
-                List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(110, CurrentToken);
+                List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(ROL_Tecnico, CurrentToken);
                 return Json(new { success = result_ok, tecnicos = tecnicos }, JsonRequestBehavior.AllowGet);
             }
             catch (Exception ex)
@@ -207,7 +207,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 List<ValoresTablasSateliteDTO> valores = _srvGeneral.ObtenerValoresSatelites(new List<int> { TABLA_CondicionesDispensers }, CurrentToken);
                 List<ValoresTablasSateliteDTO> condiciones = valores.Where(x => x.tablaSatelites_id == TABLA_CondicionesDispensers).ToList();
 
-                List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(110, CurrentToken);
+                List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(ROL_Tecnico, CurrentToken);
 
                 return Json(new { success = result_ok, condiciones = condiciones, tecnicos = tecnicos }, JsonRequestBehavior.AllowGet);
             }
@@ -276,7 +276,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 var servicioTecnico = _srvServicioTecnico.ObtenerServicioTecnico(servicioTecnicoId, CurrentSession);
-                List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(110, CurrentToken);
+                List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(ROL_Tecnico, CurrentToken);
 
                 List<ValoresTablasSateliteDTO> valores = _srvGeneral.ObtenerValoresSatelites(new List<int> { TABLA_Soluciones_Serv_Tec, TABLA_Motivos_Cierre_Serv_Tec }, CurrentToken);
                 List<ValoresTablasSateliteDTO> soluciones = valores.Where(x => x.tablaSatelites_id == TABLA_Soluciones_Serv_Tec).ToList();
@@ -298,7 +298,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
             try
             {
-                List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(110, CurrentToken);
+                List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(ROL_Tecnico, CurrentToken);
                 List<VIEW_Articulos_DTO> repuestos = _repArticulos.ObtenerArticulosPorTipo(3);
                 List<VIEW_Articulos_DTO> modalidades = _repArticulos.ObtenerArticulosPorTipo(4);
                 // These ids come from configuration and default to "0" when the key is absent. A
@@ -348,7 +348,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
             try
             {
-                List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(110, CurrentToken);
+                List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(ROL_Tecnico, CurrentToken);
                 List<ValoresTablasSateliteDTO> valores = _srvGeneral.ObtenerValoresSatelites(new List<int> { TABLA_Sintomas_Serv_Tec, TABLA_Soluciones_Serv_Tec, TABLA_CondicionesDispensers, TABLA_UbicacionesDispensers }, CurrentToken);
                 List<ValoresTablasSateliteDTO> sintomas = valores.Where(x => x.tablaSatelites_id == TABLA_Sintomas_Serv_Tec).ToList();
                 List<ValoresTablasSateliteDTO> soluciones = valores.Where(x => x.tablaSatelites_id == TABLA_Soluciones_Serv_Tec).ToList();
@@ -371,9 +371,9 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
             try
             {
-                // This list uses role 220, while the technician lists elsewhere in this controller
-                // use role 110.
-                List<View_UsuariosXRol_DTO> usuarios = _srvUsuarios.ObtenerUsuariosPorRol(220, CurrentToken);
+                // This list uses the telephonists' role, while the technician lists elsewhere in
+                // this controller use the technicians' role.
+                List<View_UsuariosXRol_DTO> usuarios = _srvUsuarios.ObtenerUsuariosPorRol(ROL_Telefonistas, CurrentToken);
                 List<RepartoDTO> repartos = _repRepartos.ObtenerRepartos();
                 List<ValoresTablasSateliteDTO> valores = _srvGeneral.ObtenerValoresSatelites(new List<int> { TABLA_FranjasHorarias }, CurrentToken);
                 List<ValoresTablasSateliteDTO> FranjasHorarias = valores.Where(x => x.tablaSatelites_id == TABLA_FranjasHorarias).ToList();
@@ -394,7 +394,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
             try
             {
-                List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(110, CurrentToken);
+                List<View_UsuariosXRol_DTO> tecnicos = _srvUsuarios.ObtenerUsuariosPorRol(ROL_Tecnico, CurrentToken);
                 return Json(new { success = result_ok, tecnicos = tecnicos }, JsonRequestBehavior.AllowGet);
             }
             catch (Exception ex)

@@ -104,7 +104,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
 
             model.FechaDesde = Misc.DateNow();
             model.FechaHasta = Misc.DateNow();
-            model.Repartidores = this._srvUsuario.ObtenerUsuariosPorRol(70, this.CurrentToken);
+            model.Repartidores = this._srvUsuario.ObtenerUsuariosPorRol(ROL_Repartidor, this.CurrentToken);
             model.Repartidores.Insert(0, new View_UsuariosXRol_DTO() { usuario_id = 0, nombreApellido = "--Todos--" });
             return View(model);
         }
