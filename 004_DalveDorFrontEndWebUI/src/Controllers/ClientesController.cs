@@ -431,7 +431,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             base.GenerarLayout = false;
             try
             {
-                modelo.FacturaActomatica = modelo.ClienteModelo.tipoCliente_ids == 2;
+                modelo.FacturaActomatica = modelo.ClienteModelo.tipoCliente_ids == (int)TiposDeClientes.Empresa;
 
                 modelo.ClienteModelo.DiasDeVisitas = new List<DiasDeVisitasXCliente_DTO>();
                 if (modelo.visita_lunes)

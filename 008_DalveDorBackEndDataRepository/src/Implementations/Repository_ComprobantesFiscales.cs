@@ -40,7 +40,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     return true;
                 var factura = conexion.QueryFirst("SELECT tipoFactura_ids, centroFacturacion_id FROM Facturas WHERE id = @factura_id", ajuste);
                 var esA = (int)factura.tipoFactura_ids == (int)TiposDeFacturas.FacturaA;
-                var tipo = ajuste.tipoAjuste_ids == 1 ? (esA ? AfipTiposDeComprobantes.NOTAS_DE_CREDITO_A : AfipTiposDeComprobantes.NOTAS_DE_CREDITO_B)
+                var tipo = ajuste.tipoAjuste_ids == (int)TiposDeAjusteFacturacion.NotaDeCredito ? (esA ? AfipTiposDeComprobantes.NOTAS_DE_CREDITO_A : AfipTiposDeComprobantes.NOTAS_DE_CREDITO_B)
                                                       : (esA ? AfipTiposDeComprobantes.NOTAS_DE_DEBITO_A : AfipTiposDeComprobantes.NOTAS_DE_DEBITO_B);
                 return Autorizar(conexion, (int?)factura.centroFacturacion_id, tipo, ajuste.cliente_id, ajuste.fechaCreacion, ajuste.totalAjuste, ajuste.totalNeto, 0, null, ajusteId);
             }
@@ -163,7 +163,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
         private static bool Autorizar(System.Data.IDbConnection conexion, int? centro_id, AfipTiposDeComprobantes tipo, int cliente_id, DateTime fecha, decimal total,
             decimal neto, decimal exento, long? factura_id, long? ajuste_id)
         {
-            if (centro_id == null || conexion.ExecuteScalar<int>("SELECT tipoFacturacion_ids FROM CentrosDeFacturacion WHERE id = @centro_id", new { centro_id }) != 1)
+            if (centro_id == null || conexion.ExecuteScalar<int>("SELECT tipoFacturacion_ids FROM CentrosDeFacturacion WHERE id = @centro_id", new { centro_id }) != (int)TiposDeCentrosDeFacturacion.AFIP_Electronico)
                 throw new Exception("El centro de facturación no emite comprobantes electrónicos");
             var afip = new RepositoryAfipComprobantesElectronicos();
             var numero = afip.ObtenerUltimoComprobanteAutorizado(centro_id.Value, tipo) + 1;

@@ -200,9 +200,9 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                         "IFNULL(@codigoInterno, a.codigoInterno) FROM (SELECT 1) LEFT JOIN Articulos a ON a.id = @articulo_id; SELECT last_insert_rowid();", item, transaccion);
                 }
                 var total = items.Sum(i => Math.Round(i.precioUnitario * i.cantidad, 2));
-                Repository_ProcesoDeFacturacion.RegistrarMovimientoFacturacion(conexion, transaccion, cliente_id.Value, (ajuste.tipoAjuste_ids == 1 ? "Nota de crédito " : "Nota de débito ")
-                    + ajuste.id + " " + ajuste.textoEnMovimiento, eTiposMovimientosFacturacion.Ajustes, ajuste.fechaCreacion, ajuste.tipoAjuste_ids == 2 ? total : 0,
-                    ajuste.tipoAjuste_ids == 1 ? total : 0, ajuste.factura_id, null);
+                Repository_ProcesoDeFacturacion.RegistrarMovimientoFacturacion(conexion, transaccion, cliente_id.Value, (ajuste.tipoAjuste_ids == (int)TiposDeAjusteFacturacion.NotaDeCredito ? "Nota de crédito " : "Nota de débito ")
+                    + ajuste.id + " " + ajuste.textoEnMovimiento, eTiposMovimientosFacturacion.Ajustes, ajuste.fechaCreacion, ajuste.tipoAjuste_ids == (int)TiposDeAjusteFacturacion.NotaDeDebito ? total : 0,
+                    ajuste.tipoAjuste_ids == (int)TiposDeAjusteFacturacion.NotaDeCredito ? total : 0, ajuste.factura_id, null);
                 transaccion.Commit();
             }
             ajuste.ItemsFacturacion = items;

@@ -174,12 +174,12 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
             {
                 cliente_id = cliente_id, fechaFactura = fecha, procesoFacturacion_id = proceso_id ?? 0, montoFacturaTotal = total, montoFacturaIVA = total - neto,
                 tipoFactura_ids = (int)(cliente.condicionIva_ids == (int)CondicionesIva.ResponsableInscripto ? TiposDeFacturas.FacturaA : TiposDeFacturas.FacturaB),
-                fechaVencimiento1 = fecha.AddDays(10), estadoFactura_ids = 1, facturarAfip = (long)centro.tipoFacturacion_ids == 1
+                fechaVencimiento1 = fecha.AddDays(10), estadoFactura_ids = (int)EstadosDeFacturas.Emitida, facturarAfip = (long)centro.tipoFacturacion_ids == (long)TiposDeCentrosDeFacturacion.AFIP_Electronico
             };
             factura.id = InsertarFactura(conexion, transaccion, factura, (long)centro.id, items.Where(i => i.factorIVA == 0).Sum(i => Math.Round(i.precioUnitario * i.cantidad, 2)));
             factura.codigoAfip = new GeneradorDeCodigoDeBarras().ObtenerCodigoDeBarras(centro.codigoEmpresaRapipago.ToString(), cliente_id, factura.id, total, factura.fechaVencimiento1.Value).codigoDeBarras;
             // AFIP numbers the electronic invoices and paper ones are numbered by hand later; a monthly settlement numbers itself
-            factura.nroFactura = (long)centro.tipoFacturacion_ids == 3 ? "X-" + factura.id.ToString("00000000") : null;
+            factura.nroFactura = (long)centro.tipoFacturacion_ids == (long)TiposDeCentrosDeFacturacion.ResumenDeCuenta ? "X-" + factura.id.ToString("00000000") : null;
             conexion.Execute("UPDATE Facturas SET codigoAfip = @codigoAfip, nroFactura = @nroFactura WHERE id = @id", factura, transaccion);
             foreach (var item in items)
                 conexion.Execute(
@@ -189,7 +189,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     new { factura_id = factura.id, item.ventaEntrega_id, item.id, item.tipoItem_id, item.articuloComodato_id, item.articuloAbono_id, item.articulo_id, item.abono_id,
                           item.factorIVA, descripcion = item.nombreArticulo ?? item.leyenda, item.codigoInterno, item.precioUnitario, item.cantidad }, transaccion);
             conexion.Execute("UPDATE VentasEntregas SET factura_id = @id WHERE id IN @ventas", new { factura.id, ventas = items.Select(i => i.ventaEntrega_id).Distinct().ToList() }, transaccion);
-            if ((long)centro.tipoFacturacion_ids == 2)
+            if ((long)centro.tipoFacturacion_ids == (long)TiposDeCentrosDeFacturacion.AFIP_Papel)
                 conexion.Execute(
                     "INSERT INTO ComprobantesFiscales (factura_id, centroDeFacturacion_id, cliente_id, fechaFactura, tipoComprobanteAfip_ids, subTotalFacturaSinIVA, ivaDiscriminadoFactura, " +
                     "montoTotal, esPapel) VALUES (@id, @centro_id, @cliente_id, @fechaFactura, @tipo, @neto, @montoFacturaIVA, @montoFacturaTotal, 1); " +
