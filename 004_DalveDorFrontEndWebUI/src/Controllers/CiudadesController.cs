@@ -53,9 +53,9 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 var ciudadesDTO = _repoCiudades.ObtenerCiudades();
-                // Satellite values are requested for table 40 only. The result is filtered again
-                // to table 40, so only identification-type rows reach the client even if the
-                // service returns other tables.
+                // Satellite values are requested for the provinces' table only. The result is
+                // filtered again to that table, so only province rows reach the client (under
+                // tipoIdentificacion) even if the service returns other tables.
                 List<ValoresTablasSateliteDTO> lstResult = _srvGeneral.ObtenerValoresSatelites(new List<int>() { TABLA_Provincias }, CurrentToken);
                 lstResult = lstResult.Where(x => x.tablaSatelites_id == TABLA_Provincias).ToList();
 
