@@ -90,7 +90,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
         {
             try
             {
-                // The drivers are the users with role 70, as passed to ObtenerUsuariosPorRol.
+                // The drivers are the users with the driver's role (ROL_Repartidor).
                 var choferes = _srvUsuario.ObtenerUsuariosPorRol(ROL_Repartidor, CurrentToken);
                 var hojasDeRutas = _srvHojasDeRutas.ObtenerHojasDeRutasActivas(CurrentSession);
                 // The event ids are fixed here: 1 is Salida and 2 is Entrada. tipoEventoId and

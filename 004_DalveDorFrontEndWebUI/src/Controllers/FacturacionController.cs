@@ -202,7 +202,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             try
             {
                 var allReparto = _srvReparto.ObtenerRepartosDetalles(CurrentSession);
-                // Satellite table 90 supplies the day options for the daily billing run filters.
+                // The days table supplies the day options for the daily billing run filters.
                 var satelites = _srvGeneral.ObtenerValoresSatelites(new List<int>() { TABLA_Dias }, CurrentToken);
                 return Json(new
                 {

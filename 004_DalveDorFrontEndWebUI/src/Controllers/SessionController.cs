@@ -112,11 +112,11 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                 // so a user without the role gets no cookie here.
                 var session = _repUsuarios.IniciarSesion(username, password);
                 //leo el dto para verificar que rol tiene
-                if (!session.User.rolesDeUsuario.Select(x=> x.rol_id).ToList().Contains(100))
+                if (!session.User.rolesDeUsuario.Select(x=> x.rol_id).ToList().Contains(ROL_ControladorPlaya))
                 {
-                    // Accepts a user holding role 100 or role 70; only when both are missing is
+                    // Accepts a yard checker or a driver; only when both roles are missing is
                     // the sign-in rejected.
-                    if (!session.User.rolesDeUsuario.Select(x => x.rol_id).ToList().Contains(70) )
+                    if (!session.User.rolesDeUsuario.Select(x => x.rol_id).ToList().Contains(ROL_Repartidor) )
                     {
                         throw new Exception("El usuario no es ni repartidor ni controlador de playa");
                     }
