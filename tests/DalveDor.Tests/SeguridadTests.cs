@@ -75,6 +75,14 @@ namespace DalveDor.Tests
                 sitio.Pedir("GET", "Dispensers", "ObtenerDispenserPorNumeroInterno", repartidor, "numero=11") },
                 r => Assert.Equal("~/Home?meesage=No posee permisos para la acción solicitada", r.Redireccion));
 
+            // Editing users lets him save an existing user but not add one
+            foreach (var codigo in new[] { "SECURITY", "USUARIO_EDIT" })
+                sitio.Pedir("POST", "Security", "AsignarPermiso", admin, "opcionId=" + opciones.Single(x => (string)x["codigoOpcion"] == codigo)["id"], "rolId=70");
+            Assert.Equal(0, (int)sitio.Pedir("POST", "Usuarios", "Save", repartidor,
+                "usuario.id=" + (int)alta.Json["usuario"]["id"], "usuario.nombreApellido=Juan Pérez", "usuario.userName=jperez", "roles[0].rol_id=70").Json["status"]);
+            Assert.Equal("Operación no permitida por seguridad. Consulte con el administrador",
+                (string)sitio.Pedir("POST", "Usuarios", "Save", repartidor, "usuario.nombreApellido=Otro", "usuario.userName=otro", "usuario.password=x").Json["mensaje"]);
+
             var eliminado = sitio.Pedir("POST", "Usuarios", "Delete", admin, "id=" + (int)alta.Json["usuario"]["id"]);
             Assert.Equal(0, (int)eliminado.Json["status"]);
             Assert.Equal("~/Session/?url=/Home/Index", sitio.Pedir("GET", "Home", "Index", repartidor).Redireccion);

@@ -74,13 +74,17 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             }
         }
 
-        [TokenValidation("USUARIO_CREATE")]
+        [TokenValidation("SECURITY")]
         [HttpPost]
         public JsonResult Save(Usuario_DTO usuario, List<RolesXUsuario_DTO> roles)
         {
             GenerarLayout = false;
             try
             {
+                // A new user needs the create option and an existing one the edit option
+                if (!OptionsCurrentUser.Any(x => x.IncluyeOpcion(usuario.id == 0 ? "USUARIO_CREATE" : "USUARIO_EDIT")))
+                    throw new Exception("Operación no permitida por seguridad. Consulte con el administrador");
+
                 if (usuario.id == 0)
                 {
                     usuario = _srvUsuario.Create_Usuario(usuario, roles);
