@@ -167,11 +167,13 @@ namespace DalveDor.Tests
             Assert.Equal(new[] { "contrato.txt", "dni.txt" }, adjuntos.Select(a => a.nombreArchivo));
             Assert.Empty(((ArchivosAdjuntosModel)((ViewResult)sitio.Pedir("GET", "ArchivosAdjuntos", "Upload", admin, "entityName=Clientes", "idEntity=" + gomez).Resultado).Model).ArchivosAdjuntos);
 
-            Assert.Equal("0", (string)sitio.Pedir("GET", "ArchivosAdjuntos", "DeleteArchivoAdjunto", admin, "archivo_id=" + adjuntos[1].id).Json["status"]);
+            Assert.Equal("0", (string)sitio.Pedir("POST", "ArchivosAdjuntos", "DeleteArchivoAdjunto", admin, "archivo_id=" + adjuntos[1].id).Json["status"]);
             Assert.False(File.Exists(adjuntos[1].pathArchivoServer));
+            // A GET, as a link or an image from another page sends, deletes nothing
+            Assert.Null(sitio.Pedir("GET", "ArchivosAdjuntos", "DeleteArchivoAdjunto", admin, "archivo_id=" + adjuntos[0].id).Resultado);
             Assert.True(File.Exists(adjuntos[0].pathArchivoServer));
             Assert.Equal("No existe el archivo adjunto " + adjuntos[1].id,
-                (string)sitio.Pedir("GET", "ArchivosAdjuntos", "DeleteArchivoAdjunto", admin, "archivo_id=" + adjuntos[1].id).Json["statusDescription"]);
+                (string)sitio.Pedir("POST", "ArchivosAdjuntos", "DeleteArchivoAdjunto", admin, "archivo_id=" + adjuntos[1].id).Json["statusDescription"]);
         }
     }
 }

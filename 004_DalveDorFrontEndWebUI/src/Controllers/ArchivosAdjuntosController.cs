@@ -86,6 +86,7 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             return View(model);
         }
 
+        [HttpPost]
         public JsonResult DeleteArchivoAdjunto(long archivo_id)
         {
             try
