@@ -196,6 +196,8 @@ namespace DalveDor.Tests
             Assert.Equal(0, (int)Pedir("POST", "Envases", "ConfirmarSolicitudesDeStock", "idsSolicitudes[0]=2", "aprobada=false")["codigoError"]);
             Assert.Equal("La solicitud de stock 2 no está pendiente",
                 (string)Pedir("POST", "Envases", "ConfirmarSolicitudDeStock", "solicitudId=2", "aprobada=true")["mensajeError"]);
+            Assert.Equal("La solicitud de stock 2 no está pendiente",
+                (string)Pedir("POST", "Envases", "ConfirmarSolicitudesDeStock", "idsSolicitudes[0]=2", "aprobada=true")["mensajeError"]);
             Assert.Equal(new[] { "Aprobado", "Cancelado" },
                 Pedir("GET", "Envases", "ObtenerSolicitudesDeStock")["solicitudesStock"].Select(s => (string)s["estadoSolicitud"]));
             Assert.Empty(Pendientes(2));

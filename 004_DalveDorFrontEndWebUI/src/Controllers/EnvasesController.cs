@@ -355,9 +355,10 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
             GenerarLayout = false;
             try
             {
-                // Each id is processed on its own: a failure on one request is caught and dropped,
-                // so the remaining ids are still approved or cancelled and the response reports
-                // codigoError 0 even if some or all of them failed.
+                // Each id is processed on its own: a failure on one request is kept, the remaining ids
+                // are still approved or cancelled, and the response reports codigoError 1 with the
+                // failures' messages.
+                var errores = new List<string>();
                 foreach (long solicitudId in idsSolicitudes)
                 {
                     try
@@ -374,12 +375,14 @@ namespace DalveDor.FrontEnd.WebUI.Controllers
                             _repEnvases.CancelarSolicitud(solicitudId, CurrentSession);
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        errores.Add(ex.Message);
                     }
                 }
 
-                
+                if (errores.Any())
+                    throw new Exception(string.Join(". ", errores));
                 return Json(new
                 {
                     codigoError = 0
