@@ -51,7 +51,7 @@ namespace DalveDor.Common.Entities.BusinessEntities.AgenciasDeCobro.PagoMisCuent
         public string fechaSegundoVencimiento { get; set; } // formato YYYYMMDD
 
 
-        [ExportToTextFile(8, 11, '0', true)]
+        [ExportToTextFile(10, 11, '0', true)]
         public string importeTercerVencimiento { get; set; } // ej: 245,59 sería 00000024559
 
 
@@ -59,7 +59,7 @@ namespace DalveDor.Common.Entities.BusinessEntities.AgenciasDeCobro.PagoMisCuent
         public string fechaTercerVencimiento { get; set; } // formato YYYYMMDD
 
 
-        [ExportToTextFile(10, 11, '0', true)]
+        [ExportToTextFile(8, 11, '0', true)]
         public string importeSegundoVencimiento { get; set; } // ej: 245,59 sería 00000024559
 
 
