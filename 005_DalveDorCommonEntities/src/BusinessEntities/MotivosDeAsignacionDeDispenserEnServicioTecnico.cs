@@ -1,8 +1,7 @@
 namespace DalveDor.Common.Entities.BusinessEntities
 {
     /// <summary>
-    /// ParaSanitizacion and ParaReubicacion share 4, so converting 4 back to a name cannot tell
-    /// them apart.
+    /// Numbered as TiposDeAccionesSobreDispensers.
     /// </summary>
     public enum MotivosDeAsignacionDeDispenserEnServicioTecnico
     {
@@ -10,6 +9,6 @@ namespace DalveDor.Common.Entities.BusinessEntities
         ParaDesinstalacion = 2,
         ParaReparar = 3,
         ParaSanitizacion = 4,
-        ParaReubicacion = 4
+        ParaReubicacion = 5
     }
 }

@@ -434,12 +434,13 @@ INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VA
     (590, 1, 'Nota de crédito'),
     (590, 2, 'Nota de débito');
 
--- Values of table 670 (Motivos de asignación): MotivosDeAsignacionDeDispenserEnServicioTecnico (ParaSanitizacion and ParaReubicacion share 4)
+-- Values of table 670 (Motivos de asignación): MotivosDeAsignacionDeDispenserEnServicioTecnico
 INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VALUES
     (670, 1, 'Para instalación'),
     (670, 2, 'Para desinstalación'),
     (670, 3, 'Para reparar'),
-    (670, 4, 'Para sanitización o reubicación');
+    (670, 4, 'Para sanitización'),
+    (670, 5, 'Para reubicación');
 
 -- Values of table 710 (Estados de servicio técnico): EstadosDeServicioTecnico
 INSERT INTO ValoresTablasSatelites (tablaSatelites_id, valor_ids, valorTexto) VALUES
