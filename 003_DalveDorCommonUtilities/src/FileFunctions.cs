@@ -199,7 +199,7 @@ namespace DalveDor.Common.Utilities
                         var entry = archive.CreateEntry(file.Key);
                         // FileMode.Open throws when the path does not exist; the SortedList key
                         // becomes the entry name.
-                        using (FileStream fileStream = new FileStream(file.Value, FileMode.Open))
+                        using (FileStream fileStream = new FileStream(file.Value, FileMode.Open, FileAccess.Read))
                         using (Stream entryStream = entry.Open())
                         {
                             fileStream.CopyTo(entryStream);
