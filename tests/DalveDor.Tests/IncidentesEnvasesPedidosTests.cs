@@ -71,7 +71,7 @@ namespace DalveDor.Tests
             Assert.Equal(new[] { "Pide bidones" }, Incidentes("cliente=1", "estadoIncidente=1").Select(i => (string)i["titulo"]));
             Assert.Single(Pedir("GET", "Incidentes", "ObtenerIncidentesAbiertosDelUsuario")["incidentes"]);
             // An incident made today is found up to today
-            var hoy = DateTime.Today.ToString("dd/MM/yyyy");
+            var hoy = DalveDor.BackEnd.Common.Utilities.Misc.DateNow().ToString("dd/MM/yyyy");
             Assert.Equal(2, ((JArray)Pedir("POST", "Incidentes", "ObtenerIncidentes", "fechaDesde=" + hoy, "fechaHasta=" + hoy)["incidentes"]).Count);
         }
 

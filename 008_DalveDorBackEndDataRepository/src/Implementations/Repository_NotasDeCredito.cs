@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Dapper;
+using DalveDor.BackEnd.Common.Utilities;
 using DalveDor.BackEnd.DataRepository.Interfaces;
 using DalveDor.Common.Entities.BusinessEntities;
 using DalveDor.Common.Entities.DTOs;
@@ -26,7 +27,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                     throw new Exception("El cliente no tiene notas de crédito disponibles");
                 if (facturas.Count == 0)
                     throw new Exception("El cliente no tiene facturas impagas");
-                var fecha = DateTime.Now;
+                var fecha = Misc.DateNow();
                 foreach (var factura in facturas)
                 {
                     var pendiente = factura.saldoPendiente ?? 0;
@@ -71,7 +72,7 @@ namespace DalveDor.BackEnd.DataRepository.Implementations
                 throw new Exception("El monto de la nota de crédito debe ser mayor a cero");
             if (conexion.ExecuteScalar<long>("SELECT COUNT(*) FROM Clientes WHERE id = @cliente_id AND eliminado = 0", new { cliente_id }, transaccion) == 0)
                 throw new Exception("No existe el cliente " + cliente_id);
-            var nota = new NotaDeCredito_DTO { cliente_id = cliente_id, descripcion = descripcion, montoCredito = monto, fechaNotaDeCredito = DateTime.Now };
+            var nota = new NotaDeCredito_DTO { cliente_id = cliente_id, descripcion = descripcion, montoCredito = monto, fechaNotaDeCredito = Misc.DateNow() };
             nota.id = conexion.ExecuteScalar<long>(
                 "INSERT INTO NotasDeCredito (cliente_id, fechaNotaDeCredito, descripcion, montoCredito) VALUES (@cliente_id, @fechaNotaDeCredito, @descripcion, @montoCredito); " +
                 "SELECT last_insert_rowid();", nota, transaccion);
